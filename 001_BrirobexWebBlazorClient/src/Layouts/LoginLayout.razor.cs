@@ -1,0 +1,5 @@
+using Microsoft.AspNetCore.Components;
+
+namespace Brirobex.WebBlazor.Client.Layouts;
+
+public partial class LoginLayout: LayoutComponentBase;

@@ -1,0 +1,29 @@
+using Microsoft.AspNetCore.Components;
+using Brirobex.WebBlazor.Components.Constants;
+using Brirobex.WebBlazor.Components.Services;
+
+namespace Brirobex.WebBlazor.Client.Pages.Redirects;
+
+/// <summary>
+/// The legacy path without an id skips the company switch because CompanyId stays 0.
+/// </summary>
+[Route("/companies/{CompanyId:long}/team-locator")]
+[Route("/Team/Locator")]
+public class TeamLocatorRedirectPage: ComponentBase
+{
+    [Inject]
+    private NavigationManager NavManager { get; set; } = null!;
+
+    [Inject]
+    private IUserService UserService { get; set; } = null!;
+    
+    [Parameter]
+    public long CompanyId { get; set; }
+        
+    protected override async Task OnInitializedAsync()
+    {
+        //if user company changes to non-null value, the page will reload so no need to check lgu!
+        if (CompanyId > 0) await UserService.EnsureLoggedInUserActiveCompanyMatches(CompanyId);                    
+        NavManager.NavigateTo(PageUrls.Community.InternalTeamLocator, false);
+    }
+}

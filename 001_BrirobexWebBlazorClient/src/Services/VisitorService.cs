@@ -1,0 +1,75 @@
+using Brirobex.WebBlazor.Components.Events;
+using Brirobex.WebBlazor.Components.Services;
+using Portable.Dtos.Documents;
+
+namespace Brirobex.WebBlazor.Client.Services;
+
+/// <summary>
+/// Visitor endpoints per property; induction and verification changes raise events so open views
+/// can update.
+/// </summary>
+public class VisitorService : IVisitorService
+{
+    private readonly IHttpService _httpService;
+    private readonly IErrorService _errorService;
+
+    public VisitorService(IHttpService httpService, IErrorService errorService)
+    {
+        _httpService = httpService;
+        _errorService = errorService;
+    }
+
+    public async Task<List<VisitorOverviewDto>> VisitorOverview(long propertyId)
+    {
+        var response = await _httpService.Get<List<VisitorOverviewDto>>($"properties/{propertyId}/visitors/overview", true);
+
+        _errorService.HandleAnyErrors(response);
+
+        return response.Content;
+    }
+
+    public async Task<VisitorDetailsDto> VisitorDetails(long propertyId, long visitingUserId)
+    {
+        var response = await _httpService.Get<VisitorDetailsDto>($"properties/{propertyId}/visitors/{visitingUserId}", true);
+
+        _errorService.HandleAnyErrors(response);
+
+        return response.Content;
+    }
+
+    public async Task VisitorInduction(long propertyId, InductVisitorDto dto)
+    {
+        // The response is typed as an overview list but is only checked for errors; the event is
+        // raised even when errors were handled.
+        var response = await _httpService.Post<List<VisitorOverviewDto>>($"properties/{propertyId}/visitors/induction", dto);
+
+        _errorService.HandleAnyErrors(response);
+
+        // The event carries the request's own values, so listeners get the user and the revert
+        // flag without a second fetch.
+        InductionUpdated?.Invoke(this, new InductionUpdatedEventArgs
+        {
+            VisitingUserId = dto.VisitingUserId,
+            Revert = dto.Revert,
+        });
+    }
+
+    public async Task VisitorDocumentVerification(long propertyId, VerifyDocumentDto dto)
+    {
+        var response = await _httpService.Post<List<VisitorOverviewDto>>($"properties/{propertyId}/visitors/document-verification", dto);
+
+        _errorService.HandleAnyErrors(response);
+
+        // Raised after the error service handles the response, so it fires whatever the result
+        // was.
+        VerificationUpdated?.Invoke(this, new VerificationUpdatedEventArgs
+        {
+            VisitingUserId = dto.VisitingUserId,
+            Revert = dto.Revert,
+        });
+    }
+
+    public event EventHandler<InductionUpdatedEventArgs>? InductionUpdated;
+
+    public event EventHandler<VerificationUpdatedEventArgs>? VerificationUpdated;
+}

@@ -1,0 +1,24 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+using Portable.Dtos;
+using BriroBex.Portable.Common.Enums;
+
+namespace Brirobex.WebBlazor.Components.Account;
+
+/// <summary>
+/// Microsoft button for the trial sign-up form. Its return target is GetAccess, so the provider's
+/// response comes back to GetAccessSignInForm for parsing.
+/// </summary>
+public class MicrosoftGetAccessButton : ComponentBase
+{
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent(0, typeof(SsoButtonBase));
+        builder.AddComponentParameter(1, "LogoImagePath", "sso/logo_microsoft.svg");
+        builder.AddComponentParameter(2, "ApiRoute", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ApiRoutes.SsoAuth.Register(SsoProvider.Microsoft, SsoReturn.GetAccess)));
+        builder.AddComponentParameter(3, "Text", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Brirobex.WebBlazor.Components.Resources.Resource.SignUpWithMicrosoft));
+        builder.CloseComponent();
+    }
+}
+#pragma warning restore 1591

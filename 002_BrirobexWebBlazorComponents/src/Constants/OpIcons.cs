@@ -1,0 +1,182 @@
+namespace Brirobex.WebBlazor.Components.Constants;
+
+/// <summary>
+///     Used to map Brirobex 2.0 Icons to webblazor assets.
+/// </summary>
+public static class OpIcons
+{
+    /// <summary>
+    /// Each value is a CSS class from the "icon2-" font, so it must match a class in the stylesheet
+    /// exactly.
+    /// </summary>
+    public const string ActivityLog = "icon2-activity-log";
+    public const string Aed = "icon2-aed";
+    public const string AgriChemicalWashdown = "icon2-agri-chemical-washdown";
+    public const string AnimalRemedyStorage = "icon2-animal-remedy-storage";
+    public const string Archive = "icon2-archive";
+    public const string AreaOfInterest = "icon2-area-of-interest";
+    public const string AreaOfInterestFilled = "icon2-area-of-interest-filled";
+    public const string ArrowLeft = "icon2-arrow-left";
+    public const string ArrowRight = "icon2-arrow-right";
+    public const string AssemblyPoint = "icon2-assembly-point";
+    public const string Attachment = "icon2-attachment";
+    public const string Biosecurity = "icon2-biosecurity";
+    public const string BiosecurityHighRisk = "icon2-biosecurity-high-risk";
+    public const string Block = "icon2-block";
+    public const string BlockFilled = "icon2-block-filled";
+    public const string BreakArea = "icon2-break-area";
+    public const string Building = "icon2-building";
+    public const string Calendar = "icon2-calendar";
+    public const string Cancel = "icon2-cancel";
+    public const string Check = "icon2-check";
+    public const string CheckIn = "icon2-check-in";
+    public const string CheckOut = "icon2-check-out";
+    public const string ChemicalStorage = "icon2-chemical-storage";
+    public const string ChemicalSubstance = "icon2-chemical-substance";
+    public const string ChevronDown = "icon2-chevron-down";
+    public const string ChevronLeft = "icon2-chevron-left";
+    public const string ChevronRight = "icon2-chevron-right";
+    public const string ChevronUp = "icon2-chevron-up";
+    public const string ChildrenPlaying = "icon2-children-playing";
+    public const string Climate = "icon2-climate";
+    public const string Clock = "icon2-clock";
+    public const string ConfinedSpaces = "icon2-confined-spaces";
+    public const string Convert = "icon2-convert";
+    public const string Copy = "icon2-copy";
+    public const string Crops = "icon2-crops";
+    public const string CultivationSetBack = "icon2-cultivation-set-back";
+    public const string DangerousEnergy = "icon2-dangerous-energy";
+    public const string Delete = "icon2-delete";
+    public const string DeliveryArea = "icon2-delivery-area";
+    public const string DipSite = "icon2-dip-site";
+    public const string Direction = "icon2-direction";
+    public const string Done = "icon2-done";
+    public const string DotsVertical = "icon2-dots-vertical";
+    public const string Download = "icon2-download";
+    public const string DrinkingWater = "icon2-drinking-water";
+    public const string Drowning = "icon2-drowning";
+    public const string Edit = "icon2-edit";
+    public const string EditFilled = "icon2-edit-filled";
+    public const string ElectricBoard = "icon2-electric-board";
+    public const string Electrocution = "icon2-electrocution";
+    public const string Emergency = "icon2-emergency";
+    public const string EntanglementCrushing = "icon2-entanglement-crushing";
+    public const string EntranceWay = "icon2-entrance-way";
+    public const string ErosionArea = "icon2-erosion-area";
+    public const string Expand = "icon2-expand";
+    public const string EyeOff = "icon2-eye-off";
+    public const string EyeOn = "icon2-eye-on";
+    public const string Falling = "icon2-falling";
+    public const string FeedsStorage = "icon2-feeds-storage";
+    public const string File = "icon2-file";
+    public const string Filter = "icon2-filter";
+    public const string FireExplosion = "icon2-fire-explosion";
+    public const string FireExtinguisher = "icon2-fire-extinguisher";
+    public const string FirstAid = "icon2-first-aid";
+    public const string FloodProneArea = "icon2-flood-prone-area";
+    public const string Forestry = "icon2-forestry";
+    public const string FragileSoil = "icon2-fragile-soil";
+    public const string FuelStorage = "icon2-fuel-storage";
+    public const string GroupCheckin = "icon2-group-checkin";
+    public const string Hand = "icon2-hand";
+    public const string HazardSubstance = "icon2-hazard-substance";
+    public const string HelicopterLand = "icon2-helicopter-land";
+    public const string HighRiskCircle = "icon2-high-risk-circle";
+    public const string Home = "icon2-home";
+    public const string Image = "icon2-image";
+    public const string Incident = "icon2-incident";
+    public const string IncidentFilled = "icon2-incident-filled";
+    public const string Indication = "icon2-indication";
+    public const string InfoCircle = "icon2-info-circle";
+    public const string Job = "icon2-job";
+    public const string LeasedLicensedLand = "icon2-leased-licensed-land";
+    public const string Line = "icon2-line";
+    public const string LineFilled = "icon2-line-filled";
+    public const string Link = "icon2-link";
+    public const string LinkBroken = "icon2-link-broken";
+    /// <summary>
+    /// This is the same class as BrirobexIcons.LinkSource, so both names render the same icon.
+    /// </summary>
+    public const string LinkSource = "icon2-link-source";
+    public const string List = "icon2-list";
+    public const string Livestock = "icon2-livestock";
+    public const string LoadingFacility = "icon2-loading-facility";
+    public const string Lock = "icon2-lock";
+    public const string ManualHandling = "icon2-manual-handling";
+    public const string Map = "icon2-map";
+    public const string MapFilled = "icon2-map-filled";
+    public const string Me = "icon2-me";
+    public const string MeFilled = "icon2-me-filled";
+    public const string Menu = "icon2-menu";
+    public const string Microphone = "icon2-microphone";
+    public const string MiningDam = "icon2-mining-dam";
+    public const string Minus = "icon2-minus";
+    public const string MobilePlantEquipment = "icon2-mobile-plant-equipment";
+    public const string More = "icon2-more";
+    public const string MyCompany = "icon2-my-company";
+    public const string NeighbouringProperty = "icon2-neighbouring-property";
+    public const string Notification = "icon2-notification";
+    public const string NutrientStorage = "icon2-nutrient-storage";
+    public const string OffalPit = "icon2-offal-pit";
+    public const string Onsite = "icon2-onsite";
+    public const string Orchards = "icon2-orchards";
+    public const string Paddock = "icon2-paddock";
+    public const string Parking = "icon2-parking";
+    public const string Pause = "icon2-pause";
+    public const string Pen = "icon2-pen";
+    public const string Pests = "icon2-pests";
+    public const string Phone = "icon2-phone";
+    public const string PhoneFilled = "icon2-phone-filled";
+    public const string Photo = "icon2-photo";
+    public const string Pin = "icon2-pin";
+    public const string PinFilled = "icon2-pin-filled";
+    public const string Play = "icon2-play";
+    public const string Plus = "icon2-plus";
+    public const string Powerline = "icon2-powerline";
+    /// <summary>
+    /// The spelling "occuring" has to stay as it is, because it must match the font's class name.
+    /// </summary>
+    public const string ReOccuring = "icon2-re-occuring";
+    public const string Redo = "icon2-redo";
+    public const string Reminder = "icon2-reminder";
+    public const string Remove = "icon2-remove";
+    public const string Road = "icon2-road";
+    public const string RoleContractor = "icon2-role-contractor";
+    public const string RoleOther = "icon2-role-other";
+    public const string RoleOwner = "icon2-role-owner";
+    public const string RoleTeamMember = "icon2-role-team-member";
+    public const string RoleVisitor = "icon2-role-visitor";
+    public const string SafetyShower = "icon2-safety-shower";
+    public const string Scan = "icon2-scan";
+    public const string Search = "icon2-search";
+    public const string SepticTank = "icon2-septic-tank";
+    public const string Shape = "icon2-shape";
+    public const string ShapeFilled = "icon2-shape-filled";
+    public const string Share = "icon2-share";
+    public const string ShearingShed = "icon2-shearing-shed";
+    public const string SickPaddock = "icon2-sick-paddock";
+    public const string Silage = "icon2-silage";
+    public const string SiteWide = "icon2-site-wide";
+    public const string SiteWideFilled = "icon2-site-wide-filled";
+    public const string SiteWideRisks = "icon2-site-wide-risks";
+    public const string SiteWideRisksFilled = "icon2-site-wide-risks-filled";
+    public const string SlipTrip = "icon2-slip-trip";
+    public const string SpillKit = "icon2-spill-kit";
+    public const string StockYard = "icon2-stock-yard";
+    public const string Tasks = "icon2-tasks";
+    public const string TasksFilled = "icon2-tasks-filled";
+    public const string Text = "icon2-text";
+    public const string Toilet = "icon2-toilet";
+    public const string Unarchive = "icon2-unarchive";
+    public const string Undo = "icon2-undo";
+    public const string Upgrade = "icon2-upgrade";
+    public const string Upload = "icon2-upload";
+    public const string Vegetation = "icon2-vegetation";
+    public const string VerifyTick = "icon2-verify-tick";
+    public const string Vines = "icon2-vines";
+    public const string Warning = "icon2-warning";
+    public const string WarningFilled = "icon2-warning-filled";
+    public const string Waste = "icon2-waste";
+    public const string WaterSource = "icon2-water-source";
+    public const string WifiOff = "icon2-wifi-off";
+}

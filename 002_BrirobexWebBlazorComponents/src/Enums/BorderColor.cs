@@ -1,0 +1,10 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum BorderColor
+{
+    Primary,
+    Warning,
+    Destructive,
+    Info,
+    Default
+}

@@ -1,0 +1,11 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum ButtonSize
+{
+    Xs,
+    Sm,
+    Md,
+    Lg,
+    Xl,
+    Xxl
+}

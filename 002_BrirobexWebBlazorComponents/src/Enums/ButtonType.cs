@@ -1,0 +1,23 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum ButtonType
+{
+    Primary,
+    Secondary,
+    Tertiary,
+
+    /// <summary>
+    /// This member is marked obsolete, so any use of it raises a compiler warning.
+    /// </summary>
+    [Obsolete]
+    TertiaryBlue,
+    TertiaryDashed,
+    TertiaryText,
+    PrimaryText,
+    GrayBorder,
+    Destructive,
+    SecondaryDestructive,
+    SecondaryDestructiveBorderless,
+    PrimaryLink,
+    Warning
+}

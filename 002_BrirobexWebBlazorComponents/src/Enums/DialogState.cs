@@ -1,0 +1,9 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum DialogState
+{
+    InviteSingleMember,
+    UploadCsv,
+    UploadCsvValidation,
+    Finish
+}

@@ -1,0 +1,12 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum GoogleSignInButtonText
+{
+    SignIn,
+
+    SignInWith,
+
+    SignUpWith,
+
+    ContinueWith
+}

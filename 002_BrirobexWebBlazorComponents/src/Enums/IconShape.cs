@@ -1,0 +1,7 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum IconShape
+{
+    Circle,
+    Square
+}

@@ -1,0 +1,7 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum Orientation
+{
+    Vertical,
+    Horizontal
+}

@@ -1,0 +1,9 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum ProgressVariant
+{
+    Default,
+    Green,
+    Orange,
+    Red
+}

@@ -1,0 +1,26 @@
+using BriroBex.Portable.Common.Attributes;
+using Brirobex.WebBlazor.Components.Resources;
+
+namespace Brirobex.WebBlazor.Components.Enums;
+
+/// <summary>
+/// Each label is read from the localized resource by name; renaming a resource key without updating
+/// these attributes breaks the lookup.
+/// </summary>
+public enum RiskDisplayStatusEnum
+{
+    [LocalizedDescription(nameof(Resource.RiskStatusPending), typeof(Resource))]
+    Pending,
+
+    [LocalizedDescription(nameof(Resource.RiskStatusUnmitigated), typeof(Resource))]
+    Unmitigated,
+
+    [LocalizedDescription(nameof(Resource.RiskStatusMitigating), typeof(Resource))]
+    Mitigating,
+
+    [LocalizedDescription(nameof(Resource.RiskStatusMinimised), typeof(Resource))]
+    Minimised,
+
+    [LocalizedDescription(nameof(Resource.RiskStatusEliminated), typeof(Resource))]
+    Eliminated
+}

@@ -1,0 +1,9 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum ShapeIconShadow
+{
+    Circle,
+    Leaf,
+    LetterD,
+    Arch
+}

@@ -1,0 +1,8 @@
+namespace Brirobex.WebBlazor.Components.Enums;
+
+public enum TrialDetailsState
+{
+    Info,
+    Role,
+    Industry
+}

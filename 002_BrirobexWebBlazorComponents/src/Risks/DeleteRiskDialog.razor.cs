@@ -1,0 +1,6 @@
+namespace Brirobex.WebBlazor.Components.Risks;
+
+public partial class DeleteRiskDialog
+{
+
+}

@@ -1,0 +1,6 @@
+namespace Brirobex.WebBlazor.Components.Shared;
+
+public partial class PageHeader
+{
+	
+}

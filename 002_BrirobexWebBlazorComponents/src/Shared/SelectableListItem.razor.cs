@@ -1,0 +1,8 @@
+using MudBlazor;
+
+namespace Brirobex.WebBlazor.Components.Shared;
+
+public partial class SelectableListItem : MudListItem
+{
+    
+}
