@@ -1,0 +1,4 @@
+// SetPageTitleWrapper: the browser tab's title.
+export function setPageTitle(title) {
+    document.title = title;
+}
