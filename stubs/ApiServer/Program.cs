@@ -1,7 +1,13 @@
 // Stand-in for the product's back end (not in this repository): serves the built Blazor client
 // and answers the api/ routes its services call from an in-memory store.
 using System.IO;
+using System.Threading.Tasks;
+using ApiServer.Endpoints;
+using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Hosting;
 
@@ -14,6 +20,17 @@ public class Program
     public static WebApplication Build(string[] args)
     {
         var builder = WebApplication.CreateBuilder(args);
+        builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme)
+            .AddCookie(o =>
+            {
+                // The client reads a signed-out answer from the api itself, so nothing redirects.
+                o.Events.OnRedirectToLogin = c => { c.Response.StatusCode = StatusCodes.Status401Unauthorized; return Task.CompletedTask; };
+                o.Events.OnRedirectToAccessDenied = c => { c.Response.StatusCode = StatusCodes.Status403Forbidden; return Task.CompletedTask; };
+            });
+        var admin = builder.Configuration.GetSection("SystemAdmin");
+        var store = new Store(admin["Email"], admin["Password"]);
+        builder.Services.AddSingleton(store);
+
         var app = builder.Build();
         app.UseBlazorFrameworkFiles();
         app.UseStaticFiles();
@@ -23,6 +40,11 @@ public class Program
             FileProvider = new PhysicalFileProvider(Path.GetFullPath(Path.Combine(app.Environment.ContentRootPath, "..", "BrowserServices"))),
             RequestPath = "/browser-services"
         });
+        app.UseAuthentication();
+
+        AuthEndpoints.Map(app, store);
+
+        app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
         return app;
     }

@@ -1,0 +1,10 @@
+namespace Brirobex.WebShared.Enums;
+
+public enum RadioGroupLayout
+{
+    Vertical,
+    VerticalFlex,
+    Horizontal,
+    HorizontalFlex,
+    HorizontalGrid
+}

@@ -1,0 +1,8 @@
+namespace BriroBex.Portable.Common.DataEnums.CompanyDocuments;
+
+public enum ApprovalStatus
+{
+    Approved,
+    Rejected,
+    Barred
+}

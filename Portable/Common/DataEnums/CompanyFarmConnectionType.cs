@@ -1,0 +1,14 @@
+namespace BriroBex.Portable.Common.DataEnums;
+
+public enum CompanyFarmConnectionType
+{
+    None,
+    Owner,
+    Owned,
+    Occupiers,
+    Linked,
+    Monitors,
+    Internal,
+    Private,
+    Public
+}

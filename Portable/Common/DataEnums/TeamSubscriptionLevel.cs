@@ -1,0 +1,8 @@
+namespace BriroBex.Portable.Common.DataEnums;
+
+public enum TeamSubscriptionLevel
+{
+    Standard,
+    Premium,
+    Enterprise
+}

@@ -1,0 +1,8 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum ArrivalEventStatus
+{
+    Arrived,
+    CheckedIn,
+    Approved
+}

@@ -1,0 +1,6 @@
+namespace BriroBex.Portable.Common.Enums.Companies;
+
+public enum CompanyIndustry
+{
+    Other
+}

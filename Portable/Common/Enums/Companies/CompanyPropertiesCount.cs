@@ -1,0 +1,5 @@
+namespace BriroBex.Portable.Common.Enums.Companies;
+
+public enum CompanyPropertiesCount
+{
+}

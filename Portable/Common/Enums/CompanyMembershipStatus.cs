@@ -1,0 +1,9 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum CompanyMembershipStatus
+{
+    Active,
+    Invited,
+    PendingApproval,
+    RequestedToJoin
+}

@@ -1,0 +1,10 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum ExportFileType
+{
+    Excel,
+    Csv,
+    Pdf,
+    IndividualExcelFile,
+    CombinedExcelFile
+}

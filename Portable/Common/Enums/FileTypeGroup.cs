@@ -1,0 +1,10 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum FileTypeGroup
+{
+    Image,
+    Audio,
+    Video,
+    Document,
+    Archive
+}

@@ -1,0 +1,6 @@
+namespace BriroBex.Portable.Common.Enums.Incidents;
+
+public enum IncidentDamageSeverityOrTheft
+{
+    Unknown
+}

@@ -1,0 +1,10 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum LineType
+{
+    Path,
+    Forward,
+    Back,
+    ArcPinkSlight,
+    ArcYellow
+}

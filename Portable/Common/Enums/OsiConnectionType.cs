@@ -1,0 +1,15 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum OsiConnectionType
+{
+    CheckIn,
+    CheckInConnection,
+    Movements,
+    MovementF,
+    RecordedMovement,
+    BinMovement,
+    Transfers,
+    NrlTransfer,
+    ForgetMeNot,
+    BrirobexCustomer
+}

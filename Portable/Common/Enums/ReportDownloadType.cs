@@ -1,0 +1,7 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum ReportDownloadType
+{
+    Csv,
+    Pdf
+}

@@ -1,0 +1,12 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum ReviewedLevel
+{
+    All,
+    Reviewed,
+    OnlyReviewed,
+    OnlyUnreviewed,
+    Archived,
+    ArchivedOnly,
+    OnlyArchived
+}

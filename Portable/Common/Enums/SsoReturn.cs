@@ -1,0 +1,11 @@
+namespace BriroBex.Portable.Common.Enums;
+
+/// <summary>
+/// Which page a single sign-on round trip returns to.
+/// </summary>
+public enum SsoReturn
+{
+    SignInRegister,
+    Register,
+    GetAccess
+}

@@ -1,0 +1,7 @@
+namespace BriroBex.Portable.Common.Enums.Tasks;
+
+public enum TaskRecurringStatus
+{
+    DoesNotRepeat,
+    Repeats
+}

@@ -1,0 +1,6 @@
+namespace BriroBex.Portable.Common.Enums;
+
+public enum TimeFrame
+{
+    Custom
+}

@@ -1,0 +1,6 @@
+namespace BriroBex.Portable.Common.Utils;
+
+public interface IPasswordValidator
+{
+    PasswordStrength Validate(string password);
+}

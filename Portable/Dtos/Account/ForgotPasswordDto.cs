@@ -1,0 +1,6 @@
+namespace Portable.Dtos.Account;
+
+public class ForgotPasswordDto
+{
+    public string Email { get; set; }
+}

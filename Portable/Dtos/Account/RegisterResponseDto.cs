@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Account;
+
+public class RegisterResponseDto
+{
+    public bool LoginSucceeded { get; set; }
+    public long? UserId { get; set; }
+}

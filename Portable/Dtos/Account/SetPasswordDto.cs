@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Account;
+
+public class SetPasswordDto
+{
+    public long PreUserId { get; set; }
+    public string AuthCode { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Portable.Dtos.BulkUpload;
+
+public class UserBulkUploadStatDto
+{
+}

@@ -1,0 +1,6 @@
+namespace Portable.Dtos.Companies;
+
+public class ResendInviteForMembershipResponseDto
+{
+    public bool WithinSmsLimit { get; set; }
+}

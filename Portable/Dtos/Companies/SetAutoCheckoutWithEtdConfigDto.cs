@@ -1,0 +1,6 @@
+namespace Portable.Dtos.Companies;
+
+public class SetAutoCheckoutWithEtdConfigDto
+{
+    public bool IsEnabled { get; set; }
+}

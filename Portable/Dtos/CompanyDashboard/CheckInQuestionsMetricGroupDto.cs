@@ -1,0 +1,6 @@
+namespace Portable.Dtos.CompanyDashboard;
+
+public class CheckInQuestionsMetricGroupDto : MetricGroupDto
+{
+    public bool IsFeatureEnabled { get; set; }
+}

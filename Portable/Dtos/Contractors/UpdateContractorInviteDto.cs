@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Contractors;
+
+public class UpdateContractorInviteDto
+{
+    public long ContractorId { get; set; }
+    public long PreCompanyId { get; set; }
+}

@@ -1,0 +1,10 @@
+namespace Portable.Dtos.Dashboard;
+
+public enum GraphTimeRange
+{
+    Week,
+    Month,
+    Quarter,
+    HalfYear,
+    Year
+}

@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Documents;
+
+public class InductVisitorDto
+{
+    public long VisitingUserId { get; set; }
+    public bool Revert { get; set; }
+}

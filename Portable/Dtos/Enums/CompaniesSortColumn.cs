@@ -1,0 +1,10 @@
+namespace Portable.Dtos.Enums;
+
+public enum CompaniesSortColumn
+{
+    Id,
+    Name,
+    ChargeBeeId,
+    NumPaidPropertyLicences,
+    PropertySubscriptionLevel,
+}

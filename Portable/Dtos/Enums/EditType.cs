@@ -1,0 +1,11 @@
+namespace Portable.Dtos.Enums;
+
+public enum EditType
+{
+    Reported,
+    Approve,
+    Archived,
+    Unarchived,
+    Deleted,
+    ReminderSent,
+}

@@ -1,0 +1,8 @@
+namespace Portable.Dtos.Enums;
+
+public enum ImageProcessingAction
+{
+    NoChange,
+    AddUpdated,
+    Delete,
+}

@@ -1,0 +1,10 @@
+namespace Portable.Dtos.Enums.Risk;
+
+public enum DismissedRisksSortColumn
+{
+    Title,
+    DateReportedUtc,
+    PropertyName,
+    DismissedBy,
+    DismissedOnUtc
+}

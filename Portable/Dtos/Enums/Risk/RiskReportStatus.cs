@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Enums.Risk;
+
+public enum RiskReportStatus
+{
+    AwaitingResponse,
+    Dismissed
+}

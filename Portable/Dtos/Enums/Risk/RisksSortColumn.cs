@@ -1,0 +1,11 @@
+namespace Portable.Dtos.Enums.Risk;
+
+public enum RisksSortColumn
+{
+    RiskId,
+    Title,
+    DateReported,
+    Severity,
+    Property,
+    Status
+}

@@ -1,0 +1,8 @@
+namespace Portable.Dtos.Enums.SystemMaintenance;
+
+public enum ElevatedPrivilege
+{
+    None,
+    Standard,
+    Full,
+}

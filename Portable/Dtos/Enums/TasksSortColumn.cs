@@ -1,0 +1,9 @@
+namespace Portable.Dtos.Enums;
+
+public enum TasksSortColumn
+{
+    Title,
+    Status,
+    DueDate,
+    Property,
+}

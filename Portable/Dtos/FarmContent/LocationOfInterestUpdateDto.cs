@@ -1,0 +1,18 @@
+using BriroBex.Portable.Common.DataEnums;
+using GeoJSON.Net.Feature;
+
+namespace Portable.Dtos.FarmContent;
+
+public class LocationOfInterestUpdateDto
+{
+    public string Name { get; set; }
+    public Feature Location { get; set; }
+    public string Color { get; set; }
+    public string Notes { get; set; }
+    public string Reference { get; set; }
+    public LocationOfInterestType Type { get; set; }
+    public float? AreaSquareMeters { get; set; }
+    public float? CalculatedAreaSquareMeters { get; set; }
+    public float? LengthMeters { get; set; }
+    public float? CalculatedLengthMeters { get; set; }
+}

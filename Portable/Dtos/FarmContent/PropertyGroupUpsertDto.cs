@@ -1,0 +1,6 @@
+namespace Portable.Dtos.FarmContent;
+
+public class PropertyGroupUpsertDto
+{
+    public string GroupName { get; set; }
+}

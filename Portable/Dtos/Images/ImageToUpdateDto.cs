@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Images;
+
+public class ImageToUpdateDto
+{
+    public long Id { get; set; }
+    public int Sequence { get; set; }
+}

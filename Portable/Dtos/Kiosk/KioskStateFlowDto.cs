@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Kiosk;
+
+public class KioskStateFlowDto
+{
+    public bool KioskFeatureEnabled { get; set; }
+    public bool WhoAreYouHereToSeeEnabled { get; set; }
+}

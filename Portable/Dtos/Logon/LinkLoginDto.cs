@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Logon;
+
+public class LinkLoginDto
+{
+    public string Email { get; set; }
+    public string Token { get; set; }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Portable.Dtos.Monitor;
+
+public class GetMovementFormTemplateDto
+{
+    public List<GetFormTemplateQuestionDto> Questions { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Monitor;
+
+public class MovementPropertyIdDto
+{
+    public long? BrirobexId { get; set; }
+    public string IndustryId { get; set; }
+}

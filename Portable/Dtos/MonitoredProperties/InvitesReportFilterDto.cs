@@ -1,0 +1,6 @@
+namespace Portable.Dtos.MonitoredProperties;
+
+public class InvitesReportFilterDto
+{
+    public string SearchText { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Properties;
+
+public class PropertyNameDto
+{
+    public long Id { get; set; }
+    public string Name { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Portable.Dtos.Risk;
+
+public class DismissRiskReportDto
+{
+    public string Reason { get; set; }
+}

@@ -1,0 +1,8 @@
+using BriroBex.Portable.Common.DataEnums.Risks;
+
+namespace Portable.Dtos.Risk;
+
+public class RiskUpdateStatusDto
+{
+    public RiskMitigationState State { get; set; }
+}

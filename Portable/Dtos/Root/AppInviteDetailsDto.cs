@@ -1,0 +1,6 @@
+namespace Portable.Dtos;
+
+public class AppInviteDetailsDto
+{
+    public string CompanyName { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace Portable.Dtos;
+
+public class FileDto
+{
+    public string FileName { get; set; }
+    public string Bytes { get; set; }
+}

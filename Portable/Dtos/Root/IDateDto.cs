@@ -1,0 +1,8 @@
+using System;
+
+namespace Portable.Dtos;
+
+public interface IDateDto
+{
+    DateTime Date { get; }
+}

@@ -1,0 +1,5 @@
+namespace Portable.Dtos;
+
+public class NoContentResponse
+{
+}

@@ -1,0 +1,5 @@
+namespace Portable.Dtos.Subscription;
+
+public class SubscriptionCheckoutDto
+{
+}

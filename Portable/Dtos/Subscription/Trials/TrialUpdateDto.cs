@@ -1,0 +1,9 @@
+using System;
+
+namespace Portable.Dtos.Subscription.Trials;
+
+public class TrialUpdateDto
+{
+    public DateTime StartUtc { get; set; }
+    public DateTime EndUtc { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Portable.Dtos.SystemMaintenance;
+
+public class QrCodeDto
+{
+    public string Url { get; set; }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Portable.Dtos.Companies;
+using Portable.Dtos.Properties;
+using Portable.Dtos.User;
+
+namespace Portable.Dtos.Tasks;
+
+public class TaskFilterOptionsDto
+{
+    public List<PropertyTextDto> Properties { get; set; }
+    public List<UserProfileDto> Assignees { get; set; }
+    public List<UserProfileDto> Creators { get; set; }
+    public List<CompanyNameDto> OwningCompanies { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Teams;
+
+public class AvailableCompanyMemberDto
+{
+    public long CompanyMembershipId { get; set; }
+    public string FullName { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace Portable.Dtos.Teams;
+
+public class TeamCreateDto
+{
+    public string Name { get; set; }
+    public byte[] Image { get; set; }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Portable.Dtos.Teams;
+
+public class TeamListDto
+{
+    public List<TeamDto> Teams { get; set; }
+}

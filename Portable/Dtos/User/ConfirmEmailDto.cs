@@ -1,0 +1,6 @@
+namespace Portable.Dtos.User;
+
+public class ConfirmEmailDto
+{
+    public string Token { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Portable.Dtos.User;
+
+public interface IHasContactFields
+{
+}

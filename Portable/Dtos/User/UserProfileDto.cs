@@ -1,0 +1,12 @@
+using Portable.Dtos.Images;
+
+namespace Portable.Dtos.User;
+
+public class UserProfileDto
+{
+    public long UserId { get; set; }
+    public string FirstName { get; set; }
+    public string LastName { get; set; }
+    public string Email { get; set; }
+    public ImageDto ProfileImage { get; set; }
+}

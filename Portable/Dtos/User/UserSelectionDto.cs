@@ -1,0 +1,6 @@
+namespace Portable.Dtos.User;
+
+public class UserSelectionDto
+{
+    public string UserIdOrEmail { get; set; }
+}

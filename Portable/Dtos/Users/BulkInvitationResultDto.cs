@@ -1,0 +1,5 @@
+namespace Portable.Dtos.Users;
+
+public class BulkInvitationResultDto
+{
+}

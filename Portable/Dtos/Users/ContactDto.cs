@@ -1,0 +1,9 @@
+namespace Portable.Dtos.Users;
+
+public class ContactDto
+{
+    public string FirstName { get; set; }
+    public string LastName { get; set; }
+    public string Email { get; set; }
+    public string PhoneNumber { get; set; }
+}
