@@ -1,3 +1,4 @@
+using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Images;
 

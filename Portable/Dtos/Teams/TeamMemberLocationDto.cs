@@ -1,3 +1,4 @@
+using BriroBex.Portable.Common.Enums;
 using System;
 using System.Collections.Generic;
 using Portable.Dtos.Companies;
