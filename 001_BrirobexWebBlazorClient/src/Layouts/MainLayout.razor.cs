@@ -54,7 +54,7 @@ public partial class MainLayout: LayoutComponentBase, IDisposable
         {
             // Fetched after the first render, without auth headers. The banner fields are set only
             // when the response carries no error codes.
-            var response = await HttpService.Get<StatusBannerMessageDto>("system-status", suppressAuthHeaders: true);
+            var response = await HttpService.Get<StatusBannerMessageDto>("system-status", checkForFailedCookie: true);
             if (!response.ErrorCodes.Any())
             {
                 _bannerTitle = response.Content.Title;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Web;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using Brirobex.WebBlazor.Client.Models;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Services;
@@ -100,7 +99,7 @@ namespace Brirobex.WebBlazor.Client.Services
         {
             // Always reload the user, because the earlier steps may have changed login state or
             // company membership since the last call.
-            _user = await _userService.GetLoggedInUserAsync(showLoggedOutMessage: true);
+            _user = await _userService.GetLoggedInUserAsync(forceRefresh: true);
             
             // The order matters. Login must be settled before registration, and a company must
             // exist before suggested properties or opt-in are checked. The finished page comes
@@ -164,7 +163,7 @@ namespace Brirobex.WebBlazor.Client.Services
         {
             // Reuse the cached user if the flow has already loaded it. Otherwise fetch it, since
             // this can be called outside NavigateToNextUrl.
-            _user ??= await _userService.GetLoggedInUserAsync(showLoggedOutMessage: true);
+            _user ??= await _userService.GetLoggedInUserAsync(forceRefresh: true);
 
             // May also check that `AnyUnapprovedMonitoringCompanies == true`, but attempting to record without
             // an active monitor will take them back to this page.
@@ -215,7 +214,7 @@ namespace Brirobex.WebBlazor.Client.Services
                         PreCompanyId);
                     
                     // Refresh, now that the user ID has changed.
-                    _user = await _userService.GetLoggedInUserAsync(showLoggedOutMessage: true);
+                    _user = await _userService.GetLoggedInUserAsync(forceRefresh: true);
                 }
             }
             

@@ -91,7 +91,7 @@ namespace Brirobex.WebBlazor.Client.Services
             // Adds one method parameter for each contact method, in order. With no methods given,
             // only the email is sent.
             url = contactMethods.Aggregate(url, (current, method) => current + $"&method={method}");
-            return _httpService.Get<bool>(url, sendAnonymousRequest: true);
+            return _httpService.Get<bool>(url, checkForFailedCookie: true);
         }
 
         /// <summary>

@@ -180,7 +180,7 @@ public class IncidentService : IIncidentService
     {
         // The post has no body; the route alone names the incident to archive.
         var response = await _httpService.Post<bool>(
-            ApiRoutes.Incidents.ArchiveIncident(incidentId)
+            ApiRoutes.Incidents.ArchiveIncident(incidentId), null
         );
         _errorService.HandleAnyErrors(response);
         
@@ -190,7 +190,7 @@ public class IncidentService : IIncidentService
     public async Task<bool> Unarchive(long incidentId)
     {
         var response = await _httpService.Post<bool>(
-            ApiRoutes.Incidents.UnarchiveIncident(incidentId)
+            ApiRoutes.Incidents.UnarchiveIncident(incidentId), null
         );
         _errorService.HandleAnyErrors(response);
         

@@ -6,17 +6,12 @@ using Newtonsoft.Json;
 using Brirobex.WebBlazor.Components.Attributes;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Models.Companies;
-using Brirobex.WebBlazor.Components.Models.E9s;
-using Brirobex.WebBlazor.Components.Requests.Monitoring;
 using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Monitor;
 using Portable.Dtos.OsiCompanies;
-using Portable.Dtos.Requests;
 using System.Net.Http.Json;
-using static BriroBex.Portable.Common.ErrorDescriptions;
-using static BriroBex.Portable.Common.Extensions.ErrorCodeExtensions;
 
 namespace Brirobex.WebBlazor.Client.Services;
 

@@ -1,15 +1,11 @@
 using Brirobex.WebBlazor.Components.Authentication;
 using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos;
-using Portable.Dtos.Permissions;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Users;
 using BriroBex.Portable.Common.Enums;
-using Portable.Dtos.Requests;
-using Brirobex.WebBlazor.Components.Requests.Users;
 using GeoJSON.Net.Geometry;
-using static BriroBex.Portable.Common.Extensions.ErrorCodeExtensions;
 using Portable.Dtos.OsiCompanies;
 using Portable.Dtos.FarmContent;
 

@@ -14,7 +14,6 @@ using Brirobex.WebBlazor.Components.Maps;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Caches;
 using Brirobex.WebBlazor.Components.Services.Companies;
-using Brirobex.WebBlazor.Components.Services.ExtraResources;
 using Brirobex.WebBlazor.Components.Services.Kiosk;
 using Brirobex.WebBlazor.Components.Services.Property;
 using Brirobex.WebBlazor.Components.Services.Teams;

@@ -5,6 +5,7 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Account;
 

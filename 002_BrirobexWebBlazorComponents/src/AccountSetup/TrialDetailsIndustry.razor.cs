@@ -2,9 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using BriroBex.Portable.Common.Enums.Companies;
 using Brirobex.WebBlazor.Components.Buttons;
-using Brirobex.WebBlazor.Components.Grids;
 using Brirobex.WebBlazor.Components.Services;
-using BriroBex.Portable.Dtos.Companies;
 using Brirobex.WebBlazor.Components.ErrorHandling;
 using Brirobex.WebBlazor.Components.Resources;
 

@@ -11,7 +11,7 @@ namespace Brirobex.WebBlazor.Components.AccountSetup;
 /// Wizard step collecting contact name, phone and company, bound two-way to the shared registration
 /// model.
 /// </summary>
-public class TrialDetailsInfo : ComponentBase
+public partial class TrialDetailsInfo : ComponentBase
 {
     [Inject]
     ITrialRegistrationState TrialRegistrationState { get; set; }

@@ -2,8 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using BriroBex.Portable.Common.Enums.Companies;
 using Brirobex.WebBlazor.Components.Buttons;
-using Brirobex.WebBlazor.Components.Grids;
-using Brirobex.WebBlazor.Components.Async;
 using Brirobex.WebBlazor.Components.Services;
 
 namespace Brirobex.WebBlazor.Components.AccountSetup;

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
 using Microsoft.JSInterop;
 using MudBlazor;
-using BriroBex.Common.Enums;
 using BriroBex.Portable.Common.EnumExtensions;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Text;

@@ -9,6 +9,7 @@ using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using BriroBex.Portable.Common.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Authentication;
 

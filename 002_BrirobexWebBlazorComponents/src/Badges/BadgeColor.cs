@@ -13,5 +13,7 @@ namespace Brirobex.WebBlazor.Components.Badges
         Error,
         Critical,
         Misc,
+        Gray,
+        Primary,
     }
 }

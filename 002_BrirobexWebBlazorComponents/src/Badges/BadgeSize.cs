@@ -7,6 +7,7 @@ namespace Brirobex.WebBlazor.Components.Badges
     {
         Xs,
         Sm,
-        Md
+        Md,
+        Medium
     }
 }

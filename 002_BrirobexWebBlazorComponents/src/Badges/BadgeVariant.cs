@@ -10,5 +10,6 @@ namespace Brirobex.WebBlazor.Components.Badges
         
         [Obsolete("Outlined badges are no longer used. Need to build a new component for chip dropdown.")]
         Tertiary,
+        Outlined,
     }
 }

@@ -35,7 +35,7 @@ namespace Brirobex.WebBlazor.Components.Buttons
             builder.AddComponentParameter(8, "StartIcon", Loading ? "" : StartIcon);
             builder.AddComponentParameter(9, "EndIcon", Loading ? "" : EndIcon);
             builder.AddComponentParameter(10, "FullWidth", FullWidth);
-            builder.AddComponentParameter(11, "DisableElevation", true);
+            builder.AddComponentParameter(11, "DropShadow", false);
             builder.AddComponentParameter(12, "HtmlTag", HtmlTag);
             builder.AddComponentParameter(13, "Href", Href);
             // An empty target keeps the link in the same tab; "_blank" only when OpenLinkInNewTab

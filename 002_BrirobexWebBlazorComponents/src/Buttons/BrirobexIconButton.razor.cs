@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Buttons
 {
@@ -22,7 +23,7 @@ namespace Brirobex.WebBlazor.Components.Buttons
             builder.AddComponentParameter(6, "Class", $"brirobex-btn brirobex-icon-btn {ButtonTypeClass} {ButtonSizeClass} {ButtonClass} {(Selected ? "is-selected" : "")}");
             builder.AddComponentParameter(7, "Style", ButtonStyle);
             builder.AddComponentParameter(8, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick));
-            builder.AddComponentParameter(9, "DisableElevation", true);
+            builder.AddComponentParameter(9, "DropShadow", false);
             builder.CloseComponent();
             builder.CloseElement();
         }

@@ -8,7 +8,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using MudBlazor.Extensions;
 using MudBlazor.Utilities;
-using BriroBex.Common.Enums;
 using BriroBex.Portable.Common.EnumExtensions;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Text;

@@ -62,7 +62,7 @@ public class HeaderBarTab : ComponentBase
                 badgeBuilder.CloseElement();
             }
 
-            badgeBuilder.OpenComponent<HeaderBarButton>(13);
+            badgeBuilder.OpenComponent<MudBlazor.MudButton>(13);
             badgeBuilder.AddComponentParameter(14, "OnClick",
                 EventCallback.Factory.Create<MouseEventArgs>(this, () => TabClicked.Invoke(Tab)));
             // Locked tabs show the lock icon; an empty string means no end icon for unlocked tabs.

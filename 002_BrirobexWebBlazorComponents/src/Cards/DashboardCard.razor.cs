@@ -4,6 +4,7 @@ using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Icons;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Text;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Cards;
 

@@ -9,6 +9,7 @@ using Brirobex.WebBlazor.Components.Layouts;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
+using Shadow = Brirobex.WebBlazor.Components.Enums.Shadow;
 
 namespace Brirobex.WebBlazor.Components.Cards;
 

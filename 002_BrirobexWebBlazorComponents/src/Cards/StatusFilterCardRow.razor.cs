@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebShared.Enums;
-using Brirobex.WebShared.Interfaces;
 using Brirobex.WebBlazor.Components.Icons;
 using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Text;

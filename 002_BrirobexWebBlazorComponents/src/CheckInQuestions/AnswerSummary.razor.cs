@@ -40,7 +40,7 @@ namespace Brirobex.WebBlazor.Components.CheckInQuestions
             builder.OpenElement(3, "div");
             builder.AddAttribute(4, "class", "flex-grow-0");
             builder.AddAttribute(5, ScopeAttribute);
-            builder.OpenComponent<MudChip>(6);
+            builder.OpenComponent<MudChip<string>>(6);
             builder.AddComponentParameter(7, "Color", Color.Dark);
             builder.AddComponentParameter(8, "Style", "color: var(--web-white);");
             // OrderNum is shown one-based: an OrderNum of 0 appears as chip "1".
@@ -71,8 +71,8 @@ namespace Brirobex.WebBlazor.Components.CheckInQuestions
 
             builder.OpenComponent<MudButton>(25);
             builder.AddComponentParameter(26, "Variant", Variant.Filled);
-            builder.AddComponentParameter(27, "DisableRipple", true);
-            builder.AddComponentParameter(28, "DisableElevation", true);
+            builder.AddComponentParameter(27, "Ripple", false);
+            builder.AddComponentParameter(28, "DropShadow", false);
             builder.AddComponentParameter(29, "StartIcon", CloseIcon);
             // Only the option matching SelectedOption gets "is-selected"; any value other than Yes
             // or No highlights neither button.
@@ -86,8 +86,8 @@ namespace Brirobex.WebBlazor.Components.CheckInQuestions
 
             builder.OpenComponent<MudButton>(34);
             builder.AddComponentParameter(35, "Variant", Variant.Filled);
-            builder.AddComponentParameter(36, "DisableRipple", true);
-            builder.AddComponentParameter(37, "DisableElevation", true);
+            builder.AddComponentParameter(36, "Ripple", false);
+            builder.AddComponentParameter(37, "DropShadow", false);
             builder.AddComponentParameter(38, "StartIcon", CheckIcon);
             builder.AddComponentParameter(39, "Class", "option-button " + (QuestionAnswers.SelectedOption == YesOrNoOption.Yes ? "is-selected" : "") + " px-4 px-md-8");
             builder.AddAttribute(40, "ChildContent", (RenderFragment)(content =>

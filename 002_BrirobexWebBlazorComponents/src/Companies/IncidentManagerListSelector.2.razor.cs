@@ -9,7 +9,6 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Tables;
 using Brirobex.WebBlazor.Components.Text;
-using Brirobex.WebBlazor.Components.Utilities;
 using Portable.Dtos.User;
 
 namespace Brirobex.WebBlazor.Components.Companies;
@@ -18,7 +17,7 @@ namespace Brirobex.WebBlazor.Components.Companies;
 /// Lists selectable incident managers with a debounced name search and lets at most one be picked;
 /// picking the selected one again clears the choice.
 /// </summary>
-public class IncidentManagerListSelector : ComponentBase
+public partial class IncidentManagerListSelector : ComponentBase
 {
     /// <summary>
     /// SVG path markup passed as the checkbox's checked icon.

@@ -5,7 +5,6 @@ using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebShared.Auth.Services.Interfaces;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
-using Brirobex.WebBlazor.Infrastructure.UtilityServices.JsInterop;
 using Brirobex.WebShared.Dtos.Users;
 using Microsoft.JSInterop;
 using Brirobex.WebShared.Common.Enums;

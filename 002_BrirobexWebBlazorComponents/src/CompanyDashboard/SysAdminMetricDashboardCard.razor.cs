@@ -32,7 +32,8 @@ public class SysAdminMetricDashboardCard : ComponentBase
     public enum DisplayType
     {
         Circles,
-        Table
+        Table,
+        List
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -105,22 +105,22 @@ public static class PageUrls
     /// interpolation, which a const string cannot hold. The page reads Type as that number.
     /// </summary>
     public static string OsiInviteSetupFinishedAndNoBiosecurity
-        => $"Setup/Finished/Biosecurity?Type={(int)PreUserSetupMessageEnum.ShowBiosecurityInfoModal}";
+        => $"Setup/Finished/Biosecurity?Type={(int)FinishedType.NoBiosecurity}";
 
     public static string OsiInviteSetupFinishedAndRequestedToJoin
-        => $"Setup/Finished/Biosecurity?Type={(int)PreUserSetupMessageEnum.ShowRequestJoined}&CompanyName={{0}}";
+        => $"Setup/Finished/Biosecurity?Type={(int)FinishedType.RequestedToJoin}&CompanyName={{0}}";
 
     public static string OsiInviteSetupFinishedAndFinishSetupLater
-        => $"Setup/Finished/Biosecurity?Type={(int)PreUserSetupMessageEnum.ShowFinishSetupLaterPopup}";
+        => $"Setup/Finished/Biosecurity?Type={(int)FinishedType.FinishSetupLater}";
 
     public static string OsiInviteSetupFinishedAndContributed
-        => $"Setup/Finished/Biosecurity?Type={(int)PreUserSetupMessageEnum.ShowContributedPopUp}";
+        => $"Setup/Finished/Biosecurity?Type={(int)FinishedType.Contributed}";
 
     public static string OsiInviteSetupFinishedAndCompanyAdminFinishSetupLater
-        => $"Setup/Finished/Biosecurity?Type={(int)PreUserSetupMessageEnum.ShowCompanyAdminFinishSetupLater}";
+        => $"Setup/Finished/Biosecurity?Type={(int)FinishedType.CompanyAdminFinishSetupLater}";
 
     public static string OsiInviteSetupFinishedAndOptedIn
-        => $"Setup/Finished/Biosecurity?Type={(int)PreUserSetupMessageEnum.ShowOptedInPopUp}";
+        => $"Setup/Finished/Biosecurity?Type={(int)FinishedType.SetupFinished}";
     #endregion
 
     #region Brirobex.Controllers.LoginController

@@ -18,6 +18,7 @@ using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Contractors;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Contractors;
 

@@ -9,7 +9,6 @@ using Portable.Dtos.Contractors;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Companies;
-using Brirobex.WebBlazor.Components.Services.Documents;
 using System.Linq;
 
 namespace Brirobex.WebBlazor.Components.Contractors;

@@ -12,8 +12,6 @@ using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Profile;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services.Companies;
-using Brirobex.WebBlazor.Components.Services.Jobs;
-using Brirobex.WebBlazor.Components.Services.Users;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Tables;
 using Brirobex.WebBlazor.Components.Text;
@@ -23,7 +21,6 @@ using Portable.Dtos.Extensions;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Extensions;
 using Brirobex.WebBlazor.Components.Menus;
-using Brirobex.WebBlazor.Components.Services.Alerts;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Badges;
 

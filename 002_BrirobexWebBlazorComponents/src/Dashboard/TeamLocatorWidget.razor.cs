@@ -5,17 +5,15 @@ using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using BriroBex.Portable.Common.Constants;
-using BriroBex.Portable.Common.DataEnums.Infos;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.EnumExtensions;
 using BriroBex.Portable.Common.Extensions;
 using Portable.Dtos;
 using Portable.Dtos.Dashboard;
-using Portable.Dtos.Identity;
-using Portable.Dtos.UserDto;
 using System.Linq;
 using System.Threading.Tasks;
 using MudBlazor;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dashboard;
 

@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Helpers;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services.Property;
 using Portable.Dtos.FarmContent;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

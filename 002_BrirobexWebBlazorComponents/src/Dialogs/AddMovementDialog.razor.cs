@@ -73,7 +73,7 @@ public class AddMovementDialog : ComponentBase
         public string Tag { get; set; }
         public FormQuestionType QuestionType { get; set; }
         public List<(string, bool)> Options { get; set; }
-        public MudChip[] SelectedOptions { get; set; }
+        public string[] SelectedOptions { get; set; }
         public string WarningText { get; set; }
     }
 
@@ -170,18 +170,18 @@ public class AddMovementDialog : ComponentBase
 
                 builder.OpenElement(13, "div");
                 builder.AddAttribute(14, "class", "d-flex");
-                builder.OpenComponent<MudChipSet>(15);
-                builder.AddComponentParameter(16, "MultiSelection", question.QuestionType == FormQuestionType.MultiSelect);
-                builder.AddComponentParameter(17, "SelectedChips", question.SelectedOptions);
-                builder.AddComponentParameter(18, "SelectedChipsChanged", EventCallback.Factory.Create<MudChip[]>(this, value => question.SelectedOptions = value));
+                builder.OpenComponent<MudChipSet<string>>(15);
+                builder.AddComponentParameter(16, "SelectionMode", question.QuestionType == FormQuestionType.MultiSelect ? SelectionMode.MultiSelection : SelectionMode.ToggleSelection);
+                builder.AddComponentParameter(17, "SelectedValues", (IReadOnlyCollection<string>)question.SelectedOptions);
+                builder.AddComponentParameter(18, "SelectedValuesChanged", EventCallback.Factory.Create<IReadOnlyCollection<string>>(this, value => question.SelectedOptions = value?.ToArray()));
                 builder.AddComponentParameter(19, "ChildContent", (RenderFragment)(chipsBuilder =>
                 {
                     foreach (var option in question.Options)
                     {
                         // Selection is matched by chip text, so options with the same text render
                         // the same variant.
-                        var isSelected = question.SelectedOptions?.Any(o => o?.Text == option.Item1) == true;
-                        chipsBuilder.OpenComponent<MudChip>(0);
+                        var isSelected = question.SelectedOptions?.Any(o => o == option.Item1) == true;
+                        chipsBuilder.OpenComponent<MudChip<string>>(0);
                         chipsBuilder.AddComponentParameter(1, "Color", Color.Transparent);
                         chipsBuilder.AddComponentParameter(2, "SelectedColor", Color.Primary);
                         chipsBuilder.AddComponentParameter(3, "Variant", isSelected ? Variant.Filled : Variant.Outlined);
@@ -189,6 +189,7 @@ public class AddMovementDialog : ComponentBase
                         // come through SelectedChipsChanged.
                         chipsBuilder.AddComponentParameter(4, "Default", (bool?)option.Item2);
                         chipsBuilder.AddComponentParameter(5, "Text", option.Item1);
+                        chipsBuilder.AddComponentParameter(6, "Value", option.Item1);
                         chipsBuilder.CloseComponent();
                     }
                 }));
@@ -360,7 +361,7 @@ public class AddMovementDialog : ComponentBase
             // A tag missing from the prefill counts as an empty answer, which matches a question
             // with no chips selected.
             var prefillAnswer = prefillMovementCustomerQuestionAnswers.GetValueOrDefault(modelQuestion.Tag) ?? new List<string>();
-            var modelAnswer = modelQuestion.SelectedOptions?.Select(c => c.Text).ToList() ?? new List<string>();
+            var modelAnswer = modelQuestion.SelectedOptions?.ToList() ?? new List<string>();
             if (!ListsContainsSameElements(prefillAnswer, modelAnswer))
             {
                 return true;
@@ -563,7 +564,7 @@ public class AddMovementDialog : ComponentBase
                 // BuildTags runs only after Validate passed, and that requires at least one
                 // selected chip for each question. Multi-select answers are stored as a JSON array
                 // string, for example ["a","b"].
-                var stringArray = question.SelectedOptions.Select(o => o.Text).ToArray();
+                var stringArray = question.SelectedOptions.ToArray();
                 // Dictionary.Add throws if two questions share a Tag.
                 tags.Add(question.Tag, JsonConvert.SerializeObject(stringArray));
             }
@@ -571,7 +572,7 @@ public class AddMovementDialog : ComponentBase
             {
                 // A single-select answer stores the text of its first chip as-is, with no JSON
                 // wrapping.
-                tags.Add(question.Tag, question.SelectedOptions[0].Text);
+                tags.Add(question.Tag, question.SelectedOptions[0]);
             }
         }
 

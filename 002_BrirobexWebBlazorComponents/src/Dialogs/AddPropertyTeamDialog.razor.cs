@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Resources;
-using Brirobex.WebBlazor.Components.Services.Dialogs;
 using Brirobex.WebShared.Services.Interfaces;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebShared.Auth.Services;

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components.Web;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Resources;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Resources;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 
@@ -14,7 +15,8 @@ public partial class ConfirmationDialog: ComponentBase
     {
         Closed = 0,
         Yes = 1,
-        No = 2
+        No = 2,
+        Cancel = 3
     }
 
     protected bool IsVisible;

@@ -7,7 +7,6 @@ using Brirobex.WebShared.Common.Extensions;
 using Brirobex.WebShared.Dtos;
 using Brirobex.WebShared.Dtos.Users;
 using Brirobex.WebBlazor.Components.Resources;
-using Brirobex.WebBlazor.Components.Services.Dialogs;
 using BriroBex.Blazor.Messenger;
 using BriroBex.Portable.Common.Extensions;
 using BriroBex.Portable.Dtos.Registration;

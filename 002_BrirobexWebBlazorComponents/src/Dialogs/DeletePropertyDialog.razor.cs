@@ -10,6 +10,7 @@ using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Icons;
 using Brirobex.WebBlazor.Components.Text;
 using BriroBex.Portable.Common.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs
 {

@@ -8,8 +8,8 @@ using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Services.Property;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Text;
-using Brirobex.WebBlazor.Components.ViewModels.Property;
 using Brirobex.WebShared.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs
 {

@@ -18,6 +18,7 @@ using Brirobex.WebBlazor.Components.Text;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Properties;
 using Portable.Dtos.User;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

@@ -9,10 +9,7 @@ using Brirobex.WebBlazor.Components.Services.Property;
 using Brirobex.WebBlazor.Components.Helpers;
 using System.Linq;
 using BriroBex.Portable.Common.Extensions;
-using Portable.Dtos.Constants;
 using Portable.Dtos.Users;
-using static Brirobex.WebBlazor.Components.Constants.ComponentParameterConstants;
-using static Brirobex.WebBlazor.Components.Constants.CssClassConstants;
 using Brirobex.WebBlazor.Components.Models.Properties.VisitedProperties;
 
 namespace Brirobex.WebBlazor.Components.Dialogs

@@ -9,6 +9,7 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

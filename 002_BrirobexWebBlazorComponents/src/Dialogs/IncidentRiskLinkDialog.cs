@@ -20,6 +20,7 @@ using BriroBex.Portable.Common.Enums.Tasks;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Risk.CompanyRisks;
 using Checklist = Brirobex.WebBlazor.Components.Tasks.Checklist;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs {
     /// <summary>

@@ -7,6 +7,7 @@ using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Resources;
 using MudBlazor;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

@@ -7,6 +7,7 @@ using Brirobex.WebBlazor.Components.Services.Kiosk;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Kiosk;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

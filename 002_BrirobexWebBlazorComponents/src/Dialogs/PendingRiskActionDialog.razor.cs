@@ -19,6 +19,7 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Maps;
 using Brirobex.WebBlazor.Components.Images;
 using Brirobex.WebShared.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs
 {

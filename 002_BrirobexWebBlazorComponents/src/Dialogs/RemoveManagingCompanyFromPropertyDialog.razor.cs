@@ -10,6 +10,7 @@ using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Companies;
 using System.Threading.Tasks;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs;
 

@@ -7,6 +7,7 @@ using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using BriroBex.Portable.Common.Enums;
 using System;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs
 {

@@ -5,6 +5,7 @@ using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Resources;
 using System;
 using System.Threading.Tasks;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Dialogs
 {

@@ -48,8 +48,8 @@ namespace Brirobex.WebBlazor.Components.Dialogs
             builder.OpenComponent<MudCheckBox<bool>>(2);
             builder.AddComponentParameter(3, "Color", Color.Primary);
             builder.AddComponentParameter(4, "Class", "ml-n3");
-            builder.AddComponentParameter(5, "Checked", UserSelected);
-            builder.AddComponentParameter(6, "CheckedChanged",
+            builder.AddComponentParameter(5, "Value", UserSelected);
+            builder.AddComponentParameter(6, "ValueChanged",
                 EventCallback.Factory.Create<bool>(this, (bool value) => { UserSelected = value; }));
             builder.AddAttribute(7, "ChildContent", (RenderFragment)(content =>
             {

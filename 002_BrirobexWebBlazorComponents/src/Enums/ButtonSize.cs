@@ -7,5 +7,10 @@ public enum ButtonSize
     Md,
     Lg,
     Xl,
-    Xxl
+    Xxl,
+    Small,
+    Medium,
+    Large,
+    XLarge,
+    ExtraLarge
 }

@@ -19,5 +19,17 @@ public enum ButtonType
     SecondaryDestructive,
     SecondaryDestructiveBorderless,
     PrimaryLink,
-    Warning
+    Warning,
+    Transparent,
+    LinkDestructive,
+    LinkGray,
+    Danger,
+    Delete,
+    Error,
+    Filled,
+    Ghost,
+    Link,
+    Outlined,
+    SecondaryStroked,
+    Text
 }

@@ -3,5 +3,6 @@ namespace Brirobex.WebBlazor.Components.Enums;
 public enum CheckboxSize
 {
     Sm,
-    Md
+    Md,
+    Medium
 }

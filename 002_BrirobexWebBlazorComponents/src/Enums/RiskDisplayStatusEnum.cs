@@ -22,5 +22,12 @@ public enum RiskDisplayStatusEnum
     Minimised,
 
     [LocalizedDescription(nameof(Resource.RiskStatusEliminated), typeof(Resource))]
-    Eliminated
+    Eliminated,
+
+    None,
+    All,
+    New,
+    Completed,
+    InProgress,
+    ProgressionPaused
 }

@@ -18,5 +18,8 @@ public enum TabVariant
     ChannelGray,
 
     [CssClass("tab-variant-channel", "tab-color-cream")]
-    ChannelCream
+    ChannelCream,
+
+    JustifyContent,
+    Secondary
 }

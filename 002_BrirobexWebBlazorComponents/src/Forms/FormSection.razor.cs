@@ -7,6 +7,7 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Forms;
 

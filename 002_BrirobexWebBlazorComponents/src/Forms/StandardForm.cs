@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Shared;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Forms;
 

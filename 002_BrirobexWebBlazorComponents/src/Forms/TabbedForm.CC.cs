@@ -11,6 +11,7 @@ using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Resources;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Forms;
 

@@ -2,11 +2,8 @@ using Microsoft.AspNetCore.Components;
 using BriroBex.Portable.Common.EnumExtensions;
 using BriroBex.Portable.Common.Utils;
 using Brirobex.WebBlazor.Components.Constants;
-using Brirobex.WebBlazor.Components.Handlers;
 using Resource = Brirobex.WebBlazor.Components.Resources.Resource;
 using Brirobex.WebBlazor.Components.Services;
-using Brirobex.WebBlazor.Components.Services.Accounts;
-using Portable.Common.Utils;
 using Portable.Dtos.Account;
 
 namespace Brirobex.WebBlazor.Components.Helpers;

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Enums;
-using Brirobex.WebBlazor.Components.Inputs.Uploads.Interfaces;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Resources;
 using Portable.Dtos.Images;

@@ -1,3 +1,6 @@
+using Portable.Dtos.Images;
+using Brirobex.WebBlazor.Components.Resources;
+
 namespace Brirobex.WebBlazor.Components.Images;
 
 public partial class ImageUploadWithPreview

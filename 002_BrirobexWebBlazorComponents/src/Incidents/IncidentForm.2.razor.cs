@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Dialogs;
-using Brirobex.WebBlazor.Components.Dialogs.Tasks;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Models;
@@ -19,6 +18,7 @@ using Portable.Dtos.Incidents;
 using Portable.Dtos.Properties;
 using Portable.Dtos.User;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Incidents;
 
@@ -239,7 +239,7 @@ public partial class IncidentForm
                 : string.Empty;
             // When the user is not a property manager of both properties, the dialog opens with an
             // empty message and shows only the subheading.
-            var result = await _confirmMoveIncident.Show(moveMessage);
+            var result = await _confirmMoveIncidentDialogRef.Show(moveMessage);
             if (result == ConfirmationDialog.DialogResult.Yes)
             {
                 // A confirmed move is sent only when the incident already belonged to a property.
@@ -247,7 +247,7 @@ public partial class IncidentForm
                 if (oldProperty?.Id > 0)
                 {
                     current.PropertyId = oldProperty.Id;
-                    var moveResult = await IncidentService.MoveIncident(Incident);
+                    var moveResult = await IncidentService.UpdateIncident(Incident.Id!.Value, await Incident.ToUpdateDto());
                     if (moveResult is not null)
                     {
                         var newOwners = await LoadManagerCandidates(Property!.Id);
@@ -510,7 +510,7 @@ public partial class IncidentForm
 
     private async Task<bool> PromptForStatusChange(IncidentModel incidentModel)
     {
-        switch (incidentModel.StatusOrArchived)
+        switch (_statusOrArchived)
         {
             // This applies only to a new archive. Resaving an incident that was already archived
             // skips the dialog. A result other than Yes or No (a dismissed dialog) goes on with
@@ -544,7 +544,7 @@ public partial class IncidentForm
                 {
                     case ConfirmationDialog.DialogResult.Yes:
                     {
-                        switch (incidentModel.StatusOrArchived)
+                        switch (_statusOrArchived)
                         {
                             case StatusOrArchived.Unreviewed:
                                 incidentModel.Status = IncidentStatus.Unreviewed;

@@ -19,6 +19,8 @@ namespace Brirobex.WebBlazor.Components.Incidents
         private IncidentModel? _originalIncident;
         private ConfirmationDialog? _confirmDiscardChangesDialogRef;
         private ConfirmationDialog? _confirmMoveIncidentDialogRef;
+        private ConfirmationDialog? _archivingIncidentDialogRef;
+        private ConfirmationDialog? _unarchivingIncidentDialogRef;
         private ConfirmationDialog? _updateToReviewingDialog;
         private ConfirmationDialog? _linkedTaskConfirmationDialogRef;
 

@@ -14,6 +14,7 @@ using Brirobex.WebBlazor.Components.Profile;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Extensions;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Incidents
 {

@@ -19,7 +19,6 @@ using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Enums.Incidents;
 using BriroBex.Portable.Common.EnumExtensions;
 using BriroBex.Portable.Common.Extensions;
-using BriroBex.Portable.Common.Types;
 using Portable.Dtos.Extensions;
 using Portable.Dtos.Incidents;
 using Portable.Dtos.User;

@@ -54,8 +54,8 @@ public class BasicCheckbox : ComponentBase
         builder.OpenComponent<MudCheckBox<bool>>(3);
         builder.AddComponentParameter(4, "Color", Color.Primary);
         builder.AddComponentParameter(5, "Dense", true);
-        builder.AddComponentParameter(6, "Checked", Checked);
-        builder.AddComponentParameter(7, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => Checked = value));
+        builder.AddComponentParameter(6, "Value", Checked);
+        builder.AddComponentParameter(7, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => Checked = value));
         builder.CloseComponent();
 
         builder.OpenElement(9, "div");

@@ -27,10 +27,10 @@ namespace Brirobex.WebBlazor.Components.Inputs
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudSwitch<T>>(0);
-            builder.AddComponentParameter(1, "Checked", Checked);
+            builder.AddComponentParameter(1, "Value", Checked);
             // The parent's callback is forwarded as is, so this wrapper keeps no state and Checked
             // changes only when the parent passes a new value back.
-            builder.AddComponentParameter(2, "CheckedChanged", EventCallback.Factory.Create<T>(this, CheckedChanged));
+            builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<T>(this, CheckedChanged));
             builder.AddComponentParameter(3, "Color", Color.Primary);
             builder.AddComponentParameter(4, "Class", "d-flex align-start");
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(content =>

@@ -7,7 +7,6 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Helpers;
 using Brirobex.WebBlazor.Components.Resources;
-using Portable.Dtos.Contacts;
 
 namespace Brirobex.WebBlazor.Components.Inputs;
 

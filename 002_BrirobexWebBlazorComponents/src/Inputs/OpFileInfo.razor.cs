@@ -15,6 +15,7 @@ using Brirobex.WebBlazor.Components.Models.Properties.Files;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Resources;
 using Microsoft.JSInterop;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Inputs
 {

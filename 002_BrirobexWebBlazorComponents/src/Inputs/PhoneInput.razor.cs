@@ -7,7 +7,6 @@ using Brirobex.WebBlazor.Components.Helpers;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.Services;
 using BriroBex.Portable.Common.Constants;
-using Brirobex.WebShared.Extensions;
 
 namespace Brirobex.WebBlazor.Components.Inputs
 {

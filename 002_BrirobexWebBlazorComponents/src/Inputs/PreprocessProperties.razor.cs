@@ -14,6 +14,7 @@ using Brirobex.WebBlazor.Components.Services;
 using BriroBex.Portable.Common.Constants;
 using System.IO;
 using Portable.Dtos;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Inputs
 {
@@ -98,8 +99,8 @@ namespace Brirobex.WebBlazor.Components.Inputs
                 __builder.AddMarkupContent(24, "\r\n                ");
                 __builder.OpenComponent<MudCheckBox<bool>>(25);
                 __builder.AddComponentParameter(26, "Label", "Is Public");
-                __builder.AddComponentParameter(27, "Checked", _preprocessModel.IsPublic);
-                __builder.AddComponentParameter(28, "CheckedChanged", EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _preprocessModel.IsPublic = __value, _preprocessModel.IsPublic)));
+                __builder.AddComponentParameter(27, "Value", _preprocessModel.IsPublic);
+                __builder.AddComponentParameter(28, "ValueChanged", EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _preprocessModel.IsPublic = __value, _preprocessModel.IsPublic)));
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(29, "\r\n                ");
                 __builder.OpenComponent<InputFile>(30);

@@ -8,20 +8,11 @@ using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
-using Brirobex.WebBlazor.Components.State;
-using Brirobex.WebBlazor.Components.State.AffordabilityCheck;
 using Brirobex.WebBlazor.Components.Text;
-using Brirobex.WebShared.Constants;
 using Brirobex.WebShared.Enums;
-using Portable.Dtos.Addresses;
-using Portable.Dtos.Autocomplete;
-using Portable.Dtos.Lookup;
 using Portable.Dtos.Properties;
-using Portable.Dtos.Valuation;
-using Portable.Dtos.Valuation.AddressDetails;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static Brirobex.WebBlazor.Components.Utils.Messages;
 
 namespace Brirobex.WebBlazor.Components.Inputs;
 

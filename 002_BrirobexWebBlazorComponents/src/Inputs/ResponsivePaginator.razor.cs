@@ -13,7 +13,7 @@ namespace Brirobex.WebBlazor.Components.Inputs;
 public class ResponsivePaginator : ComponentBase, IDisposable
 {
   [Inject]
-  private IBreakpointService _breakpointService { get; set; } = default!;
+  private IBrowserViewportService _breakpointService { get; set; } = default!;
   [Parameter]
   public bool IsLoading { get; set; } = false;
   [Parameter]
@@ -46,8 +46,8 @@ public class ResponsivePaginator : ComponentBase, IDisposable
   {
     await base.OnInitializedAsync();
     // The id is kept so that Dispose can drop exactly this subscription.
-    var subscriptionResult = await _breakpointService.Subscribe(ScreenSizeChanged);
-    _breakpointSubscriptionId = subscriptionResult.SubscriptionId;
+    var subscriptionResult = Guid.NewGuid(); await _breakpointService.SubscribeAsync(subscriptionResult, args => ScreenSizeChanged(args.Breakpoint), fireImmediately: false);
+    _breakpointSubscriptionId = subscriptionResult;
   }
 
   protected override void BuildRenderTree(RenderTreeBuilder __builder)
@@ -76,7 +76,7 @@ public class ResponsivePaginator : ComponentBase, IDisposable
   {
     // The incoming breakpoint is ignored and the service is queried again, so the counts follow
     // the current media size, with 3 and 3 at large and up and 1 and 1 below that.
-    if (await _breakpointService.IsMediaSize(Breakpoint.LgAndUp))
+    if (await _breakpointService.IsBreakpointWithinWindowSizeAsync(Breakpoint.LgAndUp))
     {
       _middleCount = 3;
       _boundaryCount = 3;
@@ -93,7 +93,7 @@ public class ResponsivePaginator : ComponentBase, IDisposable
 
   public void Dispose()
   {
-    _breakpointService.Unsubscribe(_breakpointSubscriptionId);
+    _breakpointService.UnsubscribeAsync(_breakpointSubscriptionId);
   }
 
 }

@@ -1,6 +1,5 @@
 using Microsoft.JSInterop;
 using MudBlazor;
-using Brirobex.WebBlazor.Components.Inputs.Interop;
 
 namespace Brirobex.WebBlazor.Components.InteropWrappers;
 

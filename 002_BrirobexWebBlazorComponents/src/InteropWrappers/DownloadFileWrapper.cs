@@ -2,6 +2,7 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using Portable.Dtos;
 using Portable.Dtos.Images;
+using Brirobex.WebBlazor.Components.Extensions;
 
 namespace Brirobex.WebBlazor.Components.InteropWrappers;
 

@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Maps;
 using GeoJSON.Net.Geometry;
 using Brirobex.WebBlazor.Components.InteropWrappers.Mapbox;
 using Brirobex.WebBlazor.Components.InteropWrappers.Mapbox.Layers;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.InteropWrappers
 {

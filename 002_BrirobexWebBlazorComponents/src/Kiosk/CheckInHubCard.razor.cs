@@ -12,6 +12,7 @@ using Brirobex.WebBlazor.Components.Text;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebShared.Enums;
+using Shadow = Brirobex.WebBlazor.Components.Enums.Shadow;
 
 #nullable enable
 

@@ -16,6 +16,7 @@ using Brirobex.WebBlazor.Components.Services;
 using System.ComponentModel.DataAnnotations;
 using Portable.Dtos.Kiosk;
 using Portable.Dtos;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Kiosk;
 

@@ -93,6 +93,18 @@ public partial class TabSelect<T> : ComponentBase
         return builder.Build();
     }
 
+    /// <summary>
+    /// The tab showing the selected item gets "is-active" on top of the variant's classes.
+    /// </summary>
+    private string GetTabClass(T item)
+    {
+        var builder = new CssBuilder("tab")
+            .AddClass(Variant.CssClass())
+            .AddClass("is-active", EqualityComparer<T>.Default.Equals(item, SelectedItem));
+
+        return builder.Build();
+    }
+
     #endregion
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder)

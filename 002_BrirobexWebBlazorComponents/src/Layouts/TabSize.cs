@@ -10,5 +10,6 @@ public enum TabSize
     [CssClass("tab-size-sm")]
     Sm,
     [CssClass("tab-size-md")]
-    Md
+    Md,
+    Large
 }

@@ -10,7 +10,6 @@ using Brirobex.WebBlazor.Components.InteropWrappers.Mapbox;
 using Brirobex.WebBlazor.Components.Maps;
 using Brirobex.WebBlazor.Components.Maps.Drawing;
 using Brirobex.WebBlazor.Components.Maps.Layers;
-using Brirobex.WebBlazor.Components.Models.Form.LocationsOfInterest;
 using Brirobex.WebBlazor.Components.Models.Properties.LocationsOfInterest;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services.Property;

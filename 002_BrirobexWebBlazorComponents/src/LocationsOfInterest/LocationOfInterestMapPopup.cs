@@ -1,6 +1,7 @@
 using Brirobex.WebBlazor.Components.Models.Properties.LocationsOfInterest;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Utils;
+using BriroBex.Portable.Common.EnumExtensions;
 
 namespace Brirobex.WebBlazor.Components.LocationsOfInterest
 {

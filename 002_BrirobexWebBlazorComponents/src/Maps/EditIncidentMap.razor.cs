@@ -10,6 +10,7 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Resources;
 using Portable.Dtos.Properties;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Maps
 {
@@ -54,7 +55,7 @@ namespace Brirobex.WebBlazor.Components.Maps
         public bool Readonly { get; set; }
 
         [Inject]
-        private IBreakpointService BreakpointService { get; set; } = null!;
+        private IBrowserViewportService BreakpointService { get; set; } = null!;
 
         /// <summary>
         /// Sequence numbers must stay fixed per call site for Blazor diffing. Renumbering shifts
@@ -159,15 +160,15 @@ namespace Brirobex.WebBlazor.Components.Maps
 
             // Subscribe before reading the current breakpoint so a change between the two calls is
             // not missed. The explicit call then sets the initial layout.
-            _breakpointSubscriptionId = (await BreakpointService.Subscribe(ScreenSizeChanged)).SubscriptionId;
-            var breakpoint = await BreakpointService.GetBreakpoint();
+            await BreakpointService.SubscribeAsync(_breakpointSubscriptionId = Guid.NewGuid(), args => ScreenSizeChanged(args.Breakpoint), fireImmediately: false);
+            var breakpoint = await BreakpointService.GetCurrentBreakpointAsync();
 
             ScreenSizeChanged(breakpoint);
         }
 
         public void Dispose()
         {
-            BreakpointService.Unsubscribe(_breakpointSubscriptionId);
+            BreakpointService.UnsubscribeAsync(_breakpointSubscriptionId);
         }
 
         /// <summary>
@@ -177,7 +178,7 @@ namespace Brirobex.WebBlazor.Components.Maps
         private async void ScreenSizeChanged(Breakpoint breakpoint)
         {
             var initialValue = _isScreenSizeSmall;
-            var isMediaSize = await this.BreakpointService.IsMediaSize(Breakpoint.MdAndUp);
+            var isMediaSize = await this.BreakpointService.IsBreakpointWithinWindowSizeAsync(Breakpoint.MdAndUp);
             // Anything below the Md breakpoint counts as small.
             _isScreenSizeSmall = !isMediaSize;
 

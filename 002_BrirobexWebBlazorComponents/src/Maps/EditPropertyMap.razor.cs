@@ -12,9 +12,9 @@ using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
-using Brirobex.WebBlazor.Shared;
 using Portable.Dtos;
 using Portable.Dtos.Properties;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Maps;
 
@@ -48,7 +48,7 @@ public class EditPropertyMap : ComponentBase, IDisposable
     [Inject]
     private ILinzService LinzService { get; set; }
     [Inject]
-    private IBreakpointService BreakpointService { get; set; }
+    private IBrowserViewportService BreakpointService { get; set; }
     
     private const double NzMinLat = -52;
     private const double NzMaxLat = -33;
@@ -175,8 +175,8 @@ public class EditPropertyMap : ComponentBase, IDisposable
     {
         await base.OnInitializedAsync();
 
-        _breakpointSubscriptionId = (await BreakpointService.Subscribe(ScreenSizeChanged)).SubscriptionId;
-        var breakpoint = await BreakpointService.GetBreakpoint();
+        await BreakpointService.SubscribeAsync(_breakpointSubscriptionId = Guid.NewGuid(), args => ScreenSizeChanged(args.Breakpoint), fireImmediately: false);
+        var breakpoint = await BreakpointService.GetCurrentBreakpointAsync();
         // Applies the current breakpoint at once, since the subscription only reports later
         // changes.
         ScreenSizeChanged(breakpoint);
@@ -185,7 +185,7 @@ public class EditPropertyMap : ComponentBase, IDisposable
     public void Dispose()
     {
         // Unsubscribing stops breakpoint callbacks from reaching a disposed component.
-        BreakpointService.Unsubscribe(_breakpointSubscriptionId);
+        BreakpointService.UnsubscribeAsync(_breakpointSubscriptionId);
     }
     
     private void ScreenSizeChanged(Breakpoint obj)
@@ -197,7 +197,7 @@ public class EditPropertyMap : ComponentBase, IDisposable
             var initialValue = _isScreenSizeSmall;
             // Small means below the medium breakpoint, which hides the help text and shrinks the
             // buttons.
-            _isScreenSizeSmall = !(await BreakpointService.IsMediaSize(Breakpoint.MdAndUp));
+            _isScreenSizeSmall = !(await BreakpointService.IsBreakpointWithinWindowSizeAsync(Breakpoint.MdAndUp));
             // Rendering only when the size class changes avoids re-renders on every breakpoint
             // event.
             if (initialValue != _isScreenSizeSmall)

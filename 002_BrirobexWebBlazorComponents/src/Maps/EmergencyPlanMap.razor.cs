@@ -224,10 +224,10 @@ public class EmergencyPlanMap : ComponentBase
             var propertyBounds = Property.GeoFence.Features.FirstOrDefault().GetBoundsFromFeature();
             var emergencyPlanBounds = _emergencyPlan.GetBounds();
 
-            var minX = Math.Min(propertyBounds.minX, emergencyPlanBounds.minX);
-            var maxX = Math.Max(propertyBounds.maxX, emergencyPlanBounds.maxX);
-            var minY = Math.Min(propertyBounds.minY, emergencyPlanBounds.minY);
-            var maxY = Math.Max(propertyBounds.maxY, emergencyPlanBounds.maxY);
+            var minX = Math.Min(propertyBounds.minX, emergencyPlanBounds.west);
+            var maxX = Math.Max(propertyBounds.maxX, emergencyPlanBounds.east);
+            var minY = Math.Min(propertyBounds.minY, emergencyPlanBounds.south);
+            var maxY = Math.Max(propertyBounds.maxY, emergencyPlanBounds.north);
 
             await _mapRef.SetMapCenterAndZoomToBounds((minX, minY, maxX, maxY));
         }

@@ -10,6 +10,8 @@ using MudBlazor;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.EnumExtensions;
 using Brirobex.WebShared.Enums;
+using Brirobex.WebBlazor.Components.Inputs.Select;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Maps;
 

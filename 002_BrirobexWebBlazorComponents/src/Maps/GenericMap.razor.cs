@@ -8,6 +8,7 @@ using BriroBex.Portable.Common.Utils;
 using Portable.Dtos;
 using Brirobex.WebBlazor.Components.Models.Maps;
 using Brirobex.WebBlazor.Components.Utils;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.Maps;
 

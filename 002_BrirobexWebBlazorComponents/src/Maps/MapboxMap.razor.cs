@@ -181,7 +181,7 @@ public class MapboxMap: ComponentBase, IMapboxMap, IAsyncDisposable
         _layerManagers[typeof(LineMapLayer)] = _mapboxLineLayerManager;
         _layerManagers[typeof(MarkerMapLayer)] = _mapboxMarkerLayerManager;
         
-        await _mapInterop.Init(_mapElement, Settings, 1, requestHeaders: null, enabled: Enabled);
+        await _mapInterop.Init(_mapElement, Settings, 1, enabled: Enabled);
     }
 
     private async Task SetLayers()

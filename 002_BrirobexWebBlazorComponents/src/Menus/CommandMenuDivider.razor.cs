@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Brirobex.WebBlazor.Components.Enums;
 using MudBlazor.Utilities;
+using Orientation = Brirobex.WebBlazor.Components.Enums.Orientation;
 
 
 namespace Brirobex.WebBlazor.Components.Menus;

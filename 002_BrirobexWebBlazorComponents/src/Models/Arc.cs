@@ -1,6 +1,7 @@
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos;
 using GeoJSON.Net.Geometry;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.Models;
 

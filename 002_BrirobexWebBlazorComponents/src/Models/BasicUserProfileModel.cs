@@ -1,6 +1,4 @@
-using Brirobex.WebBlazor.Components.Models.Profile;
 using Portable.Dtos.Images;
-using Portable.Dtos.Properties.Jobs;
 namespace Brirobex.WebBlazor.Components.Models;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Brirobex.WebBlazor.Components.Services.Api;
 using Portable.Dtos.Images;
 using BriroBex.Portable.Common.Enums;
 

@@ -1,4 +1,3 @@
-using Brirobex.WebBlazor.Components.Models.Profile;
 using Portable.Dtos.Images;
 namespace Brirobex.WebBlazor.Components.Models;
 

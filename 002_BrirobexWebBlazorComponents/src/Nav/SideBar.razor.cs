@@ -145,6 +145,8 @@ public partial class SideBar : ComponentBase, IBrowserViewportObserver, IAsyncDi
         __builder.CloseComponent();
         __builder.CloseElement();
     }
+    Guid IBrowserViewportObserver.Id { get; } = Guid.NewGuid();
+
     /// <summary>
     /// The viewport service may call this outside the renderer's synchronization context, so the
     /// re-render is marshalled through InvokeAsync.

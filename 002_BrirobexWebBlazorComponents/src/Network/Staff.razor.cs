@@ -11,7 +11,6 @@ using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
-using Brirobex.WebBlazor.Components.Layout;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Profile;
 using Brirobex.WebBlazor.Components.Resources;
@@ -323,7 +322,7 @@ namespace Brirobex.WebBlazor.Components.Network
                 builder.OpenElement(21, "div");
                 builder.AddAttribute(22, "class", "d-flex flex-column");
                 builder.AddAttribute(23, "style", "justify-content: center");
-                builder.OpenComponent<MudChip>(24);
+                builder.OpenComponent<MudChip<string>>(24);
                 builder.AddComponentParameter(25, "Variant", Variant.Outlined);
                 builder.AddComponentParameter(26, "Text", Resource.CompanyAdmin);
                 builder.AddComponentParameter(27, "Class", "special-role-chip ml-3");
@@ -336,7 +335,7 @@ namespace Brirobex.WebBlazor.Components.Network
                 builder.OpenElement(28, "div");
                 builder.AddAttribute(29, "class", "d-flex flex-column");
                 builder.AddAttribute(30, "style", "justify-content: center");
-                builder.OpenComponent<MudChip>(31);
+                builder.OpenComponent<MudChip<string>>(31);
                 builder.AddComponentParameter(32, "Variant", Variant.Outlined);
                 builder.AddComponentParameter(33, "Text", Resource.TeamLeader);
                 builder.AddComponentParameter(34, "Class", "special-role-chip ml-3");

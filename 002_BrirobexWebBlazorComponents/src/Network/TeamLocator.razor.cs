@@ -26,6 +26,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Teams;
 using Portable.Dtos.User;
+using Timer = System.Timers.Timer;
 
 namespace Brirobex.WebBlazor.Components.Network;
 
@@ -219,7 +220,7 @@ public class TeamLocator : ComponentBase, IDisposable
         await InitContentRefreshTimer();
         // The first fetch is not awaited, so OnInitializedAsync finishes with _loading still true
         // and the spinner stays up until the data arrives.
-        _ = FetchDashboard().FireForgetSafely();
+        FetchDashboard().FireForgetSafely();
     }
 
     private Task InitContentRefreshTimer()

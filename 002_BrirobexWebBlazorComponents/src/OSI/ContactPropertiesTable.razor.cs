@@ -1,14 +1,11 @@
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
 using BriroBex.Portable.Common.Extensions;
-using Brirobex.WebAssembly.Enums;
 using Brirobex.WebBlazor.Components.Badges;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Cards;
 using Brirobex.WebBlazor.Components.Menus;
-using Brirobex.WebBlazor.Components.Models.OSI;
 using Brirobex.WebBlazor.Components.Models.Users;
-using Brirobex.WebBlazor.Components.Options;
 using Brirobex.WebBlazor.Components.Resources;
 using Portable.Dtos.MonitoredProperties;
 

@@ -13,6 +13,7 @@ using Brirobex.WebBlazor.Components.Text;
 
 using Brirobex.WebShared.Enums;
 using BriroBex.Portable.Common.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.OSI;
 

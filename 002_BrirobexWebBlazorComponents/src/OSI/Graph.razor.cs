@@ -16,7 +16,7 @@ using Syncfusion.Blazor.Charts;
 
 namespace Brirobex.WebBlazor.Components.OSI;
 
-public partial class Graph
+public partial class Graph : ComponentBase
 {
 
 	/// <summary>

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 
 namespace Brirobex.WebBlazor.Components.OSI;
 
-public partial class GraphCard
+public partial class GraphCard : ComponentBase
 {
 	
 	protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)

@@ -171,6 +171,7 @@ public class InfoCard : ComponentBase
   public enum CountTypeEnum
   {
     Sum,
-    LastValue
+    LastValue,
+    Latest
   }
 }

@@ -7,8 +7,8 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using BriroBex.Portable.Common.Attributes;
 using BriroBex.Portable.Common.Extensions;
-using BriroBex.Portable.Dtos;
-using BriroBex.Portable.Dtos.Monitor;
+using Portable.Dtos;
+using Portable.Dtos.Monitor;
 using System.Collections;
 
 namespace Brirobex.WebBlazor.Components.OSI;

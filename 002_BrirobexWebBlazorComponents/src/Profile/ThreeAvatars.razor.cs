@@ -43,7 +43,7 @@ public class ThreeAvatars : ComponentBase
         group.OpenComponent<MudAvatar>(2);
         group.AddComponentParameter(3, "Class", avatarClass);
         group.AddComponentParameter(4, "Size", size);
-        group.AddComponentParameter(5, "Image", image);
+        group.AddAttribute(5, "ChildContent", (RenderFragment)(avatar => { avatar.OpenComponent<MudImage>(0); avatar.AddComponentParameter(1, "Src", image); avatar.CloseComponent(); }));
         group.CloseComponent();
         group.CloseElement();
         group.CloseRegion();

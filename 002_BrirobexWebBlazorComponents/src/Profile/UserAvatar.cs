@@ -85,7 +85,6 @@ namespace Brirobex.WebBlazor.Components.Profile
                     __builder.OpenComponent<global::MudBlazor.MudAvatar>(17);
                     __builder.AddComponentParameter(18, "class", (object)"avatar");
                     __builder.AddComponentParameter(19, "Size", (object)Size);
-                    __builder.AddComponentParameter(20, "Image", (object?)ImageUri);
                     __builder.AddComponentParameter(21, "style", (object?)Style);
                     __builder.AddAttribute(22, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                         // MudAvatar receives the Image regardless. Initials are added only when no
@@ -93,6 +92,12 @@ namespace Brirobex.WebBlazor.Components.Profile
                         if (string.IsNullOrWhiteSpace(ImageUri))
                         {
                             __builder2.AddContent(23, GetInitials());
+                        }
+                        else
+                        {
+                            __builder2.OpenComponent<global::MudBlazor.MudImage>(20);
+                            __builder2.AddComponentParameter(200, "Src", ImageUri);
+                            __builder2.CloseComponent();
                         }
                     }
                     ));
@@ -125,11 +130,16 @@ namespace Brirobex.WebBlazor.Components.Profile
                     __builder.AddComponentParameter(36, "style", (object?)Style);
                     __builder.AddComponentParameter(37, "Class", (object)"avatar");
                     __builder.AddComponentParameter(38, "Size", (object)Size);
-                    __builder.AddComponentParameter(39, "Image", (object?)ImageUri);
                     __builder.AddAttribute(40, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                         if (string.IsNullOrWhiteSpace(ImageUri))
                         {
                             __builder2.AddContent(41, GetInitials());
+                        }
+                        else
+                        {
+                            __builder2.OpenComponent<global::MudBlazor.MudImage>(39);
+                            __builder2.AddComponentParameter(390, "Src", ImageUri);
+                            __builder2.CloseComponent();
                         }
                     }
                     ));

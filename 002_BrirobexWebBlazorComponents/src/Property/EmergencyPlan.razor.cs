@@ -23,6 +23,7 @@ using BriroBex.Portable.Common.Extensions;
 using BriroBex.Portable.Common.Utils;
 using Portable.Dtos;
 using Portable.Dtos.Properties;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Property
 {

@@ -65,7 +65,7 @@ public partial class PropertyCardList : ComponentBase
     {
         foreach (var item in selectedCompanies)
         {
-            bool? operationPerformed = await PropertyService.SharePropertyWithCompany(_targetPropertyId, item.Id);
+            long? operationPerformed = await PropertyService.SharePropertyWithCompany(_targetPropertyId, item.Id);
             if (operationPerformed.HasValue)
             {
                 Snackbar.Add(

@@ -25,6 +25,7 @@ using Brirobex.WebBlazor.Components.Models.Properties;
 using Brirobex.WebBlazor.Components.Nav;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Property;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.Property;
 

@@ -16,6 +16,7 @@ using Brirobex.WebBlazor.Components.Services.Property;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Properties;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Risks;
 

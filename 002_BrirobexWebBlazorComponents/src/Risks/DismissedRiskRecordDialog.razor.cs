@@ -19,6 +19,7 @@ using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Images;
 using Portable.Dtos.Properties;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Risks;
 
@@ -45,7 +46,7 @@ public class DismissedRiskRecordDialog : ComponentBase
     /// Falls back to an empty path when no summary has been set.
     /// </summary>
     private string RiskImageSrc =>
-        _dismissedRiskSummaryModel != null ? ImagePath.GetRiskIconImagePath(_dismissedRiskSummaryModel.Type).imagePath : "";
+        _dismissedRiskSummaryModel != null ? ImagePath.GetRiskIconImagePath(_dismissedRiskSummaryModel.Type).Src : "";
 
     /// <summary>
     /// Fills Resource.ByOnAtFormat with the user name, the date as two-digit day, abbreviated month

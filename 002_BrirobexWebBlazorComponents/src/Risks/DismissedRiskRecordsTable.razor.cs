@@ -11,7 +11,6 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Tables;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
-using Portable.Dtos.Search.Companies;
 using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos.Enums.Risk;
 using Brirobex.WebBlazor.Components.Models.Risks;

@@ -22,7 +22,6 @@ using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Enums.Tasks;
 using BriroBex.Portable.Common.Extensions;
 using Brirobex.WebShared.Enums;
-using BriroBex.Portable.Common.Utilities;
 using Brirobex.WebBlazor.Components.Dialogs;
 using FieldIdentifier = Microsoft.AspNetCore.Components.Forms.FieldIdentifier;
 
@@ -166,7 +165,7 @@ public partial class EditRiskForm
         if (FormHasChanges && _riskFormRef.IsValid)
         {
             //confirm unsaved changes popup
-            var confirmation = await _confirmUnsavedDialogRef.Show(subHeading: string.Format(Resource.ConvertToTaskConfirmUnsavedDialogSubHeading), saveChangesLabel: string.Format(Resource.SaveAndConvert));
+            var confirmation = await _confirmUnsavedDialogRef.Show(subheading: string.Format(Resource.ConvertToTaskConfirmUnsavedDialogSubHeading), yesActionText: string.Format(Resource.SaveAndConvert));
 
             // Any answer other than Yes stays on the form without saving or navigating.
             if (confirmation != ConfirmationDialog.DialogResult.Yes)

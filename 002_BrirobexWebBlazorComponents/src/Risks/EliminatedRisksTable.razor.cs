@@ -150,7 +150,7 @@ public class EliminatedRisksTable : ComponentBase
         // call is awaited.
         await InvokeAsync(StateHasChanged);
         var skip = (_currentPage - 1) * _pageSize;
-        var result = await PropertyRiskService.GetRisks(PropertyId, skip, _pageSize, RiskMitigationState.Eliminated);
+        var result = await PropertyRiskService.GetRisks(PropertyId, skip, _pageSize, new[] { RiskMitigationState.Eliminated });
         _currentPageRisks = result.Risks;
         _riskCount = result.RiskCount;
         _loading = false;

@@ -10,7 +10,6 @@ using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.Inputs.Uploads;
 using Brirobex.WebBlazor.Components.Models.Properties.Files;
-using Brirobex.WebBlazor.Components.Models.Properties.Images;
 using Brirobex.WebBlazor.Components.Models.Properties.Risks;
 using Brirobex.WebBlazor.Components.Resources;
 using BriroBex.Portable.Common;

@@ -13,7 +13,6 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
-using Brirobex.WebShared.Extensions;
 using Portable.Dtos.Properties;
 
 namespace Brirobex.WebBlazor.Components.Risks;
@@ -305,7 +304,7 @@ public class FormSectionRiskLocation : ComponentBase
         
         // Puts back the location copied when the editor opened, discarding any changes made on the
         // map.
-        Risk.Location = _oldLocation;
+        Risk.Location = _oldLocation ?? new RiskLocationModel();
         // Same empty-then-refill render as after saving, so the preview redraws the restored
         // location instead of the edited one.
         _risks = new List<BaseRiskModel>();

@@ -16,6 +16,7 @@ using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Portable.Dtos;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Risk;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 
 namespace Brirobex.WebBlazor.Components.Risks;

@@ -119,15 +119,15 @@ public class RiskList : ComponentBase
         builder.OpenComponent<MudSwitch<bool>>(16);
         builder.AddComponentParameter(17, "Label", Resource.ShowRisks);
         builder.AddComponentParameter(18, "Color", Color.Primary);
-        builder.AddComponentParameter(19, "Checked", ShowRisks);
-        builder.AddComponentParameter(20, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => ShowRisks = value));
+        builder.AddComponentParameter(19, "Value", ShowRisks);
+        builder.AddComponentParameter(20, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => ShowRisks = value));
         builder.CloseComponent();
 
         builder.OpenComponent<MudSwitch<bool>>(22);
         builder.AddComponentParameter(23, "Label", Resource.ShowReportedRisks);
         builder.AddComponentParameter(24, "Color", Color.Primary);
-        builder.AddComponentParameter(25, "Checked", ShowRiskReports);
-        builder.AddComponentParameter(26, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => ShowRiskReports = value));
+        builder.AddComponentParameter(25, "Value", ShowRiskReports);
+        builder.AddComponentParameter(26, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => ShowRiskReports = value));
         builder.CloseComponent();
 
         builder.CloseElement();

@@ -19,7 +19,6 @@ using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Maps;
 using Brirobex.WebBlazor.Components.Models.Properties.Risks;
 using Brirobex.WebBlazor.Components.Resources;
-using Brirobex.WebBlazor.Components.Resources.Sharing;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Property;
 using Brirobex.WebBlazor.Components.Shared;
@@ -190,7 +189,7 @@ public partial class RiskPageContent
         // Only unmitigated, planned and mitigated risks are loaded; removed ones are left out.
         // Reports are added before risks, so they come first in the list.
         _riskDtos = await PropertyRiskService.GetRisks(PropertyId,
-            riskStates: new[]
+            status: new[]
                 { RiskMitigationState.Unmitigated, RiskMitigationState.MitigationPlanned, RiskMitigationState.Mitigated });
         _riskReportDtos = await PropertyRiskService.GetRiskReports(PropertyId);
         _allRisks.AddRange(_riskReportDtos.RiskReports.Select(r => r.ToModel()));

@@ -10,6 +10,7 @@ using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.Models.Properties;
 using Brirobex.WebBlazor.Components.Models.Risks;
 using Brirobex.WebBlazor.Components.Resources;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Risks;
 

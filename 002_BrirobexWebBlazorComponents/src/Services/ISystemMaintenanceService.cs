@@ -1,4 +1,3 @@
-using BriroBex.Portable.Common.Models.Translations;
 using Portable.Dtos;
 using Portable.Dtos.BulkUpload;
 using Portable.Dtos.Companies;

@@ -1,13 +1,23 @@
+using Microsoft.Extensions.Configuration;
 using Portable.Dtos.Enums;
 
 namespace Brirobex.WebBlazor.Components.Services;
 
-/// <summary>
-/// Only EnvironmentServerNumber has a setter; every other property is get-only with no initializer
-/// here, so each stays at its default.
-/// </summary>
 public class Settings : ISettings
 {
+    public Settings(IConfiguration configuration)
+    {
+        EnvironmentServerNumber = configuration.GetValue<string>(nameof(EnvironmentServerNumber));
+        RecaptchaSiteKey = configuration.GetValue<string>(nameof(RecaptchaSiteKey));
+        StorePathIos = configuration.GetValue<string>(nameof(StorePathIos));
+        StorePathAndroid = configuration.GetValue<string>(nameof(StorePathAndroid));
+        SegmentWriteKey = configuration.GetValue<string>(nameof(SegmentWriteKey));
+        MapBoxToken = configuration.GetValue<string>(nameof(MapBoxToken));
+        Environment = configuration.GetValue<EnvironmentType>(nameof(Environment));
+        IsSysAdminBulkUserDeleteEnabled = configuration.GetValue<bool>(nameof(IsSysAdminBulkUserDeleteEnabled));
+        IpInfoKey = configuration.GetValue<string>(nameof(IpInfoKey));
+    }
+
     public string EnvironmentServerNumber { get; set; }
     public string RecaptchaSiteKey { get; }
     public string StorePathIos { get; }

@@ -12,6 +12,7 @@ using Brirobex.WebBlazor.Components.Services.Property;
 using Microsoft.AspNetCore.Components.Web;
 using Portable.Dtos.Account;
 using System.Collections.Generic;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Setup;
 

@@ -10,7 +10,7 @@ using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Text;
 using Portable.Dtos.Companies;
 using Portable.Dtos.FarmContent;
-using static LinkSuggestedProperty;
+using static Brirobex.WebBlazor.Components.Setup.LinkSuggestedProperty;
 using FontColor = Brirobex.WebShared.Enums.FontColor;
 using PropertyTypesSelector = Brirobex.WebBlazor.Components.Property.PropertyTypes;
 

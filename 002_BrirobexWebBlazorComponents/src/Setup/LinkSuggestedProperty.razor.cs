@@ -24,6 +24,8 @@ using Portable.Dtos.FarmContent;
 using Portable.Dtos.MonitoredProperties;
 using Portable.Dtos.Properties;
 using Serilog;
+using Brirobex.WebBlazor.Components.Inputs.Select;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Setup;
 

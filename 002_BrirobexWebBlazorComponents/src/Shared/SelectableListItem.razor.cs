@@ -2,7 +2,7 @@ using MudBlazor;
 
 namespace Brirobex.WebBlazor.Components.Shared;
 
-public partial class SelectableListItem : MudListItem
+public partial class SelectableListItem : MudListItem<object>
 {
     
 }

@@ -1,5 +1,4 @@
 using Brirobex.WebBlazor.Components.Services;
-using Brirobex.WebBlazor.Components.Services.HttpClients;
 
 namespace Brirobex.WebBlazor.Components.SystemMaintenance;
 

@@ -133,8 +133,8 @@ public class CompanyFeaturesDialog : ComponentBase
         builder.OpenComponent<MudSwitch<bool>>(0);
         builder.AddAttribute(1, "Label", label);
         builder.AddAttribute(2, "Color", Color.Primary);
-        builder.AddAttribute(3, "Checked", value);
-        builder.AddAttribute(4, "CheckedChanged", EventCallback.Factory.Create<bool>(this, setValue));
+        builder.AddAttribute(3, "Value", value);
+        builder.AddAttribute(4, "ValueChanged", EventCallback.Factory.Create<bool>(this, setValue));
         builder.CloseComponent();
         builder.CloseRegion();
     }

@@ -125,8 +125,8 @@ public class JobsList : ComponentBase
             {
                 cell.OpenComponent<MudCheckBox<bool>>(42);
                 cell.AddAttribute(43, "Color", Color.Primary);
-                cell.AddAttribute(44, "Checked", context.IsHighRisk);
-                cell.AddAttribute(45, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => context.IsHighRisk = value));
+                cell.AddAttribute(44, "Value", context.IsHighRisk);
+                cell.AddAttribute(45, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => context.IsHighRisk = value));
                 cell.CloseComponent();
             }));
             row.CloseComponent();
@@ -138,8 +138,8 @@ public class JobsList : ComponentBase
                 cell.OpenComponent<MudCheckBox<bool>>(49);
                 cell.AddAttribute(50, "Color", Color.Error);
                 // Ticking here only marks the row; it is removed when the list is next sent.
-                cell.AddAttribute(51, "Checked", context.IsMarkedForDeletion);
-                cell.AddAttribute(52, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => context.IsMarkedForDeletion = value));
+                cell.AddAttribute(51, "Value", context.IsMarkedForDeletion);
+                cell.AddAttribute(52, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => context.IsMarkedForDeletion = value));
                 cell.CloseComponent();
             }));
             row.CloseComponent();
@@ -173,8 +173,8 @@ public class JobsList : ComponentBase
         builder.OpenComponent<MudCheckBox<bool>>(69);
         builder.AddAttribute(70, "Label", "High Risk");
         builder.AddAttribute(71, "Color", Color.Primary);
-        builder.AddAttribute(72, "Checked", _newJob.IsHighRisk);
-        builder.AddAttribute(73, "CheckedChanged", EventCallback.Factory.Create<bool>(this, value => _newJob.IsHighRisk = value));
+        builder.AddAttribute(72, "Value", _newJob.IsHighRisk);
+        builder.AddAttribute(73, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => _newJob.IsHighRisk = value));
         builder.CloseComponent();
 
         builder.OpenComponent<BrirobexButton>(74);

@@ -156,10 +156,10 @@ public class MergeCompaniesDialog : ComponentBase
             body.OpenElement(19, "div");
             foreach (CompanyDetailsForSystemDto company in _selectedCompanies)
             {
-                body.OpenComponent<MudChip>(20);
+                body.OpenComponent<MudChip<string>>(20);
                 // Removing a chip changes the set, and the button below is disabled when the set
                 // becomes empty.
-                body.AddAttribute(21, "OnClose", EventCallback.Factory.Create<MudChip>(this, () => { _selectedCompanies.Remove(company); }));
+                body.AddAttribute(21, "OnClose", EventCallback.Factory.Create<MudChip<string>>(this, () => { _selectedCompanies.Remove(company); }));
                 body.AddAttribute(22, "ChildContent", (RenderFragment)(chip => chip.AddContent(23, DisplayString(company))));
                 body.CloseComponent();
             }

@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos.Subscription.Trials;
 using Portable.Dtos.SystemMaintenance;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.SystemMaintenance;
 

@@ -4,7 +4,7 @@ using MudBlazor;
 
 namespace Brirobex.WebBlazor.Components.Tables;
 
-public partial class BrirobexTablePager
+public partial class BrirobexTablePager : ComponentBase
 {
     [CascadingParameter]
     public TableContext Context { get; set; }
@@ -44,7 +44,7 @@ public partial class BrirobexTablePager
 
         builder.OpenComponent<MudPagination>(0);
         builder.AddComponentParameter(1, "Class", "gap-0 " + PaginationClass);
-        builder.AddComponentParameter(2, "DisableElevation", true);
+        builder.AddComponentParameter(2, "DropShadow", false);
         builder.AddComponentParameter(3, "Disabled", Table.Loading || PagerDisabled);
         builder.AddComponentParameter(4, "Size", PaginationStyleSecondary ? Size.Small : Size.Large);
         builder.AddComponentParameter(5, "Count", PageCount.Value);

@@ -136,7 +136,7 @@ public partial class StandardTable<T> : ComponentBase
     /// Handed to MudTable only when GetServerData is set, so the null-forgiving call cannot hit
     /// null. The page index is zero-based: page 2 with PageSize 25 skips 50 rows and takes 25.
     /// </summary>
-    private async Task<TableData<T>> GetTableData(TableState tableState)
+    private async Task<TableData<T>> GetTableData(TableState tableState, CancellationToken cancellationToken)
     {
         var skip = tableState.Page * PageSize;
         // Uses this component's PageSize rather than tableState.PageSize, so the rows-per-page

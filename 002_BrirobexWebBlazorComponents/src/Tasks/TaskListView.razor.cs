@@ -33,6 +33,7 @@ using UserInfoDto = Portable.Dtos.User.UserInfoDto;
 using UserProfileDto = Portable.Dtos.User.UserProfileDto;
 using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 using BriroBex.Portable.Common.Constants;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Tasks;
 
@@ -81,7 +82,7 @@ public class TaskListView : ComponentBase
 
         // resetCache: false allows a cached user to be returned. _user stays null until this
         // completes, and the paywall and template actions read it.
-        _user = await UserService.GetLoggedInUserAsync(resetCache: false);
+        _user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
         _filterOptions = await TaskService.GetTasksFilterOptions();
 
         var templates = await TaskTemplatesService.GetTaskTemplates();

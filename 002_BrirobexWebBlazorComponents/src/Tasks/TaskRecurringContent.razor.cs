@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Brirobex.WebBlazor.Components.Inputs;
-using Brirobex.WebBlazor.Components.Inputs.Radio;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.Models.Tasks;
 using Brirobex.WebBlazor.Components.Text;

@@ -3,6 +3,7 @@ using BriroBex.Portable.Common.Enums.Tasks;
 using BriroBex.Portable.Common.EnumExtensions;
 using Brirobex.WebBlazor.Components.Badges;
 using Brirobex.WebBlazor.Components.Chips;
+using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
 namespace Brirobex.WebBlazor.Components.Tasks
 {

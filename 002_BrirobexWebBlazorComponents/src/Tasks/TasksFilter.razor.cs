@@ -77,11 +77,11 @@ public partial class TasksFilter : ComponentBase
             case TasksDueDateFilter.OnOrBefore:
                 // The hidden picker supplies the upper bound; its DateChanged handler notifies the
                 // parent. MinValue leaves the lower end open.
-                _dueBeforePicker.Open();
+                _dueBeforePicker.OpenAsync();
                 Filter.DueAfter = DateTime.MinValue;
                 return;
             case TasksDueDateFilter.OnOrAfter:
-                _dueAfterPicker.Open();
+                _dueAfterPicker.OpenAsync();
                 // MaxValue leaves the upper end open; the dropdown template treats MaxValue as "no
                 // before date".
                 Filter.DueBefore = DateTime.MaxValue;

@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Models.Checklists;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebShared.Enums;
 using System.Threading.Tasks;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Tasks;
 /// <summary>

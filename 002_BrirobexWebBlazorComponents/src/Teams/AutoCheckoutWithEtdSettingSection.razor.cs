@@ -49,8 +49,8 @@ public class AutoCheckoutWithEtdSettingSection : ComponentBase
             builder.AddAttribute(5, CssScope);
 
             builder.OpenComponent<MudCheckBox<bool>>(6);
-            builder.AddComponentParameter(7, "Checked", _isEnabled);
-            builder.AddComponentParameter(8, "CheckedChanged",
+            builder.AddComponentParameter(7, "Value", _isEnabled);
+            builder.AddComponentParameter(8, "ValueChanged",
                 EventCallback.Factory.Create<bool>(this, async (bool value) => await CheckedChanged(value)));
             builder.AddComponentParameter(9, "Color", Color.Primary);
             builder.CloseComponent();

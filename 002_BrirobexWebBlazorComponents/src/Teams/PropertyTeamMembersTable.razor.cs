@@ -217,7 +217,7 @@ public class PropertyTeamMembersTable : ComponentBase
     private static void RenderRoleChip(RenderTreeBuilder builder, int sequence, string text, string style)
     {
         builder.OpenRegion(sequence);
-        builder.OpenComponent<MudChip>(0);
+        builder.OpenComponent<MudChip<string>>(0);
         builder.AddComponentParameter(1, "Variant", Variant.Outlined);
         builder.AddComponentParameter(2, "Text", text);
         builder.AddComponentParameter(3, "Class", "special-role-chip");

@@ -331,14 +331,14 @@ public class TeamLocatorDashboard : ComponentBase
                 // visit, or whose visit has ended, shows neither chip.
                 if (HasArrived(context))
                 {
-                    __builder3.OpenComponent<global::MudBlazor.MudChip>(147);
+                    __builder3.OpenComponent<global::MudBlazor.MudChip<string>>(147);
                     __builder3.AddComponentParameter(148, "Text", "Arrived");
                     __builder3.AddComponentParameter(149, "Class", "arrival-chip arrived");
                     __builder3.CloseComponent();
                 }
                 if (HasCheckedIn(context))
                 {
-                    __builder3.OpenComponent<global::MudBlazor.MudChip>(150);
+                    __builder3.OpenComponent<global::MudBlazor.MudChip<string>>(150);
                     __builder3.AddComponentParameter(151, "Text", "Checked In");
                     __builder3.AddComponentParameter(152, "Class", "arrival-chip checked-in");
                     __builder3.CloseComponent();
@@ -474,7 +474,7 @@ public class TeamLocatorDashboard : ComponentBase
                 __builder2.OpenComponent<Brirobex.WebBlazor.Components.Shared.TableCell>(214);
                 __builder2.AddAttribute(215, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                 {
-                    __builder3.OpenComponent<Brirobex.WebBlazor.Components.Teams.VisitDurationCell>(216);
+                    __builder3.OpenComponent<Brirobex.WebBlazor.Components.Cells.VisitDurationCell>(216);
                     __builder3.AddComponentParameter(217, "DurationDto", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Portable.Dtos.Teams.TeamMemberVisitDto>(context.CurrentVisit));
                     __builder3.CloseComponent();
                 }
@@ -719,7 +719,7 @@ public class TeamLocatorDashboard : ComponentBase
                         __builder3.OpenComponent<Brirobex.WebBlazor.Components.Shared.TableCell>(334);
                         __builder3.AddAttribute(335, "ChildContent", (RenderFragment)((__builder4) =>
                         {
-                            __builder4.OpenComponent<Brirobex.WebBlazor.Components.Teams.VisitDurationCell>(336);
+                            __builder4.OpenComponent<Brirobex.WebBlazor.Components.Cells.VisitDurationCell>(336);
                             __builder4.AddComponentParameter(337, "DurationDto", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Portable.Dtos.Teams.TeamMemberVisitDto>(history));
                             __builder4.CloseComponent();
                         }

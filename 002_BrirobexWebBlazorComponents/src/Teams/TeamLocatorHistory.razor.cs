@@ -10,6 +10,7 @@ using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Extensions;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Teams;
+using Brirobex.WebBlazor.Components.Cells;
 
 namespace Brirobex.WebBlazor.Components.Teams
 {

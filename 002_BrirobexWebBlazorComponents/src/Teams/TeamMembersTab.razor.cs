@@ -3,10 +3,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Dialogs;
-using Brirobex.WebBlazor.Components.Berths;
 using Brirobex.WebBlazor.Components.Profile;
 using Brirobex.WebBlazor.Components.Resources;
-using Brirobex.WebBlazor.Components.Services.Berths;
 using Brirobex.WebBlazor.Components.Services.Teams;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Tables;
@@ -18,6 +16,7 @@ using Portable.Dtos.Teams;
 using static MudBlazor.Colors;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Buttons;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Teams
 {
@@ -299,7 +298,7 @@ namespace Brirobex.WebBlazor.Components.Teams
                     // then, admin first.
                     if (member.IsCompanyAdmin)
                     {
-                        cell.OpenComponent<MudChip>(112);
+                        cell.OpenComponent<MudChip<string>>(112);
                         cell.AddComponentParameter(113, "Variant", Variant.Outlined);
                         // pointer-events: none makes the chip a badge only; it takes no clicks or
                         // hover.
@@ -309,7 +308,7 @@ namespace Brirobex.WebBlazor.Components.Teams
                     }
                     if (member.IsTeamLeader)
                     {
-                        cell.OpenComponent<MudChip>(117);
+                        cell.OpenComponent<MudChip<string>>(117);
                         cell.AddComponentParameter(118, "Variant", Variant.Outlined);
                         cell.AddComponentParameter(119, "Style", "border-color: #ffc107; border-width: 4px; font-weight: 420; pointer-events: none; border-radius: 12px");
                         cell.AddAttribute(120, "ChildContent", (RenderFragment)(text => text.AddContent(121, Resource.TeamLeader)));

@@ -17,6 +17,7 @@ using Brirobex.WebShared.Enums;
 using BriroBex.Portable.Common.Extensions;
 using Portable.Dtos.Documents;
 using Serilog;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Visitors;
 
@@ -33,7 +34,7 @@ public class VisitorsPageContent : ComponentBase, IAsyncDisposable
     private bool _revertDialogVisible;
     
     [Inject]
-    private IBreakpointService BreakpointService { get; set; } = null!;
+    private IBrowserViewportService BreakpointService { get; set; } = null!;
     
     [Inject]
     private IVisitorService VisitorService { get; set; } = null!;

@@ -22,7 +22,7 @@ using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebBlazor.Components.Buttons;
 using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
-namespace Brirobex.WebBlazor.Client.Components.Tabs.MyProfileTabs;
+namespace Brirobex.WebBlazor.Client.Pages.Account;
 
 /// <summary>
 /// Password change tab; a confirmation dialog guards Cancel so typed passwords are not discarded

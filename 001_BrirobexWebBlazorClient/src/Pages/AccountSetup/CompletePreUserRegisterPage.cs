@@ -276,7 +276,7 @@ public class CompletePreUserRegisterPage : ComponentBase
 
         // A signed-in user cannot use an invite link. The page sends them home, and _loading stays
         // true on this path.
-        var user = await UserService.GetLoggedInUserAsync(force: false);
+        var user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
 
         if (user != null)
         {

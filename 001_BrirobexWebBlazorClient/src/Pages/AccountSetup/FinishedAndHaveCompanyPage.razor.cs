@@ -33,7 +33,7 @@ namespace Brirobex.WebBlazor.Client.Pages.AccountSetup
             // Marks the setup flow as finished as soon as this page opens, before the user is
             // loaded.
             RegistrationState.CompletedStep = AccountSetupCompletedStep.Finished;
-            var user = await UserService.GetLoggedInUserAsync(verify: false);
+            var user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
             IsCompanyAdmin = user.IsCompanyAdmin;
 
             // With no active company, CompanyId stays 0.

@@ -297,7 +297,7 @@ public class LinkSuggestedPropertiesPage : ComponentBase
     {
         // The user is refetched here rather than reused from InitializeData. That way the
         // monitoring-request check uses current data.
-        _user = await UserService.GetLoggedInUserAsync(forceRefetch: true);
+        _user = await UserService.GetLoggedInUserAsync(forceRefresh: true);
 
         if (SuggestedPropertyService.LinkedPropertyModels.Count < 1)
         {

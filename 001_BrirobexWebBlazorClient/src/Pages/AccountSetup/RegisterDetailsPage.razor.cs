@@ -224,7 +224,7 @@ public class RegisterDetailsPage : ComponentBase
             // The cached user is refreshed before the flow is reset and the next step is chosen,
             // so both see the newly logged-in account.
             await UserService.RefreshCachedUser();
-            AccountSetupFlowService.ResetFlow(response.Content.UserId.Value);
+            AccountSetupFlowService.ResetFlow(response.Content.UserId.Value, null, null);
             await AccountSetupFlowService.NavigateToNextUrl();
         }
         else

@@ -64,7 +64,7 @@ namespace Brirobex.WebBlazor.Client.Pages.AccountSetup
         {
             await base.OnInitializedAsync();
 
-            var user = await UserService.GetLoggedInUserAsync(verify: false);
+            var user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
             if (user is not null)
             {
                 NavigationManager.NavigateToHome();

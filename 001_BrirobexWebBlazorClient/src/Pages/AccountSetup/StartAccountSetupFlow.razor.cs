@@ -82,7 +82,7 @@ namespace Brirobex.WebBlazor.Client.Pages.AccountSetup
             switch (referral)
             {
                 case UserRegistrationReferral.OSISiteInvite:
-                    user = await UserService.GetLoggedInUserAsync(verify: false);
+                    user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
                     // The company switch needs both a referral company and a logged-in user;
                     // otherwise only the tracking event is sent.
                     if (ReferralCompanyId is not null && user is not null)

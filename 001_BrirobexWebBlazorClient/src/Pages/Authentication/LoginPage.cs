@@ -346,7 +346,7 @@ public class LoginPage : ComponentBase
                 return Login();
         }
 
-        return Task.CompletedTask;
+        return System.Threading.Tasks.Task.CompletedTask;
     }
 
     private async Task Login()

@@ -13,8 +13,6 @@ using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Kiosk;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Templates;
-using Portable.Dtos.Kiosk.CheckOut;
-using Portable.Dtos.Kiosk.CheckOut.Request;
 using Serilog;
 
 namespace Brirobex.WebBlazor.Client.Pages.CheckInLink;

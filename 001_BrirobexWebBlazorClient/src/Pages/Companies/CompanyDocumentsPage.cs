@@ -13,6 +13,7 @@ using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Companies;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using MudBlazor;
 
 namespace Brirobex.WebBlazor.Client.Pages.Companies;

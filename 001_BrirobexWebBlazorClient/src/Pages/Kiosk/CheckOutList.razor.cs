@@ -16,7 +16,6 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services.Kiosk;
 using Brirobex.WebBlazor.Components.Templates;
 using Brirobex.WebBlazor.Components.Text;
-using Brirobex.WebShared.Dependency;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos;
 

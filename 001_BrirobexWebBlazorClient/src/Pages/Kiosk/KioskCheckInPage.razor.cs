@@ -28,7 +28,6 @@ using Portable.Dtos.FarmContent;
 using Portable.Dtos.Kiosk;
 using Portable.Dtos.Risk;
 using Portable.Dtos.Users;
-using static Brirobex.WebBlazor.Components.Constants.BrowserStorageKeys;
 
 
 namespace Brirobex.WebBlazor.Client.Pages.Kiosk;

@@ -116,7 +116,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Kiosk
                 builder.OpenComponent<MudCarousel<object>>(59);
                 builder.AddComponentParameter(60, "Class", "h100 w100 d-none d-md-block");
                 builder.AddComponentParameter(61, "ShowArrows", false);
-                builder.AddComponentParameter(62, "ShowDelimiters", false);
+                builder.AddComponentParameter(62, "ShowBullets", false);
                 builder.AddComponentParameter(63, "AutoCycle", false);
                 // The carousel and RiskIndex are kept in step in both directions. Next and Back
                 // move the carousel, and its SelectedIndexChanged updates RiskIndex, which updates

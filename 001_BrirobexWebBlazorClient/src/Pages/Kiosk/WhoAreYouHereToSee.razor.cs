@@ -14,10 +14,8 @@ using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services.Kiosk;
-using Brirobex.WebBlazor.Components.Services.Kiosk.Validations;
 using Brirobex.WebBlazor.Components.Templates;
 using Brirobex.WebBlazor.Components.Text;
-using Brirobex.WebShared.Dependency;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos;
 

@@ -9,7 +9,6 @@ using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Layouts;
-using Brirobex.WebBlazor.Components.Links;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Text;

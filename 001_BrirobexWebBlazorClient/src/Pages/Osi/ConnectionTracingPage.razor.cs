@@ -162,7 +162,7 @@ public class ConnectionTracingPage : ComponentBase
         SetInsightsData();
         // Not awaited, so the table reload runs after this handler returns. It needs the table
         // reference to be captured already.
-        InvokeAsync(() => _connectionTracingTable!.ForceDataReload(fromButton: false, overrideRelevantMovements: data));
+        InvokeAsync(() => _connectionTracingTable!.ForceDataReload(parametersChanged: false, traceModel: data));
     }
     
     private void SetInsightsData()

@@ -19,7 +19,7 @@ using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Client.Pages.Osi
 {
-    public partial class InvitePage
+    public partial class InvitePage : ComponentBase
     {
         /// <summary>
         /// Builds the page by hand. Sequence numbers must stay fixed for each place in the code and
@@ -458,7 +458,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                         (_table!.GetFilteredItemsCount() + _table.RowsPerPage - 1) / _table.RowsPerPage);
                     pager.AddComponentParameter(306, "Disabled", _loading);
                     pager.AddComponentParameter(307, "Class", "pa-4");
-                    pager.AddComponentParameter(308, "DisableElevation", true);
+                    pager.AddComponentParameter(308, "DropShadow", false);
                     pager.CloseComponent();
                     pager.CloseElement();
                 }));

@@ -152,7 +152,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
         private async Task LoadTableData()
         {
-            _properties = await PropertiesService.GetMonitoredOrSuggestedProperties(_companyId, withAddresses: true);
+            _properties = await PropertiesService.GetMonitoredOrSuggestedProperties(_companyId, forceRefresh: true);
             var contactDtos = await PropertiesService.GetInviteRecipients(_companyId);
 
             _contacts = GetContactModelsFromDtos(contactDtos, _properties);

@@ -8,7 +8,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Brirobex.WebBlazor.Components.Images;
 using Brirobex.WebBlazor.Components.OSI;
 using Brirobex.WebBlazor.Components.OSI.Dashboard;
-using Brirobex.WebBlazor.Components.OSI.Graph;
+using static Brirobex.WebBlazor.Components.OSI.Graph;
 using Brirobex.WebBlazor.Components.Shared;
 
 namespace Brirobex.WebBlazor.Client.Pages.Osi;

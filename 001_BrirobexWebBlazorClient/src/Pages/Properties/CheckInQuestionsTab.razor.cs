@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.CheckInQuestions;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Models.Properties.Questions;

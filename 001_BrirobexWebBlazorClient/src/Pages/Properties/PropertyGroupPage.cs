@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using Brirobex.WebBlazor.Components.Company;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Menus;

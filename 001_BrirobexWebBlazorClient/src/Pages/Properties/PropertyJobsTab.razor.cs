@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Jobs;
-using Brirobex.WebBlazor.Components.Models.Properties.Jobs;
 using Brirobex.WebBlazor.Components.Property;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;

@@ -5,6 +5,7 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.LocationsOfInterest;
 using Brirobex.WebBlazor.Components.Maps;

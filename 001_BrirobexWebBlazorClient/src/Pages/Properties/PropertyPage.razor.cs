@@ -277,7 +277,7 @@ public class PropertyPage : ComponentBase, IDisposable
             builder.OpenComponent<MudMenuItem>(0);
             // Menu items open a tab on touch. The nested HeaderBarTab handles clicks through
             // TabClicked.
-            builder.AddComponentParameter(1, "OnTouch", EventCallback.Factory.Create<TouchEventArgs>(this, () => NavigateToTab(tab)));
+            builder.AddComponentParameter(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => NavigateToTab(tab)));
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(itemBuilder =>
             {
                 itemBuilder.OpenComponent<HeaderBarTab>(3);

@@ -401,7 +401,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Property
             var user = await UserService.GetLoggedInUserAsync();
             // The setup flow is restarted for the current user, and the entry point is flagged
             // after that, before moving to its next page.
-            AccountSetupFlowService.ResetFlow(user.UserId);
+            AccountSetupFlowService.ResetFlow(user.UserId, null, null);
             AccountSetupFlowService.IsFromSuggestedPropertiesBanner = true;
             await AccountSetupFlowService.NavigateToNextUrl();
         }

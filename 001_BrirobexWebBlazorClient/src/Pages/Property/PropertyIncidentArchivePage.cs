@@ -45,7 +45,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Property
             // archive are fetched, and again each time the parameters change.
             _loading = true;
 
-            var user = await UserService.GetLoggedInUserAsync(autoRedirectToRegistration: false);
+            var user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
             // Non-admins are sent home before any incident data is fetched; the early return
             // leaves Loading true and the list untouched.
             if (!user.IsCompanyAdmin)

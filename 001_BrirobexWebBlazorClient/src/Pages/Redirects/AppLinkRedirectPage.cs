@@ -53,6 +53,6 @@ public class AppLinkRedirectPage : ComponentBase
 
         Log.Information("AppLink page {Page} with campaignId {CampaignId} visited in browser on device type {UserDeviceType}", Page, CampaignId, userDeviceType);
 
-        NavigationHelper.DownloadAppRedirectFromDeviceType(NavManager, Settings, userDeviceType);
+        NavigationHelper.DownloadAppRedirectFromDeviceType(NavManager, Settings, userDeviceType, null);
     }
 }

@@ -4,20 +4,19 @@ using System.Linq;
 using System.Threading.Tasks;
 using MudBlazor;
 using BriroBex.Portable.Common.Enums;
-using Brirobex.WebBlazor.Client.Layout;
+using Brirobex.WebBlazor.Client.Layouts;
 using Brirobex.WebBlazor.Components;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Inputs.Pickers;
-using Brirobex.WebBlazor.Components.Inputs.Radio;
+using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Models.Teams;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Companies;
-using Brirobex.WebBlazor.Components.Services.Properties;
 using Brirobex.WebBlazor.Components.Services.Property;
 using Brirobex.WebBlazor.Components.Services.Teams;
 using Brirobex.WebBlazor.Components.Shared;
@@ -39,6 +38,7 @@ using Portable.Dtos.Companies;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Teams;
 using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
+using Models = Brirobex.WebBlazor.Components.Models;
 
 namespace Brirobex.WebBlazor.Client.Pages.Reporting;
 
@@ -249,8 +249,8 @@ public class ReportingPage : ComponentBase
             builder.OpenComponent<BrirobexRadioGroup<YesOrNoOption>>(33);
             builder.AddComponentParameter(34, "Layout", RadioGroupLayout.Horizontal);
             builder.AddComponentParameter(35, "Style", "max-width: 14.525rem");
-            builder.AddComponentParameter(36, "Value", _includePhotos);
-            builder.AddComponentParameter(37, "ValueChanged",
+            builder.AddComponentParameter(36, "SelectedValue", _includePhotos);
+            builder.AddComponentParameter(37, "SelectedValueChanged",
                 EventCallback.Factory.Create<YesOrNoOption>(this, value => _includePhotos = value));
             builder.AddComponentParameter(38, "ChildContent", (RenderFragment)(options =>
             {

@@ -10,6 +10,7 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Cards;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Models.Properties;
@@ -127,7 +128,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Risks
                 builder.OpenComponent<BrirobexButton>(16);
                 builder.AddComponentParameter(17, "Type", ButtonType.Outlined);
                 builder.AddComponentParameter(18, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this,
-                    () => NavigationManager.NavigateTo(Companies.DismissedRisks(CompanyId), false)));
+                    () => NavigationManager.NavigateTo(PageUrls.Companies.DismissedRisks(CompanyId), false)));
                 builder.AddComponentParameter(19, "Size", ButtonSize.Large);
                 builder.AddAttribute(20, "ChildContent", (RenderFragment)(content => content.AddContent(21, Resource.ViewDismissed)));
                 builder.CloseComponent();
@@ -320,7 +321,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Risks
 
         private void AddRisk()
         {
-            var currentUrl = Companies.Risks(CompanyId,
+            var currentUrl = PageUrls.Companies.Risks(CompanyId,
                 _filter.SearchText,
                 _filter.DateRange.Start,
                 _filter.DateRange.End,
@@ -336,12 +337,12 @@ namespace Brirobex.WebBlazor.Client.Pages.Risks
             //back button the user is on a page with their filters in tact
             NavigationManager.NavigateTo(currentUrl, new NavigationOptions{ReplaceHistoryEntry = true});
             //Go to the add risk page
-            NavigationManager.NavigateTo(Companies.AddRisk(CompanyId, currentUrl), false);
+            NavigationManager.NavigateTo(PageUrls.Companies.AddRisk(CompanyId, currentUrl), false);
         }
 
         private void EditRisk(long riskId)
         {
-            var currentUrl = Companies.Risks(CompanyId,
+            var currentUrl = PageUrls.Companies.Risks(CompanyId,
                 _filter.SearchText,
                 _filter.DateRange.Start,
                 _filter.DateRange.End,
@@ -358,7 +359,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Risks
             NavigationManager.NavigateTo(currentUrl, new NavigationOptions { ReplaceHistoryEntry = true});
             // The rebuilt list address is passed along so the edit page can return to the same
             // filtered view.
-            NavigationManager.NavigateTo(Companies.EditRisk(CompanyId, riskId, currentUrl), false);
+            NavigationManager.NavigateTo(PageUrls.Companies.EditRisk(CompanyId, riskId, currentUrl), false);
         }
 
         /// <summary>

@@ -57,9 +57,9 @@ public class AdminUsers : ComponentBase
     {
         builder.OpenComponent<StandardTable<UserWithElevatedPrivilegesDto>>(10);
         builder.AddComponentParameter(11, "Items", _users);
-        builder.AddComponentParameter(12, "Title", "Admin Users");
-        builder.AddComponentParameter(13, "Filter", new Func<UserWithElevatedPrivilegesDto, bool>(Filter));
-        builder.AddAttribute(14, "ToolBarContent", (RenderFragment)BuildSearchField);
+        builder.AddComponentParameter(12, "Heading", "Admin Users");
+        builder.AddComponentParameter(13, "FilterFunc", new Func<UserWithElevatedPrivilegesDto, bool>(Filter));
+        builder.AddAttribute(14, "ToolBarActions", (RenderFragment)BuildSearchField);
         builder.AddAttribute(15, "HeaderContent", (RenderFragment)BuildHeader);
         // Each row fragment captures its own user, so a select's change callback updates that user
         // and no other.

@@ -89,7 +89,7 @@ using Brirobex.WebBlazor.Client;
 #nullable disable
 #nullable restore
 #line 12 "E:\BrirobexWebv2\Brirobex.WebBlazor.Client\_Imports.razor"
-using Brirobex.WebBlazor.Client.Layout;
+using Brirobex.WebBlazor.Client.Layouts;
 
 #line default
 #line hidden
@@ -512,14 +512,14 @@ using Brirobex.WebBlazor.Client;
 #nullable disable
 #nullable restore
 #line 12 "E:\BrirobexWebv2\Brirobex.WebBlazor.Client\_Imports.razor"
-using Brirobex.WebBlazor.Client.Layout;
+using global::Brirobex.WebBlazor.Client.Layouts;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 13 "E:\BrirobexWebv2\Brirobex.WebBlazor.Client\_Imports.razor"
-using Brirobex.WebBlazor.Client.Shared;
+using global::Brirobex.WebBlazor.Client.Shared;
 
 #line default
 #line hidden
@@ -561,7 +561,7 @@ using System.Net.Http.Json;
 #nullable disable
 #nullable restore
 #line 19 "E:\BrirobexWebv2\Brirobex.WebBlazor.Client\_Imports.razor"
-using Brirobex.WebBlazor.Components.Shared;
+using global::Brirobex.WebBlazor.Components.Shared;
 
 #line default
 #line hidden

@@ -260,7 +260,7 @@ public class EditOsiForm : ComponentBase
         Response<SetMovementFormTemplateDto?> response = await HttpService.Post<SetMovementFormTemplateDto>
             (
             $"OsiSystemMaintenance/FormTemplate?id={OsiCompanyId}",
-            request: req
+            obj: req
             );
         ErrorService.HandleAnyErrors(response);
 
@@ -280,7 +280,7 @@ public class EditOsiForm : ComponentBase
         Response<object?> response = await HttpService.Post<object>
             (
             "OsiSystemMaintenance/FormTemplate",
-            request: new SetMovementFormTemplateDto
+            obj: new SetMovementFormTemplateDto
             {
                 CompanyId = OsiCompanyId,
                 Questions = _forms,

@@ -4,6 +4,7 @@ using MudBlazor;
 using Brirobex.WebBlazor.Client.Shared;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.SystemMaintenance;

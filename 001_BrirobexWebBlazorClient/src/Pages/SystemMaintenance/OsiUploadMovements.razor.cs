@@ -21,7 +21,6 @@ using Brirobex.WebBlazor.Client.Shared;
 using Brirobex.WebBlazor.Components;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Inputs.Select;
-using Brirobex.WebBlazor.Components.Inputs.String;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Models.Properties.Files;
 using Brirobex.WebBlazor.Components.Resources;
@@ -115,7 +114,7 @@ public class OsiUploadMovements : ComponentBase
         builder.AddComponentParameter(17, "Label", "Upload csv");
         builder.AddComponentParameter(18, "Size", Size.Small);
         builder.AddComponentParameter(19, "Color", Color.Primary);
-        builder.AddComponentParameter(20, "Icon", Icons.Material.Filled.AttachFile);
+        builder.AddComponentParameter(20, "StartIcon", Icons.Material.Filled.AttachFile);
         builder.AddComponentParameter(21, "for", "fileInput");
         builder.CloseComponent();
 

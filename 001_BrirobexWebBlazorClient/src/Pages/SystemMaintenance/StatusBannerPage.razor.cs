@@ -10,8 +10,6 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Utils;
-using Brirobex.WebBlazor.Components.Utils.Constants;
-using Brirobex.WebBlazor.Components.Utils.Helpers;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos;
 

@@ -1,12 +1,11 @@
 using Brirobex.WebBlazor.Client.Pages.Properties;
-using Brirobex.WebBlazor.Client.Pages.Properties.SysAdmin;
-using Brirobex.WebBlazor.Client.Pages.Users.Components;
 using Brirobex.WebBlazor.Client.Shared;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;

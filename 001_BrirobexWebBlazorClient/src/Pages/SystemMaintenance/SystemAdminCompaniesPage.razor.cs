@@ -157,14 +157,14 @@ public class SystemAdminCompaniesPage : ComponentBase
             content.AddComponentParameter(21, "PagerDisabled", _disableTableActions);
             content.AddAttribute(22, "ToolBarActions", (RenderFragment)(section =>
             {
-                section.OpenComponent<MudChipSet>(23);
+                section.OpenComponent<MudChipSet<string>>(23);
                 // MultiSelection lets the chips act as independent toggles. Any combination of the
                 // four filters can be active together.
-                section.AddComponentParameter(24, "MultiSelection", true);
+                section.AddComponentParameter(24, "SelectionMode", SelectionMode.MultiSelection);
                 section.AddComponentParameter(25, "Style", "border-radius: 4px;");
                 section.AddAttribute(26, "ChildContent", (RenderFragment)(inner =>
                 {
-                    inner.OpenComponent<MudChip>(27);
+                    inner.OpenComponent<MudChip<string>>(27);
                     inner.AddComponentParameter(28, "Text", "Etd Caller Over");
                     inner.AddComponentParameter(29, "Variant", MudBlazor.Variant.Outlined);
                     inner.AddComponentParameter(30, "Color", MudBlazor.Color.Default);
@@ -181,7 +181,7 @@ public class SystemAdminCompaniesPage : ComponentBase
                     }));
                     inner.CloseComponent();
                     inner.AddMarkupContent(34, "\r\n                    ");
-                    inner.OpenComponent<MudChip>(35);
+                    inner.OpenComponent<MudChip<string>>(35);
                     inner.AddComponentParameter(36, "Text", "Team Locator Over");
                     inner.AddComponentParameter(37, "Variant", MudBlazor.Variant.Outlined);
                     inner.AddComponentParameter(38, "Color", MudBlazor.Color.Default);
@@ -194,7 +194,7 @@ public class SystemAdminCompaniesPage : ComponentBase
                     }));
                     inner.CloseComponent();
                     inner.AddMarkupContent(42, "\r\n                    ");
-                    inner.OpenComponent<MudChip>(43);
+                    inner.OpenComponent<MudChip<string>>(43);
                     inner.AddComponentParameter(44, "Text", "SMS Limit Over");
                     inner.AddComponentParameter(45, "Variant", MudBlazor.Variant.Outlined);
                     inner.AddComponentParameter(46, "Color", MudBlazor.Color.Default);
@@ -207,7 +207,7 @@ public class SystemAdminCompaniesPage : ComponentBase
                     }));
                     inner.CloseComponent();
                     inner.AddMarkupContent(50, "\r\n                    ");
-                    inner.OpenComponent<MudChip>(51);
+                    inner.OpenComponent<MudChip<string>>(51);
                     inner.AddComponentParameter(52, "Text", "SMS Limit Warn");
                     inner.AddComponentParameter(53, "Variant", MudBlazor.Variant.Outlined);
                     inner.AddComponentParameter(54, "Color", MudBlazor.Color.Default);
@@ -960,7 +960,7 @@ public class SystemAdminCompaniesPage : ComponentBase
         // The message box reads _deleteCompanyDetails when it renders, so the re-render must
         // happen before Show.
         await InvokeAsync(StateHasChanged);
-        var result = await DeleteCompanyMessageBox.Show();
+        var result = await DeleteCompanyMessageBox.ShowAsync();
         if (result == true)
         {
             var success = await SystemService.DeleteCompany(company.Id);

@@ -6,6 +6,7 @@ using MudBlazor.Utilities;
 using BriroBex.Portable.Common.Constants;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Forms;

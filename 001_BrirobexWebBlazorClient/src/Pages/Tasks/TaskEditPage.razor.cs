@@ -501,7 +501,7 @@ public class TaskEditPage : ComponentBase
                     actions.AddComponentParameter(171, "ChildContent", (RenderFragment)(text => text.AddContent(172, Resource.Clear)));
                     actions.CloseComponent();
                     actions.OpenComponent<BrirobexButton>(173);
-                    actions.AddComponentParameter(174, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, _ => _datePicker.Close(true)));
+                    actions.AddComponentParameter(174, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, _ => _datePicker.CloseAsync(true)));
                     actions.AddComponentParameter(175, "FullWidth", true);
                     actions.AddComponentParameter(176, "Size", ButtonSize.Medium);
                     actions.AddComponentParameter(177, "ChildContent", (RenderFragment)(text => text.AddContent(178, Resource.Apply)));
@@ -943,7 +943,7 @@ public class TaskEditPage : ComponentBase
             }
         }
 
-        if (ReturnPage == (int)ReturnPageEnum.Dashboard)
+        if (ReturnPage == (int)EditTaskReturnPage.Dashboard)
         {
             redirectUrl = "dashboard";
         }

@@ -162,7 +162,7 @@ public class TeamLocatorHistoryPage : ComponentBase
         builder.AddComponentParameter(13, "Disabled", _loading);
         builder.AddComponentParameter(14, "SelectedItem", _timeframe);
         builder.AddComponentParameter(15, "SelectedItemChanged", EventCallback.Factory.Create<TimeFrame>(this, SelectedTimeFrameChanged));
-        builder.AddComponentParameter(16, "ToStringFunc", new Func<TimeFrame, string>(t => EnumExtensions.GetDescriptionFromEnumValue(t)));
+        builder.AddComponentParameter(16, "ToStringFunc", new Func<TimeFrame, string>(t => t.GetDescriptionFromEnumValue()));
         builder.AddComponentParameter(17, "Label", Resource.SelectDate);
         builder.CloseComponent();
         builder.CloseElement();
@@ -214,7 +214,7 @@ public class TeamLocatorHistoryPage : ComponentBase
     {
         _loading = true;
 
-        var user = await UserService.GetLoggedInUserAsync(useCached: false);
+        var user = await UserService.GetLoggedInUserAsync(forceRefresh: false);
 
         // With no active company, `_companyId` keeps its default of 0. The access check below then
         // compares against the user's null `ActiveCompanyId`.

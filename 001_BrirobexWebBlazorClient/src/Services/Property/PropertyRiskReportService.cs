@@ -33,7 +33,7 @@ public class PropertyRiskReportService : IPropertyRiskReportService
   {
     // Accept and dismiss build their paths inline instead of using the route table, so a route
     // change must be made in both places.
-    var response = await _httpService.Post<RiskDto>($"properties/{propertyId}/risk-reports/{riskReportId}/accept");
+    var response = await _httpService.Post<RiskDto>($"properties/{propertyId}/risk-reports/{riskReportId}/accept", null);
     _errorService.HandleAnyErrors(response);
 
     return response.Content;
@@ -54,7 +54,7 @@ public class PropertyRiskReportService : IPropertyRiskReportService
   /// </summary>
   public async Task<bool> RestoreRiskReport(long propertyId, long riskRecordId)
   {
-    var response = await _httpService.Post<bool>(ApiRoutes.PropertyRiskReports.RestoreRiskRecord(propertyId, riskRecordId));
+    var response = await _httpService.Post<bool>(ApiRoutes.PropertyRiskReports.RestoreRiskRecord(propertyId, riskRecordId), null);
     _errorService.HandleAnyErrors(response);
 
     return response.Content;

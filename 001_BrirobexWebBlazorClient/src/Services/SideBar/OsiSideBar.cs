@@ -1,6 +1,6 @@
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Models;
-using Brirobex.WebBlazor.Components.Nav.Widgets.WidgetBox;
+using static Brirobex.WebBlazor.Components.Nav.Widgets.WidgetBox;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos.User;

@@ -7,6 +7,7 @@ using Brirobex.WebBlazor.Components.Services;
 using Microsoft.AspNetCore.Components.Web;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.Companies;
+using Brirobex.WebBlazor.Components.Constants;
 
 namespace Brirobex.WebBlazor.Components.Companies.Wizard;
 
@@ -16,7 +17,10 @@ public partial class AddCompanyWizard
     {
         CreatedCompany,
         RequestedToJoinCompany,
-        ClaimedCompany
+        ClaimedCompany,
+        NonHeadOfficeClaim,
+        ManualCreation,
+        FindCompany
     }
 
     private enum AddCompanyWizardScreen

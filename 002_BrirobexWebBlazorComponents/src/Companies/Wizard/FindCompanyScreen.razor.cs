@@ -143,7 +143,7 @@ public partial class FindCompanyScreen : ComponentBase, IBrowserViewportObserver
 
     private async Task<List<CompanySearchResultDto>> SearchFunc(string arg)
     {
-        var res = await CompanyService.SearchCompaniesIncludeLogo(arg, MaxItems, autoSelect: true);
+        var res = await CompanyService.SearchCompaniesIncludeLogo(arg, MaxItems);
         HasSearchedAtLeastOnce = true;
         return res.CompanySearchResultDtos;
     }

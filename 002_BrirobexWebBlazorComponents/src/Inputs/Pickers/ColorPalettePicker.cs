@@ -15,9 +15,9 @@ public class ColorPalettePicker : MudColorPicker
 
     public ColorPalettePicker() : base()
     {
-        DisableColorField = true;
-        DisableSliders = true;
-        DisableInputs = true;
+        ShowColorField = false;
+        ShowSliders = false;
+        ShowInputs = false;
 
         PickerVariant = PickerVariant.Static;
         ColorPickerView = ColorPickerView.Grid;

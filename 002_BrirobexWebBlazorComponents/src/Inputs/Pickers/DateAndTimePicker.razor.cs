@@ -353,7 +353,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Pickers
             // again even if midnight was chosen on purpose.
             if (_dateLocal is not null && (_timeLocal == null || _timeLocal == TimeSpan.Zero))
             {
-                _timePicker.Open();
+                _timePicker.OpenAsync();
             }
         }
 
@@ -361,7 +361,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Pickers
         {
             if (_timeLocal is not null && _dateLocal is null)
             {
-                _datePicker.Open();
+                _datePicker.OpenAsync();
             }
         }
 

@@ -5,10 +5,10 @@ using MudBlazor;
 using MudBlazor.Services;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
-using Brirobex.WebBlazor.Components.Inputs.Fields;
 using Brirobex.WebBlazor.Components.Inputs.Select;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Inputs.Pickers;
 
@@ -18,7 +18,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Pickers;
 /// </summary>
 public class TimeSpanPicker : ComponentBase, IDisposable
 {
-    [Inject] private IBreakpointService BreakpointService { get; set; }
+    [Inject] private IBrowserViewportService BreakpointService { get; set; }
     [Parameter] public int MinNumber { get; set; }
     [Parameter] public int MaxNumber { get; set; } = 999;
     [Parameter] public bool Disabled { get; set; }
@@ -151,9 +151,9 @@ public class TimeSpanPicker : ComponentBase, IDisposable
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
-        _breakpointSubscriptionId = (await BreakpointService.Subscribe(ScreenSizeChanged)).SubscriptionId;
+        await BreakpointService.SubscribeAsync(_breakpointSubscriptionId = Guid.NewGuid(), args => ScreenSizeChanged(args.Breakpoint), fireImmediately: false);
 
-        var breakpoint = await BreakpointService.GetBreakpoint();
+        var breakpoint = await BreakpointService.GetCurrentBreakpointAsync();
         ScreenSizeChanged(breakpoint);
     }
 
@@ -163,7 +163,7 @@ public class TimeSpanPicker : ComponentBase, IDisposable
     /// </summary>
     public void Dispose()
     {
-        BreakpointService.Unsubscribe(_breakpointSubscriptionId);
+        BreakpointService.UnsubscribeAsync(_breakpointSubscriptionId);
     }
 
     /// <summary>
@@ -172,7 +172,7 @@ public class TimeSpanPicker : ComponentBase, IDisposable
     /// </summary>
     private async void ScreenSizeChanged(Breakpoint breakpoint)
     {
-        var isMediaSize = await BreakpointService.IsMediaSize(Breakpoint.SmAndDown);
+        var isMediaSize = await BreakpointService.IsBreakpointWithinWindowSizeAsync(Breakpoint.SmAndDown);
 
         if (isMediaSize != UseSmallerSelector)
         {

@@ -45,7 +45,7 @@ public class OpStatusSelect<T> : ComponentBase where T : struct, Enum
         builder.AddComponentParameter(3, "TransformOrigin", Origin.TopLeft);
         builder.AddComponentParameter(4, "AnchorOrigin", Origin.BottomLeft);
         builder.AddComponentParameter(5, "PopoverClass", "mt-1 rounded-lg");
-        builder.AddComponentParameter(6, "IsOpenChanged", EventCallback.Factory.Create<bool>(this, OnIsOpenedChanged));
+        builder.AddComponentParameter(6, "OpenChanged", EventCallback.Factory.Create<bool>(this, OnIsOpenedChanged));
         // Readonly and disabled both keep the menu shut; readonly only changes the look, disabled
         // also sets the disabled attribute on the activator.
         builder.AddComponentParameter(7, "Disabled", IsReadonly || IsDisabled);
@@ -102,7 +102,7 @@ public class OpStatusSelect<T> : ComponentBase where T : struct, Enum
         // The callback is not awaited, so the menu closes right away and the parent's handler may
         // still be running.
         OnSelectedStatusChanged.InvokeAsync(status);
-        _menu.CloseMenu();
+        _menu.CloseMenuAsync();
     }
 
     private void OnIsOpenedChanged(bool isOpen)

@@ -14,6 +14,7 @@ using Brirobex.WebBlazor.Components.InteropWrappers;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.Images;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Inputs.Uploads
 {

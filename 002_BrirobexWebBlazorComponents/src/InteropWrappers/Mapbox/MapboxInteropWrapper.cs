@@ -9,6 +9,7 @@ using Brirobex.WebBlazor.Components.Utils;
 using BriroBex.Portable.Common.Geography;
 using GeoJSON.Net.Feature;
 using GeoJSON.Net.Geometry;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.InteropWrappers.Mapbox;
 

@@ -37,7 +37,7 @@ internal sealed class MapboxLineLayerManager : ILayerManager
         _currentStyles[lineMapLayer] = lineMapLayer.Style.Copy();
 
         // Add data source
-        await _map.AddGeoJsonDataSource(DataSourceId(lineMapLayer.Id), new FeatureCollection(lineMapLayer.Features.ToList()), generateId: false);
+        await _map.AddGeoJsonDataSource(DataSourceId(lineMapLayer.Id), new FeatureCollection(lineMapLayer.Features.ToList()));
 
         // Add line layer
         var mapboxLineLayer = new MapboxLineLayer

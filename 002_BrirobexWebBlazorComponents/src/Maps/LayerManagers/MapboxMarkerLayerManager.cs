@@ -39,8 +39,7 @@ internal sealed class MapboxMarkerLayerManager : ILayerManager
                 point.Coordinates,
                 markerMapLayer.HtmlFunc is not null ? await markerMapLayer.HtmlFunc(feature) : markerMapLayer.Html!,
                 markerMapLayer.Anchor,
-                false,
-                alignToBottom: false);
+                false);
         }
 
         markerMapLayer.FeaturesChanged -= OnFeaturesChanged;
@@ -99,8 +98,7 @@ internal sealed class MapboxMarkerLayerManager : ILayerManager
                 point.Coordinates,
                 markerMapLayer.HtmlFunc is not null ? await markerMapLayer.HtmlFunc(feature) : markerMapLayer.Html!,
                 markerMapLayer.Anchor,
-                false,
-                alignToBottom: false);
+                false);
         }
     }
 }

@@ -147,7 +147,7 @@ internal sealed class MapboxShapeLayerManager : ILayerManager
     {
         // A colour expression, when set, takes the place of the plain colour. It is the same rule
         // that OnStyleChangedAsync applies when it compares both values.
-        return style.FillColorExpression ?? style.FillColor;
+        return (object)style.FillColorExpression ?? style.FillColor;
     }
 
     private static object LineWidth(ShapeMapLayerStyle style)
@@ -163,7 +163,7 @@ internal sealed class MapboxShapeLayerManager : ILayerManager
 
     private static object LineColor(ShapeMapLayerStyle style)
     {
-        return style.LineColorExpression ?? style.LineColor;
+        return (object)style.LineColorExpression ?? style.LineColor;
     }
 
     private void OnFeaturesChanged(object sender, FeaturesChangedEventArgs args)

@@ -1,4 +1,4 @@
-using Brirobex.WebBlazor.Components.Companies.Wizard.AddCompanyWizard;
+using static Brirobex.WebBlazor.Components.Companies.Wizard.AddCompanyWizard;
 using BriroBex.Portable.Common.Enums;
 
 namespace Brirobex.WebBlazor.Components.Models.Companies;

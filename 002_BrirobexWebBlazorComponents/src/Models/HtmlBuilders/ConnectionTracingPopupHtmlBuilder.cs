@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Caches;
 using Portable.Dtos.Monitor;
+using Portable.Dtos.Properties;
 using Portable.Dtos.MonitoredProperties;
 
 namespace Brirobex.WebBlazor.Components.Models.HtmlBuilders;

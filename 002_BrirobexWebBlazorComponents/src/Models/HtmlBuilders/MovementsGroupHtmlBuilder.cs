@@ -194,7 +194,7 @@ internal class MovementsGroupHtmlBuilder
         }
 
         List<(int Step, int Count)> stepGroups = groupedByStepCount
-            .Select(g => (g.Key, g.Count()))
+            .Select(g => (Step: g.Key, Count: g.Count()))
             .Where(kvp => kvp.Step != 6) // Filter out steps 6
             .OrderBy(o => o.Step)
             .ToList();

@@ -1,5 +1,6 @@
 using GeoJSON.Net.Geometry;
 using BriroBex.Portable.Common.Extensions;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.Models.Maps;
 

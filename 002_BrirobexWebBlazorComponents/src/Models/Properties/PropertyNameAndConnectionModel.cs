@@ -1,4 +1,3 @@
-using Brirobex.WebBlazor.Components.Tokens;
 using BriroBex.Portable.Common.DataEnums;
 
 namespace Brirobex.WebBlazor.Components.Models.Properties;

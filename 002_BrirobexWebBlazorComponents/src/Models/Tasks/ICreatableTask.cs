@@ -7,6 +7,7 @@ using Portable.Dtos;
 using Portable.Dtos.Properties;
 using System;
 using System.Collections.Generic;
+using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
 namespace Brirobex.WebBlazor.Components.Models.Tasks;
 

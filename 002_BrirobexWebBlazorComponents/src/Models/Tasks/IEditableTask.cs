@@ -1,4 +1,3 @@
-using Brirobex.WebBlazor.Components.InteropWrappers.Moment.Dtos;
 using Brirobex.WebBlazor.Components.Models.Checklists;
 using Brirobex.WebBlazor.Components.Models.Properties.Files;
 using BriroBex.Portable.Common.DataEnums.Tasks;
@@ -8,6 +7,7 @@ using Portable.Dtos;
 using Portable.Dtos.Properties;
 using System;
 using System.Collections.Generic;
+using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
 namespace Brirobex.WebBlazor.Components.Models.Tasks;
 

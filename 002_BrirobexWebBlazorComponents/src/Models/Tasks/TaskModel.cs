@@ -5,9 +5,9 @@ using BriroBex.Portable.Common.Enums.Tasks;
 using BriroBex.Portable.Common.Models;
 using BriroBex.Portable.Common.Models.Tasks;
 using BriroBex.Portable.Common.Utils;
-using Brirobex.WebBlazor.Components.Models.Profile;
 using Portable.Dtos;
 using Portable.Dtos.Properties;
+using Portable.Dtos.Tasks;
 using Task = System.Threading.Tasks.Task;
 using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
@@ -92,6 +92,34 @@ public class TaskRecurringScheduleModel
     public TaskRecurrencePeriod DueDatePeriod { get; set; }
     public int DueInXDate { get; set; }
     public bool HasRecurringEnd => EndTimeStatus == TaskRecurringEndTimeStatus.Enabled;
+
+    public TaskRecurringScheduleModel()
+    {
+    }
+
+    /// <summary>
+    /// A task without a schedule (null) keeps the defaults with HasSchedule false. The UTC dates
+    /// are shown in local time, and an end date turns the end on.
+    /// </summary>
+    public TaskRecurringScheduleModel(TaskRecurringScheduleDto dto)
+    {
+        if (dto is null)
+        {
+            return;
+        }
+
+        HasSchedule = true;
+        Period = dto.Period;
+        PeriodMultiplier = dto.PeriodMultiplier;
+        DueDatePeriod = dto.DueDatePeriod;
+        DueInXDate = dto.DueInXDate;
+        StartDate = dto.StartUtc.ToLocalTime();
+        if (dto.EndUtc.HasValue)
+        {
+            EndDate = dto.EndUtc.Value.ToLocalTime();
+            EndTimeStatus = TaskRecurringEndTimeStatus.Enabled;
+        }
+    }
 
     /// <summary>
     /// Returns up to four upcoming occurrences after now in UTC. StartDate and EndDate are treated

@@ -83,6 +83,16 @@ public class TasksFilterModel
     public TaskSortDto SortDto { get; set; } = new TaskSortDto();
 
     /// <summary>
+    /// Quick filters shown as removable badges in the filter bar; each is off until set.
+    /// </summary>
+    public bool HideCompletedTasks { get; set; }
+    public bool AssignedToSelf { get; set; }
+    public bool OverdueTasksOnly { get; set; }
+    public bool HasNoDueDate { get; set; }
+    public bool IsAssignedToEveryone { get; set; }
+    public bool IncludeArchivedTasks { get; set; }
+
+    /// <summary>
     /// Reset filtering options.
     /// </summary>
     public void Reset()

@@ -1,8 +1,6 @@
 using GeoJSON.Net.Geometry;
 using BriroBex.Portable.Common.DataEnums;
-using BriroBex.Portable.Common.DataEnums.User;
 using BriroBex.Portable.Common.Enums;
-using BriroBex.Portable.Common.Enums.User;
 
 namespace Brirobex.WebBlazor.Components.Models.Users;
 

@@ -1,4 +1,3 @@
-using BriroBex.Portable.Common.Models.Users;
 
 namespace Brirobex.WebBlazor.Components.Models.Users;
 

@@ -1,3 +1,4 @@
+using Portable.Dtos.Companies;
 using Portable.Dtos.Images;
 
 namespace Brirobex.WebBlazor.Components.Models.Users;
@@ -12,4 +13,16 @@ public class SelectableCompanyAdmin : ISelectable
     public ImageDto? ProfileImage { get; set; }
     public string? Name { get; set; }
     public bool Selected { get; set; }
+
+    public SelectableCompanyAdmin()
+    {
+    }
+
+    public SelectableCompanyAdmin(CompanyAdminJobTitleDto admin)
+    {
+        UserId = admin.UserId;
+        JobTitle = admin.JobTitle;
+        ProfileImage = admin.ProfileImage;
+        Name = admin.Name;
+    }
 }

@@ -12,6 +12,7 @@ using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
 using Portable.Dtos.SystemMaintenance;
+using ButtonType = MudBlazor.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Nav.Widgets;
 

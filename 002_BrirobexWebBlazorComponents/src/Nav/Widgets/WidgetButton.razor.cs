@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
+using ButtonType = MudBlazor.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.Nav.Widgets;
 

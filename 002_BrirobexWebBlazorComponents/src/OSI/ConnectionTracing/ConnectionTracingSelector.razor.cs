@@ -8,24 +8,21 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
-using Brirobex.WebBlazor.Components.HelperModels;
 using Brirobex.WebBlazor.Components.Inputs.Pickers;
 using Brirobex.WebBlazor.Components.Inputs.Select;
-using Brirobex.WebBlazor.Components.OSI.ConnectionTracing.ConnectionTraceRequestComponents;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Caches;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebShared.Enums;
-using Brirobex.WebShared.Utilities;
 using Portable.Dtos;
-using Portable.Dtos.LatLonBox;
 using Portable.Dtos.Monitor;
 using Portable.Dtos.MonitoredProperties;
 using MudBlazor;
 using BriroBex.Portable.Common.EnumExtensions;
 using Brirobex.WebBlazor.Components.Resources;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 
 namespace Brirobex.WebBlazor.Components.OSI.ConnectionTracing;
 

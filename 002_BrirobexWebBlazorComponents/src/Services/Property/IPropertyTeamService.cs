@@ -1,5 +1,4 @@
 using Portable.Dtos;
-using Portable.Dtos.Generic;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Teams;
 using System.Threading.Tasks;

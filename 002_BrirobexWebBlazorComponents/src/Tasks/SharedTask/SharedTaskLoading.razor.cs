@@ -7,7 +7,6 @@ using Brirobex.WebBlazor.Components.Layouts;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Components.Tasks;
-using Brirobex.WebBlazor.Components.Tabs;
 
 namespace Brirobex.WebBlazor.Components.Tasks.SharedTask
 {

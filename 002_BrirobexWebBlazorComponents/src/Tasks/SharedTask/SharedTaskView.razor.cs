@@ -10,7 +10,7 @@ using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
 namespace Brirobex.WebBlazor.Components.Tasks.SharedTask
 {
-    public partial class SharedTaskView
+    public partial class SharedTaskView : ComponentBase
     {
         [Parameter]
         public TaskModel? Task { get; set; }

@@ -5,7 +5,7 @@ using MudBlazor;
 
 namespace Brirobex.WebBlazor.Components.Tasks.SharedTask
 {
-    public partial class SideBarItem
+    public partial class SideBarItem : ComponentBase
     {
         [Parameter]
         public string?  Text { get; set; }

@@ -580,7 +580,7 @@ public class VisitedPropertiesPage : ComponentBase
    private static void RenderStatusChip(RenderTreeBuilder builder, int sequence, Color color, string text)
    {
       builder.OpenRegion(sequence);
-      builder.OpenComponent<MudChip>(0);
+      builder.OpenComponent<MudChip<string>>(0);
       builder.AddComponentParameter(1, "Color", color);
       builder.AddComponentParameter(2, "Size", Size.Small);
       builder.AddComponentParameter(3, "Variant", Variant.Outlined);

@@ -51,6 +51,9 @@ namespace Brirobex.WebBlazor.Components.Models.Properties.Incidents
         public long? CompanyId { get; set; }
         public long? PropertyId { get; set; }
         public Point? Location { get; set; }
+        public double? LocationLatitude { get; set; }
+        public double? LocationLongitude { get; set; }
+        public long? CompanyAreaId { get; set; }
         public DateTime? OccurredUtc { get; set; }
 
         public string? Title { get; set; }

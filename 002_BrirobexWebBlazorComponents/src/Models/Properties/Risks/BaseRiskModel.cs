@@ -10,6 +10,7 @@ namespace Brirobex.WebBlazor.Components.Models.Properties.Risks;
 /// </summary>
 public class BaseRiskModel
 {
+    internal long? Id { get; set; }
     internal string Title { get; set; }
     public string Description { get; set; }
     internal RiskType RiskType { get; set; }

@@ -2,6 +2,7 @@ using GeoJSON.Net.Feature;
 using GeoJSON.Net.Geometry;
 using BriroBex.Portable.Common.Extensions;
 using Brirobex.WebBlazor.Components.Models.Maps;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.Models.Properties.Risks;
 

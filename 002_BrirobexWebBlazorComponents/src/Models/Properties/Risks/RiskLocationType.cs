@@ -8,4 +8,5 @@ public enum RiskLocationType
     NoLocation,
     Polygon,
     Multipoint,
+    None,
 }

@@ -5,8 +5,6 @@ namespace Brirobex.WebBlazor.Components.Models.Properties.Risks;
 
 public class RiskModel : BaseRiskModel
 {
-    internal long? Id { get; set; }
-
     internal RiskLikelihood Likelihood { get; set; }
 
     internal RiskPotentialHarm PotentialHarm { get; set; }

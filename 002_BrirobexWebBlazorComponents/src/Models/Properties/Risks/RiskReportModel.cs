@@ -7,7 +7,7 @@ namespace Brirobex.WebBlazor.Components.Models.Properties.Risks;
 /// </summary>
 public class RiskReportModel : BaseRiskModel
 {
-    internal long Id { get; set; }
+    internal new long Id { get; set; }
 
     internal RiskReportStatus Status { get; set; }
 }

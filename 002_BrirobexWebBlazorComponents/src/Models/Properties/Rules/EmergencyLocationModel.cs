@@ -2,6 +2,7 @@ using GeoJSON.Net.Geometry;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Components.Models.Maps;
 using Point = GeoJSON.Net.Geometry.Point;
+using Position = GeoJSON.Net.Geometry.Position;
 
 namespace Brirobex.WebBlazor.Components.Models.Properties.Rules;
 

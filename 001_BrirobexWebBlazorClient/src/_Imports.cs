@@ -1,0 +1,9 @@
+global using System;
+global using System.Collections.Generic;
+global using System.IO;
+global using System.Linq;
+global using System.Net.Http;
+global using System.Threading;
+global using System.Threading.Tasks;
+global using Brirobex.WebBlazor.Components.Services;
+global using Brirobex.WebBlazor.Components.Tables;

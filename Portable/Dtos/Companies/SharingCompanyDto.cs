@@ -1,0 +1,6 @@
+namespace Portable.Dtos.Companies;
+
+public class SharingCompanyDto
+{
+    public long? CompanyId { get; set; }
+}
