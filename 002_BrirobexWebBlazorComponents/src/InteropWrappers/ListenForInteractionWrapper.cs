@@ -38,7 +38,7 @@ namespace Brirobex.WebBlazor.Components.InteropWrappers
             _callback = callback;
         }
 
-        public async ValueTask DisposeAsync()
+        public override async ValueTask DisposeAsync()
         {
             try
             {

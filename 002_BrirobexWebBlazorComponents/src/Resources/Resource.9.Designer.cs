@@ -948,5 +948,53 @@ namespace Brirobex.WebBlazor.Components.Resources {
                 return ResourceManager.GetString("YouveInvitedYourContractorSubheading", resourceCulture);
             }
         }
+        
+        public static string AssignedToEveryone {
+            get {
+                return ResourceManager.GetString("AssignedToEveryone", resourceCulture);
+            }
+        }
+        
+        public static string AssignedToMe {
+            get {
+                return ResourceManager.GetString("AssignedToMe", resourceCulture);
+            }
+        }
+        
+        public static string HideCompletedTasks {
+            get {
+                return ResourceManager.GetString("HideCompletedTasks", resourceCulture);
+            }
+        }
+        
+        public static string IncludeArchivedTasks {
+            get {
+                return ResourceManager.GetString("IncludeArchivedTasks", resourceCulture);
+            }
+        }
+        
+        public static string NoDueDate {
+            get {
+                return ResourceManager.GetString("NoDueDate", resourceCulture);
+            }
+        }
+        
+        public static string OverdueTasks {
+            get {
+                return ResourceManager.GetString("OverdueTasks", resourceCulture);
+            }
+        }
+        
+        public static string PropertyManagerMoveNewIncidentOwnerConfirm {
+            get {
+                return ResourceManager.GetString("PropertyManagerMoveNewIncidentOwnerConfirm", resourceCulture);
+            }
+        }
+        
+        public static string ThisMoveCanBeReversed {
+            get {
+                return ResourceManager.GetString("ThisMoveCanBeReversed", resourceCulture);
+            }
+        }
     }
 }

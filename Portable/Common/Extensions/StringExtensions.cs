@@ -35,6 +35,8 @@ public static class StringExtensions
     /// <summary>
     /// Capitalises the first letter of every word, e.g. "shared documents" gives "Shared Documents".
     /// </summary>
+    public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
+
     public static string ToTitleCase(this string value) =>
         value is null ? null : CultureInfo.CurrentCulture.TextInfo.ToTitleCase(value);
 

@@ -12,7 +12,7 @@ public class CompanyMemberForTableDto
     public string JobTitle { get; set; }
     public string PhoneCountryCode { get; set; }
     public string PhoneNumber { get; set; }
-    public CompanyMembershipStatus MembershipStatus { get; set; }
+    public CompanyMembershipDisplayStatus MembershipStatus { get; set; }
     public DateTime MembershipLastModifiedUtc { get; set; }
     public bool HasAdminRights { get; set; }
     public bool? IsTeamLeader { get; set; }

@@ -6,9 +6,9 @@ public class SharedDocumentDetailsDto
 {
     public long DocumentId { get; set; }
     public string Name { get; set; }
-    public string Type { get; set; }
+    public SharedDocumentType Type { get; set; }
     public DateTime DateAddedUtc { get; set; }
-    public DateTime? ExpiryDateUtc { get; set; }
+    public DateTime ExpiryDateUtc { get; set; }
     public bool IsVerified { get; set; }
     public string VerifiedByName { get; set; }
     public DateTime? VerifiedAtUtc { get; set; }

@@ -13,4 +13,11 @@ public enum EnvironmentType
     Production,
     Prod,
     Live,
+    ATO,
+    Dev,
+    Qa,
+    Support,
+    Uat,
+    Indemnity,
+    Demo,
 }

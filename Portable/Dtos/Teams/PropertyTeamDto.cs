@@ -8,5 +8,6 @@ public class PropertyTeamDto
     public string TeamName { get; set; }
     public long CompanyId { get; set; }
     public string CompanyName { get; set; }
+    public long? CompanyContactUserId { get; set; }
     public List<TeamMemberDto> PropertyTeamMembers { get; set; }
 }

@@ -5,14 +5,10 @@ using Portable.Dtos.Subscription.Trials;
 
 namespace Portable.Dtos.User;
 
-public class UserInfoDto
+public class UserInfoDto : BasicUserProfileDto
 {
     public long Id { get; set; }
-    public long UserId { get; set; }
-    public string FirstName { get; set; }
-    public string LastName { get; set; }
     public string Email { get; set; }
-    public ImageDto ProfileImage { get; set; }
     public bool IsDeleted { get; set; }
     public bool IsSystemAdmin { get; set; }
     public bool IsSales { get; set; }

@@ -12,6 +12,7 @@ using Brirobex.WebBlazor.Components.Authentication;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.ErrorHandling;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Forms;

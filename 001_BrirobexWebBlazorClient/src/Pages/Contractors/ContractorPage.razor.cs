@@ -7,6 +7,7 @@ using Brirobex.WebBlazor.Components.Companies;
 using Brirobex.WebBlazor.Components.Contractors;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Resources;

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
+using ButtonType = MudBlazor.ButtonType;
 using BriroBex.Portable.Common.Extensions;
 using Brirobex.WebBlazor.Client.Shared;
 using Brirobex.WebBlazor.Components.Buttons;

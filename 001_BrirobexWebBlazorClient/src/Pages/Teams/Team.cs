@@ -8,6 +8,7 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Dialogs.Teams;
 using Brirobex.WebBlazor.Components.Enums;
+using ButtonType = Brirobex.WebBlazor.Components.Enums.ButtonType;
 using Brirobex.WebBlazor.Components.Layouts;
 using Brirobex.WebBlazor.Components.Models.Properties;
 using Brirobex.WebBlazor.Components.Models.Users;

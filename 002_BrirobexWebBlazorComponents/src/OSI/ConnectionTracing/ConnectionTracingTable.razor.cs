@@ -113,7 +113,7 @@ public partial class ConnectionTracingTable : ComponentBase
     /// Pages and sorts in memory over TraceModel's relevant movements. MudTable treats it as server
     /// data so paging and sorting stay under this component's control.
     /// </summary>
-    private Task<TableData<MovementTracingStepModel>> FakeServerReload(TableState state)
+    private Task<TableData<MovementTracingStepModel>> FakeServerReload(TableState state, CancellationToken cancellationToken)
     {
         var page = state.Page;
         var sortLabel = state.SortLabel;

@@ -2,7 +2,7 @@ namespace Portable.Dtos.SystemMaintenance.Jobs;
 
 public class JobUpdateDto
 {
-    public int Id { get; set; }
+    public long Id { get; set; }
     public string Name { get; set; }
     public bool IsHighRisk { get; set; }
     public bool IsMarkedForDeletion { get; set; }
