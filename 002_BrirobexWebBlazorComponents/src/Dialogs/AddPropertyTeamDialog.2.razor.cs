@@ -99,8 +99,8 @@ public partial class AddPropertyTeamDialog : ComponentBase
             // Items come from GetTeamsForAdd, so each is taken to be non-null here.
             content.AddAttribute(6, "ToStringFunc", new Func<TeamDto, string>(teamDto => teamDto.Name));
             content.AddAttribute(7, "FullWidth", true);
-            content.AddAttribute(8, "Value", _selectedCompanyTeam);
-            content.AddAttribute(9, "ValueChanged", EventCallback.Factory.Create<TeamDto>(this, (TeamDto value) => _selectedCompanyTeam = value));
+            content.AddAttribute(8, "SelectedItem", _selectedCompanyTeam);
+            content.AddAttribute(9, "SelectedItemChanged", EventCallback.Factory.Create<TeamDto>(this, (TeamDto value) => _selectedCompanyTeam = value));
             content.CloseComponent();
         }));
         builder.AddAttribute(10, "Actions", (RenderFragment)(actions =>

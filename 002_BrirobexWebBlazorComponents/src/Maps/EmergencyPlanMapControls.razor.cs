@@ -131,10 +131,10 @@ public class EmergencyPlanMapControls : ComponentBase
         builder.AddComponentParameter(22, "Label", Resource.SelectMarkerType);
         builder.AddComponentParameter(23, "Items", _sortedEmergencyLocationTypes);
         builder.AddComponentParameter(24, "ToStringFunc", new Func<EmergencyLocationType, string>(t => t.GetLocalizedDescription()));
-        builder.AddComponentParameter(25, "Value", SelectedType);
+        builder.AddComponentParameter(25, "SelectedItem", SelectedType);
         // This routes through the SelectedType setter, so a user pick both stores the value and
         // notifies the parent.
-        builder.AddComponentParameter(26, "ValueChanged",
+        builder.AddComponentParameter(26, "SelectedItemChanged",
             EventCallback.Factory.Create<EmergencyLocationType>(this, value => SelectedType = value));
         builder.CloseComponent();
 

@@ -107,14 +107,13 @@ public class LinkSuggestedProperty : ComponentBase
             builder.CloseComponent();
 
             builder.OpenComponent<BrirobexSelect<PropertyIndustryIdDto>>(8);
-            builder.AddComponentParameter(9, "SearchFunc", new Func<string, Task<List<PropertyIndustryIdDto>>>(GetPropertiesForSearchText));
+            builder.AddComponentParameter(9, "GetServerData", new Func<string, Task<List<PropertyIndustryIdDto>>>(GetPropertiesForSearchText));
             builder.AddComponentParameter(10, "ToStringFunc", new Func<PropertyIndustryIdDto, string>(dto => dto.Name));
             builder.AddComponentParameter(11, "Label", Resource.Search);
             builder.AddComponentParameter(12, "Clearable", true);
-            builder.AddComponentParameter(13, "ResetValueOnEmptyText", true);
-            builder.AddComponentParameter(14, "Value", SelectedProperty);
-            builder.AddComponentParameter(15, "ValueChanged", EventCallback.Factory.Create<PropertyIndustryIdDto>(this, value => SelectedProperty = value));
-            builder.AddComponentParameter(16, "ItemTemplate", (RenderFragment<PropertyIndustryIdDto>)(context => item =>
+            builder.AddComponentParameter(14, "SelectedItem", SelectedProperty);
+            builder.AddComponentParameter(15, "SelectedItemChanged", EventCallback.Factory.Create<PropertyIndustryIdDto>(this, value => SelectedProperty = value));
+            builder.AddComponentParameter(16, "ChildContent", (RenderFragment<PropertyIndustryIdDto>)(context => item =>
             {
                 item.OpenElement(0, "div");
                 item.AddAttribute(1, "class", "d-flex flex-column");
