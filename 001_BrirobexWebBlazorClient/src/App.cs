@@ -61,6 +61,9 @@ public class App : ComponentBase
         builder.OpenComponent<MudSnackbarProvider>(3);
         builder.CloseComponent();
 
+        builder.OpenComponent<MudPopoverProvider>(24);
+        builder.CloseComponent();
+
         builder.OpenComponent<ErrorResponseToast>(4);
         builder.CloseComponent();
 

@@ -46,6 +46,7 @@ public class Program
         app.UseAuthentication();
 
         AuthEndpoints.Map(app, store);
+        UserEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

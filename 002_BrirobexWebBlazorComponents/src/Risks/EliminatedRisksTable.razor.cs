@@ -38,10 +38,10 @@ public class EliminatedRisksTable : ComponentBase
         builder.OpenComponent<StandardTable<RiskDto>>(2);
         builder.AddComponentParameter(3, "Items", _currentPageRisks);
         builder.AddComponentParameter(4, "Loading", _loading);
-        builder.AddComponentParameter(5, "RowsPerPage", _pageSize);
-        builder.AddComponentParameter(6, "Title", Resource.EliminatedRisks);
+        builder.AddComponentParameter(5, "PageSize", _pageSize);
+        builder.AddComponentParameter(6, "Heading", Resource.EliminatedRisks);
         builder.AddComponentParameter(7, "HeaderContent", (RenderFragment)BuildHeader);
-        builder.AddComponentParameter(8, "NoRecordsContent", (RenderFragment)BuildEmptyState);
+        builder.AddComponentParameter(8, "DataEmptyStateContent", (RenderFragment)BuildEmptyState);
         builder.AddComponentParameter(9, "RowTemplate", (RenderFragment<RiskDto>)(risk => row => BuildRow(row, risk)));
         builder.CloseComponent();
         builder.CloseElement();

@@ -930,10 +930,10 @@ public class BillingTab : ComponentBase, IDisposable
             _companySubscriptionModel?.Properties ?? new List<PropertySubscriptionModel>());
         builder.AddComponentParameter(22, "Loading", _isSaving);
         // The table calls Filter on each item, and Filter reads the current _searchText.
-        builder.AddComponentParameter(23, "Filter", new Func<PropertySubscriptionModel, bool>(Filter));
+        builder.AddComponentParameter(23, "FilterFunc", new Func<PropertySubscriptionModel, bool>(Filter));
         builder.AddComponentParameter(24, "HeaderContent", (RenderFragment)BuildTableHeader);
-        builder.AddComponentParameter(25, "NoRecordsContent", (RenderFragment)BuildNoPropertiesState);
-        builder.AddComponentParameter(26, "NoMatchesContent", (RenderFragment)BuildNoSearchResultsState);
+        builder.AddComponentParameter(25, "DataEmptyStateContent", (RenderFragment)BuildNoPropertiesState);
+        builder.AddComponentParameter(26, "FilterEmptyStateContent", (RenderFragment)BuildNoSearchResultsState);
         builder.AddComponentParameter(27, "RowTemplate", (RenderFragment<PropertySubscriptionModel>)BuildPropertyRow);
         builder.CloseComponent();
 
@@ -1040,8 +1040,8 @@ public class BillingTab : ComponentBase, IDisposable
         builder.AddComponentParameter(12, "ChildContent", (RenderFragment)(cell =>
         {
             cell.OpenComponent<BrirobexSwitch<bool>>(0);
-            cell.AddComponentParameter(1, "Value", context.IsPaid);
-            cell.AddComponentParameter(2, "ValueChanged",
+            cell.AddComponentParameter(1, "Checked", context.IsPaid);
+            cell.AddComponentParameter(2, "CheckedChanged",
                 EventCallback.Factory.Create<bool>(this, value => context.IsPaid = value));
             cell.CloseComponent();
         }));

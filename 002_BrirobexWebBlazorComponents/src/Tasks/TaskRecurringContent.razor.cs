@@ -251,8 +251,8 @@ namespace Brirobex.WebBlazor.Components.Tasks
         private void BuildEnds(RenderTreeBuilder builder)
         {
             builder.OpenComponent<BrirobexRadioGroup<TaskRecurringEndTimeStatus>>(0);
-            builder.AddComponentParameter(1, "Value", RecurringSchedule.EndTimeStatus);
-            builder.AddComponentParameter(2, "ValueChanged", EventCallback.Factory.Create<TaskRecurringEndTimeStatus>(this, value => RecurringSchedule.EndTimeStatus = value));
+            builder.AddComponentParameter(1, "SelectedValue", RecurringSchedule.EndTimeStatus);
+            builder.AddComponentParameter(2, "SelectedValueChanged", EventCallback.Factory.Create<TaskRecurringEndTimeStatus>(this, value => RecurringSchedule.EndTimeStatus = value));
             // The radio items are supplied as child content so each option can carry its own
             // markup, including the inline end-date picker.
             builder.AddComponentParameter(3, "ChildContent", (RenderFragment)BuildEndOptions);

@@ -58,9 +58,9 @@ public class PropertyTeamMembersTable : ComponentBase
         {
             builder.OpenComponent<StandardTable<TeamMemberDto>>(1);
             builder.AddComponentParameter(2, "Items", Members);
-            builder.AddComponentParameter(3, "Filter", FilterFunc);
+            builder.AddComponentParameter(3, "FilterFunc", FilterFunc);
             builder.AddComponentParameter(4, "Elevation", 0);
-            builder.AddComponentParameter(5, "Class", "members-table");
+            builder.AddComponentParameter(5, "TableClass", "members-table");
             builder.AddComponentParameter(6, "HeaderClass", "members-table-header");
             builder.AddComponentParameter(7, "RowClass", "members-table-row");
             builder.AddComponentParameter(8, "HeaderContent", (RenderFragment)RenderHeader);

@@ -48,7 +48,7 @@ namespace Brirobex.WebBlazor.Components.Teams
 			builder.OpenComponent<StandardTable<TeamMemberVisitHistoryModel>>(2);
 			builder.AddAttribute(3, "Items", TeamMemberVisitHistories);
 			builder.AddAttribute(4, "Hover", true);
-			builder.AddAttribute(5, "NoRecordsContent", (RenderFragment)BuildEmptyState);
+			builder.AddAttribute(5, "DataEmptyStateContent", (RenderFragment)BuildEmptyState);
 			builder.AddAttribute(6, "HeaderContent", (RenderFragment)BuildHeader);
 			// Each row is rendered through BuildRow, whose sequence numbers restart at 0 inside
 			// this fragment.

@@ -155,9 +155,9 @@ namespace Brirobex.WebBlazor.Components.Teams
             builder.AddComponentParameter(13, "Items", TeamMembers);
             // Filter is read by StandardTable per item. It reads SearchText at call time, so
             // changing SearchText changes the result without rebuilding the delegate.
-            builder.AddComponentParameter(14, "Filter", new Func<TeamMemberDto, bool>(Filter));
-            builder.AddComponentParameter(15, "Title", Resource.TeamHeader);
-            builder.AddComponentParameter(16, "NoSearchResultsContent", (RenderFragment)(noResults =>
+            builder.AddComponentParameter(14, "FilterFunc", new Func<TeamMemberDto, bool>(Filter));
+            builder.AddComponentParameter(15, "Heading", Resource.TeamHeader);
+            builder.AddComponentParameter(16, "FilterEmptyStateContent", (RenderFragment)(noResults =>
             {
                 noResults.OpenComponent<TableEmptyState>(17);
                 noResults.AddComponentParameter(18, "Heading", Resource.NoMembersFound);
@@ -206,7 +206,7 @@ namespace Brirobex.WebBlazor.Components.Teams
                 }));
                 noResults.CloseComponent();
             }));
-            builder.AddComponentParameter(52, "NoRecordsContent", (RenderFragment)(noRecords =>
+            builder.AddComponentParameter(52, "DataEmptyStateContent", (RenderFragment)(noRecords =>
             {
                 noRecords.OpenComponent<TableEmptyState>(53);
                 noRecords.AddComponentParameter(54, "Heading", Resource.YourTeamDoesntHaveAnyMembers);

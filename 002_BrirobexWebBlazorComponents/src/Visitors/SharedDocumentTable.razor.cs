@@ -53,7 +53,7 @@ public class SharedDocumentTable : ComponentBase
         builder.OpenComponent<StandardTable<SharedDocumentDetailsDto>>(6);
         builder.AddComponentParameter(7, "Items", SharedDocumentDetails);
         builder.AddComponentParameter(8, "RowClassFunc", new System.Func<SharedDocumentDetailsDto, int, string>(DeletedRowClassFunc));
-        builder.AddComponentParameter(9, "Title", Resource.VisitorsTabDocumentsHeader);
+        builder.AddComponentParameter(9, "Heading", Resource.VisitorsTabDocumentsHeader);
         builder.AddComponentParameter(10, "Style", "padding-bottom: 20px");
         builder.AddComponentParameter(11, "DataEmptyStateContent", (RenderFragment)RenderEmptyState);
         builder.AddComponentParameter(12, "HeaderContent", (RenderFragment)RenderHeader);

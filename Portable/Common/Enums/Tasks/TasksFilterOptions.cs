@@ -15,5 +15,7 @@ public enum TasksFilterOptions
     Creator,
     CreationDate,
     LeaseStart,
-    LeaseEnd
+    LeaseEnd,
+    HideCompletedTasks,
+    AssignedToSelf
 }
