@@ -43,7 +43,7 @@ public partial class StandardTable<T> : ComponentBase
     [Parameter] public string SubHeading { get; set; }
     [Parameter] public bool ShowTotalRows { get; set; }
     [Parameter] public bool AllowUnsorted { get; set; }
-    [Parameter] public int PageSize { get; set; }
+    [Parameter] public int PageSize { get; set; } = 10;
     [Parameter] public bool IsMultiSelectionEnabled { get; set; }
     [Parameter] public bool Hover { get; set; }
     [Parameter] public bool IsFirstColumnIconButton { get; set; }

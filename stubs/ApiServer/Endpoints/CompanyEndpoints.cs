@@ -1,0 +1,712 @@
+// Stand-in back end: finding, joining and claiming companies, company invites, company settings, members,
+// billing (always unpaid) and the company dashboard's figures from what the store holds.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BriroBex.Portable.Common.DataEnums.Subscription;
+using BriroBex.Portable.Common.Enums;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Portable.Dtos;
+using Portable.Dtos.Account;
+using Portable.Dtos.CompanyDashboard;
+using Portable.Dtos.Companies;
+using Portable.Dtos.Images;
+using Portable.Dtos.Subscription;
+using Portable.Dtos.User;
+using Portable.Dtos.Users;
+
+namespace ApiServer.Endpoints;
+
+public static class CompanyEndpoints
+{
+    public static void Map(WebApplication app, Store store)
+    {
+        var log = app.Services.GetRequiredService<ILoggerFactory>().CreateLogger("CompanyEndpoints");
+
+        // Find a company and ask to join it (J9).
+        IResult Search(string searchText, int maxItems, bool includeOsiCompanies)
+        {
+            lock (store.Lock)
+            {
+                var text = searchText?.Trim() ?? "";
+                var found = store.Companies
+                    .Where(c => !c.IsDeleted && (includeOsiCompanies || !c.IsOsiCompany) && c.Name.Contains(text, StringComparison.OrdinalIgnoreCase))
+                    .OrderBy(c => c.Name).Take(maxItems)
+                    .Select(c => new CompanySearchResultDto { Id = c.Id, Name = c.Name, Logo = store.Settings(c).Logo })
+                    .ToList();
+                return Api.Ok(new CompanySearchResultsDto { CompanySearchResultDtos = found });
+            }
+        }
+        app.MapGet("api/Companies", (string searchText, int maxItems, bool includeOsiCompanies) => Search(searchText, maxItems, includeOsiCompanies));
+        app.MapGet("api/companies/search", (string searchText, int maxItems, bool includeOsiCompanies) => Search(searchText, maxItems, includeOsiCompanies));
+
+        app.MapPost("api/companies/available", async (HttpContext context, bool includeDeleted) =>
+        {
+            var name = (await Api.Body<string>(context.Request))?.Trim();
+            lock (store.Lock)
+            {
+                var taken = store.Companies.Any(c => (includeDeleted || !c.IsDeleted) && string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
+                return Api.Ok(!string.IsNullOrEmpty(name) && !taken);
+            }
+        });
+
+        app.MapGet("api/companies/{companyId:long}/name", (long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                return company == null ? Api.NotFound<string>() : Api.Ok(company.Name);
+            }
+        });
+
+        app.MapGet("api/companies/{companyId:long}/logo", (long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                return company == null ? Api.NotFound<ImageDto>() : Api.Ok(store.Settings(company).Logo);
+            }
+        });
+
+        app.MapPost("api/users/memberships/{companyId:long}/request", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                var company = store.FindCompany(companyId);
+                if (user == null || company == null)
+                {
+                    return Api.NotFound<long?>();
+                }
+                var existing = store.Memberships.FirstOrDefault(m => m.CompanyId == companyId && m.UserId == user.Id);
+                if (existing != null)
+                {
+                    return existing.Status == CompanyMembershipStatus.Active
+                        ? Api.Fail<long?>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden) : Api.Ok<long?>(existing.Id);
+                }
+                var membership = store.AddMembership(company, user, CompanyMembershipStatus.RequestedToJoin, isAdmin: false);
+                return Api.Ok<long?>(membership.Id);
+            }
+        });
+
+        app.MapGet("api/users/memberships/{companyId:long}/exists", (HttpContext context, long companyId, CompanyMembershipStatus status) =>
+        {
+            lock (store.Lock)
+            {
+                var userId = context.UserId();
+                return Api.Ok(store.Memberships.Any(m => m.CompanyId == companyId && m.UserId == userId && m.Status == status));
+            }
+        });
+
+        app.MapGet("api/users/{userId:long}/memberships", (HttpContext context, long userId, CompanyMembershipStatus status) =>
+        {
+            lock (store.Lock)
+            {
+                if (context.UserId() != userId)
+                {
+                    return Api.Forbidden();
+                }
+                var list = store.Memberships
+                    .Where(m => m.UserId == userId && m.Status == status && store.FindCompany(m.CompanyId) != null)
+                    .Select(m => new CompanyMembershipDto
+                    {
+                        MembershipId = m.Id, CompanyName = store.FindCompany(m.CompanyId).Name,
+                        CompanyLogo = store.Settings(store.FindCompany(m.CompanyId)).Logo, LastModifiedUtc = m.LastModifiedUtc
+                    })
+                    .ToList();
+                return Api.Ok(list);
+            }
+        });
+
+        // Pre-companies: a company names another company and its contact; the contact can claim or reject it (J9).
+        app.MapPost("api/companies/{companyId:long}/pre-companies", async (HttpContext context, long companyId) =>
+        {
+            var dto = await Api.Body<PreCompanyCreateDto>(context.Request);
+            lock (store.Lock)
+            {
+                var userId = context.UserId();
+                if (userId == null || !store.IsMember(userId.Value, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                if (string.IsNullOrWhiteSpace(dto?.CompanyName))
+                {
+                    return Api.BadRequest<ProxyCompanyDto>(ErrorCode.CompanyNameNotAvailable);
+                }
+                var pre = new PreCompanyRecord
+                {
+                    Id = store.NextId(), Name = dto.CompanyName.Trim(), CreatedByCompanyId = companyId, Details = dto,
+                    AuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
+                };
+                store.PreCompanies.Add(pre);
+                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?authCode={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
+                return Api.Ok(new ProxyCompanyDto { Id = pre.Id, PreCompanyId = pre.Id, Name = pre.Name });
+            }
+        });
+
+        PreCompanyDto PreCompany(PreCompanyRecord pre) => new()
+        {
+            Id = pre.Id, Name = pre.Name, CreatedByCompanyId = pre.CreatedByCompanyId,
+            ContactProxyUser = new ContactProxyUserDto { Email = pre.Details?.Email, UserId = store.FindUser(pre.Details?.Email)?.Id }
+        };
+
+        app.MapGet("api/pre-companies/{preCompanyId:long}/{authCode}", (long preCompanyId, string authCode) =>
+        {
+            lock (store.Lock)
+            {
+                var pre = store.PreCompanies.FirstOrDefault(p => p.Id == preCompanyId && p.AuthCode == authCode && !p.Rejected && p.ClaimedCompanyId == null);
+                return pre == null ? Api.NotFound<PreCompanyDto>() : Api.Ok(PreCompany(pre));
+            }
+        });
+
+        app.MapGet("api/users/{userId:long}/pre-companies", (HttpContext context, long userId) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                if (user == null || user.Id != userId)
+                {
+                    return Api.Forbidden();
+                }
+                var list = store.PreCompanies
+                    .Where(p => !p.Rejected && p.ClaimedCompanyId == null && string.Equals(p.Details?.Email?.Trim(), user.Email, StringComparison.OrdinalIgnoreCase))
+                    .Select(PreCompany).ToList();
+                return Api.Ok(new ClaimablePreCompaniesDto { PreCompanies = list });
+            }
+        });
+
+        app.MapPost("api/pre-companies/{preCompanyId:long}/reject", (HttpContext context, long preCompanyId) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                var pre = store.PreCompanies.FirstOrDefault(p => p.Id == preCompanyId);
+                if (user == null || pre == null || !string.Equals(pre.Details?.Email?.Trim(), user.Email, StringComparison.OrdinalIgnoreCase))
+                {
+                    return Api.NotFound<bool>();
+                }
+                pre.Rejected = true;
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapPost("api/users/{userId:long}/pre-companies/{preCompanyId:long}/convert", async (HttpContext context, long userId, long preCompanyId) =>
+        {
+            var dto = await Api.Body<ConvertPreCompanyDto>(context.Request);
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                var pre = store.PreCompanies.FirstOrDefault(p => p.Id == preCompanyId && !p.Rejected && p.ClaimedCompanyId == null);
+                if (user == null || user.Id != userId || pre == null)
+                {
+                    return Api.NotFound<long>();
+                }
+                var name = string.IsNullOrWhiteSpace(dto?.CompanyName) ? pre.Name : dto.CompanyName.Trim();
+                if (store.Companies.Any(c => !c.IsDeleted && string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Api.BadRequest<long>(ErrorCode.CompanyNameNotAvailable);
+                }
+                var company = store.AddCompany(name, user);
+                pre.ClaimedCompanyId = company.Id;
+                user.ActiveCompanyId = company.Id;
+                return Api.Ok(company.Id);
+            }
+        });
+
+        // Accepting invites (J10).
+        MembershipRecord ByCode(long membershipId, string authCode) =>
+            store.Memberships.FirstOrDefault(m => m.Id == membershipId && authCode != null && m.AuthCode == authCode && store.FindCompany(m.CompanyId) != null);
+
+        app.MapGet("api/account/accept-company-invite", (long companyMembershipId, string authCode) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = ByCode(companyMembershipId, authCode);
+                if (membership == null || membership.Status != CompanyMembershipStatus.Invited && membership.Status != CompanyMembershipStatus.Active)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.NotFound);
+                }
+                Activate(membership);
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapGet("api/account/accept-company-admin", (long companyMembershipId, string authCode) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = ByCode(companyMembershipId, authCode);
+                if (membership == null)
+                {
+                    return Api.BadRequest<long>(ErrorCode.NotFound);
+                }
+                Activate(membership);
+                membership.IsAdmin = true;
+                return Api.Ok(membership.CompanyId);
+            }
+        });
+
+        app.MapGet("api/account/pre-user-get-set-password-authcode", (long companyMembershipId, string authCode) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = ByCode(companyMembershipId, authCode);
+                var user = store.FindUser(membership?.UserId);
+                if (user == null || user.PasswordHash != null)
+                {
+                    return Api.BadRequest<SetPasswordDto>(ErrorCode.NotFound);
+                }
+                return Api.Ok(new SetPasswordDto { PreUserId = user.Id, AuthCode = membership.AuthCode });
+            }
+        });
+
+        app.MapGet("api/account/pre-user-accept-company-invite", (long companyMembershipId, string authCode) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = ByCode(companyMembershipId, authCode);
+                if (membership == null)
+                {
+                    return Api.BadRequest<string>(ErrorCode.NotFound);
+                }
+                Activate(membership);
+                return Api.Ok(store.FindCompany(membership.CompanyId).Name);
+            }
+        });
+
+        app.MapPost("api/memberships/{membershipId:long}/accept", (HttpContext context, long membershipId) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.UserId == context.UserId() && m.Status == CompanyMembershipStatus.Invited);
+                if (membership == null)
+                {
+                    return Api.NotFound<bool>();
+                }
+                Activate(membership);
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapPost("api/memberships/{membershipId:long}/decline", (HttpContext context, long membershipId) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.UserId == context.UserId() && m.Status == CompanyMembershipStatus.Invited);
+                if (membership == null)
+                {
+                    return Api.NotFound<bool>();
+                }
+                store.Memberships.Remove(membership);
+                return Api.Ok(true);
+            }
+        });
+
+        void Activate(MembershipRecord membership)
+        {
+            membership.Status = CompanyMembershipStatus.Active;
+            membership.LastModifiedUtc = DateTime.UtcNow;
+            var user = store.FindUser(membership.UserId);
+            user.ActiveCompanyId ??= membership.CompanyId;
+        }
+
+        // Profile (J11).
+        app.MapGet("api/users/{userId:long}/edit", (HttpContext context, long userId) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                if (user == null || user.Id != userId)
+                {
+                    return Api.Forbidden();
+                }
+                store.UserProfiles.TryGetValue(user.Id, out var saved);
+                return Api.Ok(new EditProfileDto
+                {
+                    FirstName = user.FirstName, LastName = user.LastName, PhoneNumber = user.PhoneNumber,
+                    SelectedPhonePrefix = saved?.SelectedPhonePrefix, ProfileImage = saved?.ProfileImage,
+                    GetTaskAssignmentEmails = saved?.GetTaskAssignmentEmails ?? true,
+                    GetWeeklyVisitorReportsEmailed = saved?.GetWeeklyVisitorReportsEmailed ?? true,
+                });
+            }
+        });
+
+        app.MapPost("api/users/{userId:long}/edit", async (HttpContext context, long userId) =>
+        {
+            var dto = await Api.Body<EditProfileDto>(context.Request);
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                if (user == null || user.Id != userId)
+                {
+                    return Api.Forbidden();
+                }
+                if (string.IsNullOrWhiteSpace(dto?.FirstName))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.Unknown);
+                }
+                user.FirstName = dto.FirstName.Trim();
+                user.LastName = dto.LastName?.Trim();
+                user.PhoneNumber = dto.PhoneNumber;
+                store.UserProfiles[user.Id] = dto;
+                return Api.Ok(true);
+            }
+        });
+
+        // Company settings, admins and jobs (J11).
+        app.MapGet("api/companies/{companyId:long}/settings", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<GetCompanySettingsDto>();
+                }
+                return Api.Ok(store.Settings(company));
+            }
+        });
+
+        app.MapPost("api/companies/{companyId:long}/settings", async (HttpContext context, long companyId) =>
+        {
+            var dto = await Api.Body<UpdateCompanySettingsDto>(context.Request);
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var name = dto?.CompanyName?.Trim();
+                if (string.IsNullOrEmpty(name) || store.Companies.Any(c => c.Id != companyId && !c.IsDeleted && string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.CompanyNameNotAvailable);
+                }
+                company.Name = name;
+                company.Description = dto.CompanyDescription;
+                var settings = store.Settings(company);
+                settings.EndOfDayTime = dto.EndOfDayTime;
+                settings.IncidentEmailsPeriod = dto.IncidentEmailsPeriod;
+                settings.IncidentEmailsPeriodMultiplier = dto.IncidentEmailsPeriodMultiplier;
+                if (dto.LogoChanged)
+                {
+                    settings.Logo = Image(dto.LogoToAdd);
+                }
+                if (dto.AvatarChanged)
+                {
+                    settings.CompanyAvatar = Image(dto.AvatarToAdd);
+                }
+                return Api.Ok(true);
+            }
+        });
+
+        ImageDto Image(Portable.Dtos.Images.ImageToAddDto image) =>
+            image?.Image == null ? new ImageDto() : new ImageDto { Id = store.NextId(), Uri = $"data:image/png;base64,{Convert.ToBase64String(image.Image)}" };
+
+        app.MapGet("api/companies/{companyId:long}/admins", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var admins = store.ActiveMembers(companyId).Where(m => m.IsAdmin).Select(m =>
+                {
+                    var user = store.FindUser(m.UserId);
+                    store.AdminNotifications.TryGetValue(m.Id, out var choice);
+                    return new CompanyAdminDto
+                    {
+                        MembershipId = m.Id, Name = Store.FullName(user), Email = user.Email,
+                        AllEndOfDayNotifications = choice?.AllEndOfDayNotifications ?? false,
+                        AllRiskAndIncidentNotifications = choice?.AllRiskAndIncidentNotifications ?? false,
+                    };
+                }).ToList();
+                return Api.Ok(admins);
+            }
+        });
+
+        app.MapPost("api/companies/{companyId:long}/admins", async (HttpContext context, long companyId) =>
+        {
+            var dtos = await Api.Body<List<CompanyAdminDto>>(context.Request);
+            lock (store.Lock)
+            {
+                if (!store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                foreach (var dto in dtos ?? new())
+                {
+                    if (store.ActiveMembers(companyId).Any(m => m.Id == dto.MembershipId && m.IsAdmin))
+                    {
+                        store.AdminNotifications[dto.MembershipId] = dto;
+                    }
+                }
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapGet("api/companies/{companyId:long}/admins/job-titles", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                return Api.Ok(store.ActiveMembers(companyId).Where(m => m.IsAdmin).Select(m => new CompanyAdminJobTitleDto
+                {
+                    UserId = m.UserId, Name = Store.FullName(store.FindUser(m.UserId)), JobTitle = m.JobTitle
+                }).ToList());
+            }
+        });
+
+        app.MapGet("api/companies/{companyId:long}/jobs", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                store.CompanyJobIds.TryGetValue(companyId, out var ids);
+                // The store holds no master list of jobs, so none can be selected.
+                return Api.Ok(new Portable.Dtos.SelectedJobsDto());
+            }
+        });
+
+        app.MapPost("api/companies/{companyId:long}/jobs", async (HttpContext context, long companyId) =>
+        {
+            var ids = await Api.Body<List<long>>(context.Request);
+            lock (store.Lock)
+            {
+                if (!store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                store.CompanyJobIds[companyId] = ids ?? new();
+                return Api.Ok(true);
+            }
+        });
+
+        // Members (J11).
+        app.MapGet("api/companies/{companyId:long}/members", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                return Api.Ok(store.ActiveMembers(companyId).Select(m =>
+                {
+                    var user = store.FindUser(m.UserId);
+                    return new CompanyMemberDto { MembershipId = m.Id, Email = user.Email, FullName = Store.FullName(user) };
+                }).ToList());
+            }
+        });
+
+        app.MapGet("api/companies/{companyId:long}/members/table", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                return Api.Ok(store.Memberships.Where(m => m.CompanyId == companyId).Select(m => ForTable(m)).ToList());
+            }
+        });
+
+        CompanyMemberForTableDto ForTable(MembershipRecord m)
+        {
+            var user = store.FindUser(m.UserId);
+            return new CompanyMemberForTableDto
+            {
+                MembershipId = m.Id,
+                UserProfile = new UserProfileDto { UserId = user.Id, FirstName = user.FirstName, LastName = user.LastName, Email = user.Email },
+                JobTitle = m.JobTitle, PhoneNumber = user.PhoneNumber, HasAdminRights = m.IsAdmin,
+                MembershipStatus = m.Status switch
+                {
+                    CompanyMembershipStatus.Active => CompanyMembershipDisplayStatus.Active,
+                    CompanyMembershipStatus.Invited => CompanyMembershipDisplayStatus.Invited,
+                    CompanyMembershipStatus.RequestedToJoin => CompanyMembershipDisplayStatus.Requesting,
+                    _ => CompanyMembershipDisplayStatus.Pending,
+                },
+                MembershipLastModifiedUtc = m.LastModifiedUtc,
+                IsJoined = user.PasswordHash != null,
+            };
+        }
+
+        app.MapPost("api/companies/{companyId:long}/members/invite", async (HttpContext context, long companyId) =>
+        {
+            var dto = await Api.Body<CreatePreUserDto>(context.Request);
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                if (string.IsNullOrWhiteSpace(dto?.Email) || !dto.Email.Contains('@'))
+                {
+                    return Api.BadRequest<CompanyMemberInviteResponseDto>(ErrorCode.InvalidEmailAddress);
+                }
+                var membership = Invite(company, dto.Email, dto.FirstName, dto.LastName, dto.PhoneNumber);
+                if (membership == null)
+                {
+                    return Api.BadRequest<CompanyMemberInviteResponseDto>(ErrorCode.InvalidEmailAddress);
+                }
+                // The text message is not sent either: the link is logged with the email's.
+                return Api.Ok(new CompanyMemberInviteResponseDto { InvitedMember = ForTable(membership), SmsWasSent = true });
+            }
+        });
+
+        MembershipRecord Invite(CompanyRecord company, string email, string firstName, string lastName, string phone)
+        {
+            var user = store.FindUser(email) ?? store.AddPreUser(email, firstName?.Trim(), lastName?.Trim(), phone);
+            if (store.Memberships.Any(m => m.CompanyId == company.Id && m.UserId == user.Id))
+            {
+                return null;
+            }
+            var membership = store.AddMembership(company, user, CompanyMembershipStatus.Invited, isAdmin: false);
+            LogInvite(company, user, membership);
+            return membership;
+        }
+
+        void LogInvite(CompanyRecord company, UserRecord user, MembershipRecord membership)
+        {
+            var page = user.PasswordHash == null ? "PreUserAcceptOrganisationInvite" : "UserAcceptOrganisationInvite";
+            log.LogInformation("Invite to {Company} for {Email}: /{Page}?orgMembershipId={Id}&authCode={AuthCode}",
+                company.Name, user.Email, page, membership.Id, Uri.EscapeDataString(membership.AuthCode));
+        }
+
+        app.MapPost("api/companies/{companyId:long}/members/{membershipId:long}/resend-invite", (HttpContext context, long companyId, long membershipId) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.CompanyId == companyId && m.Status == CompanyMembershipStatus.Invited);
+                if (membership == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<ResendInviteForMembershipResponseDto>();
+                }
+                LogInvite(store.FindCompany(companyId), store.FindUser(membership.UserId), membership);
+                return Api.Ok(new ResendInviteForMembershipResponseDto { WithinSmsLimit = true });
+            }
+        });
+
+        app.MapPost("api/companies/{companyId:long}/members/{membershipId:long}/approve", (HttpContext context, long companyId, long membershipId) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.CompanyId == companyId && m.Status == CompanyMembershipStatus.RequestedToJoin);
+                if (membership == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<bool>();
+                }
+                Activate(membership);
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapDelete("api/companies/{companyId:long}/members/{membershipId:long}/deny", (HttpContext context, long companyId, long membershipId) =>
+            Remove(context, companyId, membershipId, CompanyMembershipStatus.RequestedToJoin));
+
+        app.MapDelete("api/companies/{companyId:long}/members/{membershipId:long}", (HttpContext context, long companyId, long membershipId) =>
+            Remove(context, companyId, membershipId, null));
+
+        IResult Remove(HttpContext context, long companyId, long membershipId, CompanyMembershipStatus? status)
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.CompanyId == companyId && (status == null || m.Status == status));
+                if (membership == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<bool>();
+                }
+                if (membership.IsAdmin && store.ActiveMembers(companyId).Count(m => m.IsAdmin) == 1 && membership.Status == CompanyMembershipStatus.Active)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.Forbidden);
+                }
+                store.Memberships.Remove(membership);
+                return Api.Ok(true);
+            }
+        }
+
+        app.MapPost("api/companies/{companyId:long}/members/{membershipId:long}", async (HttpContext context, long companyId, long membershipId) =>
+        {
+            var dto = await Api.Body<UpdateCompanyMemberDetailsDto>(context.Request);
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.CompanyId == companyId);
+                if (membership == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<CompanyMemberDto>();
+                }
+                var user = store.FindUser(membership.UserId);
+                var parts = (dto?.FullName ?? "").Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length > 0)
+                {
+                    user.FirstName = parts[0];
+                    user.LastName = parts.Length > 1 ? parts[1] : null;
+                }
+                membership.JobTitle = dto?.JobTitle;
+                user.PhoneNumber = dto?.PhoneNumber ?? user.PhoneNumber;
+                return Api.Ok(new CompanyMemberDto { MembershipId = membership.Id, Email = user.Email, FullName = Store.FullName(user) });
+            }
+        });
+
+        // Billing (J11): no payment provider stands in, so every company is on the free level with no paid licences.
+        app.MapGet("api/companies/{companyId:long}/subscription", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                return Api.Ok(new CompanySubscriptionDetailsDto { PropertySubscriptionLevel = PropertySubscriptionLevel.Free });
+            }
+        });
+
+        app.MapGet("api/plan-pricing", () => Api.Ok(new Dictionary<PropertySubscriptionLevel, int>()));
+
+        app.MapPost("api/companies/{companyId:long}/subscription/properties/checkout", () =>
+            Api.BadRequest<SubscriptionCheckoutDto>(ErrorCode.Forbidden));
+        app.MapPost("api/companies/{companyId:long}/subscription/properties/checkout/{checkoutId}", () =>
+            Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
+        app.MapPost("api/companies/{companyId:long}/subscription/properties", () =>
+            Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
+
+        // Company dashboard (J12): figures from the store's companies and memberships; the areas whose records
+        // are not in this store part (properties, risks, incidents, tasks, check-ins) count nothing.
+        app.MapGet("api/dashboard/companies/{companyId:long}", (HttpContext context, long companyId) => Dashboard(context, companyId));
+        app.MapPost("api/dashboard/companies/{companyId:long}/custom", (HttpContext context, long companyId) => Dashboard(context, companyId));
+
+        IResult Dashboard(HttpContext context, long companyId)
+        {
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var members = store.Memberships.Where(m => m.CompanyId == companyId).ToList();
+                var people = new MetricGroupDto();
+                people.Metrics["Members"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.Active) };
+                people.Metrics["Admins"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.Active && m.IsAdmin) };
+                people.Metrics["Invited"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.Invited) };
+                people.Metrics["Requests to join"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.RequestedToJoin) };
+                return Api.Ok(new CompanyDashboardDto
+                {
+                    CompanyName = company.Name,
+                    AdminEmails = members.Where(m => m.IsAdmin && m.Status == CompanyMembershipStatus.Active).Select(m => store.FindUser(m.UserId).Email).ToList(),
+                    Properties = new MetricGroupDto(), Teams = people, Risks = new MetricGroupDto(), Blocks = new MetricGroupDto(),
+                    Tasks = new MetricGroupDto(), CheckInQuestions = new CheckInQuestionsMetricGroupDto(),
+                    CheckIns = new CheckInsMetricGroupDto { CheckInChampions = new() },
+                    Incidents = new(), IncidentTypes = new(), UnmanagedRisks = new UnmanagedRisksDto { Stats = new() },
+                });
+            }
+        }
+    }
+}
