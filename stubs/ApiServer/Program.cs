@@ -49,6 +49,7 @@ public class Program
         UserEndpoints.Map(app, store);
         AccountEndpoints.Map(app, store);
         CompanyEndpoints.Map(app, store);
+        PropertyEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
