@@ -58,6 +58,7 @@ public class CompanyRecord
     public bool IsDeleted { get; set; }
     public bool IsOsiCompany { get; set; }
     public CompanyCreateDto Details { get; set; }
+    public bool IsTasksOnWebEnabled { get; set; }
 }
 
 public class MembershipRecord

@@ -81,6 +81,7 @@ public static class UserEndpoints
             Companies = companies,
             IsCompanyAdmin = active != null && store.IsCompanyAdmin(user.Id, active.Id),
             IsActiveCompanyOsi = active?.IsOsiCompany == true,
+            ActiveCompanyHasTasksOnWebEnabled = active?.IsTasksOnWebEnabled == true,
         };
     }
 }
