@@ -50,6 +50,7 @@ public class Program
         AccountEndpoints.Map(app, store);
         CompanyEndpoints.Map(app, store);
         PropertyEndpoints.Map(app, store);
+        TasksEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
