@@ -47,6 +47,7 @@ public class Program
 
         AuthEndpoints.Map(app, store);
         UserEndpoints.Map(app, store);
+        KioskEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
