@@ -7,6 +7,7 @@ using System.Linq;
 using Portable.Dtos;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Kiosk;
+using Portable.Dtos.Properties;
 using Portable.Dtos.Risk;
 
 namespace ApiServer;
@@ -55,6 +56,7 @@ public class KioskSetup
     public List<RiskDto> Risks { get; set; } = new();
     public List<JobDto> Jobs { get; set; } = new();
     public List<long> HostUserIds { get; set; } = new();
+    public PropertyLocationDto Boundary { get; set; }
 }
 
 public class KioskRecord

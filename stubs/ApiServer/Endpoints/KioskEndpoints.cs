@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Utils;
+using GeoJSON.Net.Feature;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -49,6 +50,10 @@ public static class KioskEndpoints
             }
         });
 
+        // The kiosk's phone input reads the countries; the store holds none until the countries' owner (data management)
+        // keeps them, so this answers the empty list. Drop it when that area maps the route.
+        app.MapGet("api/" + ApiRoutes.Countries.GetCountries(), () => Api.Ok(new List<CountryDto>()));
+
         Get(app, store, "Versions", (k, _) => Api.Ok(new KioskVersionsDto
         {
             PropertyContentLastChangedUtc = k.ContentLastChangedUtc,
@@ -66,7 +71,7 @@ public static class KioskEndpoints
         Get(app, store, "CheckInQuestions", (k, _) => Api.Ok(k.Setup.CheckInQuestions.OrderBy(q => q.OrderNum).ToList()));
         Get(app, store, "Risks", (k, _) => Api.Ok(k.Setup.Risks));
         Get(app, store, "PropertyRules", (k, _) => Api.Ok(k.Setup.Rules ?? new PropertyRulesDto { FarmId = k.PropertyId, Rules = new List<string>() }));
-        Get(app, store, "Boundary", (k, _) => Api.Ok<PropertyLocationDto>(null));
+        Get(app, store, "Boundary", (k, _) => Api.Ok(k.Setup.Boundary ?? new PropertyLocationDto { GeoFence = new FeatureCollection() }));
         Get(app, store, "PropertyContact", (k, _) =>
         {
             var admin = store.Memberships.Where(m => m.CompanyId == k.Setup.CompanyId && m.IsAdmin && m.Status == CompanyMembershipStatus.Active)
