@@ -51,6 +51,7 @@ public class Program
         CompanyEndpoints.Map(app, store);
         PropertyEndpoints.Map(app, store);
         TasksEndpoints.Map(app, store);
+        KioskEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
