@@ -47,6 +47,8 @@ public class Program
 
         AuthEndpoints.Map(app, store);
         UserEndpoints.Map(app, store);
+        SystemMaintenanceEndpoints.Map(app, store);
+        LandingEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

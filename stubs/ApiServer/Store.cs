@@ -60,4 +60,5 @@ public class UserRecord
     public long? ActiveCompanyId { get; set; }
     /// <summary>The one-time token of the last emailed login link or password reset.</summary>
     public string EmailedToken { get; set; }
+    public Portable.Dtos.Enums.SystemMaintenance.ElevatedPrivilege? ElevatedPrivilege { get; set; }
 }

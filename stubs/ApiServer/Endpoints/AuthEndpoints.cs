@@ -105,10 +105,7 @@ public static class AuthEndpoints
             new() { Type = ClaimTypes.Name, Value = user.Email },
             new() { Type = ClaimTypes.Email, Value = user.Email },
         };
-        if (user.IsSystemAdmin)
-        {
-            claims.Add(new() { Type = ClaimTypes.Role, Value = UserRoleType.SystemAdmin.ToString() });
-        }
+        claims.AddRange(Store.Roles(user).ConvertAll(role => new SimplifiedClaim { Type = ClaimTypes.Role, Value = role.ToString() }));
         return claims;
     }
 }

@@ -18,7 +18,7 @@ public static class UserEndpoints
             lock (store.Lock)
             {
                 var user = store.FindUser(context.UserId());
-                return user == null ? Api.Fail<UserInfoDto>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized) : Api.Ok(UserInfo(store, user));
+                return user == null ? Api.Fail<UserInfoDto>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized) : Api.Ok(SystemMaintenanceEndpoints.Ghosting(context, UserInfo(store, user)));
             }
         });
 
