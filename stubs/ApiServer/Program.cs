@@ -52,6 +52,8 @@ public class Program
         PropertyEndpoints.Map(app, store);
         TasksEndpoints.Map(app, store);
         KioskEndpoints.Map(app, store);
+        SystemMaintenanceEndpoints.Map(app, store);
+        LandingEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
