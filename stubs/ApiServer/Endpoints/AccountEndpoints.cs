@@ -13,38 +13,6 @@ public static class AccountEndpoints
 {
     public static void Map(WebApplication app, Store store)
     {
-        app.MapGet("api/system-status", () =>
-        {
-            lock (store.Lock)
-            {
-                var banner = store.StatusBanner;
-                return Api.Ok(banner != null && banner.ExpiryTimeUtc > DateTime.UtcNow ? banner : new StatusBannerMessageDto());
-            }
-        });
-
-        app.MapPost("api/system-status", async (HttpContext context) =>
-        {
-            var dto = await Api.Body<StatusBannerMessageDto>(context.Request);
-            lock (store.Lock)
-            {
-                if (store.FindUser(context.UserId())?.IsSystemAdmin != true)
-                {
-                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
-                }
-                store.StatusBanner = dto;
-                return Api.Ok(true);
-            }
-        });
-
-        app.MapGet("api/" + ApiRoutes.ClaimableProperties.AnyClaimableProperties(), (HttpContext context) =>
-        {
-            lock (store.Lock)
-            {
-                var user = store.FindUser(context.UserId());
-                return Api.Ok(user != null && store.ClaimableProperties.Any(p => !p.IsClaimed && SameEmail(p.UserEmail, user.Email)));
-            }
-        });
-
         app.MapGet("api/properties/suggestions/count", (HttpContext context) =>
         {
             lock (store.Lock)
