@@ -1,11 +1,17 @@
-// Stand-in back end: the account area: the status banner, the sidebar's property alerts, and the account's
-// registration, confirmation, password and set-up routes.
+// Stand-in back end: the account area: the sidebar's suggested-property count, and the account's registration,
+// email confirmation, password and set-up routes. The emails are not sent: their links are written to the log.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Mail;
 using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 using Portable.Dtos;
+using Portable.Dtos.Account;
+using Portable.Dtos.Account.Identity;
+using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
 
@@ -13,38 +19,6 @@ public static class AccountEndpoints
 {
     public static void Map(WebApplication app, Store store)
     {
-        app.MapGet("api/system-status", () =>
-        {
-            lock (store.Lock)
-            {
-                var banner = store.StatusBanner;
-                return Api.Ok(banner != null && banner.ExpiryTimeUtc > DateTime.UtcNow ? banner : new StatusBannerMessageDto());
-            }
-        });
-
-        app.MapPost("api/system-status", async (HttpContext context) =>
-        {
-            var dto = await Api.Body<StatusBannerMessageDto>(context.Request);
-            lock (store.Lock)
-            {
-                if (store.FindUser(context.UserId())?.IsSystemAdmin != true)
-                {
-                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
-                }
-                store.StatusBanner = dto;
-                return Api.Ok(true);
-            }
-        });
-
-        app.MapGet("api/" + ApiRoutes.ClaimableProperties.AnyClaimableProperties(), (HttpContext context) =>
-        {
-            lock (store.Lock)
-            {
-                var user = store.FindUser(context.UserId());
-                return Api.Ok(user != null && store.ClaimableProperties.Any(p => !p.IsClaimed && SameEmail(p.UserEmail, user.Email)));
-            }
-        });
-
         app.MapGet("api/properties/suggestions/count", (HttpContext context) =>
         {
             lock (store.Lock)
@@ -53,7 +27,224 @@ public static class AccountEndpoints
                 return Api.Ok(user == null ? 0 : store.SuggestedProperties.Count(p => SameEmail(p.Email, user.Email)));
             }
         });
+
+        MapRegistration(app, store);
+        MapPasswords(app, store);
     }
+
+    private static void MapRegistration(WebApplication app, Store store)
+    {
+        app.MapPost("api/" + ApiRoutes.Accounts.IsEmailAvailable, async (HttpContext context) =>
+        {
+            var email = await Api.Body<string>(context.Request);
+            lock (store.Lock)
+            {
+                return Api.Ok(IsValidEmail(email) && store.FindUser(email)?.PasswordHash == null);
+            }
+        });
+
+        app.MapPost("api/" + ApiRoutes.Accounts.Register, async (HttpContext context, ILogger<Store> log) =>
+        {
+            var dto = await Api.Body<RegisterDto>(context.Request);
+            UserRecord user;
+            lock (store.Lock)
+            {
+                if (!IsValidEmail(dto?.Email) || store.FindUser(dto.Email)?.PasswordHash != null)
+                {
+                    return Api.BadRequest<RegisterResponseDto>(ErrorCode.InvalidEmailAddress);
+                }
+                if (string.IsNullOrWhiteSpace(dto.Password) || string.IsNullOrWhiteSpace(dto.FirstName) || string.IsNullOrWhiteSpace(dto.LastName))
+                {
+                    return Api.BadRequest<RegisterResponseDto>(ErrorCode.Unknown);
+                }
+                // An invited pre-user who registers by the form takes over their record.
+                user = store.FindUser(dto.Email) ?? store.AddUser(dto.Email.Trim(), dto.Password, dto.FirstName, dto.LastName);
+                user.FirstName = dto.FirstName.Trim();
+                user.LastName = dto.LastName.Trim();
+                user.PhoneNumber = string.IsNullOrWhiteSpace(dto.PhoneNumber) ? null : $"{dto.PhonePrefix}{dto.PhoneNumber}";
+                store.SetPassword(user, dto.Password);
+                var token = store.AddEmailedToken(user, ConfirmEmailPurpose);
+                log.LogInformation("Confirm-email link for {Email}: {Link}", user.Email, $"{Host(context)}/account/confirm-email?token={token.Token}");
+            }
+            await AuthEndpoints.SignIn(context, user, false);
+            return Api.Ok(new RegisterResponseDto { LoginSucceeded = true, UserId = user.Id });
+        });
+
+        app.MapPost("api/users/confirm-email", async (HttpContext context) =>
+        {
+            var dto = await Api.Body<ConfirmEmailDto>(context.Request);
+            lock (store.Lock)
+            {
+                var token = store.FindEmailedToken(dto?.Token, ConfirmEmailPurpose);
+                var error = TokenError(token);
+                if (error != null)
+                {
+                    return Api.BadRequest<bool>(error.Value);
+                }
+                token.IsUsed = true;
+                store.FindUser(token.UserId).EmailConfirmed = true;
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapGet("api/PreUsers/{id:long}/{authCode}", (long id, string authCode) =>
+        {
+            lock (store.Lock)
+            {
+                var preUser = FindPreUser(store, id, authCode);
+                return preUser == null
+                    ? Api.NotFound<PreUserDto>()
+                    : Api.Ok(new PreUserDto { FirstName = preUser.FirstName, LastName = preUser.LastName, PhoneNumber = preUser.PhoneNumber });
+            }
+        });
+
+        app.MapPost("api/PreUsers/{preUserId:long}/{authCode}/CompleteRegistration", async (HttpContext context, long preUserId, string authCode) =>
+        {
+            var dto = await Api.Body<CompleteRegistrationDto>(context.Request);
+            UserRecord user;
+            lock (store.Lock)
+            {
+                user = FindPreUser(store, preUserId, authCode);
+                if (user == null)
+                {
+                    return Api.BadRequest<RegisterResponseDto>(ErrorCode.NoAccessCodeFound);
+                }
+                if (string.IsNullOrWhiteSpace(dto?.Password) || string.IsNullOrWhiteSpace(dto.FirstName) || string.IsNullOrWhiteSpace(dto.LastName))
+                {
+                    return Api.BadRequest<RegisterResponseDto>(ErrorCode.Unknown);
+                }
+                user.FirstName = dto.FirstName.Trim();
+                user.LastName = dto.LastName.Trim();
+                user.PhoneNumber = dto.PhoneNumber;
+                store.SetPassword(user, dto.Password);
+                // The invite link reached the user's inbox, which confirms the email.
+                user.EmailConfirmed = true;
+            }
+            await AuthEndpoints.SignIn(context, user, false);
+            return Api.Ok(new RegisterResponseDto { LoginSucceeded = true, UserId = user.Id });
+        });
+    }
+
+    private static void MapPasswords(WebApplication app, Store store)
+    {
+        app.MapPost("api/account/reset-password-link", async (HttpContext context, ILogger<Store> log) =>
+        {
+            var dto = await Api.Body<ForgotPasswordDto>(context.Request);
+            lock (store.Lock)
+            {
+                if (!IsValidEmail(dto?.Email))
+                {
+                    return Api.BadRequest<NoContentResponse>(ErrorCode.InvalidEmailAddress);
+                }
+                // An unknown email gets the same answer, so the form tells no one who has an account.
+                var user = store.FindUser(dto.Email);
+                if (user?.PasswordHash != null)
+                {
+                    var token = store.AddEmailedToken(user, ResetPasswordPurpose);
+                    var email = Uri.EscapeDataString(user.Email);
+                    log.LogInformation("Reset-password links for {Email}: {Link} (app: {AppLink})", user.Email,
+                        $"{Host(context)}/account/reset-password?email={email}&reset-code={token.Token}",
+                        $"{Host(context)}/app-link/reset-password?email={email}&token={token.Token}");
+                }
+                return Api.Ok(new NoContentResponse());
+            }
+        });
+
+        app.MapPost("api/account/reset-password", async (HttpContext context) =>
+        {
+            var dto = await Api.Body<Portable.Dtos.Account.ResetPasswordDto>(context.Request);
+            lock (store.Lock)
+            {
+                var token = store.FindEmailedToken(dto?.Token, ResetPasswordPurpose);
+                var error = TokenError(token);
+                if (error != null)
+                {
+                    return Api.BadRequest<bool>(error.Value);
+                }
+                var user = store.FindUser(token.UserId);
+                if (!SameEmail(user.Email, dto.Email))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.ClientIdentityMismatch);
+                }
+                if (string.IsNullOrEmpty(dto.NewPassword) || (dto.ConfirmPassword != null && dto.ConfirmPassword != dto.NewPassword))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.Unknown);
+                }
+                token.IsUsed = true;
+                store.SetPassword(user, dto.NewPassword);
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapPost("api/" + ApiRoutes.Auth.ResetPassword(), async (HttpContext context) =>
+        {
+            var dto = await Api.Body<Portable.Dtos.Account.Identity.ResetPasswordDto>(context.Request);
+            lock (store.Lock)
+            {
+                var token = store.FindEmailedToken(dto?.ResetCode, ResetPasswordPurpose);
+                var user = store.FindUser(token?.UserId);
+                var errors = new IdentityResponse();
+                if (TokenError(token) != null || !SameEmail(user.Email, dto.Email))
+                {
+                    errors.Errors["InvalidToken"] = new List<string> { "Invalid token." };
+                }
+                else if (string.IsNullOrEmpty(dto.NewPassword))
+                {
+                    errors.Errors["PasswordRequired"] = new List<string> { "A new password is required." };
+                }
+                if (errors.Errors.Any())
+                {
+                    return Api.Json(errors, StatusCodes.Status400BadRequest);
+                }
+                token.IsUsed = true;
+                store.SetPassword(user, dto.NewPassword);
+                return Api.Json(errors, StatusCodes.Status200OK);
+            }
+        });
+
+        app.MapPost("api/users/{userId:long}/password", async (HttpContext context, long userId) =>
+        {
+            var dto = await Api.Body<ChangePasswordDto>(context.Request);
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                if (user == null || user.Id != userId)
+                {
+                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                if (!store.CheckPassword(user, dto?.CurrentPassword))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.InvalidLoginAttempt);
+                }
+                if (string.IsNullOrEmpty(dto.NewPassword) || dto.NewPassword != dto.ConfirmPassword)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.Unknown);
+                }
+                store.SetPassword(user, dto.NewPassword);
+                return Api.Ok(true);
+            }
+        });
+    }
+
+    private const string ConfirmEmailPurpose = "confirm-email";
+    private const string ResetPasswordPurpose = "reset-password";
+
+    private static ErrorCode? TokenError(EmailedTokenRecord token) =>
+        token == null ? ErrorCode.NoAccessCodeFound
+        : token.IsUsed ? ErrorCode.AccessCodeUsed
+        : token.ExpiresUtc < DateTime.UtcNow ? ErrorCode.AccessCodeExpired
+        : null;
+
+    /// <summary>An invited user without a password, whose invite (membership) carries the auth code.</summary>
+    private static UserRecord FindPreUser(Store store, long id, string authCode)
+    {
+        var user = store.FindUser(id);
+        return user?.PasswordHash == null && store.Memberships.Any(m => m.UserId == id && m.AuthCode == authCode) ? user : null;
+    }
+
+    private static bool IsValidEmail(string email) => !string.IsNullOrWhiteSpace(email) && MailAddress.TryCreate(email.Trim(), out _);
+
+    private static string Host(HttpContext context) => $"{context.Request.Scheme}://{context.Request.Host}";
 
     private static bool SameEmail(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
 }
