@@ -677,6 +677,10 @@ public static class CompanyEndpoints
         app.MapPost("api/companies/{companyId:long}/subscription/properties", () =>
             Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
 
+        // Not this area's: the invite dialog's phone field reads the countries list (the countries' own area keeps
+        // them); answered here, with none, only because the dialog fails without an answer. The lead dedupes.
+        app.MapGet("api/countries", () => Api.Ok(new List<Portable.Dtos.CountryDto>()));
+
         // Company dashboard (J12): figures from the store's companies and memberships; the areas whose records
         // are not in this store part (properties, risks, incidents, tasks, check-ins) count nothing.
         app.MapGet("api/dashboard/companies/{companyId:long}", (HttpContext context, long companyId) => Dashboard(context, companyId));
