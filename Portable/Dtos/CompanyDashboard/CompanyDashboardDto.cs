@@ -13,7 +13,7 @@ public class CompanyDashboardDto
     public MetricGroupDto Tasks { get; set; }
     public CheckInQuestionsMetricGroupDto CheckInQuestions { get; set; }
     public CheckInsMetricGroupDto CheckIns { get; set; }
-    public int TotalIncidents { get; set; }
+    public long TotalIncidents { get; set; }
     public List<IncidentStatDto> Incidents { get; set; }
     public List<IncidentTypeStatDto> IncidentTypes { get; set; }
     public UnmanagedRisksDto UnmanagedRisks { get; set; }

@@ -668,7 +668,8 @@ public static class CompanyEndpoints
             }
         });
 
-        app.MapGet("api/plan-pricing", () => Api.Ok(new Dictionary<PropertySubscriptionLevel, int>()));
+        // No price list stands in: every level is priced 0 and nothing can be bought.
+        app.MapGet("api/plan-pricing", () => Api.Ok(Enum.GetValues<PropertySubscriptionLevel>().ToDictionary(level => level, _ => 0)));
 
         app.MapPost("api/companies/{companyId:long}/subscription/properties/checkout", () =>
             Api.BadRequest<SubscriptionCheckoutDto>(ErrorCode.Forbidden));
