@@ -49,6 +49,7 @@ public class Program
         UserEndpoints.Map(app, store);
         PropertyEndpoints.Map(app, store);
         IncidentEndpoints.Map(app, store);
+        RiskEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
