@@ -54,6 +54,8 @@ public class Program
         KioskEndpoints.Map(app, store);
         SystemMaintenanceEndpoints.Map(app, store);
         LandingEndpoints.Map(app, store);
+        IncidentEndpoints.Map(app, store);
+        RiskEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
