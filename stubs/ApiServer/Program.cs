@@ -48,6 +48,11 @@ public class Program
         AuthEndpoints.Map(app, store);
         UserEndpoints.Map(app, store);
         TasksEndpoints.Map(app, store);
+        TeamsEndpoints.Map(app, store);
+        ContractorsEndpoints.Map(app, store);
+        DocumentsEndpoints.Map(app, store);
+        ReportsEndpoints.Map(app, store);
+        VisitorsEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

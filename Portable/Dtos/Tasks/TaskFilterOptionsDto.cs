@@ -7,8 +7,8 @@ namespace Portable.Dtos.Tasks;
 
 public class TaskFilterOptionsDto
 {
-    public List<PropertyTextDto> Properties { get; set; }
-    public List<UserProfileDto> Assignees { get; set; }
-    public List<UserProfileDto> Creators { get; set; }
-    public List<CompanyNameDto> OwningCompanies { get; set; }
+    public List<PropertyTextDto> Properties { get; set; } = new();
+    public List<UserProfileDto> Assignees { get; set; } = new();
+    public List<UserProfileDto> Creators { get; set; } = new();
+    public List<CompanyNameDto> OwningCompanies { get; set; } = new();
 }

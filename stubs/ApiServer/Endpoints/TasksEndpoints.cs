@@ -386,7 +386,7 @@ public static class TasksEndpoints
 
     private static bool Contains(string value, string text) => value?.Contains(text, StringComparison.OrdinalIgnoreCase) == true;
 
-    private static IEnumerable<TaskRecord> Visible(Store store, UserRecord user) => store.Tasks.Where(t => CanSee(store, user, t));
+    internal static IEnumerable<TaskRecord> Visible(Store store, UserRecord user) => store.Tasks.Where(t => CanSee(store, user, t));
 
     private static bool CanSee(Store store, UserRecord user, TaskRecord task) =>
         task.CreatorId == user.Id || task.Task.Assignees.Any(a => a.UserId == user.Id) ||

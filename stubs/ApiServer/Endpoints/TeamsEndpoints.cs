@@ -1,0 +1,250 @@
+// Stand-in back end: teams (list, create, settings, members, call order, delete, properties) and the team locator.
+// Also the company's automatic check-out setting that the teams page shows.
+// The locator shows where team members checked in from the phone app; the stand-in holds no such location records,
+// so members are listed as not seen and the history is empty. A team's subscription level stays Standard (unpaid).
+using System.Collections.Generic;
+using System.Linq;
+using BriroBex.Portable.Common.DataEnums;
+using BriroBex.Portable.Common.Enums;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Portable.Dtos;
+using Portable.Dtos.Companies;
+using Portable.Dtos.Properties;
+using Portable.Dtos.Teams;
+
+namespace ApiServer.Endpoints;
+
+public static class TeamsEndpoints
+{
+    public static void Map(WebApplication app, Store store)
+    {
+        app.MapGet("api/companies/{companyId:long}/teams", (HttpContext context, long companyId) =>
+            WithMember(store, context, companyId, () => Api.Ok(new TeamListDto { Teams = store.Teams.Where(t => t.CompanyId == companyId).OrderBy(t => t.Name).Select(t => Dto(store, t)).ToList() })));
+
+        app.MapGet("api/companies/{companyId:long}/team-locator-teams", (HttpContext context, long companyId) =>
+            WithMember(store, context, companyId, () => Api.Ok(new TeamListDto { Teams = store.Teams.Where(t => t.CompanyId == companyId).OrderBy(t => t.Name).Select(t => Dto(store, t)).ToList() })));
+
+        app.MapGet("api/" + ApiRoutes.Companies.GetAutoCheckoutWithEtdConfig(0).Replace("/0/", "/{companyId:long}/"), (HttpContext context, long companyId) =>
+            WithMember(store, context, companyId, () => Api.Ok(store.AutoCheckoutConfigs.GetValueOrDefault(companyId) ?? new GetAutoCheckoutWithEtdConfigDto())));
+
+        app.MapPost("api/" + ApiRoutes.Companies.UpdateAutoCheckoutWithEtdConfig(0).Replace("/0/", "/{companyId:long}/"), async (HttpContext context, long companyId) =>
+        {
+            var dto = await Api.Body<SetAutoCheckoutWithEtdConfigDto>(context.Request);
+            return WithMember(store, context, companyId, () =>
+            {
+                var user = store.FindUser(context.UserId());
+                if (!store.IsCompanyAdmin(user.Id, companyId))
+                {
+                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.MustBeCompanyAdminToViewPage);
+                }
+                store.AutoCheckoutConfigs[companyId] = dto?.IsEnabled == true
+                    ? new GetAutoCheckoutWithEtdConfigDto
+                    {
+                        IsEnabled = true, EnabledAtDateTimeUtc = System.DateTime.UtcNow, EnabledByUserName = FullName(user),
+                        WasEnabledBySystemAdmin = user.IsSystemAdmin
+                    }
+                    : new GetAutoCheckoutWithEtdConfigDto();
+                return Api.Ok(true);
+            });
+        });
+
+        app.MapPost("api/companies/{companyId:long}/teams", async (HttpContext context, long companyId) =>
+        {
+            var dto = await Api.Body<TeamCreateDto>(context.Request);
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                if (user == null || store.FindCompany(companyId) == null || !store.IsCompanyAdmin(user.Id, companyId))
+                {
+                    return Api.Fail<long>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                if (string.IsNullOrWhiteSpace(dto?.Name))
+                {
+                    return Api.BadRequest<long>(ErrorCode.Unknown);
+                }
+                if (store.Teams.Any(t => t.CompanyId == companyId && string.Equals(t.Name, dto.Name.Trim(), System.StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Api.BadRequest<long>(ErrorCode.TeamNameAlreadyExists);
+                }
+                var team = new TeamRecord { Id = store.NextId(), CompanyId = companyId, Name = dto.Name.Trim() };
+                store.Teams.Add(team);
+                return Api.Ok(team.Id);
+            }
+        });
+
+        app.MapGet("api/teams/{teamId:long}", (HttpContext context, long teamId) =>
+            WithTeam(store, context, teamId, false, team => Api.Ok(Dto(store, team))));
+
+        app.MapGet("api/teams/{teamId:long}/available-company-members", (HttpContext context, long teamId) =>
+            WithTeam(store, context, teamId, false, team => Api.Ok(store.Memberships
+                .Where(m => m.CompanyId == team.CompanyId && m.Status == CompanyMembershipStatus.Active && team.Members.All(tm => tm.CompanyMembershipId != m.Id))
+                .Select(m => new AvailableCompanyMemberDto { CompanyMembershipId = m.Id, FullName = FullName(store.FindUser(m.UserId)) })
+                .OrderBy(m => m.FullName).ToList())));
+
+        app.MapPost("api/teams/{teamId:long}/memberships", async (HttpContext context, long teamId) =>
+        {
+            var ids = await Api.Body<List<long>>(context.Request) ?? new();
+            return WithTeam(store, context, teamId, true, team =>
+            {
+                foreach (var id in ids.Distinct())
+                {
+                    if (store.Memberships.Any(m => m.Id == id && m.CompanyId == team.CompanyId) && team.Members.All(tm => tm.CompanyMembershipId != id))
+                    {
+                        team.Members.Add(new TeamMembershipRecord { Id = store.NextId(), CompanyMembershipId = id });
+                    }
+                }
+                return Api.Ok(Dto(store, team).Members);
+            });
+        });
+
+        app.MapDelete("api/teams/{teamId:long}/memberships/{teamMembershipId:long}", (HttpContext context, long teamId, long teamMembershipId) =>
+            WithTeam(store, context, teamId, true, team => team.Members.RemoveAll(m => m.Id == teamMembershipId) == 0 ? Api.NotFound<bool>() : Api.Ok(true)));
+
+        app.MapPost("api/teams/{teamId:long}/settings", async (HttpContext context, long teamId) =>
+        {
+            var dto = await Api.Body<TeamUpdateDto>(context.Request);
+            return WithTeam(store, context, teamId, true, team =>
+            {
+                if (string.IsNullOrWhiteSpace(dto?.Name))
+                {
+                    return Api.BadRequest<TeamDto>(ErrorCode.Unknown);
+                }
+                if (store.Teams.Any(t => t != team && t.CompanyId == team.CompanyId && string.Equals(t.Name, dto.Name.Trim(), System.StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Api.BadRequest<TeamDto>(ErrorCode.TeamNameAlreadyExists);
+                }
+                team.Name = dto.Name.Trim();
+                foreach (var member in team.Members)
+                {
+                    member.IsTeamLeader = dto.LeaderTeamMembershipIds?.Contains(member.Id) == true;
+                    member.IsPropertyAdmin = dto.PropertyAdminTeamMembershipIds?.Contains(member.Id) == true;
+                    member.IsCheckInNotificationsEnabled = dto.CheckInNotificationsEnabledMembershipIds?.Contains(member.Id) == true;
+                }
+                return Api.Ok(Dto(store, team));
+            });
+        });
+
+        app.MapPost("api/teams/{teamId:long}/call-sequence", async (HttpContext context, long teamId) =>
+        {
+            var ids = await Api.Body<List<long>>(context.Request) ?? new();
+            return WithTeam(store, context, teamId, true, team =>
+            {
+                foreach (var member in team.Members)
+                {
+                    var index = ids.IndexOf(member.Id);
+                    member.CallSequence = index < 0 ? null : index + 1;
+                }
+                return Api.Ok(true);
+            });
+        });
+
+        app.MapDelete("api/teams/{teamId:long}", (HttpContext context, long teamId) =>
+            WithTeam(store, context, teamId, true, team => Api.Ok(store.Teams.Remove(team))));
+
+        app.MapPost("api/teams/{teamId:long}/properties", async (HttpContext context, long teamId) =>
+        {
+            var ids = await Api.Body<List<long>>(context.Request) ?? new();
+            return WithTeam(store, context, teamId, true, team =>
+            {
+                team.PropertyIds.AddRange(ids.Except(team.PropertyIds).Distinct().ToList());
+                return Api.Ok(true);
+            });
+        });
+
+        app.MapDelete("api/teams/{teamId:long}/properties/{propertyId:long}", (HttpContext context, long teamId, long propertyId) =>
+            WithTeam(store, context, teamId, true, team => team.PropertyIds.Remove(propertyId) ? Api.Ok(true) : Api.NotFound<bool>()));
+
+        // The properties a team can be given are the property area's records; with none held here the list is empty.
+        app.MapGet("api/teams/{teamId:long}/available-properties", (HttpContext context, long teamId) =>
+            WithTeam(store, context, teamId, false, team => Api.Ok(new List<PropertyTextDto>())));
+
+        app.MapGet("api/companies/{companyId:long}/team-locator", (HttpContext context, long companyId) =>
+            WithMember(store, context, companyId, () => Api.Ok(store.Teams.Where(t => t.CompanyId == companyId)
+                .SelectMany(t => t.Members.Select(m => (Team: t, Membership: store.Memberships.FirstOrDefault(cm => cm.Id == m.CompanyMembershipId))))
+                .Where(x => x.Membership != null)
+                .GroupBy(x => x.Membership.UserId)
+                .Select(g => new TeamMemberLocationDto
+                {
+                    UserId = g.Key,
+                    Name = FullName(store.FindUser(g.Key)),
+                    PhoneNumber = store.FindUser(g.Key)?.PhoneNumber,
+                    TeamNames = g.Select(x => x.Team.Name).OrderBy(n => n).ToList(),
+                    CompanyMembershipStatus = g.First().Membership.Status,
+                    IsActive = g.First().Membership.Status == CompanyMembershipStatus.Active,
+                    History = new List<TeamMemberVisitDto>(),
+                }).OrderBy(m => m.Name).ToList())));
+
+        app.MapPost("api/companies/{companyId:long}/team-locator/history", (HttpContext context, long companyId) =>
+            WithMember(store, context, companyId, () => Api.Ok(new TeamLocatorHistoryDto
+            {
+                Histories = new List<TeamMemberVisitHistoryDto>(), PropertiesFilterDto = new List<PropertyTextDto>()
+            })));
+    }
+
+    private static string FullName(UserRecord user) => user == null ? null : $"{user.FirstName} {user.LastName}".Trim();
+
+    private static IResult WithMember(Store store, HttpContext context, long companyId, System.Func<IResult> answer)
+    {
+        lock (store.Lock)
+        {
+            var user = store.FindUser(context.UserId());
+            if (user == null || store.FindCompany(companyId) == null || !store.IsMember(user.Id, companyId))
+            {
+                return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+            }
+            return answer();
+        }
+    }
+
+    private static IResult WithTeam(Store store, HttpContext context, long teamId, bool admin, System.Func<TeamRecord, IResult> answer)
+    {
+        lock (store.Lock)
+        {
+            var user = store.FindUser(context.UserId());
+            var team = store.FindTeam(teamId);
+            if (user == null || team == null || !store.IsMember(user.Id, team.CompanyId))
+            {
+                return Api.NotFound<bool>();
+            }
+            if (admin && !store.IsCompanyAdmin(user.Id, team.CompanyId))
+            {
+                return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+            }
+            return answer(team);
+        }
+    }
+
+    private static TeamDto Dto(Store store, TeamRecord team)
+    {
+        var company = store.FindCompany(team.CompanyId);
+        return new TeamDto
+        {
+            Id = team.Id,
+            Name = team.Name,
+            SubscriptionLevel = team.SubscriptionLevel,
+            AssignedProperties = new List<PropertyCardDto>(),
+            Members = team.Members.Select(tm =>
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == tm.CompanyMembershipId);
+                var user = store.FindUser(membership?.UserId);
+                return new TeamMemberDto
+                {
+                    TeamMembershipId = tm.Id,
+                    UserId = user?.Id,
+                    FullName = FullName(user),
+                    Email = user?.Email,
+                    PhoneNumber = user?.PhoneNumber,
+                    TeamName = team.Name,
+                    CompanyName = company?.Name,
+                    CompanyMembershipStatus = membership?.Status ?? CompanyMembershipStatus.Active,
+                    IsCompanyAdmin = membership?.IsAdmin == true,
+                    IsTeamLeader = tm.IsTeamLeader,
+                    IsPropertyAdmin = tm.IsPropertyAdmin,
+                    IsCheckInNotificationsDisabled = !tm.IsCheckInNotificationsEnabled,
+                    CallSequence = tm.CallSequence,
+                };
+            }).OrderBy(m => m.CallSequence ?? int.MaxValue).ThenBy(m => m.FullName).ToList(),
+        };
+    }
+}
