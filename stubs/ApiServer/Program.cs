@@ -56,6 +56,11 @@ public class Program
         LandingEndpoints.Map(app, store);
         IncidentEndpoints.Map(app, store);
         RiskEndpoints.Map(app, store);
+        TeamsEndpoints.Map(app, store);
+        ContractorsEndpoints.Map(app, store);
+        DocumentsEndpoints.Map(app, store);
+        ReportsEndpoints.Map(app, store);
+        VisitorsEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
