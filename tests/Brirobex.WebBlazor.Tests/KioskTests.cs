@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Services.Kiosk;
+using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
+using Brirobex.WebBlazor.Components.Models.Users;
+using BriroBex.Portable.Common.Enums;
+using Newtonsoft.Json;
+using Portable.Dtos;
+using Portable.Dtos.FarmContent;
+using Portable.Dtos.Kiosk;
+using Portable.Dtos.Logon;
+using Portable.Dtos.Users;
+using Xunit;
+
+namespace Brirobex.WebBlazor.Tests;
+
+public class KioskTests
+{
+    private const long PropertyId = 9001;
+
+    /// <summary>Logs in as the admin, creates a company and sets up the kiosk of a property as the property side would.</summary>
+    internal static async Task<string> SetUpKiosk(ClientHarness h, bool whoAreYouHereToSee = false)
+    {
+        await h.Authentication().LoginWithPassword(new LoginRequestDto { Email = ClientHarness.AdminEmail, Password = ClientHarness.AdminPassword });
+        var company = await h.HttpService.Post<long?>("companies/create", new { Name = "Green Acres Ltd" });
+        var setup = new
+        {
+            PropertyName = "Green Acres Farm", CompanyId = company.Content, KioskFeatureEnabled = true, WhoAreYouHereToSeeEnabled = whoAreYouHereToSee,
+            CheckInQuestions = new[] { new CheckInQuestionDto { Id = 101, Text = "Unwell?", OrderNum = 1, NotifyOnYesNo = YesOrNoOption.Yes } },
+            Jobs = new[] { new JobDto { Id = 301, Name = "Delivery" } }
+        };
+        var response = await h.Http.PutAsync($"api/Kiosk/{PropertyId}/Setup", new StringContent(JsonConvert.SerializeObject(setup), Encoding.UTF8, "application/json"));
+        var settings = JsonConvert.DeserializeObject<Response<KioskSettingsDto>>(await response.Content.ReadAsStringAsync()).Content;
+        return settings.KioskUrl.Split('/').Last();
+    }
+
+    internal static async Task<KioskUserModel> Register(KioskService kiosk, string authCode, string name, string email) =>
+        (await kiosk.RegisterUser($"{PropertyId}", authCode, new CreatingKioskUserDto { FirstName = name, Email = email })).Content.ToModel();
+
+    [Fact]
+    public async Task KioskShowsThePropertyThenAVisitorRegistersChecksInAndOut()
+    {
+        using var h = new ClientHarness();
+        var authCode = await SetUpKiosk(h);
+        var content = new KioskContentService(h.HttpService, h.ErrorService);
+        var kiosk = new KioskService(h.HttpService, h.ErrorService);
+
+        Assert.True(await content.CheckVersionAndContent(PropertyId, authCode, h.Navigation, false));
+        Assert.Equal("Green Acres Farm", await content.GetCurrentPropertyName($"{PropertyId}", authCode));
+        Assert.Equal("Unwell?", (await content.CheckInQuestions($"{PropertyId}", authCode)).Single().Text);
+
+        kiosk.CurrentUser = await Register(kiosk, authCode, "Jane", "jane@example.com");
+        kiosk.CurrentUser.SelectedJob = new JobDto { Id = 301, Name = "Delivery" };
+        kiosk.CurrentUser.QuestionAnswers = new() { new() { QuestionId = 101, SelectedOption = YesOrNoOption.No } };
+        var flow = await content.GetKioskFlowState($"{PropertyId}", authCode);
+        await kiosk.CheckInAndNavigate(PropertyId, authCode, h.Navigation, flow, true);
+
+        Assert.EndsWith($"/kiosk/{PropertyId}/{authCode}/checkin/success", h.Navigation.Uri);
+        Assert.True(await kiosk.IsUserCheckedIn($"{PropertyId}", authCode, "jane@example.com"));
+        var again = (await kiosk.GetUserByEmail($"{PropertyId}", authCode, "jane@example.com")).Content;
+        Assert.Equal(301, again.RecentJobs.Single().Id);
+        Assert.NotNull(again.InductionLastUpdatedUtc);
+
+        var list = (await kiosk.GetCheckOutList($"{PropertyId}", authCode)).Content;
+        Assert.Equal("Jane", list.Single().FirstName);
+        Assert.True((await kiosk.CreateCheckOut($"{PropertyId}", authCode, list.Select(v => v.UserId).ToList())).Content);
+        Assert.Empty((await kiosk.GetCheckOutList($"{PropertyId}", authCode)).Content);
+    }
+
+    [Fact]
+    public async Task AWrongAuthCodeSendsTheKioskToForbidden()
+    {
+        using var h = new ClientHarness();
+        await SetUpKiosk(h);
+        var content = new KioskContentService(h.HttpService, h.ErrorService);
+
+        Assert.False(await content.CheckVersionAndContent(PropertyId, "not-the-code", h.Navigation, false));
+        Assert.EndsWith("/403", h.Navigation.Uri);
+    }
+
+    [Fact]
+    public async Task RegisteringATakenEmailFailsAndAYesThatNotifiesIsRemembered()
+    {
+        using var h = new ClientHarness();
+        var authCode = await SetUpKiosk(h);
+        var kiosk = new KioskService(h.HttpService, h.ErrorService);
+        kiosk.CurrentUser = await Register(kiosk, authCode, "Jane", "jane@example.com");
+
+        var taken = await kiosk.RegisterUser($"{PropertyId}", authCode, new CreatingKioskUserDto { FirstName = "Other", Email = "JANE@example.com" });
+        Assert.NotEmpty(taken.ErrorCodes);
+
+        kiosk.CurrentUser.QuestionAnswers = new() { new() { QuestionId = 101, SelectedOption = YesOrNoOption.Yes } };
+        await kiosk.CheckInAndNavigate(PropertyId, authCode, h.Navigation, new KioskStateFlowDto(), false);
+        var previous = (await kiosk.GetUserByEmail($"{PropertyId}", authCode, "jane@example.com")).Content.PreviousQuestionAnswers.Single();
+        Assert.True(previous.IsNotifiableAnswer);
+    }
+
+    [Fact]
+    public async Task CheckOutOfNobodyCheckedInIsRefused()
+    {
+        using var h = new ClientHarness();
+        var authCode = await SetUpKiosk(h);
+        var kiosk = new KioskService(h.HttpService, h.ErrorService);
+
+        var response = await kiosk.CreateCheckOut($"{PropertyId}", authCode, new List<long> { 12345 });
+        Assert.NotEmpty(response.ErrorCodes);
+    }
+
+    [Fact]
+    public async Task APhoneChecksInByLinkAndIsSentToWhoTheyVisit()
+    {
+        using var h = new ClientHarness();
+        var authCode = await SetUpKiosk(h, whoAreYouHereToSee: true);
+        var kiosk = new KioskService(h.HttpService, h.ErrorService) { IsCheckInLink = true };
+        kiosk.CurrentUser = await Register(kiosk, authCode, "Tom", "tom@example.com");
+        kiosk.CurrentUser.QuestionAnswers = new() { new() { QuestionId = 101, SelectedOption = YesOrNoOption.No } };
+
+        await kiosk.CheckInAndNavigate(9001, authCode, h.Navigation, new KioskStateFlowDto { WhoAreYouHereToSeeEnabled = true }, false);
+
+        Assert.EndsWith($"/checkin/9001/{authCode}/visiting", h.Navigation.Uri);
+        Assert.Equal("Tom", (await kiosk.GetCheckOutList("9001", authCode)).Content.Single().FirstName);
+    }
+}
