@@ -48,6 +48,7 @@ public class Program
         AuthEndpoints.Map(app, store);
         UserEndpoints.Map(app, store);
         KioskEndpoints.Map(app, store);
+        BiosecurityEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

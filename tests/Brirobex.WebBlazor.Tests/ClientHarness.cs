@@ -47,6 +47,9 @@ public sealed class ClientHarness : IDisposable
     public AuthenticationService Authentication() => new(HttpService, AuthState, JsRuntime, Settings, UserService);
 
     public void Dispose() => _factory.Dispose();
+
+    /// <summary>The stand-in server's services, e.g. its store, for records no client call makes.</summary>
+    public IServiceProvider Services => _factory.Services;
 }
 
 public sealed class TestNavigationManager : NavigationManager

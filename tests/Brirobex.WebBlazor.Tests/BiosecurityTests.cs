@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ApiServer;
+using Brirobex.WebBlazor.Client.Services;
+using BriroBex.Portable.Common.Enums;
+using Microsoft.Extensions.DependencyInjection;
+using Portable.Dtos.Monitor;
+using Portable.Dtos.Logon;
+using Xunit;
+
+namespace Brirobex.WebBlazor.Tests;
+
+public class BiosecurityTests
+{
+    /// <summary>
+    /// A farmer (logged in) with a farm company, an OSI company (made in the store, as system maintenance would) and an
+    /// officer of it whose password is the admin's.
+    /// </summary>
+    private static async Task<(long Farm, long Osi)> SetUp(ClientHarness h)
+    {
+        var store = h.Services.GetRequiredService<Store>();
+        long osi;
+        lock (store.Lock)
+        {
+            store.AddUser("farmer@example.com", ClientHarness.AdminPassword, "Fern", "Farmer");
+            var company = store.AddCompany("Regional Biosecurity", store.AddUser("officer@example.com", ClientHarness.AdminPassword, "Owen", "Officer"));
+            company.IsOsiCompany = true;
+            osi = company.Id;
+        }
+        await LogIn(h, "farmer@example.com");
+        var farm = (await h.HttpService.Post<long?>("companies/create", new { Name = "Green Acres Ltd" })).Content.Value;
+        return (farm, osi);
+    }
+
+    private static Task LogIn(ClientHarness h, string email) =>
+        h.Authentication().LoginWithPassword(new LoginRequestDto { Email = email, Password = ClientHarness.AdminPassword });
+
+    private static ReportedMovementDto Move(long osi, string from, string to, DateTime when) =>
+        new() { MonitoringCompanyId = osi, SourcePropertyIndustryId = from, DestinationPropertyIndustryId = to, CreatedUtc = when, Notes = "cattle" };
+
+    [Fact]
+    public async Task AFarmOptsInReportsMovementsAndTheOsiDashboardAndTraceFollowThem()
+    {
+        using var h = new ClientHarness();
+        var (farm, osi) = await SetUp(h);
+        var monitor = new MonitorService(h.ErrorService, h.HttpService);
+        var movements = new MovementsService(h.HttpService, h.ErrorService);
+
+        Assert.False((await monitor.GetMonitoringCompanies(farm)).Content.MonitoringCompanies.Single().Approved);
+        Assert.Equal(ErrorCode.Forbidden, (await movements.ReportMovement(Move(osi, "A1", "B2", DateTime.UtcNow))).ErrorCodes.Single());
+
+        await monitor.Approve(farm, osi);
+        Assert.True((await monitor.GetMonitoringCompanies(farm)).Content.MonitoringCompanies.Single().Approved);
+        var day = DateTime.UtcNow.Date.AddHours(8);
+        await movements.ReportMovement(Move(osi, "A1", "B2", day));
+        await movements.ReportMovement(Move(osi, "B2", "C3", day.AddHours(2)));
+        var unrelated = (await movements.ReportMovement(Move(osi, "X9", "Y8", day.AddHours(3)))).Content;
+        Assert.Equal(3, (await movements.GetMovements(osi)).Count);
+        await movements.DeleteMovement(unrelated);
+
+        await LogIn(h, "officer@example.com");
+
+        var dashboard = new OsiDashboardService(h.HttpService, h.ErrorService, h.UserService);
+        var counts = (await dashboard.GetDailyConnectionCounts(osi)).Single();
+        Assert.Equal(2, counts.RecordedMovementsCount);
+
+        var trace = (await new OsiConnectionTracingService(h.HttpService).RunTrace(new ConnectionTraceRequestDto
+        {
+            CompanyId = osi, MinTimeUtc = day.AddHours(-1), MaxTimeUtc = day.AddHours(5), MaxDuration = TimeSpan.FromHours(3),
+            MovementTypes = new List<OsiConnectionType> { OsiConnectionType.RecordedMovement },
+            PropertiesOfInterest = new List<MovementPropertyIdDto> { new() { IndustryId = "A1" } }
+        })).Content.MovementTracingSteps;
+        Assert.Equal(new int?[] { 1, 2 }, trace.Select(s => s.ForwardStep).ToArray());
+    }
+
+    [Fact]
+    public async Task AMovementWithoutADestinationIsRefusedAndTheOsiDashboardIsForItsMembersOnly()
+    {
+        using var h = new ClientHarness();
+        var (farm, osi) = await SetUp(h);
+        await new MonitorService(h.ErrorService, h.HttpService).Approve(farm, osi);
+
+        var missing = await new MovementsService(h.HttpService, h.ErrorService).ReportMovement(Move(osi, "A1", " ", DateTime.UtcNow));
+        Assert.Equal(ErrorCode.PleaseSelectAnOption, missing.ErrorCodes.Single());
+
+        var notOsi = await h.HttpService.Get<List<ConnectionCountsForDateDto>>($"Movements/{osi}/DailyCounts");
+        Assert.Contains(ErrorCode.Forbidden, notOsi.ErrorCodes);
+    }
+}
