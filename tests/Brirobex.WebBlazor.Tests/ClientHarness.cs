@@ -50,6 +50,9 @@ public sealed class ClientHarness : IDisposable
     public ApiServer.Store Store => (ApiServer.Store)_factory.Services.GetService(typeof(ApiServer.Store));
 
     public void Dispose() => _factory.Dispose();
+
+    /// <summary>The stand-in server's services, e.g. its store, for records no client call makes.</summary>
+    public IServiceProvider Services => _factory.Services;
 }
 
 public sealed class TestNavigationManager : NavigationManager
