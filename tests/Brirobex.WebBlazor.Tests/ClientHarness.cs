@@ -39,6 +39,9 @@ public sealed class ClientHarness : IDisposable
     public SimpleAuthenticationStateProvider AuthState { get; }
     public IUserService UserService { get; }
 
+    /// <summary>The stand-in server's store, for records no client page can create yet.</summary>
+    public ApiServer.Store Store => (ApiServer.Store)_factory.Services.GetService(typeof(ApiServer.Store));
+
     public ISettings Settings { get; } = new Settings(new ConfigurationBuilder().Build());
 
     /// <summary>Analytics calls made through JS interop are answered with defaults.</summary>

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using BriroBex.Portable.Common.Enums;
+using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Components.Models;
+using Brirobex.WebBlazor.Components.Services;
+using Portable.Dtos;
+using Portable.Dtos.Companies;
+using Portable.Dtos.Enums;
+using Portable.Dtos.Enums.SystemMaintenance;
+using Portable.Dtos.Logon;
+using Portable.Dtos.Monitor;
+using Portable.Dtos.SystemMaintenance;
+using Xunit;
+
+namespace Brirobex.WebBlazor.Tests;
+
+public class SystemMaintenanceTests
+{
+    /// <summary>The client's system maintenance service is internal to the client; it is made as Program makes it.</summary>
+    private static ISystemMaintenanceService SystemService(ClientHarness h) =>
+        (ISystemMaintenanceService)Activator.CreateInstance(
+            typeof(UserService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.SystemMaintenanceService"),
+            h.HttpService, h.ErrorService, h.Settings);
+
+    private static async Task LogIn(ClientHarness h, string email, string password)
+    {
+        var response = await h.Authentication().LoginWithPassword(new LoginRequestDto { Email = email, Password = password });
+        Assert.True(response.Content.LoginSucceeded);
+    }
+
+    private static async Task<long> AddCompany(ClientHarness h, string name) =>
+        (await h.HttpService.Post<long?>("companies/create", new CompanyCreateDto { Name = name })).Content.Value;
+
+    [Fact]
+    public async Task CompaniesAreSearchedPagedAndEdited()
+    {
+        using var h = new ClientHarness();
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        var service = SystemService(h);
+        var kauri = await AddCompany(h, "Kauri Farms");
+        await AddCompany(h, "Totara Orchards");
+        await AddCompany(h, "Kahikatea Kiwifruit");
+
+        var found = await service.GetCompanies(0, 1, "  ka ", sortColumn: CompaniesSortColumn.Name);
+        Assert.Equal(2, found.Total);
+        Assert.Equal("Kahikatea Kiwifruit", Assert.Single(found.Items).Name);
+
+        Assert.True(await service.UpdateCompany(kauri, "NZ", "cb-1"));
+        var edited = (await service.GetCompanies(search: kauri.ToString())).Items.Single();
+        Assert.Equal(("NZ", "cb-1"), (edited.CountryCode, edited.ChargeBeeId));
+        // A company with a billing account is not deleted.
+        Assert.False((await service.CheckCompanyCanBeDeleted(kauri)).CanDelete);
+        Assert.True(await service.UpdateCompany(kauri, "NZ", ""));
+        Assert.True((await service.CheckCompanyCanBeDeleted(kauri)).CanDelete);
+        Assert.True(await service.DeleteCompany(kauri));
+        Assert.Equal(2, (await service.GetCompanies()).Total);
+    }
+
+    [Fact]
+    public async Task CountriesAnalyticsAndTrialConfiguration()
+    {
+        using var h = new ClientHarness();
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        var service = SystemService(h);
+
+        Assert.True(await service.UpsertCountry(new CountryDto { Name = "New Zealand", IsoDualCode = "NZ", PhonePrefixSortOrder = 2 }));
+        Assert.True(await service.UpsertCountry(new CountryDto { Name = "Australia", IsoDualCode = "AU", PhonePrefixSortOrder = 1 }));
+        Assert.True(await service.UpsertCountry(new CountryDto { Name = "Aotearoa", IsoDualCode = "nz", PhonePrefixSortOrder = 3 }));
+        Assert.False(await service.UpsertCountry(new CountryDto { Name = " ", IsoDualCode = "FJ" }));
+        Assert.Equal(new[] { "Australia", "Aotearoa" }, (await service.GetAllCountriesInPrefixOrder()).Select(c => c.Name));
+
+        await AddCompany(h, "Kauri Farms");
+        var stats = await service.GetAnalyticsStats();
+        Assert.Equal((1, 1, 1), (stats.TotalNumberOfUsers, stats.TotalNumberOfCompanies, stats.TotalNumberOfCompanyAdmins));
+
+        var trials = new TrialService(h.HttpService, h.ErrorService);
+        var config = await trials.GetTrialConfiguration();
+        Assert.False(config.IsTrialsAutoStartEnabled);
+        config.TrialLength = 30;
+        Assert.True(await trials.SaveTrialConfiguration(config));
+        Assert.Equal(30, (await trials.GetTrialConfiguration()).TrialLength);
+    }
+
+    [Fact]
+    public async Task PrivilegedUsersAccessOtherUsersAndSetTheBanner()
+    {
+        using var h = new ClientHarness();
+        h.Store.AddUser("helper@brirobex.co.nz", "Helper123!", "Hana", "Helper");
+        var farmer = h.Store.AddUser("farmer@example.nz", "Farmer123!", "Fred", "Farmer");
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        var service = SystemService(h);
+
+        Assert.Null(await service.SetUserPrivilegeLevel("nobody@brirobex.co.nz", ElevatedPrivilege.Standard));
+        var promoted = await service.SetUserPrivilegeLevel("helper@brirobex.co.nz", ElevatedPrivilege.Standard);
+        Assert.Equal("Hana Helper", promoted.FullName);
+        Assert.Equal(2, (await service.GetAllUsersWithElevatedPrivileges()).Count);
+
+        Assert.Empty((await h.HttpService.Post<bool>("system-status",
+            new StatusBannerMessageDto { Title = "Upgrade", Body = "Tonight", ExpiryTimeUtc = DateTime.UtcNow.AddHours(1) })).ErrorCodes);
+        await h.Authentication().Logout();
+
+        // Standard privileges make an agent, who may act as another user but not manage privileges.
+        await LogIn(h, "helper@brirobex.co.nz", "Helper123!");
+        var helper = (await h.AuthState.GetAuthenticationStateAsync()).User;
+        Assert.True(helper.IsInRole(UserRoleType.Agent.ToString()));
+        Assert.False(helper.IsInRole(UserRoleType.Admin.ToString()));
+        Assert.Null(await service.GetAllUsersWithElevatedPrivileges());
+        Assert.Equal("Upgrade", (await h.HttpService.Get<StatusBannerMessageDto>("system-status")).Content.Title);
+
+        Assert.Contains(ErrorCode.NotFound, (await h.UserService.SetUserToAccess("nobody@example.nz")).ErrorCodes);
+        Assert.Empty((await h.UserService.SetUserToAccess(farmer.Id.ToString())).ErrorCodes);
+        var acting = await h.UserService.GetLoggedInUserAsync(true);
+        Assert.Equal(("farmer@example.nz", true), (acting.Email, acting.IsGhosting));
+
+        Assert.Empty((await h.UserService.SetUserToAccess(null)).ErrorCodes);
+        var back = await h.UserService.GetLoggedInUserAsync(true);
+        Assert.Equal(("helper@brirobex.co.nz", false), (back.Email, back.IsGhosting));
+    }
+
+    [Fact]
+    public async Task BiosecurityCompaniesKeepFormsJobsAndMovements()
+    {
+        using var h = new ClientHarness();
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        var service = SystemService(h);
+        var osi = await AddCompany(h, "Biosecure Ltd");
+        await AddCompany(h, "Kauri Farms");
+        Assert.Empty((await h.HttpService.Get<List<CompanyNameDto>>("OsiSystemMaintenance/GetOsiCompanies")).Content);
+
+        Assert.True(await service.UpdateCompanySeatsAndFeatures(osi, new SystemCompanyFeaturesUpdateDto { IsOsiEnabled = true }));
+        Assert.Equal("Biosecure Ltd", Assert.Single((await h.HttpService.Get<List<CompanyNameDto>>("OsiSystemMaintenance/GetOsiCompanies")).Content).Name);
+
+        var untitled = await h.HttpService.Post<object>("OsiSystemMaintenance/FormTemplate",
+            new SetMovementFormTemplateDto { CompanyId = osi, Questions = new() { new FormTemplateQuestionDto { Tag = "stock" } } });
+        Assert.NotEmpty(untitled.ErrorCodes);
+        await h.HttpService.Post<object>("OsiSystemMaintenance/FormTemplate", new SetMovementFormTemplateDto
+        {
+            CompanyId = osi,
+            Questions = new() { new FormTemplateQuestionDto { Title = "Stock count", Tag = "stock" }, new FormTemplateQuestionDto { Title = "Truck", Tag = "truck" } }
+        });
+        var form = await h.HttpService.Get<GetMovementFormTemplateDto>($"OsiSystemMaintenance/FormTemplate?id={osi}");
+        Assert.Equal(new[] { "stock", "truck" }, form.Content.Questions.Select(q => q.Tag));
+
+        Assert.True(await service.AddJob(new JobDto { Name = "Shearing" }));
+        Assert.True(await service.AddJob(new JobDto { Name = "Drenching", IsHighRisk = true }));
+        var drenching = (await service.GetJobs()).Jobs.First();
+        await h.HttpService.Post<NoContentResponse>("OsiSystemMaintenance/SetJobs/",
+            new MonitoringCompanyJobIdsDto { MonitoringCompanyId = osi, JobIds = new() { drenching.Id, 999 } });
+        var jobs = (await h.HttpService.Get<SelectedJobsDto>($"OsiSystemMaintenance/GetJobs/{osi}")).Content;
+        Assert.Equal((2, "Drenching"), (jobs.JobMasterList.Count, Assert.Single(jobs.SelectedJobs).Name));
+
+        var movements = new MovementsService(h.HttpService, h.ErrorService);
+        Assert.False(await movements.UploadMovements(osi, OsiConnectionType.NrlTransfer,
+            new() { new MovementUploadCsvRow { SourcePropertyBrirobexId = 5 } }));
+        Assert.True(await movements.UploadMovements(osi, OsiConnectionType.NrlTransfer,
+            new() { new MovementUploadCsvRow { SourcePropertyBrirobexId = 5, DestinationPropertyIndustryId = "NZ-77" } }));
+        Assert.Single(h.Store.OsiUploadedMovements[osi]);
+    }
+
+    [Fact]
+    public async Task SignedOutOrUnprivilegedUsersGetNoSystemData()
+    {
+        using var h = new ClientHarness();
+        h.Store.AddUser("farmer@example.nz", "Farmer123!", "Fred", "Farmer");
+        await LogIn(h, "farmer@example.nz", "Farmer123!");
+        var service = SystemService(h);
+
+        Assert.Null(await service.GetCompanies());
+        Assert.Contains(ErrorCode.Forbidden, (await h.UserService.SetUserToAccess(ClientHarness.AdminEmail)).ErrorCodes);
+        Assert.NotEmpty((await h.HttpService.Post<bool>("system-status", new StatusBannerMessageDto { Title = "Mine" })).ErrorCodes);
+    }
+}
