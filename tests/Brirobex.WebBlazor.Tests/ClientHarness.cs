@@ -50,7 +50,6 @@ public sealed class ClientHarness : IDisposable
     public AuthenticationService Authentication() => new(HttpService, AuthState, JsRuntime, Settings, UserService);
 
     /// <summary>The stand-in's store, to read what an email would have carried (tokens, links).</summary>
-    public ApiServer.Store Store => (ApiServer.Store)_factory.Services.GetService(typeof(ApiServer.Store));
 
     public void Dispose() => _factory.Dispose();
 

@@ -71,7 +71,7 @@ public static class BiosecurityEndpoints
             lock (store.Lock)
             {
                 var company = store.OsiCompanies().FirstOrDefault(c => c.Id == monitoringCompanyId);
-                return company == null ? Api.NotFound<OsiDetailsDto>() : Api.Ok(new OsiDetailsDto { AppOsiDetailsDto = AppDetails(company), BiosecurityOptPageHtmlDto = new BiosecurityOptPageHtmlDto() });
+                return company == null ? Api.NotFound<OsiDetailsDto>() : Api.Ok(store.OsiDetails.GetValueOrDefault(company.Id) ?? new OsiDetailsDto { AppOsiDetailsDto = AppDetails(company), BiosecurityOptPageHtmlDto = new BiosecurityOptPageHtmlDto() });
             }
         });
         app.MapGet("api/monitor/OsiAppDetails/{monitoringCompanyId:long}", (long monitoringCompanyId) =>

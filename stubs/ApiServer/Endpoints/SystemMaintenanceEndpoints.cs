@@ -537,20 +537,6 @@ public static class SystemMaintenanceEndpoints
             }
         });
 
-        app.MapGet("api/monitor/OsiDetails/{companyId:long}", (HttpContext context, long companyId) =>
-        {
-            lock (store.Lock)
-            {
-                var company = store.FindCompany(companyId);
-                if (company == null || !company.IsOsiCompany || context.UserId() == null)
-                {
-                    return Api.NotFound<OsiDetailsDto>();
-                }
-                var details = store.OsiDetails.GetValueOrDefault(companyId) ?? new OsiDetailsDto();
-                return Api.Ok(details);
-            }
-        });
-
         app.MapPost("api/OsiSystemMaintenance/SetOsiDetails/{companyId:long}", async (HttpContext context, long companyId) =>
         {
             var dto = await Api.Body<OsiDetailsDto>(context.Request);
