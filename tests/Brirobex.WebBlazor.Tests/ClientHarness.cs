@@ -46,6 +46,9 @@ public sealed class ClientHarness : IDisposable
 
     public AuthenticationService Authentication() => new(HttpService, AuthState, JsRuntime, Settings, UserService);
 
+    /// <summary>The stand-in server's store, for what only an email would carry (invite codes).</summary>
+    public ApiServer.Store Store => (ApiServer.Store)_factory.Services.GetService(typeof(ApiServer.Store));
+
     public void Dispose() => _factory.Dispose();
 }
 

@@ -1,0 +1,78 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Client.Services.Companies;
+using BriroBex.Portable.Common.DataEnums.Subscription;
+using BriroBex.Portable.Common.Enums;
+using Portable.Dtos.CompanyDashboard;
+using Portable.Dtos.Companies;
+using Portable.Dtos.Logon;
+using Portable.Dtos.Subscription;
+using Portable.Dtos.Users;
+using Xunit;
+
+namespace Brirobex.WebBlazor.Tests;
+
+public class CompanyTests
+{
+    private static async Task<(ClientHarness h, CompanyService companies, long companyId)> AdminWithCompany(string name)
+    {
+        var h = new ClientHarness();
+        await h.Authentication().LoginWithPassword(new LoginRequestDto { Email = ClientHarness.AdminEmail, Password = ClientHarness.AdminPassword });
+        var companies = new CompanyService(h.HttpService, h.ErrorService, h.UserService);
+        var id = await companies.CreateCompany(new CompanyCreateDto { Name = name });
+        return (h, companies, id.Value);
+    }
+
+    [Fact]
+    public async Task CreateThenFindCompanyAndTakenNameIsRefused()
+    {
+        var (h, companies, id) = await AdminWithCompany("Acme Farms");
+        using var _ = h;
+
+        var found = await companies.SearchCompaniesIncludeLogo("acme", 10);
+        Assert.Equal(id, Assert.Single(found.CompanySearchResultDtos).Id);
+        Assert.Empty((await companies.SearchCompaniesIncludeLogo("zzz", 10)).CompanySearchResultDtos);
+
+        Assert.Null(await companies.CreateCompany(new CompanyCreateDto { Name = " acme farms " }));
+        Assert.False(await companies.CheckCompanyAvailable("ACME FARMS"));
+        Assert.True(await companies.CheckCompanyAvailable("Beta Orchards"));
+    }
+
+    [Fact]
+    public async Task InvitedMemberIsActiveOnlyAfterAcceptingWithItsCode()
+    {
+        var (h, _, companyId) = await AdminWithCompany("Acme Farms");
+        using var __ = h;
+        var memberships = new MembershipService(h.HttpService, h.ErrorService);
+
+        var invite = new CreatePreUserDto { Email = "bob@example.com", FirstName = "Bob", LastName = "Smith" };
+        var invited = (await memberships.InviteToCompany(invite, companyId)).Content.InvitedMember;
+        Assert.Equal(CompanyMembershipDisplayStatus.Invited, invited.MembershipStatus);
+        Assert.Contains(ErrorCode.InvalidEmailAddress, (await memberships.InviteToCompany(invite, companyId)).ErrorCodes);
+
+        Assert.Null(await h.UserService.PreUserAcceptCompanyInvite(invited.MembershipId, "wrong"));
+        var code = h.Store.Memberships.Single(m => m.Id == invited.MembershipId).AuthCode;
+        Assert.Equal("Acme Farms", await h.UserService.PreUserAcceptCompanyInvite(invited.MembershipId, code));
+
+        var table = await memberships.GetMembersForTable(companyId);
+        Assert.Equal(CompanyMembershipDisplayStatus.Active, table.Single(m => m.MembershipId == invited.MembershipId).MembershipStatus);
+        Assert.Equal(2, (await h.HttpService.Get<CompanyDashboardDto>($"dashboard/companies/{companyId}")).Content.Teams.Metrics["Members"].Number);
+    }
+
+    [Fact]
+    public async Task CompanySettingsRenameShowsInUserInfoAndBillingStaysUnpaid()
+    {
+        var (h, companies, companyId) = await AdminWithCompany("Acme Farms");
+        using var _ = h;
+
+        Assert.True(await companies.PostCompanySettings(companyId, new UpdateCompanySettingsDto { CompanyName = "Acme Orchards", CompanyDescription = "Apples" }));
+        Assert.False(await companies.PostCompanySettings(companyId, new UpdateCompanySettingsDto { CompanyName = " " }));
+        Assert.Equal("Apples", (await companies.GetCompanySettings(companyId)).CompanyDescription);
+        Assert.Equal("Acme Orchards", (await h.UserService.GetLoggedInUserAsync(true)).ActiveCompany.Name);
+
+        var subscriptions = new SubscriptionService(h.HttpService, h.ErrorService);
+        Assert.NotEmpty((await subscriptions.GetCompanyPropertiesCheckout(companyId, new CompanyPropertiesSubscriptionUpdateDto())).ErrorCodes);
+        Assert.Equal(PropertySubscriptionLevel.Free, (await subscriptions.GetCompanySubscriptionInfo(companyId)).PropertySubscriptionLevel);
+    }
+}
