@@ -680,7 +680,6 @@ public static class CompanyEndpoints
 
         // Not this area's: the invite dialog's phone field reads the countries list (the countries' own area keeps
         // them); answered here, with none, only because the dialog fails without an answer. The lead dedupes.
-        app.MapGet("api/countries", () => Api.Ok(new List<Portable.Dtos.CountryDto>()));
 
         // Company dashboard (J12): figures from the store's companies and memberships; the areas whose records
         // are not in this store part (properties, risks, incidents, tasks, check-ins) count nothing.

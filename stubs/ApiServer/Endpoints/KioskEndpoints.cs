@@ -50,9 +50,8 @@ public static class KioskEndpoints
             }
         });
 
-        // The kiosk's phone input reads the countries; the store holds none until the countries' owner (data management)
-        // keeps them, so this answers the empty list. Drop it when that area maps the route.
-        app.MapGet("api/" + ApiRoutes.Countries.GetCountries(), () => Api.Ok(new List<CountryDto>()));
+        // The phone inputs read the countries that a system admin keeps in data management.
+        app.MapGet("api/" + ApiRoutes.Countries.GetCountries(), () => { lock (store.Lock) { return Api.Ok(store.Countries.ToList()); } });
 
         Get(app, store, "Versions", (k, _) => Api.Ok(new KioskVersionsDto
         {
