@@ -145,7 +145,8 @@ public static class RiskEndpoints
                 var counts = new RiskCountPerStatusDto
                 {
                     RiskRecordsCount = 0,
-                    RiskCountPerMitigationState = matching.GroupBy(s => s.Status).ToDictionary(g => g.Key, g => g.Count())
+                    // Every state is answered, with zero where none match, since the page indexes them directly.
+                    RiskCountPerMitigationState = Enum.GetValues<RiskMitigationState>().Distinct().ToDictionary(state => state, state => matching.Count(s => s.Status == state))
                 };
                 var shown = matching.Where(s => filter.States == null || filter.States.Count == 0 || filter.States.Contains(s.Status));
                 shown = Sort(shown, filter.SortColumn, filter.SortDescending).ToList();

@@ -261,8 +261,8 @@ namespace Brirobex.WebBlazor.Client.Pages.Risks
             _take = take;
             _currentSortDirection = sortDirection;
             // The sort label comes from the table and must match a RisksSortColumn name exactly,
-            // otherwise Enum.Parse throws.
-            var sortColumn = Enum.Parse<RisksSortColumn>(sortLabel);
+            // otherwise Enum.Parse throws. With no column sorted the table gives no label: the default column.
+            var sortColumn = Enum.Parse<RisksSortColumn>(sortLabel ?? nameof(RisksSortColumn.RiskId));
             _currentSortColumn = sortColumn;
             var sortDescending = sortDirection == SortDirection.Descending;
 

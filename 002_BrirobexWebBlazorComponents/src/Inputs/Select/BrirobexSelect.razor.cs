@@ -513,7 +513,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
 
             // The chevron and the clear button are exclusive. A clearable input with a value shows
             // only the clear button.
-            if (!Disabled && (!Clearable || !HasSelectedItemOrItems) && Items.Any())
+            if (!Disabled && (!Clearable || !HasSelectedItemOrItems) && Items?.Any() == true)
             {
                 builder.OpenElement(152, "span");
                 builder.AddAttribute(153, "class", "d-flex chevron " + (DropdownOpen ? "chevron-rotate" : ""));
