@@ -112,4 +112,21 @@ public class AccountTests
         await auth.Logout();
         Assert.False((await auth.LoginWithLink(link)).Content);
     }
+
+    [Fact]
+    public async Task TrialRegistrationCreatesTheCompanyWhoseDashboardCountsOnlyItsMembers()
+    {
+        using var h = new ClientHarness();
+        var registration = Registration();
+        registration.Trial = true;
+        await new AccountService(h.HttpService).Register(registration);
+        var companyId = (await h.HttpService.Post<long?>("companies/create", new Portable.Dtos.Companies.CompanyCreateDto { Name = "Tom Orchards" })).Content.Value;
+        var dashboard = new DashboardService(h.HttpService, h.ErrorService);
+
+        Assert.Equal(1, (await dashboard.GetTeamLocatorCounts(companyId)).Content.TotalMembersCount);
+        Assert.Empty(await dashboard.GetRiskCount(System.DateTime.UtcNow.AddDays(-7), companyId));
+        // Another company's dashboard is closed to this user.
+        var other = h.Store.AddCompany("Someone Else Ltd", null);
+        Assert.Contains(ErrorCode.Forbidden, (await dashboard.GetTeamLocatorCounts(other.Id)).ErrorCodes);
+    }
 }

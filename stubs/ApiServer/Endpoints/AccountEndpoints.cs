@@ -11,6 +11,7 @@ using Microsoft.Extensions.Logging;
 using Portable.Dtos;
 using Portable.Dtos.Account;
 using Portable.Dtos.Account.Identity;
+using Portable.Dtos.Dashboard;
 using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
@@ -30,6 +31,46 @@ public static class AccountEndpoints
 
         MapRegistration(app, store);
         MapPasswords(app, store);
+        MapDashboard(app, store);
+    }
+
+    /// <summary>
+    /// The dashboard's widgets for the active company. The team's size follows from the memberships; risks,
+    /// incidents and check-ins are counted from the records of their areas, none of which this part of the store holds.
+    /// </summary>
+    private static void MapDashboard(WebApplication app, Store store)
+    {
+        app.MapGet("api/dashboard/team-locator/counts", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                if (user == null || !(store.IsMember(user.Id, companyId) || user.IsSystemAdmin))
+                {
+                    return Api.Fail<TeamLocatorDashboardDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                var members = store.Memberships.Count(m => m.CompanyId == companyId && m.Status == CompanyMembershipStatus.Active);
+                return Api.Ok(new TeamLocatorDashboardDto { TotalMembersCount = members });
+            }
+        });
+
+        app.MapGet("api/dashboard/incidents/count", (HttpContext context, long companyId) =>
+            DashboardList<IncidentDashboardDto>(store, context, companyId));
+        app.MapGet("api/dashboard/risks/count", (HttpContext context, long companyId) =>
+            DashboardList<RiskDashboardDto>(store, context, companyId));
+        app.MapGet("api/dashboard/check-in/counts", (HttpContext context, long companyId) =>
+            DashboardList<CheckinDashboardDto>(store, context, companyId));
+    }
+
+    private static IResult DashboardList<T>(Store store, HttpContext context, long companyId)
+    {
+        lock (store.Lock)
+        {
+            var user = store.FindUser(context.UserId());
+            return user == null || !(store.IsMember(user.Id, companyId) || user.IsSystemAdmin)
+                ? Api.Fail<List<T>>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden)
+                : Api.Ok(new List<T>());
+        }
     }
 
     private static void MapRegistration(WebApplication app, Store store)
