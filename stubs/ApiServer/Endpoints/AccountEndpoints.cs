@@ -12,6 +12,7 @@ using Portable.Dtos;
 using Portable.Dtos.Account;
 using Portable.Dtos.Account.Identity;
 using Portable.Dtos.Dashboard;
+using Portable.Dtos.MonitoredProperties;
 using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
@@ -26,6 +27,37 @@ public static class AccountEndpoints
             {
                 var user = store.FindUser(context.UserId());
                 return Api.Ok(user == null ? 0 : store.SuggestedProperties.Count(p => SameEmail(p.Email, user.Email)));
+            }
+        });
+
+        app.MapGet("api/properties/suggestions", (HttpContext context) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                return Api.Ok(user == null ? new List<SuggestedPropertyDto>() : store.SuggestedProperties.Where(p => SameEmail(p.Email, user.Email)).ToList());
+            }
+        });
+
+        app.MapGet("api/properties/suggestions/first-monitoring-company", (HttpContext context) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                var first = user == null ? null : store.SuggestedProperties.FirstOrDefault(p => SameEmail(p.Email, user.Email));
+                return Api.Ok(store.FindCompany(first?.SuggestingCompanyId)?.Name);
+            }
+        });
+
+        app.MapPost("api/properties/suggestions/reject", async (HttpContext context) =>
+        {
+            var dto = await Api.Body<SuggestedPropertyRejectionListDto>(context.Request);
+            lock (store.Lock)
+            {
+                var user = store.FindUser(context.UserId());
+                var ids = dto?.RejectedSuggestions?.Select(r => r.SuggestionId).ToList() ?? new List<long>();
+                var removed = user == null ? 0 : store.SuggestedProperties.RemoveAll(p => ids.Contains(p.Id) && SameEmail(p.Email, user.Email));
+                return Api.Ok(removed > 0);
             }
         });
 
