@@ -28,7 +28,7 @@ internal sealed class BrowserConsoleSink : ILogEventSink
             line += Environment.NewLine + logEvent.Exception;
         }
 
-        var writer = logEvent.Level >= LogEventLevel.Warning ? Console.Error : Console.Out;
-        writer.WriteLine(line);
+        // Standard output: in Blazor WebAssembly a line on standard error raises the page's error bar.
+        Console.Out.WriteLine(line);
     }
 }
