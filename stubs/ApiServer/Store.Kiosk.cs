@@ -65,6 +65,8 @@ public class KioskRecord
     public string AuthCode { get; set; }
     public KioskSetup Setup { get; set; }
     public DateTime ContentLastChangedUtc { get; set; }
+    /// <summary>When each visitor (by user id) last completed the induction on this kiosk's risks.</summary>
+    public Dictionary<long, DateTime> InductionsUtc { get; } = new();
 }
 
 public class VisitRecord
@@ -76,6 +78,5 @@ public class VisitRecord
     public KioskCheckInRequestDto CheckIn { get; set; }
     public DateTime CheckInUtc { get; set; }
     public DateTime? CheckOutUtc { get; set; }
-    public DateTime? InductionRiskLastModifiedUtc { get; set; }
     public long? HostUserId { get; set; }
 }

@@ -162,12 +162,12 @@ public static class KioskEndpoints
         });
         Post<KioskInductionEventDto>(app, store, "InductionCompleted", (k, c, dto) =>
         {
-            var visit = store.OpenVisits(k.PropertyId).LastOrDefault(v => v.UserId == dto?.UserId);
-            if (visit == null)
+            // The visitor reads the risks before checking in, so the induction is kept per visitor, not per visit.
+            if (store.FindUser(dto?.UserId) == null)
             {
                 return Api.BadRequest<bool>(ErrorCode.Unknown);
             }
-            visit.InductionRiskLastModifiedUtc = dto.RiskLastModifiedUtc;
+            k.InductionsUtc[dto.UserId] = DateTime.UtcNow;
             return Api.Ok(true);
         });
         Post<List<long>>(app, store, "CheckOut", (k, c, userIds) =>
@@ -204,7 +204,7 @@ public static class KioskEndpoints
         {
             Id = user.Id, FirstName = user.FirstName, LastName = user.LastName, Email = user.Email, PhoneNumber = user.PhoneNumber,
             LastCheckInAtPropertyUtc = last?.CheckInUtc,
-            InductionLastUpdatedUtc = visits.LastOrDefault(v => v.InductionRiskLastModifiedUtc != null)?.CheckInUtc,
+            InductionLastUpdatedUtc = kiosk.InductionsUtc.TryGetValue(user.Id, out var inducted) ? inducted : null,
             RecentJobs = visits.Select(v => v.CheckIn.SelectedJob).Where(j => j != null).GroupBy(j => j.Id).Select(g => g.Last()).ToList(),
             PreviousQuestionAnswers = last?.CheckIn.CheckInAnswers.Select(a => new PreviousQuestionAnswerDto
             {
