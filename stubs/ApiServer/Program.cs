@@ -52,6 +52,7 @@ public class Program
         PropertyEndpoints.Map(app, store);
         TasksEndpoints.Map(app, store);
         KioskEndpoints.Map(app, store);
+        KioskSettingsEndpoints.Map(app, store);
         SystemMaintenanceEndpoints.Map(app, store);
         LandingEndpoints.Map(app, store);
         IncidentEndpoints.Map(app, store);

@@ -1,0 +1,52 @@
+// Stand-in back end: a property's kiosk settings tab. Reading them sets up the property's kiosk (its auth code is
+// made once) so that the kiosk link it shows opens the kiosk pages.
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Portable.Dtos;
+using Portable.Dtos.Kiosk;
+
+namespace ApiServer.Endpoints;
+
+public static class KioskSettingsEndpoints
+{
+    public static void Map(WebApplication app, Store store)
+    {
+        app.MapGet("api/properties/{propertyId:long}/kiosk-settings", (HttpContext context, long propertyId) =>
+            PropertyEndpoints.WithProperty<KioskSettingsDto>(store, context, propertyId, (_, property) => Api.Ok(Settings(Kiosk(store, property)))));
+
+        app.MapPost("api/properties/{propertyId:long}/check-in-link-enabled", async (HttpContext context, long propertyId) =>
+        {
+            var enabled = await Api.Body<bool>(context.Request);
+            return PropertyEndpoints.WithProperty<bool>(store, context, propertyId, (_, property) =>
+            {
+                Kiosk(store, property).Setup.IsQrCheckInEnabled = enabled;
+                return Api.Ok(true);
+            });
+        });
+
+        app.MapPost("api/properties/{propertyId:long}/notify-host-enabled", async (HttpContext context, long propertyId) =>
+        {
+            var enabled = await Api.Body<bool>(context.Request);
+            return PropertyEndpoints.WithProperty<bool>(store, context, propertyId, (_, property) =>
+            {
+                Kiosk(store, property).Setup.IsNotifyHostEnabled = enabled;
+                return Api.Ok(true);
+            });
+        });
+    }
+
+    private static KioskRecord Kiosk(Store store, PropertyRecord property) =>
+        store.Kiosks.Find(k => k.PropertyId == property.Id) ?? store.SetKiosk(property.Id, new KioskSetup
+        {
+            PropertyName = property.Name,
+            CompanyId = property.OwningCompanyId,
+            KioskFeatureEnabled = true,
+        });
+
+    private static KioskSettingsDto Settings(KioskRecord kiosk) => new()
+    {
+        IsQrCheckInEnabled = kiosk.Setup.IsQrCheckInEnabled,
+        IsNotifyHostEnabledForKiosk = kiosk.Setup.IsNotifyHostEnabled,
+        KioskUrl = $"/kiosk/{kiosk.PropertyId}/{kiosk.AuthCode}",
+    };
+}
