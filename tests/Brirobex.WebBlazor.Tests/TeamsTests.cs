@@ -1,0 +1,35 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Services.Teams;
+using BriroBex.Portable.Common.Enums;
+using Portable.Dtos.Teams;
+using Xunit;
+
+namespace Brirobex.WebBlazor.Tests;
+
+public class TeamsTests
+{
+    [Fact]
+    public async Task CreateTeamsAddAMemberAndRejectADuplicateName()
+    {
+        using var h = new ClientHarness();
+        var companyId = await TasksTests.AdminWithCompany(h, tasksOnWeb: false);
+        var teams = new TeamService(h.HttpService, h.ErrorService);
+
+        var milking = (await teams.CreateTeam(companyId, new TeamCreateDto { Name = "Milking" })).Content;
+        await teams.CreateTeam(companyId, new TeamCreateDto { Name = "Tractor crew" });
+        var duplicate = await teams.CreateTeam(companyId, new TeamCreateDto { Name = " milking " });
+
+        Assert.Contains(ErrorCode.TeamNameAlreadyExists, duplicate.ErrorCodes);
+        Assert.Equal(new[] { "Milking", "Tractor crew" }, (await teams.GetManageableTeams(companyId)).Teams.Select(t => t.Name));
+
+        var available = await teams.GetAvailableCompanyMembersForTeam(milking);
+        available.Single().Selected = true;
+        var members = await teams.AddTeamMembers(milking, available);
+        Assert.Equal("System Administrator", members.Single().FullName);
+        Assert.Empty(await teams.GetAvailableCompanyMembersForTeam(milking));
+
+        Assert.True(await teams.DeleteTeamMember(milking, members.Single().TeamMembershipId));
+        Assert.Empty((await teams.GetTeam(milking)).Members);
+    }
+}
