@@ -369,6 +369,7 @@ public static class SystemMaintenanceEndpoints
                 }
                 store.SystemCompanyFeatures[companyId] = dto;
                 company.IsOsiCompany = dto.IsOsiEnabled;
+                company.IsTasksOnWebEnabled = dto.IsTasksOnWebEnabled;
                 return Api.Ok(true);
             }
         });
