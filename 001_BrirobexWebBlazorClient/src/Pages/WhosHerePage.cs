@@ -17,6 +17,7 @@ using Brirobex.WebBlazor.Components.Tables;
 using Brirobex.WebBlazor.Components.Text;
 using Brirobex.WebBlazor.Components.Extensions;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Utils;
 using BriroBex.Portable.Common.Extensions;
 using Portable.Dtos.Properties;
 using Portable.Dtos.User;
@@ -448,9 +449,9 @@ public class WhosHerePage : ComponentBase
             // wait of 1 h 5 min reports 5 and anything under a minute reports 0; a cooldown that
             // has already passed gives a negative span.
             var timeSpan = response.NextNotificationAllowedAtUtc - DateTime.UtcNow;
-            Snackbar.Add(timeSpan.Minutes.FormatCountWithPluralisation(
+            Snackbar.Add(string.Format(timeSpan.Minutes.Pluralisation(
                 Resource.ReminderCooldownMessageFormatSingular, 
-                Resource.ReminderCooldownMessageFormatPlural), 
+                Resource.ReminderCooldownMessageFormatPlural), visitor.FullName, timeSpan.Minutes), 
                 Severity.Error);
         }
 
