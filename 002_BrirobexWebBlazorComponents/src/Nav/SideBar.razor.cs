@@ -209,9 +209,10 @@ public partial class SideBar : ComponentBase, IBrowserViewportObserver, IAsyncDi
 
     private async void ScreenSizeChanged(Breakpoint breakpoint)
     {
-        // Wide screens only force the drawer open. Narrower breakpoints leave the current state
-        // alone, so a drawer the user opened stays open until closed.
-        if (breakpoint == Breakpoint.LgAndUp)
+        // Wide screens (Lg and up: the viewport service reports the actual breakpoint) only force the
+        // drawer open. Narrower breakpoints leave the current state alone, so a drawer the user
+        // opened stays open until closed.
+        if (breakpoint is Breakpoint.Lg or Breakpoint.Xl or Breakpoint.Xxl)
         {
             _drawerOpen = true;
             await InvokeAsync(StateHasChanged);
