@@ -45,7 +45,7 @@ public static class KioskEndpoints
                 return Api.Ok(new KioskSettingsDto
                 {
                     IsQrCheckInEnabled = setup.IsQrCheckInEnabled, IsNotifyHostEnabledForKiosk = setup.IsNotifyHostEnabled,
-                    KioskUrl = url, KioskShortUrl = url
+                    KioskUrl = url, KioskShortUrl = store.ShortUrl($"{context.Request.Scheme}://{context.Request.Host}", url)
                 });
             }
         });

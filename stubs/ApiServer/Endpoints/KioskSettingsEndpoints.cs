@@ -12,7 +12,7 @@ public static class KioskSettingsEndpoints
     public static void Map(WebApplication app, Store store)
     {
         app.MapGet("api/properties/{propertyId:long}/kiosk-settings", (HttpContext context, long propertyId) =>
-            PropertyEndpoints.WithProperty<KioskSettingsDto>(store, context, propertyId, (_, property) => Api.Ok(Settings(Kiosk(store, property)))));
+            PropertyEndpoints.WithProperty<KioskSettingsDto>(store, context, propertyId, (_, property) => Api.Ok(Settings(store, Kiosk(store, property)))));
 
         app.MapPost("api/properties/{propertyId:long}/check-in-link-enabled", async (HttpContext context, long propertyId) =>
         {
@@ -43,10 +43,11 @@ public static class KioskSettingsEndpoints
             KioskFeatureEnabled = true,
         });
 
-    private static KioskSettingsDto Settings(KioskRecord kiosk) => new()
+    private static KioskSettingsDto Settings(Store store, KioskRecord kiosk) => new()
     {
         IsQrCheckInEnabled = kiosk.Setup.IsQrCheckInEnabled,
         IsNotifyHostEnabledForKiosk = kiosk.Setup.IsNotifyHostEnabled,
         KioskUrl = $"/kiosk/{kiosk.PropertyId}/{kiosk.AuthCode}",
+        KioskShortUrl = store.ShortUrl("", $"/kiosk/{kiosk.PropertyId}/{kiosk.AuthCode}"),
     };
 }
