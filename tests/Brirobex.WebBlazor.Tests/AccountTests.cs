@@ -91,7 +91,10 @@ public class AccountTests
         var done = await h.UserService.CompletePreUserRegistration(preUser.Id, invite.AuthCode,
             new CompleteRegistrationDto { FirstName = "Ivy", LastName = "Grower", Password = "Passw0rdX", HasAcceptedTermsAndConditions = true });
         Assert.Equal(preUser.Id, done.Content.UserId);
-        Assert.Equal("Grower", (await h.UserService.GetLoggedInUserAsync(true)).LastName);
+        var user = await h.UserService.GetLoggedInUserAsync(true);
+        Assert.Equal("Grower", user.LastName);
+        // Completing by the invite's code accepts the invite: the set-up flow finds the user in the company.
+        Assert.Equal(invite.CompanyId, Assert.Single(user.Companies).Id);
         // Once registered the invite no longer opens the pre-user page.
         Assert.Null(await h.UserService.GetPreUser(preUser.Id, invite.AuthCode));
     }

@@ -2,8 +2,10 @@
 // email confirmation, password and set-up routes. The emails are not sent: their links are written to the log.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Mail;
+using BriroBex.Portable.Common.DataEnums.Risks;
 using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -13,6 +15,7 @@ using Portable.Dtos.Account;
 using Portable.Dtos.Account.Identity;
 using Portable.Dtos.Dashboard;
 using Portable.Dtos.MonitoredProperties;
+using Portable.Dtos.Properties;
 using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
@@ -35,7 +38,7 @@ public static class AccountEndpoints
             lock (store.Lock)
             {
                 var user = store.FindUser(context.UserId());
-                return Api.Ok(user == null ? new List<SuggestedPropertyDto>() : store.SuggestedProperties.Where(p => SameEmail(p.Email, user.Email)).ToList());
+                return Api.Ok(user == null ? new List<SuggestedPropertyDto>() : store.SuggestedProperties.Where(p => SameEmail(p.Email, user.Email)).Select(p => AccountSetupEndpoints.ForUser(store, user, p)).ToList());
             }
         });
 
@@ -64,44 +67,89 @@ public static class AccountEndpoints
         MapRegistration(app, store);
         MapPasswords(app, store);
         MapDashboard(app, store);
+        MapLiveVisitorCounts(app, store);
     }
 
     /// <summary>
-    /// The dashboard's widgets for the active company. The team's size follows from the memberships; risks,
-    /// incidents and check-ins are counted from the records of their areas, none of which this part of the store holds.
+    /// The dashboard's widgets for a company, counted from the records of the other areas: the team from the active
+    /// memberships (on site: checked in at a property and not checked out; overdue: none, as no expected departure is
+    /// kept), risks and incidents of the company's properties, and the check-ins at them per property and day.
     /// </summary>
     private static void MapDashboard(WebApplication app, Store store)
     {
-        app.MapGet("api/dashboard/team-locator/counts", (HttpContext context, long companyId) =>
+        app.MapGet("api/dashboard/team-locator/counts", (HttpContext context, long companyId) => Dashboard<TeamLocatorDashboardDto>(store, context, companyId, () =>
         {
-            lock (store.Lock)
-            {
-                var user = store.FindUser(context.UserId());
-                if (user == null || !(store.IsMember(user.Id, companyId) || user.IsSystemAdmin))
-                {
-                    return Api.Fail<TeamLocatorDashboardDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
-                }
-                var members = store.Memberships.Count(m => m.CompanyId == companyId && m.Status == CompanyMembershipStatus.Active);
-                return Api.Ok(new TeamLocatorDashboardDto { TotalMembersCount = members });
-            }
-        });
+            var memberIds = store.ActiveMembers(companyId).Select(m => m.UserId).ToHashSet();
+            var onsite = store.Visits.Where(v => v.CheckOutUtc == null && memberIds.Contains(v.UserId) && store.FindProperty(v.PropertyId) != null)
+                .Select(v => v.UserId).Distinct().Count();
+            return new TeamLocatorDashboardDto { TotalMembersCount = memberIds.Count, OnsiteMembersCount = onsite };
+        }));
 
-        app.MapGet("api/dashboard/incidents/count", (HttpContext context, long companyId) =>
-            DashboardList<IncidentDashboardDto>(store, context, companyId));
-        app.MapGet("api/dashboard/risks/count", (HttpContext context, long companyId) =>
-            DashboardList<RiskDashboardDto>(store, context, companyId));
-        app.MapGet("api/dashboard/check-in/counts", (HttpContext context, long companyId) =>
-            DashboardList<CheckinDashboardDto>(store, context, companyId));
+        app.MapGet("api/dashboard/risks/count", (HttpContext context, long companyId, string sinceUtc) => Dashboard(store, context, companyId, () =>
+        {
+            var since = Since(sinceUtc);
+            return store.CompanyProperties(companyId).Select(p => (Property: p, Risks: store.Risks.Where(r => r.PropertyId == p.Id && !r.IsDeleted).ToList()))
+                .Where(x => x.Risks.Count > 0)
+                .Select(x => new RiskDashboardDto
+                {
+                    PropertyId = x.Property.Id,
+                    UnManagedRisks = x.Risks.Count(r => UnmanagedStates.Contains(r.Risk.MitigationState)),
+                    NewReportedRisks = x.Risks.Count(r => r.Risk.CreatedUtc >= since)
+                }).ToList();
+        }));
+
+        app.MapGet("api/dashboard/incidents/count", (HttpContext context, long companyId, string sinceUtc) => Dashboard(store, context, companyId, () =>
+        {
+            var since = Since(sinceUtc);
+            var propertyIds = store.CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
+            // The company's own incidents have no property; those of its properties count wherever they were reported.
+            return store.Incidents.Where(i => !i.Incident.IsArchived && (i.PropertyId == null ? i.CompanyId == companyId : propertyIds.Contains(i.PropertyId.Value)))
+                .GroupBy(i => i.PropertyId)
+                .Select(g => new IncidentDashboardDto { PropertyId = g.Key, TotalIncidents = g.Count(), NewIncidents = g.Count(i => i.Incident.ReportedUtc >= since) })
+                .ToList();
+        }));
+
+        app.MapGet("api/dashboard/check-in/counts", (HttpContext context, long companyId, string sinceUtc) => Dashboard(store, context, companyId, () =>
+        {
+            var since = Since(sinceUtc);
+            var propertyIds = store.CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
+            // Arrivals are the people who came: each visitor with the others they checked in with.
+            return store.Visits.Where(v => propertyIds.Contains(v.PropertyId) && v.CheckInUtc >= since)
+                .GroupBy(v => (v.PropertyId, Day: DateTime.SpecifyKind(v.CheckInUtc.Date, DateTimeKind.Unspecified)))
+                .Select(g => new CheckinDashboardDto
+                {
+                    PropertyId = g.Key.PropertyId, Day = g.Key.Day, CheckInCount = g.Count(),
+                    ArrivalCount = g.Sum(v => 1 + Math.Max(0, v.CheckIn?.NumOfOtherVisitors ?? 0))
+                }).ToList();
+        }));
     }
 
-    private static IResult DashboardList<T>(Store store, HttpContext context, long companyId)
+    /// <summary>The live visitor widget's totals: the visits not checked out at each of the company's properties.</summary>
+    private static void MapLiveVisitorCounts(WebApplication app, Store store) =>
+        app.MapGet("api/companies/{companyId:long}/visitors/count", (HttpContext context, long companyId) => Dashboard(store, context, companyId, () =>
+            store.CompanyProperties(companyId).Select(p => (Property: p, Open: store.OpenVisits(p.Id).ToList())).Where(x => x.Open.Count > 0)
+                .Select(x => new LiveVisitorCountDto
+                {
+                    PropertyId = x.Property.Id, CheckInCount = x.Open.Count, ArrivalCount = x.Open.Sum(v => 1 + Math.Max(0, v.CheckIn?.NumOfOtherVisitors ?? 0))
+                }).ToList()));
+
+    /// <summary>Risks that nobody has started to manage.</summary>
+    private static readonly RiskMitigationState[] UnmanagedStates = { RiskMitigationState.New, RiskMitigationState.Identified, RiskMitigationState.Unmitigated };
+
+    /// <summary>The client writes the date as M/d/yyyy hh:mm:ss tt in UTC; anything unreadable counts from the start.</summary>
+    private static DateTime Since(string sinceUtc) =>
+        DateTime.TryParseExact(sinceUtc, "M/d/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var since) ||
+        DateTime.TryParse(sinceUtc, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out since)
+            ? since : DateTime.MinValue;
+
+    private static IResult Dashboard<T>(Store store, HttpContext context, long companyId, Func<T> figures)
     {
         lock (store.Lock)
         {
             var user = store.FindUser(context.UserId());
-            return user == null || !(store.IsMember(user.Id, companyId) || user.IsSystemAdmin)
-                ? Api.Fail<List<T>>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden)
-                : Api.Ok(new List<T>());
+            return user == null || store.FindCompany(companyId) == null || !store.IsMember(user.Id, companyId)
+                ? Api.Fail<T>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden)
+                : Api.Ok(figures());
         }
     }
 
@@ -190,8 +238,16 @@ public static class AccountEndpoints
                 user.LastName = dto.LastName.Trim();
                 user.PhoneNumber = dto.PhoneNumber;
                 store.SetPassword(user, dto.Password);
-                // The invite link reached the user's inbox, which confirms the email.
+                // The invite link reached the user's inbox, which confirms the email, and accepts the invite it carried.
                 user.EmailConfirmed = true;
+                var invite = store.Memberships.First(m => m.UserId == user.Id && m.AuthCode == authCode);
+                if (invite.Status == CompanyMembershipStatus.Invited && store.FindCompany(invite.CompanyId) != null)
+                {
+                    invite.Status = CompanyMembershipStatus.Active;
+                    invite.JobTitle = string.IsNullOrWhiteSpace(dto.JobTitle) ? invite.JobTitle : dto.JobTitle.Trim();
+                    invite.LastModifiedUtc = DateTime.UtcNow;
+                    user.ActiveCompanyId ??= invite.CompanyId;
+                }
             }
             await AuthEndpoints.SignIn(context, user, false);
             return Api.Ok(new RegisterResponseDto { LoginSucceeded = true, UserId = user.Id });

@@ -578,6 +578,12 @@ public static class CompanyEndpoints
             var page = user.PasswordHash == null ? "PreUserAcceptOrganisationInvite" : "UserAcceptOrganisationInvite";
             log.LogInformation("Invite to {Company} for {Email}: /{Page}?orgMembershipId={Id}&authCode={AuthCode}",
                 company.Name, user.Email, page, membership.Id, Uri.EscapeDataString(membership.AuthCode));
+            if (user.PasswordHash == null)
+            {
+                // The email's web link starts the account set-up, which has the invited user complete their registration.
+                log.LogInformation("Set-up link for {Email}: /Setup/PreUser/{UserId}/{AuthCode}?companyId={CompanyId}&referral={Referral}",
+                    user.Email, user.Id, Uri.EscapeDataString(membership.AuthCode), company.Id, UserRegistrationReferral.AcceptEmployeeInvitation);
+            }
         }
 
         app.MapPost("api/companies/{companyId:long}/members/{membershipId:long}/resend-invite", (HttpContext context, long companyId, long membershipId) =>

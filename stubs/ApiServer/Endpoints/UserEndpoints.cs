@@ -60,6 +60,7 @@ public static class UserEndpoints
 
     public static UserInfoDto UserInfo(Store store, UserRecord user)
     {
+        store.OfferPropertiesLeftWithoutCompany(user);
         var companies = store.ActiveMemberships(user.Id)
             .Select(m => new CompanyForSwitcherDto { Id = m.CompanyId, Name = store.FindCompany(m.CompanyId).Name, IsAdmin = m.IsAdmin })
             .ToList();
@@ -82,6 +83,9 @@ public static class UserEndpoints
             IsCompanyAdmin = active != null && store.IsCompanyAdmin(user.Id, active.Id),
             IsActiveCompanyOsi = active?.IsOsiCompany == true,
             ActiveCompanyHasTasksOnWebEnabled = active?.IsTasksOnWebEnabled == true,
+            ActiveCompanyHasMonitoringCompany = active != null && store.ConnectedOsiCompanies(active.Id).Count > 0,
+            ActiveCompanyHasApprovedMonitoringCompany = active != null && store.ConnectedOsiCompanies(active.Id).Any(c => store.IsSharingApproved(active.Id, c.Id)),
+            IdOfOsiCompanyRequestingToMonitorActiveCompany = active == null ? null : store.OsiCompanyRequestingToMonitor(active.Id),
         };
     }
 }

@@ -18,9 +18,10 @@ public partial class AddCompanyWizard
         CreatedCompany,
         RequestedToJoinCompany,
         ClaimedCompany,
-        NonHeadOfficeClaim,
-        ManualCreation,
-        FindCompany
+        // The names the onboarding tracking reads for the states above.
+        NonHeadOfficeClaim = ClaimedCompany,
+        ManualCreation = CreatedCompany,
+        FindCompany = RequestedToJoinCompany
     }
 
     private enum AddCompanyWizardScreen
