@@ -50,6 +50,7 @@ public class Program
         AccountEndpoints.Map(app, store);
         CompanyEndpoints.Map(app, store);
         PropertyEndpoints.Map(app, store);
+        PropertyTabsEndpoints.Map(app, store);
         TasksEndpoints.Map(app, store);
         KioskEndpoints.Map(app, store);
         KioskSettingsEndpoints.Map(app, store);

@@ -4,11 +4,15 @@ using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Property;
+using Brirobex.WebBlazor.Components.Models.Properties.Questions;
+using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos;
 using Portable.Dtos.Companies;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Logon;
 using Portable.Dtos.Properties;
+using Portable.Dtos.SystemMaintenance;
+using Portable.Dtos.Teams;
 using Xunit;
 
 namespace Brirobex.WebBlazor.Tests;
@@ -111,5 +115,104 @@ public class PropertyTests
 
         Assert.Contains(ErrorCode.PropertyNotFound, (await settings.GetPropertyInfo(companyId, id)).ErrorCodes);
         Assert.Empty(await properties.GetManagedProperties());
+    }
+
+    [Fact]
+    public async Task ClaimedPropertiesJoinTheActiveCompany()
+    {
+        using var h = new ClientHarness();
+        var companyId = await LogInWithCompany(h, "Green Acres");
+        var claimable = new ClaimablePropertyService(h.HttpService, h.ErrorService);
+        // No client page makes a property claimable (a user without a company adds it elsewhere), so the store does.
+        long[] ids;
+        lock (h.Store.Lock)
+        {
+            var admin = h.Store.FindUser(ClientHarness.AdminEmail);
+            ids = new[] { "Hill Block", "Creek Block" }.Select(n => h.Store.AddProperty(0, n, n + " Road, Town", null, null, null, null))
+                .Select(p => { p.ClaimableByUserId = admin.Id; return p.Id; }).ToArray();
+        }
+
+        Assert.Equal(new[] { "Creek Block", "Hill Block" }, (await claimable.GetUnclaimedPropertiesForUser()).Select(p => p.Name).OrderBy(n => n));
+        Assert.True(await claimable.ClaimPropertiesForUser(new List<long> { ids[0] }));
+
+        Assert.Equal("Creek Block", (await claimable.GetUnclaimedPropertiesForUser()).Single().Name);
+        var managed = await Properties(h).GetManagedProperties();
+        Assert.Equal(companyId, managed.Single(p => p.Name == "Hill Block").OwningCompanyId);
+    }
+
+    [Fact]
+    public async Task TeamsAddedToAPropertyAreListedOnceWithTheirMembers()
+    {
+        using var h = new ClientHarness();
+        var companyId = await LogInWithCompany(h, "Green Acres");
+        var teams = new PropertyTeamService(h.HttpService, h.ErrorService);
+        var propertyId = await AddProperty(Properties(h), "Top Farm");
+        var north = (await h.HttpService.Post<long>($"companies/{companyId}/teams", new TeamCreateDto { Name = "North Crew" })).Content;
+        var south = (await h.HttpService.Post<long>($"companies/{companyId}/teams", new TeamCreateDto { Name = "South Crew" })).Content;
+        var members = await h.HttpService.Get<List<CompanyMemberDto>>(ApiRoutes.CompanyMembers.GetCompanyMembers(companyId));
+        await h.HttpService.Post<List<TeamMemberDto>>($"teams/{north}/memberships", new List<long> { members.Content.Single().MembershipId });
+
+        Assert.Equal(new[] { "North Crew", "South Crew" }, (await teams.GetTeamsForAdd(propertyId)).Teams.Select(t => t.Name));
+        await teams.AddTeamToProperty(propertyId, north);
+        await teams.AddTeamToProperty(propertyId, south);
+        var again = await teams.AddTeamToProperty(propertyId, north);
+        var member = (await teams.GetPropertyTeams(propertyId)).First().PropertyTeamMembers.Single();
+        Assert.True(await teams.UpdatePropertyAdmin(propertyId, new UpdatePropertyTeamMemberDto { TeamMembershipId = member.TeamMembershipId, IsPropertyAdmin = true }));
+
+        Assert.Contains(ErrorCode.PropertyTeamAlreadyExists, again.ErrorCodes);
+        var listed = await teams.GetPropertyTeams(propertyId);
+        Assert.Equal(new[] { "North Crew", "South Crew" }, listed.Select(t => t.TeamName));
+        Assert.True(listed[0].PropertyTeamMembers.Single().IsPropertyAdmin);
+        Assert.True(await teams.RemoveTeamFromProperty(propertyId, south));
+        Assert.Equal("North Crew", (await teams.GetPropertyTeams(propertyId)).Single().TeamName);
+    }
+
+    [Fact]
+    public async Task RulesAreSavedOnlyOnAPaidProperty()
+    {
+        using var h = new ClientHarness();
+        await LogInWithCompany(h, "Green Acres");
+        var properties = Properties(h);
+        var rules = new PropertyRuleService(h.HttpService, h.ErrorService);
+        var propertyId = await AddProperty(properties, "Top Farm");
+        var dto = new PropertyRulesDto { WarningHeader = "Stop", Rules = new List<string> { "[Close gates]()", "[Sign in](https://example.com)" } };
+
+        Assert.False((await properties.GetPropertySummaryById(propertyId)).Features.IsPropertyRulesFeatureEnabled);
+        Assert.False(await rules.SavePropertyRulesForProperty(propertyId, dto));
+        // Billing stays unpaid; only the test pays for the property.
+        lock (h.Store.Lock)
+        {
+            h.Store.PaidPropertyIds.Add(propertyId);
+        }
+        Assert.True(await rules.SavePropertyRulesForProperty(propertyId, dto));
+
+        var saved = await rules.GetPropertyRulesForProperty(propertyId);
+        Assert.Equal(new[] { ("Close gates", ""), ("Sign in", "https://example.com") }, saved.Rules.Select(r => (r.Text, r.Hyperlink)));
+    }
+
+    [Fact]
+    public async Task CheckInQuestionsFollowTheSystemAdminsSwitch()
+    {
+        using var h = new ClientHarness();
+        var companyId = await LogInWithCompany(h, "Green Acres");
+        var properties = Properties(h);
+        var questions = new QuestionService(h.HttpService, h.ErrorService);
+        var propertyId = await AddProperty(properties, "Top Farm");
+        var edits = new List<CheckInQuestionModel>
+        {
+            new() { Name = "Sick", Text = "Are you unwell?", SelectedQuestionType = new QuestionTypeAndOptions { QuestionType = QuestionType.YES_NO } },
+            new() { Name = "Abroad", Text = "Were you overseas this week?", SelectedQuestionType = new QuestionTypeAndOptions { QuestionType = QuestionType.YES_NO } },
+        };
+
+        Assert.False((await properties.GetPropertySummaryById(propertyId)).Features.IsCheckInQuestionsFeatureEnabled);
+        Assert.False(await questions.SaveCheckInQuestionsForProperty(propertyId, edits));
+        // The client's system maintenance service is internal to it; it is made as Program makes it.
+        var system = (ISystemMaintenanceService)System.Activator.CreateInstance(
+            typeof(UserService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.SystemMaintenanceService"), h.HttpService, h.ErrorService, h.Settings);
+        await system.UpdateCompanySeatsAndFeatures(companyId, new SystemCompanyFeaturesUpdateDto { IsCheckInQuestionsEnabled = true });
+
+        Assert.True((await properties.GetPropertySummaryById(propertyId)).Features.IsCheckInQuestionsFeatureEnabled);
+        Assert.True(await questions.SaveCheckInQuestionsForProperty(propertyId, edits));
+        Assert.Equal(new[] { "Are you unwell?", "Were you overseas this week?" }, (await questions.GetCheckInQuestionsForProperty(propertyId)).Select(q => q.Text));
     }
 }

@@ -21,6 +21,18 @@ public static class PropertyEndpoints
 {
     public static void Map(WebApplication app, Store store)
     {
+        // The system pages list each property once for its owner and once for each managing company.
+        store.SystemProperties = () => store.Properties.Where(p => !p.IsDeleted).SelectMany(p =>
+        {
+            var centre = Store.BoundaryCentre(p.Boundary);
+            return new[] { (p.OwningCompanyId, CompanyFarmConnectionType.Owner) }.Concat(p.ManagingCompanyIds.Select(c => (c, CompanyFarmConnectionType.Linked)))
+                .Select(c => new SystemPropertyRow
+                {
+                    PropertyId = p.Id, Name = p.Name, Address = p.Address, CompanyId = c.Item1, ConnectionType = c.Item2,
+                    Latitude = centre?.Latitude, Longitude = centre?.Longitude
+                });
+        }).ToList();
+
         app.MapGet("api/companies/{companyId:long}/properties", (HttpContext context, long companyId) => WithCompany<List<PropertyCardDto>>(store, context, companyId, _ =>
             Api.Ok(store.CompanyProperties(companyId).OrderBy(p => p.Name).Select(p => Card(store, p)).ToList())));
 
@@ -69,8 +81,7 @@ public static class PropertyEndpoints
                 CompanyId = cid,
                 OwningCompanyId = property.OwningCompanyId,
                 CompanyConnectionType = cid == property.OwningCompanyId ? CompanyFarmConnectionType.Owner : CompanyFarmConnectionType.Linked,
-                // Billing answers stay unpaid, so the paid features stay locked.
-                Features = new PropertyFeaturesDto { IsPublicProperty = property.IsPublic, IsPaid = false },
+                Features = store.PropertyFeatures(property),
                 PropertyGroup = group == null ? null : new PropertyGroupDto { GroupId = group.Id, GroupName = group.Name },
                 NumberOfNewRisks = Card(store, property).NumNewRisks,
                 NumberOfNewIncidents = Card(store, property).NumNewIncidents,
