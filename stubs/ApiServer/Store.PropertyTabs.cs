@@ -28,7 +28,8 @@ public partial class Store
 
     /// <summary>
     /// The features a property's tabs unlock: paid features follow its licence, check-in questions the system
-    /// admin's switch on the owning company, and teams and the kiosk come with a public property.
+    /// admin's switch on the owning company (or a paid licence, as its locked tab says), and the kiosk comes with a
+    /// public property.
     /// </summary>
     public PropertyFeaturesDto PropertyFeatures(PropertyRecord property)
     {
@@ -43,7 +44,7 @@ public partial class Store
             IsEmergencyPlanFeatureEnabled = isPaid,
             IsPropertyJobsFeatureEnabled = isPaid,
             IsVisitorInductionsFeatureEnabled = isPaid,
-            IsCheckInQuestionsFeatureEnabled = SystemCompanyFeatures.TryGetValue(property.OwningCompanyId, out var switches) && switches.IsCheckInQuestionsEnabled,
+            IsCheckInQuestionsFeatureEnabled = isPaid || SystemCompanyFeatures.TryGetValue(property.OwningCompanyId, out var switches) && switches.IsCheckInQuestionsEnabled,
             IsKioskFeatureEnabled = property.IsPublic,
         };
     }

@@ -70,6 +70,12 @@ public class PropertyTests
         var edit = await settings.EditPropertyInfo(companyId, id,
             new PropertyInfoUpdateDto("Upper Farm", "2 Hill Road", true, new List<FarmType>(), null, null, "Etc/GMT-12"));
         await properties.AddPropertyGeneralInfo(id, new PropertyGeneralInfoUpdateDto { ToAdd = { new() { Title = "Gate code", Value = "1234" } } });
+        Assert.False(await properties.CreateOrUpdatePropertyEmergencyPlan(id, new EmergencyPlanDto { ContactPerson = "Ann", ContactNumber = "555" }));
+        // The emergency plan is a paid feature; billing stays unpaid, so only the test pays for the property.
+        lock (h.Store.Lock)
+        {
+            h.Store.PaidPropertyIds.Add(id);
+        }
         await properties.CreateOrUpdatePropertyEmergencyPlan(id, new EmergencyPlanDto { ContactPerson = "Ann", ContactNumber = "555" });
 
         Assert.Empty(edit.ErrorCodes);

@@ -1,5 +1,7 @@
 // Stand-in back end: a property's kiosk settings tab. Reading them sets up the property's kiosk (its auth code is
 // made once) so that the kiosk link it shows opens the kiosk pages.
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Portable.Dtos;
@@ -35,12 +37,16 @@ public static class KioskSettingsEndpoints
         });
     }
 
-    private static KioskRecord Kiosk(Store store, PropertyRecord property) =>
+    public static KioskRecord Kiosk(Store store, PropertyRecord property) =>
         store.Kiosks.Find(k => k.PropertyId == property.Id) ?? store.SetKiosk(property.Id, new KioskSetup
         {
             PropertyName = property.Name,
             CompanyId = property.OwningCompanyId,
             KioskFeatureEnabled = true,
+            // What the property's tabs hold so far; saving a tab later changes it.
+            CheckInQuestions = store.PropertyQuestions.GetValueOrDefault(property.Id)?.ToList() ?? new(),
+            Rules = store.PropertyRules.GetValueOrDefault(property.Id),
+            Jobs = store.Jobs.Where(j => store.PropertyJobIds.GetValueOrDefault(property.Id)?.Contains(j.Id) == true).ToList(),
         });
 
     private static KioskSettingsDto Settings(KioskRecord kiosk) => new()

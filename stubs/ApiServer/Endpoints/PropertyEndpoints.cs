@@ -233,6 +233,10 @@ public static class PropertyEndpoints
             var dto = await Api.Body<EmergencyPlanDto>(context.Request);
             return WithProperty<bool>(store, context, propertyId, (_, property) =>
             {
+                if (!store.PropertyFeatures(property).IsEmergencyPlanFeatureEnabled)
+                {
+                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
                 if (dto?.NewFileData != null)
                 {
                     dto.FileId = store.NextId().ToString();

@@ -1,6 +1,6 @@
 // Stand-in back end: a property's tabs: its teams (and each member's settings on the property), rules, check-in
 // questions, jobs and locations of interest. Saving a tab's content changes what the property's kiosk shows.
-// Tabs of paid features answer Forbidden to changes while the property has no paid licence.
+// Tabs of paid features answer Forbidden to changes while the property has no paid licence. Also the check-in QR code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,7 @@ using Portable.Dtos;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Teams;
+using QRCoder;
 
 namespace ApiServer.Endpoints;
 
@@ -23,6 +24,16 @@ public static class PropertyTabsEndpoints
         MapQuestions(app, store);
         MapJobs(app, store);
         MapLocationsOfInterest(app, store);
+
+        // The QR code of the property's check-in link (the kiosk's link for phones): a PNG, or a PDF for the poster.
+        app.MapGet("api/properties/{propertyId:long}/check-in-qr", (HttpContext context, long propertyId, bool withFrame) => PropertyEndpoints.WithProperty<byte[]>(store, context, propertyId, (_, property) =>
+        {
+            var kiosk = KioskSettingsEndpoints.Kiosk(store, property);
+            var link = $"{context.Request.Scheme}://{context.Request.Host}/checkin/{kiosk.PropertyId}/{kiosk.AuthCode}";
+            return Api.Ok(withFrame
+                ? PdfByteQRCodeHelper.GetQRCode(link, QRCodeGenerator.ECCLevel.Q, 20)
+                : PngByteQRCodeHelper.GetQRCode(link, QRCodeGenerator.ECCLevel.Q, 20));
+        }));
     }
 
     private static void MapTeams(WebApplication app, Store store)
