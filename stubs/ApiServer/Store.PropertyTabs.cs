@@ -1,5 +1,5 @@
 // Stand-in back end: what a property's tabs keep: its rules, check-in questions, jobs, locations of interest, the
-// teams' per-property settings and each company's contact for the property. Which tabs are unlocked follows from
+// teams' per-property settings, each company's contact for the property and its visitors' inductions. Which tabs are unlocked follows from
 // the property's licence (none is paid for: billing stays unpaid) and from the switches a system admin sets on
 // the owning company.
 using System.Collections.Generic;
@@ -25,6 +25,8 @@ public partial class Store
     /// test's own call does.
     /// </summary>
     public HashSet<long> PaidPropertyIds { get; } = new();
+    /// <summary>Who marked a visitor as inducted on a property, and when, by property and visiting user.</summary>
+    public Dictionary<(long PropertyId, long UserId), (long ByUserId, System.DateTime AtUtc)> VisitorInductions { get; } = new();
 
     /// <summary>
     /// The features a property's tabs unlock: paid features follow its licence, check-in questions the system

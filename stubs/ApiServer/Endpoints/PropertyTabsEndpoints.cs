@@ -1,5 +1,5 @@
 // Stand-in back end: a property's tabs: its teams (and each member's settings on the property), rules, check-in
-// questions, jobs and locations of interest. Saving a tab's content changes what the property's kiosk shows.
+// questions, jobs, locations of interest and visitors. Saving a tab's content changes what the property's kiosk shows.
 // Tabs of paid features answer Forbidden to changes while the property has no paid licence. Also the check-in QR code.
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,7 @@ using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Portable.Dtos;
+using Portable.Dtos.Documents;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Properties;
 using Portable.Dtos.Teams;
@@ -24,6 +25,7 @@ public static class PropertyTabsEndpoints
         MapQuestions(app, store);
         MapJobs(app, store);
         MapLocationsOfInterest(app, store);
+        MapVisitors(app, store);
 
         // The QR code of the property's check-in link (the kiosk's link for phones): a PNG, or a PDF for the poster.
         app.MapGet("api/properties/{propertyId:long}/check-in-qr", (HttpContext context, long propertyId, bool withFrame) => PropertyEndpoints.WithProperty<byte[]>(store, context, propertyId, (_, property) =>
@@ -267,6 +269,73 @@ public static class PropertyTabsEndpoints
         app.MapDelete("api/properties/{propertyId:long}/locations-of-interest/{locationId:long}", (HttpContext context, long propertyId, long locationId) => PropertyEndpoints.WithProperty<bool>(store, context, propertyId, (_, property) =>
             store.LocationsOfInterest.RemoveAll(l => l.Id == locationId && l.PropertyId == property.Id) == 0 ? Api.NotFound<bool>() : Api.Ok(true)));
     }
+
+    /// <summary>
+    /// The visitors tab: everyone who checked in at the property (kiosk or phone link), with their inductions. Shared
+    /// documents come with the visitor's documents, which no record here holds, so there are none to verify.
+    /// </summary>
+    private static void MapVisitors(WebApplication app, Store store)
+    {
+        app.MapGet("api/properties/{propertyId:long}/visitors/overview", (HttpContext context, long propertyId) => PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (_, property) =>
+            Api.Ok(Visitors(store, property.Id))));
+
+        app.MapGet("api/properties/{propertyId:long}/visitors/{userId:long}", (HttpContext context, long propertyId, long userId) => PropertyEndpoints.WithProperty<VisitorDetailsDto>(store, context, propertyId, (_, property) =>
+        {
+            var visitor = store.FindUser(userId);
+            if (visitor == null || store.Visits.All(v => v.PropertyId != property.Id || v.UserId != userId))
+            {
+                return Api.NotFound<VisitorDetailsDto>();
+            }
+            var membership = store.ActiveMemberships(visitor.Id).FirstOrDefault(m => m.CompanyId == visitor.ActiveCompanyId);
+            var inducted = store.VisitorInductions.TryGetValue((property.Id, userId), out var induction);
+            return Api.Ok(new VisitorDetailsDto
+            {
+                VisitingUserId = visitor.Id, Name = Store.FullName(visitor), CompanyName = store.FindCompany(visitor.ActiveCompanyId)?.Name,
+                CompanyJobTitle = membership?.JobTitle, Email = visitor.Email, PhoneNumber = visitor.PhoneNumber, IsInducted = inducted,
+                InductedByName = inducted ? Store.FullName(store.FindUser(induction.ByUserId)) : null, InductedAtUtc = inducted ? induction.AtUtc : null,
+                SharedDocuments = new List<SharedDocumentDetailsDto>(),
+            });
+        }));
+
+        app.MapPost("api/properties/{propertyId:long}/visitors/induction", async (HttpContext context, long propertyId) =>
+        {
+            var dto = await Api.Body<InductVisitorDto>(context.Request);
+            return PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (user, property) =>
+            {
+                if (!store.PropertyFeatures(property).IsVisitorInductionsFeatureEnabled)
+                {
+                    return Api.Fail<List<VisitorOverviewDto>>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                if (dto == null || store.Visits.All(v => v.PropertyId != property.Id || v.UserId != dto.VisitingUserId))
+                {
+                    return Api.NotFound<List<VisitorOverviewDto>>();
+                }
+                if (dto.Revert)
+                {
+                    store.VisitorInductions.Remove((property.Id, dto.VisitingUserId));
+                }
+                else
+                {
+                    store.VisitorInductions[(property.Id, dto.VisitingUserId)] = (user.Id, DateTime.UtcNow);
+                }
+                return Api.Ok(Visitors(store, property.Id));
+            });
+        });
+
+        app.MapPost("api/properties/{propertyId:long}/visitors/document-verification", (HttpContext context, long propertyId) =>
+            PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (_, _) => Api.NotFound<List<VisitorOverviewDto>>()));
+    }
+
+    private static List<VisitorOverviewDto> Visitors(Store store, long propertyId) =>
+        store.Visits.Where(v => v.PropertyId == propertyId).GroupBy(v => v.UserId).Select(g =>
+        {
+            var visitor = store.FindUser(g.Key);
+            return new VisitorOverviewDto
+            {
+                VisitingUserId = g.Key, Name = visitor == null ? null : Store.FullName(visitor), CompanyName = store.FindCompany(visitor?.ActiveCompanyId)?.Name,
+                LastVisitDateUtc = g.Max(v => v.CheckInUtc), IsInducted = store.VisitorInductions.ContainsKey((propertyId, g.Key)),
+            };
+        }).OrderByDescending(v => v.LastVisitDateUtc).ToList();
 
     /// <summary>
     /// The copy-properties list (the other properties the user manages whose feature is unlocked) and the copy
