@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BriroBex.Portable.Common.DataEnums;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos;
 using Portable.Dtos.Enums.SystemMaintenance;
@@ -24,11 +25,29 @@ public partial class Store
     public Dictionary<long, SystemCompanyFeaturesUpdateDto> SystemCompanyFeatures { get; } = new();
     public TrialConfigurationDto TrialConfiguration { get; set; } = new() { TrialLength = 14 };
 
+    private Func<IEnumerable<SystemPropertyRow>> _systemProperties;
+
     /// <summary>
-    /// Every property with the company connected to it, for the system pages. The properties part of the store
-    /// sets this to read its own records; until then there are none.
+    /// Every property with each company connected to it (its owner, then the companies managing it), for the
+    /// system pages, located at the middle of its boundary. Read from the stored properties unless set.
     /// </summary>
-    public Func<IEnumerable<SystemPropertyRow>> SystemProperties { get; set; } = Enumerable.Empty<SystemPropertyRow>;
+    public Func<IEnumerable<SystemPropertyRow>> SystemProperties
+    {
+        get => _systemProperties ?? PropertyRows;
+        set => _systemProperties = value;
+    }
+
+    private IEnumerable<SystemPropertyRow> PropertyRows() => Properties.Where(p => !p.IsDeleted).SelectMany(p =>
+    {
+        var centre = BoundaryCentre(p.Boundary);
+        return new[] { (p.OwningCompanyId, CompanyFarmConnectionType.Owner) }
+            .Concat(p.ManagingCompanyIds.Select(c => (c, CompanyFarmConnectionType.Linked)))
+            .Select(c => new SystemPropertyRow
+            {
+                PropertyId = p.Id, Name = p.Name, Address = p.Address, CompanyId = c.Item1, ConnectionType = c.Item2,
+                Latitude = centre?.Latitude, Longitude = centre?.Longitude
+            });
+    });
 
     /// <summary>The jobs the system admins keep, which biosecurity companies pick from.</summary>
     public List<JobDto> Jobs { get; } = new();

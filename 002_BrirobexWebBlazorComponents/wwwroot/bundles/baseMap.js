@@ -906,7 +906,9 @@ function addDrawHandlers(inst) {
             const moved = draw.drag?.moved;
             // The click that follows the release is not a selection change.
             setTimeout(() => { draw.drag = null; }, 0);
-            if (moved) {
+            // A vertex pressed and released without moving is deleted, while enough are left.
+            if (moved || (handle.handle === 'vertex' && removeVertex(list, index))) {
+                renderDraw(inst);
                 send(inst, 'SendFeatureUpdated', cleanFeature(feature));
             }
         };
@@ -919,6 +921,21 @@ function addDrawHandlers(inst) {
     map.on('touchstart', drawMidpointLayer, startDrag);
     map.on('mouseenter', drawVertexLayer, () => { map.getCanvas().style.cursor = 'move'; });
     map.on('mouseleave', drawVertexLayer, () => { map.getCanvas().style.cursor = isDrawing(inst) ? 'crosshair' : ''; });
+}
+
+// Removes the vertex at index unless the ring would keep fewer than three, or the line fewer
+// than two; true when it was removed.
+function removeVertex(list, index) {
+    const count = list.ring ? list.coordinates.length - 1 : list.coordinates.length;
+    if (count - 1 < (list.ring ? 3 : 2)) {
+        return false;
+    }
+    list.coordinates.splice(index, 1);
+    // A ring's first and last coordinates are the same point.
+    if (list.ring && index === 0) {
+        list.coordinates[list.coordinates.length - 1] = list.coordinates[0];
+    }
+    return true;
 }
 
 function moveDraggedVertex(inst, lngLat) {

@@ -7,11 +7,13 @@ using System.Security.Claims;
 using System.Text;
 using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
+using GeoJSON.Net.Feature;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
+using Newtonsoft.Json;
 using Portable.Dtos;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Enums;
@@ -354,6 +356,33 @@ public static class SystemMaintenanceEndpoints
                     csv.Append(FormattableString.Invariant($"{row.PropertyId},{Csv(row.Name)},{Csv(company)},{row.Latitude},{row.Longitude}\n"));
                 }
                 return Api.Ok(csv.ToString());
+            }
+        });
+
+        app.MapGet("api/system-maintenance/properties/{propertyId:long}/locations-of-interest", (HttpContext context, long propertyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<LocationOfInterestSysAdminDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                var property = store.FindProperty(propertyId);
+                if (property == null)
+                {
+                    return Api.Fail<LocationOfInterestSysAdminDto>(StatusCodes.Status404NotFound, ErrorCode.PropertyNotFound);
+                }
+                // A GeoJSON feature collection: each location's shape with its details as the feature's properties.
+                var features = store.PropertyLocationsOfInterest(property.Id).Select(l => new Feature(l.Location?.Geometry,
+                    new Dictionary<string, object>
+                    {
+                        ["name"] = l.Name, ["type"] = l.Type.ToString(), ["color"] = l.Color, ["notes"] = l.Notes, ["reference"] = l.Reference
+                    }, l.Id.ToString())).ToList();
+                return Api.Ok(new LocationOfInterestSysAdminDto
+                {
+                    PropertyName = property.Name,
+                    LocationsOfInterest = JsonConvert.SerializeObject(new FeatureCollection(features))
+                });
             }
         });
 
