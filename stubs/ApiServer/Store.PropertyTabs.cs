@@ -1,4 +1,4 @@
-// Stand-in back end: what a property's tabs keep: its rules, check-in questions, jobs, locations of interest, the
+// Stand-in back end: what a property's tabs keep: its rules, check-in questions, jobs, the
 // teams' per-property settings, each company's contact for the property and its visitors' inductions. Which tabs are unlocked follows from
 // the property's licence (none is paid for: billing stays unpaid) and from the switches a system admin sets on
 // the owning company.
@@ -15,7 +15,6 @@ public partial class Store
     public Dictionary<long, List<CheckInQuestionDto>> PropertyQuestions { get; } = new();
     /// <summary>The ids (from the system admins' job list) each property picked, by property id.</summary>
     public Dictionary<long, List<long>> PropertyJobIds { get; } = new();
-    public List<LocationOfInterestDto> LocationsOfInterest { get; } = new();
     /// <summary>A team member's property admin and notification settings on one property.</summary>
     public Dictionary<(long PropertyId, long TeamMembershipId), PropertyTeamMemberSetting> PropertyTeamMemberSettings { get; } = new();
     /// <summary>The user each company named as its contact for a property.</summary>

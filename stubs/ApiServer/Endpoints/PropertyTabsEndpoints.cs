@@ -24,7 +24,6 @@ public static class PropertyTabsEndpoints
         MapRules(app, store);
         MapQuestions(app, store);
         MapJobs(app, store);
-        MapLocationsOfInterest(app, store);
         MapVisitors(app, store);
 
         // The QR code of the property's check-in link (the kiosk's link for phones): a PNG, or a PDF for the poster.
@@ -205,69 +204,6 @@ public static class PropertyTabsEndpoints
         });
 
         MapCopy(app, store, "jobs", f => f.IsPropertyJobsFeatureEnabled, (from, to) => SetJobs(store, to, store.PropertyJobIds.GetValueOrDefault(from) ?? new List<long>()));
-    }
-
-    private static void MapLocationsOfInterest(WebApplication app, Store store)
-    {
-        app.MapGet("api/properties/{propertyId:long}/locations-of-interest", (HttpContext context, long propertyId) => PropertyEndpoints.WithProperty<List<LocationOfInterestDto>>(store, context, propertyId, (_, property) =>
-            Api.Ok(store.LocationsOfInterest.Where(l => l.PropertyId == property.Id).OrderBy(l => l.Name).ToList())));
-
-        app.MapGet("api/properties/{propertyId:long}/locations-of-interest/{locationId:long}", (HttpContext context, long propertyId, long locationId) => PropertyEndpoints.WithProperty<LocationOfInterestDto>(store, context, propertyId, (_, property) =>
-        {
-            var location = store.LocationsOfInterest.FirstOrDefault(l => l.Id == locationId && l.PropertyId == property.Id);
-            return location == null ? Api.NotFound<LocationOfInterestDto>() : Api.Ok(location);
-        }));
-
-        app.MapPost("api/properties/{propertyId:long}/locations-of-interest", async (HttpContext context, long propertyId) =>
-        {
-            var dto = await Api.Body<LocationOfInterestCreateDto>(context.Request);
-            return PropertyEndpoints.WithProperty<LocationOfInterestDto>(store, context, propertyId, (_, property) =>
-            {
-                if (string.IsNullOrWhiteSpace(dto?.Name) || dto.Boundary?.Geometry == null)
-                {
-                    return Api.BadRequest<LocationOfInterestDto>(ErrorCode.PleaseSelectAnOption);
-                }
-                var location = new LocationOfInterestDto
-                {
-                    Id = store.NextId(), PropertyId = property.Id, Name = dto.Name.Trim(), Location = dto.Boundary, Color = dto.Color, Notes = dto.Notes,
-                    Reference = dto.Reference, Type = dto.Type, AreaSquareMeters = dto.AreaSquareMeters, CalculatedAreaSquareMeters = dto.CalculatedAreaSquareMeters,
-                    LengthMeters = dto.LengthMeters, CalculatedLengthMeters = dto.CalculatedLengthMeters,
-                };
-                store.LocationsOfInterest.Add(location);
-                return Api.Ok(location);
-            });
-        });
-
-        app.MapPost("api/properties/{propertyId:long}/locations-of-interest/{locationId:long}", async (HttpContext context, long propertyId, long locationId) =>
-        {
-            var dto = await Api.Body<LocationOfInterestUpdateDto>(context.Request);
-            return PropertyEndpoints.WithProperty<LocationOfInterestDto>(store, context, propertyId, (_, property) =>
-            {
-                var location = store.LocationsOfInterest.FirstOrDefault(l => l.Id == locationId && l.PropertyId == property.Id);
-                if (location == null)
-                {
-                    return Api.NotFound<LocationOfInterestDto>();
-                }
-                if (string.IsNullOrWhiteSpace(dto?.Name) || dto.Location?.Geometry == null)
-                {
-                    return Api.BadRequest<LocationOfInterestDto>(ErrorCode.PleaseSelectAnOption);
-                }
-                location.Name = dto.Name.Trim();
-                location.Location = dto.Location;
-                location.Color = dto.Color;
-                location.Notes = dto.Notes;
-                location.Reference = dto.Reference;
-                location.Type = dto.Type;
-                location.AreaSquareMeters = dto.AreaSquareMeters;
-                location.CalculatedAreaSquareMeters = dto.CalculatedAreaSquareMeters;
-                location.LengthMeters = dto.LengthMeters;
-                location.CalculatedLengthMeters = dto.CalculatedLengthMeters;
-                return Api.Ok(location);
-            });
-        });
-
-        app.MapDelete("api/properties/{propertyId:long}/locations-of-interest/{locationId:long}", (HttpContext context, long propertyId, long locationId) => PropertyEndpoints.WithProperty<bool>(store, context, propertyId, (_, property) =>
-            store.LocationsOfInterest.RemoveAll(l => l.Id == locationId && l.PropertyId == property.Id) == 0 ? Api.NotFound<bool>() : Api.Ok(true)));
     }
 
     /// <summary>
