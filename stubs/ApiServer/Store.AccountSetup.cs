@@ -13,6 +13,9 @@ public partial class Store
     /// <summary>The industry id each OSI company gave a property when its suggestion was linked, by (OSI company, property).</summary>
     public Dictionary<(long MonitoringCompanyId, long PropertyId), string> PropertyIndustryIds { get; } = new();
 
+    /// <summary>The set-up flows started from an emailed link, as the client tracks them.</summary>
+    public List<Portable.Dtos.TrackRegistrationDto> RegistrationsStarted { get; } = new();
+
     /// <summary>
     /// OSI companies that monitor one of the company's properties, suggested a property to one of its active
     /// members, or have an opt-in answer from it.

@@ -7,7 +7,6 @@ using Brirobex.WebBlazor.Client.Services;
 using BriroBex.Portable.Common.DataEnums;
 using BriroBex.Portable.Common.DataEnums.Risks;
 using BriroBex.Portable.Common.Enums;
-using BriroBex.Portable.Common.Models;
 using Portable.Dtos.Incidents;
 using Portable.Dtos.Kiosk;
 using Portable.Dtos.Logon;
@@ -45,16 +44,27 @@ public class AccountSetupTests
         await h.UserService.GetLoggedInUserAsync(true);
     }
 
-    private static SuggestedMonitoredPropertyCsvRow Row(string name, string email) =>
-        new() { PropertyName = name, Address = name + " Rd", Email = email, IndustryId = "KPIN-" + name.Length, Latitude = "-37.7", Longitude = "176.1" };
+    /// <summary>A property the OSI company suggests to the owner of the email (its upload is the biosecurity area's page).</summary>
+    private static void Suggest(ClientHarness h, CompanyRecord osi, string name, string email)
+    {
+        lock (h.Store.Lock)
+        {
+            h.Store.SuggestedProperties.Add(new SuggestedPropertyDto
+            {
+                Id = h.Store.NextId(), SuggestingCompanyId = osi.Id, PropertyName = name, PropertyAddress = name + " Rd", Email = email,
+                IndustryId = "KPIN-" + name.Length, Reasons = new List<SuggestedPropertyReasonDto>()
+            });
+        }
+    }
 
     [Fact]
     public async Task UploadedSuggestionsReachTheirOwnerWhoLinksOneAndAnswersTheOsiRequest()
     {
         using var h = new ClientHarness();
         var (grower, farm, block, osi) = await SetUp(h);
-        await new MonitoredPropertiesService(h.HttpService, h.ErrorService).UploadProperties(osi.Id,
-            new[] { Row("North Block", "GROWER@example.com"), Row("River Flats", "grower@example.com"), Row("Elsewhere", "someone@example.com") });
+        Suggest(h, osi, "North Block", "GROWER@example.com");
+        Suggest(h, osi, "River Flats", "grower@example.com");
+        Suggest(h, osi, "Elsewhere", "someone@example.com");
 
         await LogIn(h, grower.Email);
         var suggestions = new SuggestedPropertyService(h.HttpService, h.ErrorService);
@@ -78,12 +88,11 @@ public class AccountSetupTests
     }
 
     [Fact]
-    public async Task SuggestionsAreLinkedOnlyToTheOwnersOwnPropertiesAndUploadedOnlyByTheOsiCompany()
+    public async Task SuggestionsAreLinkedOnlyToTheOwnersOwnProperties()
     {
         using var h = new ClientHarness();
         var (grower, _, _, osi) = await SetUp(h);
-        var upload = new MonitoredPropertiesService(h.HttpService, h.ErrorService);
-        await upload.UploadProperties(osi.Id, new[] { Row("North Block", grower.Email) });
+        Suggest(h, osi, "North Block", grower.Email);
         PropertyRecord othersProperty;
         lock (h.Store.Lock)
         {
@@ -91,8 +100,6 @@ public class AccountSetupTests
         }
 
         await LogIn(h, grower.Email);
-        // The grower is no OSI admin: their upload is refused and suggests nothing.
-        await upload.UploadProperties(osi.Id, new[] { Row("Fake", grower.Email) });
         var suggestion = Assert.Single(await new SuggestedPropertyService(h.HttpService, h.ErrorService).GetSuggestedProperties());
         Assert.False(await new SuggestedPropertyService(h.HttpService, h.ErrorService)
             .Convert(new ConvertSuggestionToMonitorDto(suggestion.Id, grower.Id, grower.Email, null, osi.Id, othersProperty.Id, null)));
@@ -143,7 +150,7 @@ public class AccountSetupTests
         Assert.Equal((1, 0), incidents.Where(i => i.PropertyId == block.Id).Select(i => (i.TotalIncidents, i.NewIncidents)).Single());
         Assert.Equal((1, 1), incidents.Where(i => i.PropertyId == null).Select(i => (i.TotalIncidents, i.NewIncidents)).Single());
         var checkIn = Assert.Single(await dashboard.GetCheckInCounts(weekAgo, farm.Id));
-        Assert.Equal((1, 3, DateTime.UtcNow.Date), (checkIn.CheckInCount, checkIn.ArrivalCount, checkIn.Day));
+        Assert.Equal((1, DateTime.UtcNow.Date), (checkIn.CheckInCount, checkIn.Day));
         var team = (await dashboard.GetTeamLocatorCounts(farm.Id)).Content;
         Assert.Equal((1, 1, 0), (team.TotalMembersCount, team.OnsiteMembersCount, team.OverdueMembersCount));
         Assert.Contains(ErrorCode.Forbidden, (await dashboard.GetTeamLocatorCounts(osi.Id)).ErrorCodes);

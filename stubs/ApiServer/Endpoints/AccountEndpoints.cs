@@ -1,5 +1,6 @@
-// Stand-in back end: the account area: the sidebar's suggested-property count, and the account's registration,
-// email confirmation, password and set-up routes. The emails are not sent: their links are written to the log.
+// Stand-in back end: the account area: the suggested properties of the user (sidebar count, set-up list, reject), the
+// account's registration, email confirmation, password routes and the dashboard's figures. The emails are not sent:
+// their links are written to the log.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,7 +16,6 @@ using Portable.Dtos.Account;
 using Portable.Dtos.Account.Identity;
 using Portable.Dtos.Dashboard;
 using Portable.Dtos.MonitoredProperties;
-using Portable.Dtos.Properties;
 using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
@@ -67,7 +67,6 @@ public static class AccountEndpoints
         MapRegistration(app, store);
         MapPasswords(app, store);
         MapDashboard(app, store);
-        MapLiveVisitorCounts(app, store);
     }
 
     /// <summary>
@@ -113,25 +112,15 @@ public static class AccountEndpoints
         {
             var since = Since(sinceUtc);
             var propertyIds = store.CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
-            // Arrivals are the people who came: each visitor with the others they checked in with.
+            // Arrivals are the phone app's automatic arrivals, of which the stand-in keeps none.
             return store.Visits.Where(v => propertyIds.Contains(v.PropertyId) && v.CheckInUtc >= since)
                 .GroupBy(v => (v.PropertyId, Day: DateTime.SpecifyKind(v.CheckInUtc.Date, DateTimeKind.Unspecified)))
                 .Select(g => new CheckinDashboardDto
                 {
-                    PropertyId = g.Key.PropertyId, Day = g.Key.Day, CheckInCount = g.Count(),
-                    ArrivalCount = g.Sum(v => 1 + Math.Max(0, v.CheckIn?.NumOfOtherVisitors ?? 0))
+                    PropertyId = g.Key.PropertyId, Day = g.Key.Day, CheckInCount = g.Count(), ArrivalCount = 0
                 }).ToList();
         }));
     }
-
-    /// <summary>The live visitor widget's totals: the visits not checked out at each of the company's properties.</summary>
-    private static void MapLiveVisitorCounts(WebApplication app, Store store) =>
-        app.MapGet("api/companies/{companyId:long}/visitors/count", (HttpContext context, long companyId) => Dashboard(store, context, companyId, () =>
-            store.CompanyProperties(companyId).Select(p => (Property: p, Open: store.OpenVisits(p.Id).ToList())).Where(x => x.Open.Count > 0)
-                .Select(x => new LiveVisitorCountDto
-                {
-                    PropertyId = x.Property.Id, CheckInCount = x.Open.Count, ArrivalCount = x.Open.Sum(v => 1 + Math.Max(0, v.CheckIn?.NumOfOtherVisitors ?? 0))
-                }).ToList()));
 
     /// <summary>Risks that nobody has started to manage.</summary>
     private static readonly RiskMitigationState[] UnmanagedStates = { RiskMitigationState.New, RiskMitigationState.Identified, RiskMitigationState.Unmitigated };

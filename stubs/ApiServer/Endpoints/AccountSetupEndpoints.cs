@@ -1,7 +1,6 @@
-// Stand-in back end: the account set-up flow's routes that read the biosecurity (OSI) side: an OSI company's upload of
-// the properties it suggests to their owners (by email), linking a suggestion to one of the user's properties, the
-// OSI companies' opt-in page text, the opt-in email to company admins, and the company an OSI invite is for.
-// The emails are not sent: their links are written to the log.
+// Stand-in back end: the account set-up flow's own routes: tracking a started set-up, linking a property an OSI company
+// suggested (uploaded by the biosecurity area into Store.SuggestedProperties) to one of the user's properties, and the
+// user's properties with the industry ids OSI companies gave them; and the set-up flags of the user info.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +8,9 @@ using BriroBex.Portable.Common.DataEnums;
 using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.Logging;
-using Portable.Dtos.Companies;
 using Portable.Dtos.MonitoredProperties;
-using Portable.Dtos.Monitor.OsiDetails;
 using Portable.Dtos.Properties;
+using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
 
@@ -21,34 +18,18 @@ public static class AccountSetupEndpoints
 {
     public static void Map(WebApplication app, Store store)
     {
-        app.MapPost("api/osi-companies/{osiCompanyId:long}/properties", async (HttpContext context, long osiCompanyId, ILogger<Store> log) =>
+        // The set-up page tracks the flow it starts, for the user or the invited pre-user the link was for.
+        app.MapPost("api/analytics/track/registration-started", async (HttpContext context) =>
         {
-            var dto = await Api.Body<SuggestedMonitoredPropertyList>(context.Request);
+            var dto = await Api.Body<Portable.Dtos.TrackRegistrationDto>(context.Request);
             lock (store.Lock)
             {
-                var userId = context.UserId();
-                if (userId == null || store.FindCompany(osiCompanyId)?.IsOsiCompany != true || !store.IsCompanyAdmin(userId.Value, osiCompanyId))
+                if (store.FindUser(dto?.UserOrPreUserId) == null)
                 {
-                    return Api.Fail<SuggestedMonitoredPropertyBulkUploadResultDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                    return Api.NotFound<bool>();
                 }
-                var rows = dto?.Properties?.Where(p => p != null && !string.IsNullOrWhiteSpace(p.PropertyName) && !string.IsNullOrWhiteSpace(p.Email)).ToList() ?? new();
-                foreach (var row in rows)
-                {
-                    store.SuggestedProperties.Add(new SuggestedPropertyDto
-                    {
-                        Id = store.NextId(), SuggestingCompanyId = osiCompanyId, PropertyName = row.PropertyName.Trim(), PropertyAddress = row.Address?.Trim(),
-                        Email = row.Email.Trim(), Phone = row.Phone?.Trim(), IndustryId = row.IndustryId?.Trim(), Latitude = row.Latitude, Longitude = row.Longitude,
-                        Reasons = new List<SuggestedPropertyReasonDto>()
-                    });
-                }
-                foreach (var email in rows.Select(r => r.Email.Trim()).Distinct(StringComparer.OrdinalIgnoreCase))
-                {
-                    var owner = store.FindUser(email);
-                    log.LogInformation("Suggested properties email for {Email}: {Link}", email, owner?.PasswordHash != null
-                        ? $"{Host(context)}/Setup/User/{owner.Id}?referral={UserRegistrationReferral.SuggestedProperty}&referral-company-id={osiCompanyId}"
-                        : $"{Host(context)}/register");
-                }
-                return Api.Ok(new SuggestedMonitoredPropertyBulkUploadResultDto());
+                store.RegistrationsStarted.Add(dto);
+                return Api.Ok(true);
             }
         });
 
@@ -94,59 +75,29 @@ public static class AccountSetupEndpoints
                     : Api.Ok(store.PropertiesWithIndustryIds(user));
             }
         });
+    }
 
-        app.MapGet("api/monitor/BiosecurityOptPageHtml/{monitoringCompanyId:long}", (long monitoringCompanyId) =>
+    /// <summary>
+    /// The user info's set-up flags: properties left without a company are offered to claim first; then the OSI
+    /// companies connected to the active company, the one waiting for its opt-in, and the team locator (seats given by a
+    /// system admin on the company's features; billing stays unpaid) for its admins and team leaders.
+    /// </summary>
+    public static UserInfoDto WithSetUpFlags(Store store, UserRecord user, UserInfoDto info)
+    {
+        store.OfferPropertiesLeftWithoutCompany(user);
+        var active = store.FindCompany(info.ActiveCompanyId);
+        if (active == null)
         {
-            lock (store.Lock)
-            {
-                return store.OsiCompanies().All(c => c.Id != monitoringCompanyId)
-                    ? Api.NotFound<BiosecurityOptPageHtmlDto>()
-                    : Api.Ok(store.OsiDetails.GetValueOrDefault(monitoringCompanyId)?.BiosecurityOptPageHtmlDto ?? new BiosecurityOptPageHtmlDto());
-            }
-        });
-
-        app.MapPost("api/monitor/opt-in-email", async (HttpContext context, ILogger<Store> log) =>
-        {
-            var dto = await Api.Body<CompanyAdminIdList>(context.Request);
-            lock (store.Lock)
-            {
-                var user = store.FindUser(context.UserId());
-                var company = store.FindCompany(user?.ActiveCompanyId);
-                if (user == null || company == null)
-                {
-                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
-                }
-                // Only admins of the sender's active company are written to.
-                var admins = (dto?.CompanyAdminIds ?? new List<long>()).Distinct()
-                    .Where(id => store.ActiveMembers(company.Id).Any(m => m.UserId == id && m.IsAdmin)).Select(id => store.FindUser(id)).ToList();
-                if (admins.Count == 0)
-                {
-                    return Api.BadRequest<bool>(ErrorCode.NotFound);
-                }
-                foreach (var admin in admins)
-                {
-                    log.LogInformation("Turn-on-recording email from {Sender} to {Email}: {Link}", Store.FullName(user), admin.Email, $"{Host(context)}/Setup/BiosecurityOpt");
-                }
-                return Api.Ok(true);
-            }
-        });
-
-        app.MapGet("api/monitor/{monitoringCompanyId:long}/most-relevant-sharing-company", (HttpContext context, long monitoringCompanyId) =>
-        {
-            lock (store.Lock)
-            {
-                var user = store.FindUser(context.UserId());
-                if (user == null)
-                {
-                    return Api.Fail<SharingCompanyDto>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized);
-                }
-                // The user's company that the OSI company is connected to, else the active one.
-                var companyIds = store.ActiveMemberships(user.Id).Select(m => m.CompanyId).ToList();
-                var connected = companyIds.FirstOrDefault(id => store.ConnectedOsiCompanies(id).Any(c => c.Id == monitoringCompanyId));
-                long? chosen = connected != 0 ? connected : companyIds.Contains(user.ActiveCompanyId ?? 0) ? user.ActiveCompanyId : companyIds.Cast<long?>().FirstOrDefault();
-                return Api.Ok(new SharingCompanyDto { CompanyId = chosen });
-            }
-        });
+            return info;
+        }
+        var connected = store.ConnectedOsiCompanies(active.Id);
+        info.ActiveCompanyHasMonitoringCompany = connected.Count > 0;
+        info.ActiveCompanyHasApprovedMonitoringCompany = connected.Any(c => store.IsSharingApproved(active.Id, c.Id));
+        info.IdOfOsiCompanyRequestingToMonitorActiveCompany = store.OsiCompanyRequestingToMonitor(active.Id);
+        info.ActiveCompanyHasTeamLocator = store.SystemCompanyFeatures.GetValueOrDefault(active.Id)?.NumTeamLocatorSeatsPaid > 0;
+        info.IsTeamLeader = store.Teams.Any(t => t.CompanyId == active.Id &&
+            t.Members.Any(tm => tm.IsTeamLeader && store.Memberships.Any(m => m.Id == tm.CompanyMembershipId && m.UserId == user.Id)));
+        return info;
     }
 
     /// <summary>
@@ -167,8 +118,6 @@ public static class AccountSetupEndpoints
             Reasons = new List<SuggestedPropertyReasonDto> { reason }
         };
     }
-
-    private static string Host(HttpContext context) => $"{context.Request.Scheme}://{context.Request.Host}";
 
     /// <summary>Case- and space-insensitive equality of two texts (emails, names, addresses).</summary>
     private static bool SameText(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);

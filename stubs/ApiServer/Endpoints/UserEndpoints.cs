@@ -18,7 +18,7 @@ public static class UserEndpoints
             lock (store.Lock)
             {
                 var user = store.FindUser(context.UserId());
-                return user == null ? Api.Fail<UserInfoDto>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized) : Api.Ok(SystemMaintenanceEndpoints.Ghosting(context, UserInfo(store, user)));
+                return user == null ? Api.Fail<UserInfoDto>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized) : Api.Ok(SystemMaintenanceEndpoints.Ghosting(context, AccountSetupEndpoints.WithSetUpFlags(store, user, UserInfo(store, user))));
             }
         });
 
@@ -60,7 +60,6 @@ public static class UserEndpoints
 
     public static UserInfoDto UserInfo(Store store, UserRecord user)
     {
-        store.OfferPropertiesLeftWithoutCompany(user);
         var companies = store.ActiveMemberships(user.Id)
             .Select(m => new CompanyForSwitcherDto { Id = m.CompanyId, Name = store.FindCompany(m.CompanyId).Name, IsAdmin = m.IsAdmin })
             .ToList();
@@ -83,9 +82,6 @@ public static class UserEndpoints
             IsCompanyAdmin = active != null && store.IsCompanyAdmin(user.Id, active.Id),
             IsActiveCompanyOsi = active?.IsOsiCompany == true,
             ActiveCompanyHasTasksOnWebEnabled = active?.IsTasksOnWebEnabled == true,
-            ActiveCompanyHasMonitoringCompany = active != null && store.ConnectedOsiCompanies(active.Id).Count > 0,
-            ActiveCompanyHasApprovedMonitoringCompany = active != null && store.ConnectedOsiCompanies(active.Id).Any(c => store.IsSharingApproved(active.Id, c.Id)),
-            IdOfOsiCompanyRequestingToMonitorActiveCompany = active == null ? null : store.OsiCompanyRequestingToMonitor(active.Id),
         };
     }
 }
