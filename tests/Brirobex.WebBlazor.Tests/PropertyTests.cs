@@ -221,4 +221,27 @@ public class PropertyTests
         Assert.True(await questions.SaveCheckInQuestionsForProperty(propertyId, edits));
         Assert.Equal(new[] { "Are you unwell?", "Were you overseas this week?" }, (await questions.GetCheckInQuestionsForProperty(propertyId)).Select(q => q.Text));
     }
+
+    [Fact]
+    public async Task RulesAreCopiedOnlyToOtherPaidProperties()
+    {
+        using var h = new ClientHarness();
+        await LogInWithCompany(h, "Green Acres");
+        var properties = Properties(h);
+        var rules = new PropertyRuleService(h.HttpService, h.ErrorService);
+        var top = await AddProperty(properties, "Top Farm");
+        var river = await AddProperty(properties, "River Farm");
+        var hill = await AddProperty(properties, "Hill Farm");
+        lock (h.Store.Lock)
+        {
+            h.Store.PaidPropertyIds.UnionWith(new[] { top, river });
+        }
+        await rules.SavePropertyRulesForProperty(top, new PropertyRulesDto { Rules = new List<string> { "[Close gates]()" } });
+
+        Assert.Equal("River Farm", (await rules.GetPropertiesForCopy(top)).Single().Name);
+        Assert.False(await rules.DuplicateRulesToOtherProperties(top, new[] { river, hill }));
+        Assert.Empty((await rules.GetPropertyRulesForProperty(river)).Rules);
+        Assert.True(await rules.DuplicateRulesToOtherProperties(top, new[] { river }));
+        Assert.Equal("Close gates", (await rules.GetPropertyRulesForProperty(river)).Rules.Single().Text);
+    }
 }
