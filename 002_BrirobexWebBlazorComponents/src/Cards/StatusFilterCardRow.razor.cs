@@ -46,7 +46,7 @@ namespace Brirobex.WebBlazor.Components.Cards
 
             // Sequence numbers stay fixed inside the loop so the diff matches cards by position;
             // reordering enum members reuses the previous card's subtree.
-            foreach (var status in Enum.GetValues<T>())
+            foreach (var status in Enum.GetValues<T>().Distinct())
             {
                 builder.OpenElement(2, "div");
                 builder.AddAttribute(3, "class", "flex");

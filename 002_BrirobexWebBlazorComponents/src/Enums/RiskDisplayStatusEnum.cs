@@ -24,10 +24,11 @@ public enum RiskDisplayStatusEnum
     [LocalizedDescription(nameof(Resource.RiskStatusEliminated), typeof(Resource))]
     Eliminated,
 
-    None,
-    All,
-    New,
-    Completed,
-    InProgress,
-    ProgressionPaused
+    // Names the risks page and table use for the same five statuses: the status card row shows one card per value.
+    None = Pending,
+    All = Pending,
+    New = Unmitigated,
+    InProgress = Mitigating,
+    ProgressionPaused = Minimised,
+    Completed = Eliminated
 }

@@ -49,9 +49,6 @@ public static class RiskDisplayStatusExtensions
             RiskDisplayStatusEnum.Mitigating => BadgeColor.Misc,
             RiskDisplayStatusEnum.Minimised => BadgeColor.Info,
             RiskDisplayStatusEnum.Eliminated => BadgeColor.Success,
-            // The filter card row renders a card for every value, including these count-only ones.
-            RiskDisplayStatusEnum.None or RiskDisplayStatusEnum.All or RiskDisplayStatusEnum.New or RiskDisplayStatusEnum.Completed
-                or RiskDisplayStatusEnum.InProgress or RiskDisplayStatusEnum.ProgressionPaused => BadgeColor.Default,
             _ => throw new ArgumentOutOfRangeException(nameof(riskStatus), riskStatus, null)
         };
     }

@@ -148,7 +148,7 @@ public partial class IncidentTableView
         IncidentsFilter.SearchText = string.Empty;
     }
 
-    private List<IncidentStatus> _statusList = Enum.GetValues(typeof(IncidentStatus)).Cast<IncidentStatus>().ToList();
+    private List<IncidentStatus> _statusList = Enum.GetValues(typeof(IncidentStatus)).Cast<IncidentStatus>().Distinct().ToList();
 
     private List<IncidentListDto> FilterIncidents(List<IncidentListDto> incidents,
         IncidentsFilterModel incidentsFilter)

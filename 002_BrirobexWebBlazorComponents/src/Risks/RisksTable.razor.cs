@@ -97,10 +97,9 @@ namespace Brirobex.WebBlazor.Components.Risks
         /// </summary>
         private bool _firstLoad;
         /// <summary>
-        /// Passed through to the status select as ExcludeList. It is never assigned here, so the
-        /// select receives null.
+        /// Passed through to the status select as ExcludeList: None is not a status a risk can be given.
         /// </summary>
-        private List<RiskDisplayStatusEnum> _excludeStatusList;
+        private List<RiskDisplayStatusEnum> _excludeStatusList = [RiskDisplayStatusEnum.None];
         /// <summary>
         /// True for team leaders who are not company admins. These users are sent to visited
         /// properties rather than managed properties when prompted to add one.

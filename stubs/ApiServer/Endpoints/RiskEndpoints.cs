@@ -14,6 +14,7 @@ using Portable.Dtos.Properties;
 using Portable.Dtos.Risk;
 using Portable.Dtos.Risk.CompanyRisks;
 using Portable.Dtos.Risk.RiskTemplates;
+using Portable.Dtos.User;
 
 namespace ApiServer.Endpoints;
 
@@ -135,7 +136,8 @@ public static class RiskEndpoints
             return PropertyEndpoints.WithCompany<PaginatedRiskSummaryListDto>(store, context, companyId, _ =>
             {
                 var propertyIds = store.CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
-                var all = Live(store).Where(r => propertyIds.Contains(r.PropertyId)).Select(r => Summary(store, r)).ToList();
+                var all = Live(store).Where(r => propertyIds.Contains(r.PropertyId)).Select(r => Summary(store, r))
+                    .Concat(store.RiskReports.Where(r => propertyIds.Contains(r.PropertyId) && r.Report.Status == RiskReportStatus.AwaitingResponse).Select(r => RecordSummary(store, r))).ToList();
                 var matching = all.Where(s =>
                     (string.IsNullOrWhiteSpace(filter.SearchText) || s.Title.Contains(filter.SearchText.Trim(), StringComparison.OrdinalIgnoreCase) || (s.PropertyName ?? "").Contains(filter.SearchText.Trim(), StringComparison.OrdinalIgnoreCase)) &&
                     (filter.MinRecordedUtc == null || s.DateReportedUtc >= filter.MinRecordedUtc) &&
@@ -144,11 +146,15 @@ public static class RiskEndpoints
                     (filter.PropertyIds == null || filter.PropertyIds.Count == 0 || filter.PropertyIds.Contains(s.PropertyId))).ToList();
                 var counts = new RiskCountPerStatusDto
                 {
-                    RiskRecordsCount = 0,
+                    RiskRecordsCount = matching.Count(s => s.IsRiskRecord),
                     // Every state is answered, with zero where none match, since the page indexes them directly.
-                    RiskCountPerMitigationState = Enum.GetValues<RiskMitigationState>().Distinct().ToDictionary(state => state, state => matching.Count(s => s.Status == state))
+                    RiskCountPerMitigationState = Enum.GetValues<RiskMitigationState>().Distinct().ToDictionary(state => state, state => matching.Count(s => !s.IsRiskRecord && s.Status == state))
                 };
-                var shown = matching.Where(s => filter.States == null || filter.States.Count == 0 || filter.States.Contains(s.Status));
+                // No status picked shows everything; otherwise the picked states, and the reported risk records when Pending is picked.
+                var noStates = filter.States == null || filter.States.Count == 0;
+                var shown = matching.Where(s => s.IsRiskRecord
+                    ? noStates || filter.ShouldIncludeRiskRecords
+                    : noStates ? !filter.ShouldIncludeRiskRecords : filter.States.Contains(s.Status));
                 shown = Sort(shown, filter.SortColumn, filter.SortDescending).ToList();
                 return Api.Ok(new PaginatedRiskSummaryListDto
                 {
@@ -158,7 +164,110 @@ public static class RiskEndpoints
                 });
             });
         });
+
+        app.MapPost("api/companies/{companyId:long}/risks/dismissed", async (HttpContext context, long companyId) =>
+        {
+            var filter = await Api.Body<DismissedRisksFilterDto>(context.Request) ?? new DismissedRisksFilterDto();
+            return PropertyEndpoints.WithCompany<PaginatedDismissedRiskSummaryListDto>(store, context, companyId, _ =>
+            {
+                var propertyIds = store.CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
+                var dismissed = store.RiskReports.Where(r => propertyIds.Contains(r.PropertyId) && r.Report.Status == RiskReportStatus.Dismissed)
+                    .Select(r => new DismissedRiskSummaryDto
+                    {
+                        Id = r.Id, Title = r.Report.Title, Type = r.Report.RiskType, DateReportedUtc = r.ReportedUtc, PropertyId = r.PropertyId,
+                        PropertyName = store.FindProperty(r.PropertyId)?.Name, DismissedOnUtc = r.Report.LastModifiedUtc,
+                        DismissReason = r.Report.DiscardReason, DismissedBy = r.DismissedBy
+                    }).OrderByDescending(d => d.DismissedOnUtc).ToList();
+                return Api.Ok(new PaginatedDismissedRiskSummaryListDto
+                {
+                    Total = dismissed.Count,
+                    Items = dismissed.Skip(filter.Skip).Take(filter.Take > 0 ? filter.Take : int.MaxValue).ToList()
+                });
+            });
+        });
+
+        app.MapGet("api/properties/{propertyId:long}/risk-reports", (HttpContext context, long propertyId) =>
+            PropertyEndpoints.WithProperty<PaginatedRiskReportsDto>(store, context, propertyId, (_, _) =>
+            {
+                // The client sends an empty take for all.
+                var query = context.Request.Query;
+                int? skip = int.TryParse(query["skip"], out var s) ? s : null;
+                int? take = int.TryParse(query["take"], out var t) ? t : null;
+                RiskReportStatus? status = Enum.TryParse<RiskReportStatus>(query["status"], out var parsed) ? parsed : null;
+                var reports = store.RiskReports.Where(r => r.PropertyId == propertyId && (status == null || r.Report.Status == status))
+                    .OrderByDescending(r => r.Report.LastModifiedUtc).ToList();
+                return Api.Ok(new PaginatedRiskReportsDto
+                {
+                    RiskReportCount = reports.Count,
+                    RiskReports = reports.Skip(skip ?? 0).Take(take ?? int.MaxValue).Select(r => r.Report).ToList()
+                });
+            }));
+
+        app.MapGet("api/properties/{propertyId:long}/risk-reports/{reportId:long}", (HttpContext context, long propertyId, long reportId) =>
+            WithReport<RiskReportDto>(store, context, propertyId, reportId, (_, report) => Api.Ok(report.Report)));
+
+        app.MapPost("api/properties/{propertyId:long}/risk-reports/{reportId:long}/dismiss", async (HttpContext context, long propertyId, long reportId) =>
+        {
+            var dto = await Api.Body<DismissRiskReportDto>(context.Request);
+            return WithReport<bool>(store, context, propertyId, reportId, (user, report) =>
+            {
+                if (report.Report.Status == RiskReportStatus.Dismissed)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.PleaseSelectAnOption);
+                }
+                report.Report.Status = RiskReportStatus.Dismissed;
+                report.Report.DiscardReason = dto?.Reason;
+                report.Report.DismissedBy = $"{user.FirstName} {user.LastName}".Trim();
+                report.DismissedBy = new BasicUserProfileDto { UserId = user.Id, FirstName = user.FirstName, LastName = user.LastName };
+                report.Report.LastModifiedUtc = report.Report.LastModifiedInPropertyTime = DateTime.UtcNow;
+                return Api.Ok(true);
+            });
+        });
+
+        app.MapPost("api/properties/{propertyId:long}/risk-reports/{reportId:long}/restore", (HttpContext context, long propertyId, long reportId) =>
+            WithReport<bool>(store, context, propertyId, reportId, (_, report) =>
+            {
+                if (report.Report.Status != RiskReportStatus.Dismissed)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.PleaseSelectAnOption);
+                }
+                report.Report.Status = RiskReportStatus.AwaitingResponse;
+                report.Report.DiscardReason = null;
+                report.Report.DismissedBy = null;
+                report.DismissedBy = null;
+                report.Report.LastModifiedUtc = report.Report.LastModifiedInPropertyTime = DateTime.UtcNow;
+                return Api.Ok(true);
+            }));
+
+        app.MapPost("api/properties/{propertyId:long}/risk-reports/{reportId:long}/accept", (HttpContext context, long propertyId, long reportId) =>
+            WithReport<RiskDto>(store, context, propertyId, reportId, (_, report) =>
+            {
+                store.RiskReports.Remove(report);
+                return Create(store, store.FindProperty(propertyId), new RiskCreateDto
+                {
+                    Title = report.Report.Title, Description = report.Report.Description, RiskType = report.Report.RiskType,
+                    Location = report.Report.Location, MitigationState = RiskMitigationState.Unmitigated
+                });
+            }));
     }
+
+    private static IResult WithReport<T>(Store store, HttpContext context, long propertyId, long reportId, Func<UserRecord, RiskReportRecord, IResult> handler) =>
+        PropertyEndpoints.WithProperty<T>(store, context, propertyId, (user, _) =>
+        {
+            var report = store.RiskReports.FirstOrDefault(r => r.Id == reportId && r.PropertyId == propertyId);
+            return report == null ? Api.NotFound<T>() : handler(user, report);
+        });
+
+    private static RiskSummaryDto RecordSummary(Store store, RiskReportRecord record) => new()
+    {
+        Id = record.Id,
+        Title = record.Report.Title,
+        Type = record.Report.RiskType,
+        IsRiskRecord = true,
+        DateReportedUtc = record.ReportedUtc,
+        PropertyId = record.PropertyId,
+        PropertyName = store.FindProperty(record.PropertyId)?.Name,
+    };
 
     private static IEnumerable<RiskRecord> Live(Store store) =>
         store.Risks.Where(r => !r.IsDeleted && store.FindProperty(r.PropertyId) != null);
@@ -175,7 +284,9 @@ public static class RiskEndpoints
             Id = store.NextId(), PropertyId = property.Id, Title = dto.Title.Trim(), Description = dto.Description, RiskType = dto.RiskType,
             Likelihood = dto.Likelihood, PotentialHarm = dto.PotentialHarm, MitigationState = dto.MitigationState, Location = dto.Location,
             AutoEliminationDateTimeUtc = dto.AutoEliminationDateTimeUtc, ManagementActions = dto.ManagementActions,
-            CreatedUtc = now, LastModifiedUtc = now, LastModifiedInPropertyTime = now
+            CreatedUtc = now, LastModifiedUtc = now, LastModifiedInPropertyTime = now,
+            // Uploaded images and files are not kept by this stand-in.
+            Images = new List<Portable.Dtos.Images.ImageDto>(), Files = new List<Portable.Dtos.FileInfoDto>()
         };
         store.Risks.Add(new RiskRecord { Id = risk.Id, PropertyId = property.Id, Risk = risk });
         return Api.Ok(risk);

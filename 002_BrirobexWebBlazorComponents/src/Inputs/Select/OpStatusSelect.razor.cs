@@ -78,7 +78,7 @@ public class OpStatusSelect<T> : ComponentBase where T : struct, Enum
             content.AddAttribute(20, "Style", "min-width: 113px");
             // Every enum value is listed in declaration order except those in ExcludeList; a null
             // ExcludeList would throw here.
-            foreach (var status in Enum.GetValues<T>().Where(s => !ExcludeList.Contains(s)).ToList())
+            foreach (var status in Enum.GetValues<T>().Distinct().Where(s => !ExcludeList.Contains(s)).ToList())
             {
                 content.OpenElement(21, "button");
                 content.AddAttribute(22, "class", "op-select-status " + GetStatusColorClass(status));

@@ -1,9 +1,8 @@
-using System.ComponentModel;
-
 namespace BriroBex.Portable.Common.DataEnums.Risks;
 
 /// <summary>
-/// Being_Mitigated and Mitigated are synonyms of Mitigating and Minimised, NotMitigated of Unmitigated.
+/// Being_Mitigated and Mitigated are synonyms of Mitigating and Minimised, NotMitigated of Unmitigated; New, InProgress,
+/// PauseProgression and Completed are the names the risks page counts Unmitigated, Mitigating, Minimised and Eliminated by.
 /// </summary>
 public enum RiskMitigationState
 {
@@ -16,12 +15,11 @@ public enum RiskMitigationState
     MitigationPlanned,
     Identified,
     FollowUp,
-    New,
-    InProgress,
-    [Description("Progression paused")]
-    PauseProgression,
-    Completed,
     NotMitigated = Unmitigated,
     Being_Mitigated = Mitigating,
-    Mitigated = Minimised
+    Mitigated = Minimised,
+    New = Unmitigated,
+    InProgress = Mitigating,
+    PauseProgression = Minimised,
+    Completed = Eliminated
 }
