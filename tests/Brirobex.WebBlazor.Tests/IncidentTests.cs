@@ -1,8 +1,14 @@
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Enums.Incidents;
+using Brirobex.WebBlazor.Client.Pages.Companies;
 using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Components.Services;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
 using Portable.Dtos.Incidents;
 using Xunit;
 
@@ -27,5 +33,35 @@ public class IncidentTests
         var archived = (await incidents.GetPropertyIncidentsArchive(propertyId)).Single();
         Assert.Equal(("Fall from step ladder", "Top Farm", IncidentStatus.Closed), (archived.Title, archived.PropertyName, archived.Status));
         Assert.Empty(await incidents.GetPropertyIncidentList(propertyId));
+    }
+
+    [Fact]
+    public async Task CompanyIncidentsShowThePaywallUntilTheCompanyHasThem()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
+        var incidents = new IncidentService(h.HttpService, h.ErrorService);
+        await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Van scraped" });
+        await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Quad bike tipped" });
+        await using var ctx = new BunitContext();
+        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
+        // The client's services as Program registers them, over this harness's server and logged-in user.
+        typeof(IncidentService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
+            .GetMethod("AddComponentServices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
+        ctx.Services.AddMudServices();
+        ctx.Services.AddSingleton(h.HttpService);
+        ctx.Services.AddSingleton(h.ErrorService);
+        ctx.Services.AddSingleton(h.UserService);
+        ctx.Render<MudBlazor.MudPopoverProvider>();
+
+        var unpaid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
+        unpaid.WaitForAssertion(() => Assert.Contains("Upgrade to Teams Essentials", unpaid.Markup));
+        Assert.DoesNotContain("Van scraped", unpaid.Markup);
+
+        // The company's plan is what the client checks: this test's own call turns it on.
+        (await h.UserService.GetLoggedInUserAsync()).ActiveCompanyHasCompanyIncidentsEnabled = true;
+        var paid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
+        paid.WaitForAssertion(() => Assert.Contains("Quad bike tipped", paid.Markup));
+        Assert.DoesNotContain("Upgrade to Teams Essentials", paid.Markup);
     }
 }
