@@ -46,7 +46,8 @@ public partial class Store
         {
             return null;
         }
-        var points = JToken.Parse(boundaryJson).SelectTokens("$..coordinates").SelectMany(Positions).ToList();
+        // A polygon's ring ends on its first point again; that point counts once.
+        var points = JToken.Parse(boundaryJson).SelectTokens("$..coordinates").SelectMany(Positions).Distinct().ToList();
         return points.Count == 0 ? null : new LocationDto(points.Average(p => p.Lat), points.Average(p => p.Lng));
     }
 

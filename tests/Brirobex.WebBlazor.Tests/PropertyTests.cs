@@ -21,7 +21,7 @@ public class PropertyTests
 {
     private const string Boundary =
         "{\"type\":\"FeatureCollection\",\"features\":[{\"type\":\"Feature\",\"properties\":{},\"geometry\":{\"type\":\"Polygon\"," +
-        "\"coordinates\":[[[174.0,-41.0],[174.2,-41.0],[174.2,-41.2],[174.0,-41.2]]]}}]}";
+        "\"coordinates\":[[[174.0,-41.0],[174.2,-41.0],[174.2,-41.2],[174.0,-41.2],[174.0,-41.0]]]}}]}";
 
     /// <summary>Logs the admin in and creates the company that becomes the active one.</summary>
     internal static async Task<long> LogInWithCompany(ClientHarness h, string companyName)
