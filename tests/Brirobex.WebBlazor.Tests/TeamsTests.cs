@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Teams;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.Teams;
@@ -31,5 +32,22 @@ public class TeamsTests
 
         Assert.True(await teams.DeleteTeamMember(milking, members.Single().TeamMembershipId));
         Assert.Empty((await teams.GetTeam(milking)).Members);
+    }
+
+    [Fact]
+    public async Task ATeamIsOfferedItsCompanysPropertiesItDoesNotCoverYet()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Hill Farms");
+        var properties = new PropertyService(h.HttpService, h.ErrorService, h.UserService);
+        var north = await PropertyTests.AddProperty(properties, "North Block");
+        await PropertyTests.AddProperty(properties, "River Flats");
+        var teams = new TeamService(h.HttpService, h.ErrorService);
+        var crew = (await teams.CreateTeam(companyId, new TeamCreateDto { Name = "Crew" })).Content;
+
+        Assert.True(await teams.AssignToProperties(crew, new() { north }));
+
+        Assert.Equal("North Block", (await teams.GetTeam(crew)).AssignedProperties.Single().Name);
+        Assert.Equal("River Flats", (await teams.GetAvailablePropertiesForTeam(crew)).Single().Name);
     }
 }

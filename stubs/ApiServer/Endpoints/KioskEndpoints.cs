@@ -81,7 +81,7 @@ public static class KioskEndpoints
         Get(app, store, "MonitoringCompanies", (k, _) => Api.Ok(new List<KioskMonitoringCompanyDto>()));
         Get(app, store, "GetPropertyHosts", (k, _) => Api.Ok(k.Setup.HostUserIds.Select(id => store.FindUser(id)).Where(u => u != null)
             .Select(u => new KeyValuePair<long, string>(u.Id, $"{u.FirstName} {u.LastName}".Trim())).ToList()));
-        Get(app, store, "LocationsOfInterest", (k, _) => Api.Ok(new List<LocationOfInterestDto>()));
+        Get(app, store, "LocationsOfInterest", (k, _) => Api.Ok(store.PropertyLocationsOfInterest(k.PropertyId).ToList()));
 
         Get(app, store, "PhoneNumber", (k, c) =>
         {

@@ -155,9 +155,10 @@ public static class TeamsEndpoints
         app.MapDelete("api/teams/{teamId:long}/properties/{propertyId:long}", (HttpContext context, long teamId, long propertyId) =>
             WithTeam(store, context, teamId, true, team => team.PropertyIds.Remove(propertyId) ? Api.Ok(true) : Api.NotFound<bool>()));
 
-        // The properties a team can be given are the property area's records; with none held here the list is empty.
+        // The properties a team can be given: its company's that it doesn't cover yet.
         app.MapGet("api/teams/{teamId:long}/available-properties", (HttpContext context, long teamId) =>
-            WithTeam(store, context, teamId, false, team => Api.Ok(new List<PropertyTextDto>())));
+            WithTeam(store, context, teamId, false, team => Api.Ok(store.CompanyProperties(team.CompanyId)
+                .Where(p => !team.PropertyIds.Contains(p.Id)).Select(p => PropertyEndpoints.Text(store, p)).ToList())));
 
         app.MapGet("api/companies/{companyId:long}/team-locator", (HttpContext context, long companyId) =>
             WithMember(store, context, companyId, () => Api.Ok(store.Teams.Where(t => t.CompanyId == companyId)
@@ -223,7 +224,7 @@ public static class TeamsEndpoints
             Id = team.Id,
             Name = team.Name,
             SubscriptionLevel = team.SubscriptionLevel,
-            AssignedProperties = new List<PropertyCardDto>(),
+            AssignedProperties = store.Properties.Where(p => !p.IsDeleted && team.PropertyIds.Contains(p.Id)).Select(p => PropertyEndpoints.Card(store, p)).ToList(),
             Members = team.Members.Select(tm =>
             {
                 var membership = store.Memberships.FirstOrDefault(m => m.Id == tm.CompanyMembershipId);
