@@ -155,4 +155,17 @@ public class AccountSetupTests
         Assert.Equal((1, 1, 0), (team.TotalMembersCount, team.OnsiteMembersCount, team.OverdueMembersCount));
         Assert.Contains(ErrorCode.Forbidden, (await dashboard.GetTeamLocatorCounts(osi.Id)).ErrorCodes);
     }
+    [Fact]
+    public async Task ARequestToJoinIsWhatTheSetUpFlowFindsPending()
+    {
+        using var h = new ClientHarness();
+        var (_, farm, _, _) = await SetUp(h);
+        var companies = new CompanyService(h.HttpService, h.ErrorService, h.UserService);
+
+        Assert.False(await companies.MembershipExists(farm.Id, CompanyMembershipStatus.PendingApproval));
+        Assert.True(await companies.RequestToJoinCompany(farm.Id));
+        // The set-up flow checks this to send the user to the request-sent page rather than back to the join page.
+        Assert.True(await companies.MembershipExists(farm.Id, CompanyMembershipStatus.PendingApproval));
+        Assert.DoesNotContain((await h.UserService.GetLoggedInUserAsync(true)).Companies, c => c.Id == farm.Id);
+    }
 }

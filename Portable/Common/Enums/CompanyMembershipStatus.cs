@@ -5,5 +5,6 @@ public enum CompanyMembershipStatus
     Active,
     Invited,
     PendingApproval,
-    RequestedToJoin
+    // A request to join waits for an admin's approval: the set-up flow reads it as PendingApproval.
+    RequestedToJoin = PendingApproval
 }
