@@ -75,4 +75,24 @@ public class CompanyTests
         Assert.NotEmpty((await subscriptions.GetCompanyPropertiesCheckout(companyId, new CompanyPropertiesSubscriptionUpdateDto())).ErrorCodes);
         Assert.Equal(PropertySubscriptionLevel.Free, (await subscriptions.GetCompanySubscriptionInfo(companyId)).PropertySubscriptionLevel);
     }
+    [Fact]
+    public async Task AJoinRequestShowsTheApproveButtonsAndApprovingMakesTheMemberActive()
+    {
+        var (h, companies, companyId) = await AdminWithCompany("Acme Farms");
+        using var _ = h;
+        lock (h.Store.Lock)
+        {
+            h.Store.AddUser("paul@example.com", ClientHarness.AdminPassword, "Paul", "Packer");
+        }
+        await h.Authentication().LoginWithPassword(new LoginRequestDto { Email = "paul@example.com", Password = ClientHarness.AdminPassword });
+        Assert.True(await companies.RequestToJoinCompany(companyId));
+        await h.Authentication().LoginWithPassword(new LoginRequestDto { Email = ClientHarness.AdminEmail, Password = ClientHarness.AdminPassword });
+        var memberships = new MembershipService(h.HttpService, h.ErrorService);
+
+        // The members table gives a request its approve and deny buttons (Inviting) and its "requested" chip (Requesting).
+        var request = (await memberships.GetMembersForTable(companyId)).Single(m => m.UserProfile.Email == "paul@example.com");
+        Assert.True(request.MembershipStatus == CompanyMembershipDisplayStatus.Inviting && request.MembershipStatus == CompanyMembershipDisplayStatus.Requesting);
+        Assert.True(await memberships.ApproveMembershipRequest(companyId, request.MembershipId));
+        Assert.Equal(CompanyMembershipDisplayStatus.Active, (await memberships.GetMembersForTable(companyId)).Single(m => m.MembershipId == request.MembershipId).MembershipStatus);
+    }
 }

@@ -6,7 +6,9 @@ public enum CompanyMembershipDisplayStatus
     Inactive,
     Invited,
     Inviting,
-    Requesting,
-    Pending,
-    Declined
+    Declined,
+    // The members table reads a join request as Inviting (approve and deny) and Requesting (its chip), and an
+    // invite not yet accepted as Invited (the row's resend) and Pending (the edit dialog's resend).
+    Requesting = Inviting,
+    Pending = Invited
 }
