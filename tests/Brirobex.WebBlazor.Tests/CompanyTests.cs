@@ -53,6 +53,8 @@ public class CompanyTests
 
         Assert.Null(await h.UserService.PreUserAcceptCompanyInvite(invited.MembershipId, "wrong"));
         var code = h.Store.Memberships.Single(m => m.Id == invited.MembershipId).AuthCode;
+        // A member's invite code is no admin invite.
+        Assert.Equal(0, await h.UserService.AcceptCompanyAdmin(invited.MembershipId, code));
         Assert.Equal("Acme Farms", await h.UserService.PreUserAcceptCompanyInvite(invited.MembershipId, code));
 
         var table = await memberships.GetMembersForTable(companyId);

@@ -238,13 +238,13 @@ public static class CompanyEndpoints
         {
             lock (store.Lock)
             {
+                // Only an invite to be an admin is accepted here: a member's invite code makes no admin.
                 var membership = ByCode(companyMembershipId, authCode);
-                if (membership == null)
+                if (membership == null || !membership.IsAdmin)
                 {
                     return Api.BadRequest<long>(ErrorCode.NotFound);
                 }
                 Activate(membership);
-                membership.IsAdmin = true;
                 return Api.Ok(membership.CompanyId);
             }
         });
