@@ -36,6 +36,22 @@ public class IncidentTests
     }
 
     [Fact]
+    public async Task OnlyAMemberOfTheCompanyCanManageAnIncident()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
+        var incidents = new IncidentService(h.HttpService, h.ErrorService);
+        var stranger = h.Store.AddUser("ann@example.com", "Secret123!", "Ann", "Other");
+        var van = await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Van scraped" });
+
+        Assert.Null(await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = " " }));
+        Assert.False(await incidents.SetManager(van.Id, stranger.Id));
+        var admin = (await incidents.GetManagerCandidatesForExistingIncident(van.Id, null)).Single();
+        Assert.True(await incidents.SetManager(van.Id, admin.UserId));
+        Assert.Equal(admin.UserId, (await incidents.GetCompanyIncidentList(companyId)).Single().Manager.UserId);
+    }
+
+    [Fact]
     public async Task CompanyIncidentsShowThePaywallUntilTheCompanyHasThem()
     {
         using var h = new ClientHarness();
