@@ -526,8 +526,8 @@ export function addMarker(instanceId, markerId, latitude, longitude, html, ancho
     putMarker(inst, markerId, marker, element, !!clickable);
 }
 
-// OldMapBoxInteropWrapper: a marker showing an image, with the given classes; pins stand on
-// their point.
+// OldMapBoxInteropWrapper: a marker showing an image, with the given classes (without an image
+// the classes alone draw it); pins stand on their point.
 export function addImageMarker(instanceId, latitude, longitude, markerId, classNames, draggable, markerImagePath) {
     const inst = instance(instanceId);
     if (!inst) {
@@ -535,11 +535,13 @@ export function addImageMarker(instanceId, latitude, longitude, markerId, classN
     }
     const element = document.createElement('div');
     element.className = classNames ?? '';
-    const image = document.createElement('img');
-    image.src = markerImagePath;
-    image.alt = '';
-    image.draggable = false;
-    element.appendChild(image);
+    if (markerImagePath) {
+        const image = document.createElement('img');
+        image.src = markerImagePath;
+        image.alt = '';
+        image.draggable = false;
+        element.appendChild(image);
+    }
     const anchor = /pin|marker/i.test(classNames ?? '') ? 'bottom' : 'center';
     const marker = new maplibregl.Marker({ element, anchor, draggable: !!draggable })
         .setLngLat([longitude, latitude]);
