@@ -62,6 +62,7 @@ public class Program
         DocumentsEndpoints.Map(app, store);
         ReportsEndpoints.Map(app, store);
         VisitorsEndpoints.Map(app, store);
+        VisitedPropertiesEndpoints.Map(app, store);
         BiosecurityEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());

@@ -33,9 +33,8 @@ public class ReportService : IReportService
     
     public async Task<FileDto> GetReportsForUser(long userId, DateTime dateFrom, DateTime dateTo, ReportType reportType)
     {
-        // The dates are formatted with DateTime.ToString under the current culture and are not
-        // URL-encoded, so the query text depends on the browser culture.
-        var response = await _httpService.Get<FileDto>($"user/{userId}/reports?reportType={reportType}&dateFrom={dateFrom}&dateTo={dateTo}");
+        // The dates are sent in the round-trip format, URL-encoded, so the query text does not depend on the browser culture.
+        var response = await _httpService.Get<FileDto>($"user/{userId}/reports?reportType={reportType}&dateFrom={Uri.EscapeDataString(dateFrom.ToString("o"))}&dateTo={Uri.EscapeDataString(dateTo.ToString("o"))}");
         _errorService.HandleAnyErrors(response);
         return response.Content;
     }

@@ -80,6 +80,7 @@ public static class UserEndpoints
             ActiveCompany = active == null ? null : new CompanyForSwitcherDto { Id = active.Id, Name = active.Name, IsAdmin = store.IsCompanyAdmin(user.Id, active.Id) },
             Companies = companies,
             IsCompanyAdmin = active != null && store.IsCompanyAdmin(user.Id, active.Id),
+            CanSeeVisitedProperties = active != null,
             IsActiveCompanyOsi = active?.IsOsiCompany == true,
             ActiveCompanyHasTasksOnWebEnabled = active?.IsTasksOnWebEnabled == true,
         };

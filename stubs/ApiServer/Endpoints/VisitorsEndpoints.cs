@@ -1,10 +1,14 @@
-// Stand-in back end: who is on a company's properties now. Visitors come from kiosk and phone check-ins, which
-// are another area's records; this part of the store holds none, so the list is empty until that area adds its
-// visit records here. The take query comes empty when the client sets no limit.
+// Stand-in back end: who is on a company's properties now (Who's here, the dashboard's live visitors and their
+// counts) and a property's visitors, read from the visit records that the kiosk and the check-in link make
+// (Store.Kiosk.cs). A visit not yet checked out is a visitor on the property; the stand-in records no arrivals
+// (a phone's geofence), so every visitor is checked in and a check-in reminder never applies.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Portable.Dtos.Documents;
 using Portable.Dtos.Properties;
 
 namespace ApiServer.Endpoints;
@@ -13,17 +17,108 @@ public static class VisitorsEndpoints
 {
     public static void Map(WebApplication app, Store store)
     {
+        // The take query comes empty when the client sets no limit.
         app.MapGet("api/companies/{companyId:long}/visitors", (HttpContext context, long companyId, string take) =>
-        {
-            lock (store.Lock)
+            PropertyEndpoints.WithCompany<List<PropertyVisitorDto>>(store, context, companyId, _ =>
             {
-                var user = store.FindUser(context.UserId());
-                if (user == null || store.FindCompany(companyId) == null || !store.IsMember(user.Id, companyId))
+                var visitors = store.CompanyProperties(companyId)
+                    .SelectMany(p => store.OpenVisits(p.Id).Select(v => Visitor(store, p, v)))
+                    .OrderByDescending(v => v.EventOccurredUtc);
+                return Api.Ok((int.TryParse(take, out var count) ? visitors.Take(count) : visitors).ToList());
+            }));
+
+        app.MapGet("api/companies/{companyId:long}/visitors/count", (HttpContext context, long companyId) =>
+            PropertyEndpoints.WithCompany<List<LiveVisitorCountDto>>(store, context, companyId, _ =>
+                Api.Ok(store.CompanyProperties(companyId).Select(p => new LiveVisitorCountDto
                 {
-                    return Api.Fail<List<PropertyVisitorDto>>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                    PropertyId = p.Id, CheckInCount = store.OpenVisits(p.Id).Count(), ArrivalCount = 0
+                }).ToList())));
+
+        app.MapGet("api/properties/{propertyId:long}/visitors/{userId:long}/check-in-reminder", (HttpContext context, long propertyId, long userId) =>
+            PropertyEndpoints.WithProperty<SendCheckInReminderResultDto>(store, context, propertyId, (_, _) =>
+                Api.Ok(new SendCheckInReminderResultDto { ReminderNotApplicable = true })));
+
+        app.MapGet("api/properties/{propertyId:long}/visitors/overview", (HttpContext context, long propertyId) =>
+            PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (_, property) =>
+                Api.Ok(store.Visits.Where(v => v.PropertyId == property.Id).GroupBy(v => v.UserId)
+                    .Select(g => (User: store.FindUser(g.Key), Last: g.Max(v => v.CheckInUtc)))
+                    .Where(x => x.User != null)
+                    .OrderByDescending(x => x.Last)
+                    .Select(x => new VisitorOverviewDto
+                    {
+                        VisitingUserId = x.User.Id, Name = FullName(x.User), CompanyName = store.FindCompany(x.User.ActiveCompanyId)?.Name,
+                        LastVisitDateUtc = x.Last, IsInducted = store.VisitorInductions.Any(i => i.PropertyId == property.Id && i.UserId == x.User.Id)
+                    }).ToList())));
+
+        app.MapGet("api/properties/{propertyId:long}/visitors/{userId:long}", (HttpContext context, long propertyId, long userId) =>
+            PropertyEndpoints.WithProperty<VisitorDetailsDto>(store, context, propertyId, (_, property) =>
+            {
+                var visitor = store.FindUser(userId);
+                if (visitor == null || !store.Visits.Any(v => v.PropertyId == property.Id && v.UserId == userId))
+                {
+                    return Api.NotFound<VisitorDetailsDto>();
                 }
-                return Api.Ok(new List<PropertyVisitorDto>());
-            }
+                var induction = store.VisitorInductions.FirstOrDefault(i => i.PropertyId == property.Id && i.UserId == userId);
+                var membership = store.ActiveMemberships(userId).FirstOrDefault(m => m.CompanyId == visitor.ActiveCompanyId);
+                return Api.Ok(new VisitorDetailsDto
+                {
+                    VisitingUserId = visitor.Id, Name = FullName(visitor), Email = visitor.Email, PhoneNumber = visitor.PhoneNumber,
+                    CompanyName = store.FindCompany(visitor.ActiveCompanyId)?.Name, CompanyJobTitle = membership?.JobTitle,
+                    IsInducted = induction != null, InductedAtUtc = induction?.InductedUtc,
+                    InductedByName = induction == null ? null : FullName(store.FindUser(induction.InductedByUserId)),
+                    SharedDocuments = new List<SharedDocumentDetailsDto>()
+                });
+            }));
+
+        app.MapPost("api/properties/{propertyId:long}/visitors/induction", async (HttpContext context, long propertyId) =>
+        {
+            var dto = await Api.Body<InductVisitorDto>(context.Request);
+            return PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (user, property) =>
+            {
+                if (dto == null || !store.Visits.Any(v => v.PropertyId == property.Id && v.UserId == dto.VisitingUserId))
+                {
+                    return Api.NotFound<List<VisitorOverviewDto>>();
+                }
+                store.VisitorInductions.RemoveAll(i => i.PropertyId == property.Id && i.UserId == dto.VisitingUserId);
+                if (!dto.Revert)
+                {
+                    store.VisitorInductions.Add(new VisitorInductionRecord
+                    {
+                        PropertyId = property.Id, UserId = dto.VisitingUserId, InductedByUserId = user.Id, InductedUtc = DateTime.UtcNow
+                    });
+                }
+                return Api.Ok(new List<VisitorOverviewDto>());
+            });
         });
+
+        // Visitors share no documents through the stand-in, so there is none to verify.
+        app.MapPost("api/properties/{propertyId:long}/visitors/document-verification", (HttpContext context, long propertyId) =>
+            PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (_, _) => Api.NotFound<List<VisitorOverviewDto>>()));
     }
+
+    private static PropertyVisitorDto Visitor(Store store, PropertyRecord property, VisitRecord visit)
+    {
+        var user = store.FindUser(visit.UserId);
+        var membershipIds = store.ActiveMemberships(visit.UserId).Select(m => m.Id).ToHashSet();
+        return new PropertyVisitorDto
+        {
+            PropertyId = property.Id,
+            UserId = visit.UserId,
+            FullName = FullName(user),
+            Email = user?.Email,
+            PhoneNumber = user?.PhoneNumber ?? visit.CheckIn?.PhoneNumber,
+            PropertyName = property.Name,
+            CompanyName = store.FindCompany(user?.ActiveCompanyId)?.Name,
+            JobName = visit.CheckIn?.SelectedJob?.Name,
+            TeamNames = store.Teams.Where(t => t.Members.Any(m => membershipIds.Contains(m.CompanyMembershipId))).Select(t => t.Name).ToList(),
+            // A visitor from the company that owns the property (or manages it) is one of its own people.
+            VisitorType = store.ActiveMemberships(visit.UserId).Any(m => m.CompanyId == property.OwningCompanyId || property.ManagingCompanyIds.Contains(m.CompanyId))
+                ? VisitorType.Internal : VisitorType.External,
+            ArrivalEventStatus = ArrivalEventStatus.CheckedIn,
+            EventOccurredUtc = visit.CheckInUtc,
+            IsInducted = store.VisitorInductions.Any(i => i.PropertyId == property.Id && i.UserId == visit.UserId)
+        };
+    }
+
+    private static string FullName(UserRecord user) => user == null ? null : $"{user.FirstName} {user.LastName}".Trim();
 }

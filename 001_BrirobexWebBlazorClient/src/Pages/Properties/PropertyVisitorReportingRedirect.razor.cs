@@ -41,8 +41,8 @@ public class PropertyVisitorReportingRedirect : ComponentBase
         {
             var downloadInterop = await DownloadFileWrapper.CreateInstance(_js);
             var user = await _userService.GetLoggedInUserAsync();
-            // The report type is always Stock here, whatever the page is called.
-            var report = await _reportService.GetReportsForUser(user.UserId, dateFrom, dateTo, ReportType.Stock);
+            // The weekly visitor report is the check-ins report.
+            var report = await _reportService.GetReportsForUser(user.UserId, dateFrom, dateTo, ReportType.CheckIn);
             // A null report skips the download, but the user is still sent on to the reporting
             // page.
             if (report != null)
