@@ -5,6 +5,7 @@ using Brirobex.WebBlazor.Client.Services.Kiosk;
 using Brirobex.WebBlazor.Client.Services.Property;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using BriroBex.Portable.Common.Enums;
+using Portable.Dtos.Documents;
 using Portable.Dtos.Users;
 using Xunit;
 
@@ -73,5 +74,24 @@ public class VisitorsTests
         Assert.Equal(VisitorType.Internal, (await companies.GetCompanyVisitors(companyId, null)).Single().VisitorType);
         var other = await PropertyTests.LogInWithCompany(h, "Valley Contractors");
         Assert.Empty(await companies.GetCompanyVisitors(other, null));
+    }
+
+    [Fact]
+    public async Task APropertysVisitorsAreInductedByItsAdminAndTheInductionCanBeUndone()
+    {
+        using var h = new ClientHarness();
+        await PropertyTests.LogInWithCompany(h, "Green Acres");
+        var farm = await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "Green Acres Farm");
+        await CheckIn(h, farm, await KioskOf(h, farm), "Ana", "ana@example.com");
+        var visitors = new VisitorService(h.HttpService, h.ErrorService);
+        var ana = (await visitors.VisitorOverview(farm)).Single();
+
+        await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId });
+        var inducted = await visitors.VisitorDetails(farm, ana.VisitingUserId);
+        await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId, Revert = true });
+
+        Assert.False(ana.IsInducted);
+        Assert.Equal((true, "System Administrator"), (inducted.IsInducted, inducted.InductedByName));
+        Assert.False((await visitors.VisitorOverview(farm)).Single().IsInducted);
     }
 }

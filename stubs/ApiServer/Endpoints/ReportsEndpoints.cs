@@ -87,8 +87,8 @@ public static class ReportsEndpoints
             }
         });
 
-        // The weekly visitor report of the user: the visits in the range at the properties of the companies the user
-        // administers (the page that downloads it asks with one report type, whatever it is).
+        // A user's report of one type over the properties of the companies the user administers; the weekly visitor
+        // report's page asks for the check-ins of its week.
         app.MapGet("api/user/{userId:long}/reports", (HttpContext context, long userId, ReportType reportType, string dateFrom, string dateTo) =>
         {
             lock (store.Lock)
