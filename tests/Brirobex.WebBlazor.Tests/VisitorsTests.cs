@@ -77,7 +77,7 @@ public class VisitorsTests
     }
 
     [Fact]
-    public async Task APropertysVisitorsAreInductedByItsAdminAndTheInductionCanBeUndone()
+    public async Task APaidPropertysVisitorsAreInductedByItsAdminAndTheInductionCanBeUndone()
     {
         using var h = new ClientHarness();
         await PropertyTests.LogInWithCompany(h, "Green Acres");
@@ -86,6 +86,12 @@ public class VisitorsTests
         var visitors = new VisitorService(h.HttpService, h.ErrorService);
         var ana = (await visitors.VisitorOverview(farm)).Single();
 
+        await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId });
+        Assert.False((await visitors.VisitorOverview(farm)).Single().IsInducted);
+        lock (h.Store.Lock)
+        {
+            h.Store.PaidPropertyIds.Add(farm);
+        }
         await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId });
         var inducted = await visitors.VisitorDetails(farm, ana.VisitingUserId);
         await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId, Revert = true });

@@ -1,5 +1,5 @@
 // Stand-in back end: who is on a company's properties now (Who's here, the dashboard's live visitors and their
-// counts) and a property's visitors, read from the visit records that the kiosk and the check-in link make
+// counts), read from the visit records that the kiosk and the check-in link make
 // (Store.Kiosk.cs). A visit not yet checked out is a visitor on the property; the stand-in records no arrivals
 // (a phone's geofence), so every visitor is checked in and a check-in reminder never applies.
 using System;
@@ -37,63 +37,6 @@ public static class VisitorsEndpoints
         app.MapGet("api/properties/{propertyId:long}/visitors/{userId:long}/check-in-reminder", (HttpContext context, long propertyId, long userId) =>
             PropertyEndpoints.WithProperty<SendCheckInReminderResultDto>(store, context, propertyId, (_, _) =>
                 Api.Ok(new SendCheckInReminderResultDto { ReminderNotApplicable = true })));
-
-        app.MapGet("api/properties/{propertyId:long}/visitors/overview", (HttpContext context, long propertyId) =>
-            PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (_, property) =>
-                Api.Ok(store.Visits.Where(v => v.PropertyId == property.Id).GroupBy(v => v.UserId)
-                    .Select(g => (User: store.FindUser(g.Key), Last: g.Max(v => v.CheckInUtc)))
-                    .Where(x => x.User != null)
-                    .OrderByDescending(x => x.Last)
-                    .Select(x => new VisitorOverviewDto
-                    {
-                        VisitingUserId = x.User.Id, Name = FullName(x.User), CompanyName = store.FindCompany(x.User.ActiveCompanyId)?.Name,
-                        LastVisitDateUtc = x.Last, IsInducted = store.VisitorInductions.Any(i => i.PropertyId == property.Id && i.UserId == x.User.Id)
-                    }).ToList())));
-
-        app.MapGet("api/properties/{propertyId:long}/visitors/{userId:long}", (HttpContext context, long propertyId, long userId) =>
-            PropertyEndpoints.WithProperty<VisitorDetailsDto>(store, context, propertyId, (_, property) =>
-            {
-                var visitor = store.FindUser(userId);
-                if (visitor == null || !store.Visits.Any(v => v.PropertyId == property.Id && v.UserId == userId))
-                {
-                    return Api.NotFound<VisitorDetailsDto>();
-                }
-                var induction = store.VisitorInductions.FirstOrDefault(i => i.PropertyId == property.Id && i.UserId == userId);
-                var membership = store.ActiveMemberships(userId).FirstOrDefault(m => m.CompanyId == visitor.ActiveCompanyId);
-                return Api.Ok(new VisitorDetailsDto
-                {
-                    VisitingUserId = visitor.Id, Name = FullName(visitor), Email = visitor.Email, PhoneNumber = visitor.PhoneNumber,
-                    CompanyName = store.FindCompany(visitor.ActiveCompanyId)?.Name, CompanyJobTitle = membership?.JobTitle,
-                    IsInducted = induction != null, InductedAtUtc = induction?.InductedUtc,
-                    InductedByName = induction == null ? null : FullName(store.FindUser(induction.InductedByUserId)),
-                    SharedDocuments = new List<SharedDocumentDetailsDto>()
-                });
-            }));
-
-        app.MapPost("api/properties/{propertyId:long}/visitors/induction", async (HttpContext context, long propertyId) =>
-        {
-            var dto = await Api.Body<InductVisitorDto>(context.Request);
-            return PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (user, property) =>
-            {
-                if (dto == null || !store.Visits.Any(v => v.PropertyId == property.Id && v.UserId == dto.VisitingUserId))
-                {
-                    return Api.NotFound<List<VisitorOverviewDto>>();
-                }
-                store.VisitorInductions.RemoveAll(i => i.PropertyId == property.Id && i.UserId == dto.VisitingUserId);
-                if (!dto.Revert)
-                {
-                    store.VisitorInductions.Add(new VisitorInductionRecord
-                    {
-                        PropertyId = property.Id, UserId = dto.VisitingUserId, InductedByUserId = user.Id, InductedUtc = DateTime.UtcNow
-                    });
-                }
-                return Api.Ok(new List<VisitorOverviewDto>());
-            });
-        });
-
-        // Visitors share no documents through the stand-in, so there is none to verify.
-        app.MapPost("api/properties/{propertyId:long}/visitors/document-verification", (HttpContext context, long propertyId) =>
-            PropertyEndpoints.WithProperty<List<VisitorOverviewDto>>(store, context, propertyId, (_, _) => Api.NotFound<List<VisitorOverviewDto>>()));
     }
 
     private static PropertyVisitorDto Visitor(Store store, PropertyRecord property, VisitRecord visit)
@@ -116,7 +59,7 @@ public static class VisitorsEndpoints
                 ? VisitorType.Internal : VisitorType.External,
             ArrivalEventStatus = ArrivalEventStatus.CheckedIn,
             EventOccurredUtc = visit.CheckInUtc,
-            IsInducted = store.VisitorInductions.Any(i => i.PropertyId == property.Id && i.UserId == visit.UserId)
+            IsInducted = store.VisitorInductions.ContainsKey((property.Id, visit.UserId))
         };
     }
 
