@@ -63,6 +63,7 @@ public class Program
         ReportsEndpoints.Map(app, store);
         VisitorsEndpoints.Map(app, store);
         BiosecurityEndpoints.Map(app, store);
+        OsiEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using ApiServer;
 using Brirobex.WebBlazor.Client.Services;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Models;
 using Microsoft.Extensions.DependencyInjection;
 using Portable.Dtos.Monitor;
 using Portable.Dtos.Logon;
@@ -15,10 +16,10 @@ namespace Brirobex.WebBlazor.Tests;
 public class BiosecurityTests
 {
     /// <summary>
-    /// A farmer (logged in) with a farm company, an OSI company (made in the store, as system maintenance would) and an
-    /// officer of it whose password is the admin's.
+    /// An OSI company (made in the store, as system maintenance would) whose officer suggested a property to the farmer,
+    /// and the farmer (logged in) with a farm company; both passwords are the admin's.
     /// </summary>
-    private static async Task<(long Farm, long Osi)> SetUp(ClientHarness h)
+    private static async Task<(long Farm, long Osi)> SetUp(ClientHarness h, string suggestedTo = "farmer@example.com")
     {
         var store = h.Services.GetRequiredService<Store>();
         long osi;
@@ -29,6 +30,9 @@ public class BiosecurityTests
             company.IsOsiCompany = true;
             osi = company.Id;
         }
+        await LogIn(h, "officer@example.com");
+        await new MonitoredPropertiesService(h.HttpService, h.ErrorService).UploadProperties(osi,
+            new[] { new SuggestedMonitoredPropertyCsvRow { PropertyName = "Home Block", Email = suggestedTo, IndustryId = "A1" } });
         await LogIn(h, "farmer@example.com");
         var farm = (await h.HttpService.Post<long?>("companies/create", new { Name = "Green Acres Ltd" })).Content.Value;
         return (farm, osi);
@@ -53,6 +57,7 @@ public class BiosecurityTests
 
         await monitor.Approve(farm, osi);
         Assert.True((await monitor.GetMonitoringCompanies(farm)).Content.MonitoringCompanies.Single().Approved);
+        Assert.True((await h.UserService.GetLoggedInUserAsync(true)).ActiveCompanyHasApprovedMonitoringCompany);
         var day = DateTime.UtcNow.Date.AddHours(8);
         await movements.ReportMovement(Move(osi, "A1", "B2", day));
         await movements.ReportMovement(Move(osi, "B2", "C3", day.AddHours(2)));
@@ -73,6 +78,16 @@ public class BiosecurityTests
             PropertiesOfInterest = new List<MovementPropertyIdDto> { new() { IndustryId = "A1" } }
         })).Content.MovementTracingSteps;
         Assert.Equal(new int?[] { 1, 2 }, trace.Select(s => s.ForwardStep).ToArray());
+    }
+
+    [Fact]
+    public async Task AnOsiCompanyWithNoLinkToTheFarmIsNotOfferedToIt()
+    {
+        using var h = new ClientHarness();
+        var (farm, _) = await SetUp(h, suggestedTo: "someone.else@example.com");
+
+        Assert.Empty((await new MonitorService(h.ErrorService, h.HttpService).GetMonitoringCompanies(farm)).Content.MonitoringCompanies);
+        Assert.False((await h.UserService.GetLoggedInUserAsync(true)).ActiveCompanyHasMonitoringCompany);
     }
 
     [Fact]

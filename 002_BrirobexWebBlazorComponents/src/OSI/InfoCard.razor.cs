@@ -172,6 +172,6 @@ public class InfoCard : ComponentBase
   {
     Sum,
     LastValue,
-    Latest
+    Latest = LastValue
   }
 }

@@ -4,5 +4,5 @@ namespace Portable.Dtos.Monitor;
 
 public class GetMovementFormTemplateDto
 {
-    public List<GetFormTemplateQuestionDto> Questions { get; set; }
+    public List<GetFormTemplateQuestionDto> Questions { get; set; } = new();
 }

@@ -30,7 +30,7 @@ public static class BiosecurityEndpoints
                 }
                 return Api.Ok(new MonitoringCompaniesDto
                 {
-                    MonitoringCompanies = store.OsiCompanies().Where(c => c.Id != sharingCompanyId).Select(c =>
+                    MonitoringCompanies = store.MonitoringCompanyIds(sharingCompanyId).Select(id => store.FindCompany(id)).Select(c =>
                     {
                         var opt = store.MonitorOpts.FirstOrDefault(o => o.SharingCompanyId == sharingCompanyId && o.MonitoringCompanyId == c.Id);
                         var by = store.FindUser(opt?.ChangedByUserId);
@@ -83,11 +83,30 @@ public static class BiosecurityEndpoints
             }
         });
 
+        // The form the OSI company's system admins set (system maintenance); no questions until then.
         app.MapGet("api/Movements/{osiCompanyId:long}/Template", (long osiCompanyId) =>
-            Api.Ok(new GetMovementFormTemplateDto { Questions = new List<GetFormTemplateQuestionDto>() }));
+        {
+            lock (store.Lock)
+            {
+                return Api.Ok(new GetMovementFormTemplateDto
+                {
+                    Questions = (store.OsiFormTemplates.GetValueOrDefault(osiCompanyId) ?? new List<FormTemplateQuestionDto>()).Select(q => new GetFormTemplateQuestionDto
+                    {
+                        Title = q.Title, Tag = q.Tag, QuestionType = q.QuestionType, IsShownInGraphs = q.IsShownInGraphs, Options = q.Options?.ToList() ?? new List<string>()
+                    }).ToList()
+                });
+            }
+        });
 
+        // Check-ins always connect properties; recorded movements and uploaded types as far as the company has them.
         app.MapGet("api/Company/{osiCompanyId:long}/Movements/Types", (long osiCompanyId) =>
-            Api.Ok(new List<OsiConnectionType> { OsiConnectionType.CheckIn, OsiConnectionType.RecordedMovement }));
+        {
+            lock (store.Lock)
+            {
+                return Api.Ok(LiveMovements(store, osiCompanyId).Select(m => m.Type).Prepend(OsiConnectionType.CheckIn)
+                    .Append(OsiConnectionType.RecordedMovement).Distinct().ToList());
+            }
+        });
 
         app.MapGet("api/Movements/{osiCompanyId:long}/List", (HttpContext context, long osiCompanyId) =>
         {
@@ -99,6 +118,7 @@ public static class BiosecurityEndpoints
                     return Api.Fail<List<ViewMovementDto>>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized);
                 }
                 var all = store.IsMember(user.Id, osiCompanyId);
+                store.ImportUploadedMovements(osiCompanyId);
                 return Api.Ok(store.Movements
                     .Where(m => m.MonitoringCompanyId == osiCompanyId && (all || m.ReportingCompanyId == user.ActiveCompanyId))
                     .OrderByDescending(m => m.MovementDateUtc)
@@ -224,13 +244,10 @@ public static class BiosecurityEndpoints
     private static List<MovementTracingStepDto> Trace(Store store, ConnectionTraceRequestDto dto)
     {
         var steps = new List<MovementTracingStepDto>();
-        if (dto.MovementTypes?.Contains(OsiConnectionType.RecordedMovement) == false)
-        {
-            return steps;
-        }
         var reached = (dto.PropertiesOfInterest ?? new List<MovementPropertyIdDto>())
             .Select(p => (Key: Key(p.BrirobexId, p.IndustryId), Time: dto.MinTimeUtc, Step: 0)).ToList();
-        foreach (var m in LiveMovements(store, dto.CompanyId).Where(m => m.MovementDateUtc >= dto.MinTimeUtc && m.MovementDateUtc <= dto.MaxTimeUtc).OrderBy(m => m.MovementDateUtc))
+        foreach (var m in LiveMovements(store, dto.CompanyId).Where(m => m.MovementDateUtc >= dto.MinTimeUtc && m.MovementDateUtc <= dto.MaxTimeUtc &&
+                     (dto.MovementTypes == null || dto.MovementTypes.Count == 0 || dto.MovementTypes.Contains(m.Type))).OrderBy(m => m.MovementDateUtc).ToList())
         {
             var source = Key(m.Movement.SourcePropertyId, m.Movement.SourcePropertyIndustryId);
             var from = reached.Where(r => r.Key == source && m.MovementDateUtc >= r.Time && (r.Step == 0 || dto.MaxDuration <= TimeSpan.Zero || m.MovementDateUtc - r.Time <= dto.MaxDuration))
@@ -241,7 +258,7 @@ public static class BiosecurityEndpoints
             }
             steps.Add(new MovementTracingStepDto
             {
-                MovementId = m.Id, ObfuscatedUserId = $"U{m.ReportedByUserId:X}", DateTimeUtc = m.MovementDateUtc, MovementType = OsiConnectionType.RecordedMovement,
+                MovementId = m.Id, ObfuscatedUserId = $"U{m.ReportedByUserId:X}", DateTimeUtc = m.MovementDateUtc, MovementType = m.Type,
                 SourceProperty = new MovementPropertyIdDto { BrirobexId = m.Movement.SourcePropertyId, IndustryId = m.Movement.SourcePropertyIndustryId },
                 DestinationProperty = new MovementPropertyIdDto { BrirobexId = m.Movement.DestinationPropertyId, IndustryId = m.Movement.DestinationPropertyIndustryId },
                 Tags = Answers(m.Movement), Notes = m.Movement.Notes, ForwardStep = from + 1
@@ -271,10 +288,13 @@ public static class BiosecurityEndpoints
 
     /// <summary>Kiosk check-ins at the properties of companies that approved sharing with the OSI company.</summary>
     private static IEnumerable<VisitRecord> MonitoredVisits(Store store, long osiCompanyId) =>
-        store.Visits.Where(v => store.Kiosks.FirstOrDefault(k => k.PropertyId == v.PropertyId) is { } k && store.IsSharingApproved(k.Setup.CompanyId, osiCompanyId));
+        store.Visits.Where(v => store.FindProperty(v.PropertyId) is { } p && store.IsSharingApproved(p.OwningCompanyId, osiCompanyId));
 
-    private static IEnumerable<MovementRecord> LiveMovements(Store store, long osiCompanyId) =>
-        store.Movements.Where(m => m.MonitoringCompanyId == osiCompanyId && m.DeletedUtc == null);
+    private static IEnumerable<MovementRecord> LiveMovements(Store store, long osiCompanyId)
+    {
+        store.ImportUploadedMovements(osiCompanyId);
+        return store.Movements.Where(m => m.MonitoringCompanyId == osiCompanyId && m.DeletedUtc == null);
+    }
 
     /// <summary>A movement can be reported only to an OSI company the reporter's company shares with, between two places.</summary>
     private static IResult Check(Store store, UserRecord user, ReportedMovementDto dto)
@@ -309,14 +329,14 @@ public static class BiosecurityEndpoints
         CustomerQuestionAnswers = Answers(m.Movement), EditedBy = $"{user.FirstName} {user.LastName}".Trim(), EditedTimeUtc = DateTime.UtcNow
     };
 
-    /// <summary>A place of a movement: a property with a kiosk here is named by it, else only its industry id is known.</summary>
+    /// <summary>A place of a movement: a property kept here is named by it, else only its industry id is known.</summary>
     private static MovementPropertyDto Place(Store store, long? propertyId, string industryId)
     {
-        var kiosk = store.Kiosks.FirstOrDefault(k => k.PropertyId == propertyId);
+        var property = store.FindProperty(propertyId);
         return new MovementPropertyDto
         {
-            Property = propertyId == null ? null : new PropertyTextDto { Id = propertyId.Value, Name = kiosk?.Setup.PropertyName },
-            IndustryId = industryId
+            Property = propertyId == null ? null : new PropertyTextDto { Id = propertyId.Value, Name = property?.Name, Address = property?.Address, TimeZone = property?.TimeZone },
+            IndustryId = industryId ?? property?.IndustryId
         };
     }
 

@@ -82,6 +82,8 @@ public static class UserEndpoints
             IsCompanyAdmin = active != null && store.IsCompanyAdmin(user.Id, active.Id),
             IsActiveCompanyOsi = active?.IsOsiCompany == true,
             ActiveCompanyHasTasksOnWebEnabled = active?.IsTasksOnWebEnabled == true,
+            ActiveCompanyHasMonitoringCompany = active != null && store.MonitoringCompanyIds(active.Id).Count > 0,
+            ActiveCompanyHasApprovedMonitoringCompany = active != null && store.MonitoringCompanyIds(active.Id).Any(o => store.IsSharingApproved(active.Id, o)),
         };
     }
 }

@@ -386,6 +386,8 @@ namespace Brirobex.WebBlazor.Components.OSI.ConnectionTracing
                 drawnPropertiesBounds = _wholeNetworkBounds;
             }
 
+            // A network without located properties has no bounds to fit (their NaN can't be sent to the map).
+            if (!drawnPropertiesBounds.AnyProperties) return;
             await _mapRef.SetMapCenterAndZoomToBounds(
                 (
                     drawnPropertiesBounds.MinLat - 0.03,
