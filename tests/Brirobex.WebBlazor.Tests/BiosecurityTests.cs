@@ -91,6 +91,21 @@ public class BiosecurityTests
     }
 
     [Fact]
+    public async Task InvitesAreRecordedPerContactAndAnInviteWithoutEmailsIsRefused()
+    {
+        using var h = new ClientHarness();
+        var (_, osi) = await SetUp(h);
+        await LogIn(h, "officer@example.com");
+        var properties = new MonitoredPropertiesService(h.HttpService, h.ErrorService);
+
+        Assert.True(await properties.PostInvitesToMonitoredPropertyContacts(osi, new List<string> { "farmer@example.com" }));
+        Assert.False(await properties.PostInvitesToMonitoredPropertyContacts(osi, new List<string> { " " }));
+
+        Assert.Equal("farmer@example.com", (await properties.GetInviteRecipients(osi)).Single().EmailAddress);
+        Assert.Equal("Home Block", (await properties.GetMonitoredOrSuggestedProperties(osi, true)).Single().Name);
+    }
+
+    [Fact]
     public async Task AMovementWithoutADestinationIsRefusedAndTheOsiDashboardIsForItsMembersOnly()
     {
         using var h = new ClientHarness();

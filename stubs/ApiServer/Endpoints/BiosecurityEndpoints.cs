@@ -79,7 +79,7 @@ public static class BiosecurityEndpoints
             lock (store.Lock)
             {
                 var company = store.OsiCompanies().FirstOrDefault(c => c.Id == monitoringCompanyId);
-                return company == null ? Api.NotFound<AppOsiDetailsDto>() : Api.Ok(AppDetails(company));
+                return company == null ? Api.NotFound<AppOsiDetailsDto>() : Api.Ok(store.OsiDetails.GetValueOrDefault(company.Id)?.AppOsiDetailsDto ?? AppDetails(company));
             }
         });
 
