@@ -67,6 +67,7 @@ public class Program
         VisitedPropertiesEndpoints.Map(app, store);
         BiosecurityEndpoints.Map(app, store);
         MapEndpoints.Map(app, store);
+        OsiEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");
