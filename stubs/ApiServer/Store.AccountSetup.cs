@@ -16,23 +16,9 @@ public partial class Store
     /// <summary>The set-up flows started from an emailed link, as the client tracks them.</summary>
     public List<Portable.Dtos.TrackRegistrationDto> RegistrationsStarted { get; } = new();
 
-    /// <summary>
-    /// OSI companies that monitor one of the company's properties, suggested a property to one of its active
-    /// members, or have an opt-in answer from it.
-    /// </summary>
-    public List<CompanyRecord> ConnectedOsiCompanies(long companyId)
-    {
-        var propertyIds = CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
-        var memberEmails = ActiveMembers(companyId).Select(m => FindUser(m.UserId)?.Email?.Trim().ToLowerInvariant()).ToHashSet();
-        return OsiCompanies().Where(c => c.Id != companyId &&
-            (OsiMonitoredPropertyIds.GetValueOrDefault(c.Id)?.Overlaps(propertyIds) == true ||
-             SuggestedProperties.Any(s => s.SuggestingCompanyId == c.Id && memberEmails.Contains(s.Email?.Trim().ToLowerInvariant())) ||
-             MonitorOpts.Any(o => o.SharingCompanyId == companyId && o.MonitoringCompanyId == c.Id))).ToList();
-    }
-
     /// <summary>The first connected OSI company the company has not opted in to sharing with.</summary>
     public long? OsiCompanyRequestingToMonitor(long companyId) =>
-        ConnectedOsiCompanies(companyId).FirstOrDefault(c => !IsSharingApproved(companyId, c.Id))?.Id;
+        MonitoringCompanyIds(companyId).Where(id => !IsSharingApproved(companyId, id)).Select(id => (long?)id).FirstOrDefault();
 
     /// <summary>
     /// Properties whose owning company was deleted and that no remaining company manages are offered to claim to

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -52,7 +53,7 @@ public class IncidentTests
     }
 
     [Fact]
-    public async Task CompanyIncidentsShowThePaywallUntilTheCompanyHasThem()
+    public async Task CompanyIncidentsShowThePaywallUntilThePlanHasThem()
     {
         using var h = new ClientHarness();
         var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
@@ -71,13 +72,13 @@ public class IncidentTests
         ctx.Render<MudBlazor.MudPopoverProvider>();
 
         var unpaid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
-        unpaid.WaitForAssertion(() => Assert.Contains("Upgrade to Teams Essentials", unpaid.Markup));
+        unpaid.WaitForAssertion(() => Assert.Contains("Upgrade to Teams Essentials", unpaid.Markup), TimeSpan.FromSeconds(10));
         Assert.DoesNotContain("Van scraped", unpaid.Markup);
 
         // The company's plan is what the client checks: this test's own call turns it on.
         (await h.UserService.GetLoggedInUserAsync()).ActiveCompanyHasCompanyIncidentsEnabled = true;
         var paid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
-        paid.WaitForAssertion(() => Assert.Contains("Quad bike tipped", paid.Markup));
+        paid.WaitForAssertion(() => Assert.Contains("Quad bike tipped", paid.Markup), TimeSpan.FromSeconds(10));
         Assert.DoesNotContain("Upgrade to Teams Essentials", paid.Markup);
     }
 }

@@ -79,7 +79,7 @@ public static class AccountSetupEndpoints
 
     /// <summary>
     /// The user info's set-up flags: properties left without a company are offered to claim first; then the OSI
-    /// companies connected to the active company, the one waiting for its opt-in, and the team locator (seats given by a
+    /// company waiting for its opt-in, and the team locator (seats given by a
     /// system admin on the company's features; billing stays unpaid) for its admins and team leaders.
     /// </summary>
     public static UserInfoDto WithSetUpFlags(Store store, UserRecord user, UserInfoDto info)
@@ -90,9 +90,6 @@ public static class AccountSetupEndpoints
         {
             return info;
         }
-        var connected = store.ConnectedOsiCompanies(active.Id);
-        info.ActiveCompanyHasMonitoringCompany = connected.Count > 0;
-        info.ActiveCompanyHasApprovedMonitoringCompany = connected.Any(c => store.IsSharingApproved(active.Id, c.Id));
         info.IdOfOsiCompanyRequestingToMonitorActiveCompany = store.OsiCompanyRequestingToMonitor(active.Id);
         info.ActiveCompanyHasTeamLocator = store.SystemCompanyFeatures.GetValueOrDefault(active.Id)?.NumTeamLocatorSeatsPaid > 0;
         info.IsTeamLeader = store.Teams.Any(t => t.CompanyId == active.Id &&
