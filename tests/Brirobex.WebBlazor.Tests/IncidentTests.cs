@@ -75,8 +75,9 @@ public class IncidentTests
         unpaid.WaitForAssertion(() => Assert.Contains("Upgrade to Teams Essentials", unpaid.Markup), TimeSpan.FromSeconds(10));
         Assert.DoesNotContain("Van scraped", unpaid.Markup);
 
-        // The company's plan is what the client checks: this test's own call turns it on.
-        (await h.UserService.GetLoggedInUserAsync()).ActiveCompanyHasCompanyIncidentsEnabled = true;
+        // The company's plan is what the client checks: this test's own call turns it on, on a user fetched after any
+        // refresh the login started.
+        (await h.UserService.GetLoggedInUserAsync(true)).ActiveCompanyHasCompanyIncidentsEnabled = true;
         var paid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
         paid.WaitForAssertion(() => Assert.Contains("Quad bike tipped", paid.Markup), TimeSpan.FromSeconds(10));
         Assert.DoesNotContain("Upgrade to Teams Essentials", paid.Markup);

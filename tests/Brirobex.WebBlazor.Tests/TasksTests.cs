@@ -96,4 +96,17 @@ public class TasksTests
 
         Assert.Equal(late.Id, overdue.Items.Single().Id);
     }
+
+    [Fact]
+    public async Task TheStatusNamesOfTheFormChipAndListMeanOneState()
+    {
+        using var h = new ClientHarness();
+        await AdminWithCompany(h, tasksOnWeb: true);
+        var tasks = Tasks(h);
+        var fence = await tasks.CreateTask(new TaskModel { Title = "Mend the fence" });
+
+        Assert.Equal(fence.Id, (await tasks.GetTasks(new TasksFilterDto { Statuses = new() { TaskStatus.Pending } })).Items.Single().Id);
+        Assert.Equal(TaskStatus.Completed, (await tasks.UpdateTaskStatus(fence.Id, TaskStatus.Enabled)).Status);
+        Assert.Equal(0, (await tasks.GetTasks(new TasksFilterDto { Statuses = new() { TaskStatus.ToDo } })).Total);
+    }
 }
