@@ -318,7 +318,7 @@ public static class PropertyEndpoints
             return Api.Ok(true);
         }));
 
-        // Claimable properties are those added for a user before they had a company; none are made here but by claim.
+        // Claimable properties are those offered to a user: a deleted company's properties go to its former admin (Store.AccountSetup.cs).
         app.MapGet("api/claimable-properties", (HttpContext context) =>
         {
             lock (store.Lock)
