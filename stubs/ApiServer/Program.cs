@@ -48,6 +48,7 @@ public class Program
         AuthEndpoints.Map(app, store);
         UserEndpoints.Map(app, store);
         AccountEndpoints.Map(app, store);
+        BulkUploadEndpoints.Map(app, store);
         AccountSetupEndpoints.Map(app, store);
         CompanyEndpoints.Map(app, store);
         PropertyEndpoints.Map(app, store);

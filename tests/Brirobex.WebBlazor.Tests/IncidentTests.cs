@@ -52,14 +52,18 @@ public class IncidentTests
         Assert.Equal(admin.UserId, (await incidents.GetCompanyIncidentList(companyId)).Single().Manager.UserId);
     }
 
-    [Fact]
-    public async Task CompanyIncidentsShowThePaywallUntilThePlanHasThem()
+    [Theory]
+    [InlineData(false, "Upgrade to Teams Essentials", "Van scraped")]
+    [InlineData(true, "Quad bike tipped", "Upgrade to Teams Essentials")]
+    public async Task CompanyIncidentsShowThePaywallUnlessThePlanHasThem(bool planHasIncidents, string shown, string notShown)
     {
         using var h = new ClientHarness();
         var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
         var incidents = new IncidentService(h.HttpService, h.ErrorService);
         await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Van scraped" });
         await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Quad bike tipped" });
+        // The company's plan is what the client checks: only this test's own call turns it on.
+        (await h.UserService.GetLoggedInUserAsync(true)).ActiveCompanyHasCompanyIncidentsEnabled = planHasIncidents;
         await using var ctx = new BunitContext();
         ctx.JSInterop.Mode = JSRuntimeMode.Loose;
         // The client's services as Program registers them, over this harness's server and logged-in user.
@@ -71,15 +75,9 @@ public class IncidentTests
         ctx.Services.AddSingleton(h.UserService);
         ctx.Render<MudBlazor.MudPopoverProvider>();
 
-        var unpaid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
-        unpaid.WaitForAssertion(() => Assert.Contains("Upgrade to Teams Essentials", unpaid.Markup), TimeSpan.FromSeconds(10));
-        Assert.DoesNotContain("Van scraped", unpaid.Markup);
+        var page = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
 
-        // The company's plan is what the client checks: this test's own call turns it on, on a user fetched after any
-        // refresh the login started.
-        (await h.UserService.GetLoggedInUserAsync(true)).ActiveCompanyHasCompanyIncidentsEnabled = true;
-        var paid = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
-        paid.WaitForAssertion(() => Assert.Contains("Quad bike tipped", paid.Markup), TimeSpan.FromSeconds(10));
-        Assert.DoesNotContain("Upgrade to Teams Essentials", paid.Markup);
+        page.WaitForAssertion(() => Assert.Contains(shown, page.Markup), TimeSpan.FromSeconds(10));
+        Assert.DoesNotContain(notShown, page.Markup);
     }
 }

@@ -172,4 +172,20 @@ public class SystemMaintenanceTests
         Assert.Contains(ErrorCode.Forbidden, (await h.UserService.SetUserToAccess(ClientHarness.AdminEmail)).ErrorCodes);
         Assert.NotEmpty((await h.HttpService.Post<bool>("system-status", new StatusBannerMessageDto { Title = "Mine" })).ErrorCodes);
     }
+
+    [Fact]
+    public async Task BulkUploadAddsTheNamedRowsToTheCompanyAndReportsTheRest()
+    {
+        using var h = new ClientHarness();
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        var companyId = await AddCompany(h, "Hill Farms");
+        var service = SystemService(h);
+        var csv = System.Text.Encoding.UTF8.GetBytes("Name,Address\nNorth Block,1 Ridge Road\nRiver Flats,2 River Road\n,3 Gully Road\n");
+
+        Assert.True(await service.BulkUpload(new BulkUploadDto { CompanyId = companyId, ConnectionType = BriroBex.Portable.Common.DataEnums.CompanyFarmConnectionType.Owned, Name = "Intake", NewFileData = csv }));
+
+        Assert.Equal(new[] { "North Block", "River Flats" }, h.Store.CompanyProperties(companyId).Select(p => p.Name));
+        var report = await service.DownloadBulkUploadReport((await service.GetBulkUploadReportFilenames()).Filenames.Single());
+        Assert.Contains("Skipped", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(report.Bytes)));
+    }
 }
