@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ApiServer;
+using Brirobex.WebBlazor.Components.Badges;
+using Bunit;
 using Brirobex.WebBlazor.Client.Services;
 using BriroBex.Portable.Common.DataEnums;
 using BriroBex.Portable.Common.DataEnums.Risks;
@@ -167,5 +169,15 @@ public class AccountSetupTests
         // The set-up flow checks this to send the user to the request-sent page rather than back to the join page.
         Assert.True(await companies.MembershipExists(farm.Id, CompanyMembershipStatus.PendingApproval));
         Assert.DoesNotContain((await h.UserService.GetLoggedInUserAsync(true)).Companies, c => c.Id == farm.Id);
+    }
+
+    [Fact]
+    public async Task SuggestedPropertiesPositionBadgeRendersInGray()
+    {
+        // The suggested-properties page shows its "1/2" position in a gray badge, which threw before.
+        await using var ctx = new BunitContext();
+        var badge = ctx.Render<OpBadge>(p => p.Add(x => x.Text, "1/2").Add(x => x.Color, BadgeColor.Gray));
+        Assert.Contains("op-badge-color-gray", badge.Markup);
+        Assert.Contains("1/2", badge.Markup);
     }
 }

@@ -76,6 +76,7 @@ namespace Brirobex.WebBlazor.Components.Badges
                 BadgeColor.Error    => "op-badge-color-error",
                 BadgeColor.Critical => "op-badge-color-critical",
                 BadgeColor.Misc     => "op-badge-color-misc",
+                BadgeColor.Gray     => "op-badge-color-gray",
                 BadgeColor.Primary  => "op-badge-color-primary",
                 _                   => throw new ArgumentOutOfRangeException(nameof(Color), Color, null)
             };
