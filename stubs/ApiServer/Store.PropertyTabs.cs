@@ -24,6 +24,11 @@ public partial class Store
     /// test's own call does.
     /// </summary>
     public HashSet<long> PaidPropertyIds { get; } = new();
+    /// <summary>
+    /// Companies whose plan has company incidents. Billing answers stay unpaid, so nothing in the server adds to
+    /// this; only a test's own call does.
+    /// </summary>
+    public HashSet<long> IncidentsPlanCompanyIds { get; } = new();
     /// <summary>Who marked a visitor as inducted on a property, and when, by property and visiting user.</summary>
     public Dictionary<(long PropertyId, long UserId), (long ByUserId, System.DateTime AtUtc)> VisitorInductions { get; } = new();
 

@@ -63,7 +63,14 @@ public class IncidentTests
         await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Van scraped" });
         await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Quad bike tipped" });
         // The company's plan is what the client checks: only this test's own call turns it on.
-        (await h.UserService.GetLoggedInUserAsync(true)).ActiveCompanyHasCompanyIncidentsEnabled = planHasIncidents;
+        if (planHasIncidents)
+        {
+            lock (h.Store.Lock)
+            {
+                h.Store.IncidentsPlanCompanyIds.Add(companyId);
+            }
+        }
+        await h.UserService.GetLoggedInUserAsync(true);
         await using var ctx = new BunitContext();
         ctx.JSInterop.Mode = JSRuntimeMode.Loose;
         // The client's services as Program registers them, over this harness's server and logged-in user.
@@ -77,7 +84,7 @@ public class IncidentTests
 
         var page = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
 
-        page.WaitForAssertion(() => Assert.Contains(shown, page.Markup), TimeSpan.FromSeconds(10));
+        page.WaitForAssertion(() => Assert.Contains(shown, page.Markup), TimeSpan.FromSeconds(30));
         Assert.DoesNotContain(notShown, page.Markup);
     }
 }

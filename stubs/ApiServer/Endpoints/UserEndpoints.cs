@@ -83,6 +83,7 @@ public static class UserEndpoints
             CanSeeVisitedProperties = active != null,
             IsActiveCompanyOsi = active?.IsOsiCompany == true,
             ActiveCompanyHasTasksOnWebEnabled = active?.IsTasksOnWebEnabled == true,
+            ActiveCompanyHasCompanyIncidentsEnabled = active != null && store.IncidentsPlanCompanyIds.Contains(active.Id),
             ActiveCompanyHasMonitoringCompany = active != null && store.MonitoringCompanyIds(active.Id).Count > 0,
             ActiveCompanyHasApprovedMonitoringCompany = active != null && store.MonitoringCompanyIds(active.Id).Any(o => store.IsSharingApproved(active.Id, o)),
         };
