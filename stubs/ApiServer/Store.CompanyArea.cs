@@ -42,7 +42,7 @@ public partial class Store
     public IEnumerable<MembershipRecord> ActiveMembers(long companyId) =>
         Memberships.Where(m => m.CompanyId == companyId && m.Status == BriroBex.Portable.Common.Enums.CompanyMembershipStatus.Active);
 
-    public static string FullName(UserRecord user) => $"{user.FirstName} {user.LastName}".Trim();
+    public static string FullName(UserRecord user) => user == null ? null : $"{user.FirstName} {user.LastName}".Trim();
 }
 
 public class PreCompanyRecord

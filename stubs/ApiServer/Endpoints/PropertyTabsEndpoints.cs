@@ -411,25 +411,8 @@ public static class PropertyTabsEndpoints
             CompanyContactUserId = store.PropertyCompanyContacts.TryGetValue((propertyId, team.CompanyId), out var contact) ? contact : null,
             PropertyTeamMembers = team.Members.Select(m =>
             {
-                var membership = store.Memberships.FirstOrDefault(cm => cm.Id == m.CompanyMembershipId);
-                var user = store.FindUser(membership?.UserId);
                 var setting = Setting(store, propertyId, m);
-                return new TeamMemberDto
-                {
-                    TeamMembershipId = m.Id,
-                    UserId = user?.Id,
-                    FullName = user == null ? null : Store.FullName(user),
-                    Email = user?.Email,
-                    PhoneNumber = user?.PhoneNumber,
-                    TeamName = team.Name,
-                    CompanyName = company?.Name,
-                    CompanyMembershipStatus = membership?.Status ?? CompanyMembershipStatus.Active,
-                    IsCompanyAdmin = membership?.IsAdmin == true,
-                    IsTeamLeader = m.IsTeamLeader,
-                    IsPropertyAdmin = setting.IsPropertyAdmin,
-                    IsCheckInNotificationsDisabled = setting.IsCheckInNotificationsDisabled,
-                    CallSequence = m.CallSequence,
-                };
+                return TeamsEndpoints.Member(store, team, company, m, setting.IsPropertyAdmin, setting.IsCheckInNotificationsDisabled);
             }).OrderBy(m => m.FullName).ToList(),
         };
     }

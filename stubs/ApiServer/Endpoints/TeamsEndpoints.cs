@@ -41,7 +41,7 @@ public static class TeamsEndpoints
                 store.AutoCheckoutConfigs[companyId] = dto?.IsEnabled == true
                     ? new GetAutoCheckoutWithEtdConfigDto
                     {
-                        IsEnabled = true, EnabledAtDateTimeUtc = System.DateTime.UtcNow, EnabledByUserName = FullName(user),
+                        IsEnabled = true, EnabledAtDateTimeUtc = System.DateTime.UtcNow, EnabledByUserName = Store.FullName(user),
                         WasEnabledBySystemAdmin = user.IsSystemAdmin
                     }
                     : new GetAutoCheckoutWithEtdConfigDto();
@@ -79,7 +79,7 @@ public static class TeamsEndpoints
         app.MapGet("api/teams/{teamId:long}/available-company-members", (HttpContext context, long teamId) =>
             WithTeam(store, context, teamId, false, team => Api.Ok(store.Memberships
                 .Where(m => m.CompanyId == team.CompanyId && m.Status == CompanyMembershipStatus.Active && team.Members.All(tm => tm.CompanyMembershipId != m.Id))
-                .Select(m => new AvailableCompanyMemberDto { CompanyMembershipId = m.Id, FullName = FullName(store.FindUser(m.UserId)) })
+                .Select(m => new AvailableCompanyMemberDto { CompanyMembershipId = m.Id, FullName = Store.FullName(store.FindUser(m.UserId)) })
                 .OrderBy(m => m.FullName).ToList())));
 
         app.MapPost("api/teams/{teamId:long}/memberships", async (HttpContext context, long teamId) =>
@@ -168,7 +168,7 @@ public static class TeamsEndpoints
                 .Select(g => new TeamMemberLocationDto
                 {
                     UserId = g.Key,
-                    Name = FullName(store.FindUser(g.Key)),
+                    Name = Store.FullName(store.FindUser(g.Key)),
                     PhoneNumber = store.FindUser(g.Key)?.PhoneNumber,
                     TeamNames = g.Select(x => x.Team.Name).OrderBy(n => n).ToList(),
                     CompanyMembershipStatus = g.First().Membership.Status,
@@ -182,8 +182,6 @@ public static class TeamsEndpoints
                 Histories = new List<TeamMemberVisitHistoryDto>(), PropertiesFilterDto = new List<PropertyTextDto>()
             })));
     }
-
-    private static string FullName(UserRecord user) => user == null ? null : $"{user.FirstName} {user.LastName}".Trim();
 
     private static IResult WithMember(Store store, HttpContext context, long companyId, System.Func<IResult> answer)
     {
@@ -225,27 +223,33 @@ public static class TeamsEndpoints
             Name = team.Name,
             SubscriptionLevel = team.SubscriptionLevel,
             AssignedProperties = store.Properties.Where(p => !p.IsDeleted && team.PropertyIds.Contains(p.Id)).Select(p => PropertyEndpoints.Card(store, p)).ToList(),
-            Members = team.Members.Select(tm =>
-            {
-                var membership = store.Memberships.FirstOrDefault(m => m.Id == tm.CompanyMembershipId);
-                var user = store.FindUser(membership?.UserId);
-                return new TeamMemberDto
-                {
-                    TeamMembershipId = tm.Id,
-                    UserId = user?.Id,
-                    FullName = FullName(user),
-                    Email = user?.Email,
-                    PhoneNumber = user?.PhoneNumber,
-                    TeamName = team.Name,
-                    CompanyName = company?.Name,
-                    CompanyMembershipStatus = membership?.Status ?? CompanyMembershipStatus.Active,
-                    IsCompanyAdmin = membership?.IsAdmin == true,
-                    IsTeamLeader = tm.IsTeamLeader,
-                    IsPropertyAdmin = tm.IsPropertyAdmin,
-                    IsCheckInNotificationsDisabled = !tm.IsCheckInNotificationsEnabled,
-                    CallSequence = tm.CallSequence,
-                };
-            }).OrderBy(m => m.CallSequence ?? int.MaxValue).ThenBy(m => m.FullName).ToList(),
+            Members = team.Members.Select(tm => Member(store, team, company, tm, tm.IsPropertyAdmin, !tm.IsCheckInNotificationsEnabled))
+                .OrderBy(m => m.CallSequence ?? int.MaxValue).ThenBy(m => m.FullName).ToList(),
+        };
+    }
+
+    /// <summary>A team member as the team's and the property's team lists show them, with the property admin and
+    /// notification settings of the list.</summary>
+    public static TeamMemberDto Member(Store store, TeamRecord team, CompanyRecord company, TeamMembershipRecord tm,
+        bool isPropertyAdmin, bool isCheckInNotificationsDisabled)
+    {
+        var membership = store.Memberships.FirstOrDefault(m => m.Id == tm.CompanyMembershipId);
+        var user = store.FindUser(membership?.UserId);
+        return new TeamMemberDto
+        {
+            TeamMembershipId = tm.Id,
+            UserId = user?.Id,
+            FullName = Store.FullName(user),
+            Email = user?.Email,
+            PhoneNumber = user?.PhoneNumber,
+            TeamName = team.Name,
+            CompanyName = company?.Name,
+            CompanyMembershipStatus = membership?.Status ?? CompanyMembershipStatus.Active,
+            IsCompanyAdmin = membership?.IsAdmin == true,
+            IsTeamLeader = tm.IsTeamLeader,
+            IsPropertyAdmin = isPropertyAdmin,
+            IsCheckInNotificationsDisabled = isCheckInNotificationsDisabled,
+            CallSequence = tm.CallSequence,
         };
     }
 }

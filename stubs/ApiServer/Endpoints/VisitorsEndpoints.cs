@@ -47,7 +47,7 @@ public static class VisitorsEndpoints
         {
             PropertyId = property.Id,
             UserId = visit.UserId,
-            FullName = FullName(user),
+            FullName = Store.FullName(user),
             Email = user?.Email,
             PhoneNumber = user?.PhoneNumber ?? visit.CheckIn?.PhoneNumber,
             PropertyName = property.Name,
@@ -63,5 +63,4 @@ public static class VisitorsEndpoints
         };
     }
 
-    private static string FullName(UserRecord user) => user == null ? null : $"{user.FirstName} {user.LastName}".Trim();
 }
