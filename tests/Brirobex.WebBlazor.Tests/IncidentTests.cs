@@ -6,6 +6,8 @@ using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Enums.Incidents;
 using Brirobex.WebBlazor.Client.Pages.Companies;
 using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
+using Brirobex.WebBlazor.Components.Models.Properties.Incidents;
 using Brirobex.WebBlazor.Components.Services;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
@@ -54,14 +56,19 @@ public class IncidentTests
 
     [Theory]
     [InlineData(false, "Upgrade to Teams Essentials", "Van scraped")]
-    [InlineData(true, "Quad bike tipped", "Upgrade to Teams Essentials")]
+    [InlineData(true, "Rollover", "Upgrade to Teams Essentials")]
     public async Task CompanyIncidentsShowThePaywallUnlessThePlanHasThem(bool planHasIncidents, string shown, string notShown)
     {
         using var h = new ClientHarness();
         var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
         var incidents = new IncidentService(h.HttpService, h.ErrorService);
-        await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Van scraped" });
-        await incidents.CreateIncident(new CreateIncidentDto { ForCompanyId = companyId, Title = "Quad bike tipped" });
+        // Made as the incident form makes them; a row's second line is its type title ("Rollover"), so the wait
+        // below sees each row rendered whole.
+        await incidents.CreateIncident(await new IncidentModel { CompanyId = companyId, Title = "Van scraped" }.ToCreateDto());
+        await incidents.CreateIncident(await new IncidentModel
+        {
+            CompanyId = companyId, Title = "Quad bike tipped", IncidentTypes = { IncidentType.OtherDescribe }, OtherIncidentType = "Rollover"
+        }.ToCreateDto());
         // The company's plan is what the client checks: only this test's own call turns it on.
         if (planHasIncidents)
         {
