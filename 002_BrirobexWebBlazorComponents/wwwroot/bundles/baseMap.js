@@ -85,6 +85,10 @@ export async function setupMap(instanceId, dotNetRef, element, config) {
     if (existing) {
         destroy(existing);
     }
+    // The page may have re-rendered its map away (e.g. just before it navigates): no map for a gone element.
+    if (!element) {
+        return;
+    }
 
     // OldMapBoxInteropWrapper's settings have mapboxApiAccessToken, MapboxInteropWrapper's have
     // accessToken. The access token and the configured style address belong to the outside
