@@ -7,8 +7,6 @@ using System.Linq;
 using Portable.Dtos;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Kiosk;
-using Portable.Dtos.Properties;
-using Portable.Dtos.Risk;
 
 namespace ApiServer;
 
@@ -48,15 +46,11 @@ public class KioskSetup
     public string PropertyName { get; set; }
     public long CompanyId { get; set; }
     public bool KioskFeatureEnabled { get; set; }
-    public bool WhoAreYouHereToSeeEnabled { get; set; }
     public bool IsQrCheckInEnabled { get; set; }
     public bool IsNotifyHostEnabled { get; set; }
     public List<CheckInQuestionDto> CheckInQuestions { get; set; } = new();
     public PropertyRulesDto Rules { get; set; }
-    public List<RiskDto> Risks { get; set; } = new();
     public List<JobDto> Jobs { get; set; } = new();
-    public List<long> HostUserIds { get; set; } = new();
-    public PropertyLocationDto Boundary { get; set; }
 }
 
 public class KioskRecord

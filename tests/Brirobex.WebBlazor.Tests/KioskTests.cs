@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Kiosk;
+using Brirobex.WebBlazor.Client.Services.Property;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Models.Users;
 using BriroBex.Portable.Common.Enums;
@@ -12,6 +15,7 @@ using Portable.Dtos;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Kiosk;
 using Portable.Dtos.Logon;
+using Portable.Dtos.Risk;
 using Portable.Dtos.Users;
 using Xunit;
 
@@ -22,13 +26,13 @@ public class KioskTests
     private const long PropertyId = 9001;
 
     /// <summary>Logs in as the admin, creates a company and sets up the kiosk of a property as the property side would.</summary>
-    internal static async Task<string> SetUpKiosk(ClientHarness h, bool whoAreYouHereToSee = false)
+    internal static async Task<string> SetUpKiosk(ClientHarness h, bool notifyHost = false)
     {
         await h.Authentication().LoginWithPassword(new LoginRequestDto { Email = ClientHarness.AdminEmail, Password = ClientHarness.AdminPassword });
         var company = await h.HttpService.Post<long?>("companies/create", new { Name = "Green Acres Ltd" });
         var setup = new
         {
-            PropertyName = "Green Acres Farm", CompanyId = company.Content, KioskFeatureEnabled = true, WhoAreYouHereToSeeEnabled = whoAreYouHereToSee,
+            PropertyName = "Green Acres Farm", CompanyId = company.Content, KioskFeatureEnabled = true, IsNotifyHostEnabled = notifyHost,
             CheckInQuestions = new[] { new CheckInQuestionDto { Id = 101, Text = "Unwell?", OrderNum = 1, NotifyOnYesNo = YesOrNoOption.Yes } },
             Jobs = new[] { new JobDto { Id = 301, Name = "Delivery" } }
         };
@@ -113,7 +117,7 @@ public class KioskTests
     public async Task APhoneChecksInByLinkAndIsSentToWhoTheyVisit()
     {
         using var h = new ClientHarness();
-        var authCode = await SetUpKiosk(h, whoAreYouHereToSee: true);
+        var authCode = await SetUpKiosk(h, notifyHost: true);
         var kiosk = new KioskService(h.HttpService, h.ErrorService) { IsCheckInLink = true };
         kiosk.CurrentUser = await Register(kiosk, authCode, "Tom", "tom@example.com");
         kiosk.CurrentUser.QuestionAnswers = new() { new() { QuestionId = 101, SelectedOption = YesOrNoOption.No } };
@@ -122,5 +126,38 @@ public class KioskTests
 
         Assert.EndsWith($"/checkin/9001/{authCode}/visiting", h.Navigation.Uri);
         Assert.Equal("Tom", (await kiosk.GetCheckOutList("9001", authCode)).Content.Single().FirstName);
+    }
+
+    [Fact]
+    public async Task TheKioskJoinsThePropertysRisksBoundaryQrCodeHostsAndMonitoringCompanies()
+    {
+        using var h = new ClientHarness();
+        var farm = await PropertyTests.LogInWithCompany(h, "Green Acres");
+        var propertyId = await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "Top Farm");
+        await new PropertyRiskService(h.HttpService, h.ErrorService).CreatePublicRisk(propertyId, new RiskCreateDto { Title = "Bull in paddock" });
+        await new KioskSettingsService(h.HttpService, h.ErrorService).UpdateNotifyHostSetting(propertyId, true);
+        long osi;
+        lock (h.Store.Lock)
+        {
+            var company = h.Store.AddCompany("Regional Biosecurity", h.Store.FindUser(ClientHarness.AdminEmail));
+            company.IsOsiCompany = true;
+            osi = company.Id;
+        }
+        await new MonitorService(h.ErrorService, h.HttpService).Approve(farm, osi);
+        var authCode = await VisitorsTests.KioskOf(h, propertyId);
+        var content = new KioskContentService(h.HttpService, h.ErrorService);
+        var kiosk = new KioskService(h.HttpService, h.ErrorService);
+
+        Assert.Equal("Bull in paddock", (await content.GetAllRiskDtos(propertyId, authCode)).Single().Title);
+        Assert.Single((await content.GetPropertyBoundary(propertyId, authCode)).GeoFence.Features);
+        Assert.StartsWith("data:image/png;base64,", await content.GetQrCode($"{propertyId}", authCode));
+        Assert.True((await content.GetKioskFlowState($"{propertyId}", authCode)).WhoAreYouHereToSeeEnabled);
+        Assert.Equal(h.Store.FindUser(ClientHarness.AdminEmail).Id, (await content.GetPropertyHosts($"{propertyId}", authCode)).Single().Key);
+        Assert.Equal(osi, (await content.GetMonitoringCompanies($"{propertyId}", authCode)).Single().CompanyId);
+
+        var visitor = (await kiosk.RegisterUser($"{propertyId}", authCode, new CreatingKioskUserDto { FirstName = "Tom" })).Content;
+        await kiosk.ReportMovementFromKiosk(propertyId, authCode, new KioskReportedMovementDto
+            { MonitoringCompanyId = osi, KioskUserId = visitor.Id, SourcePropertyIndustryId = "A1", CreatedUtc = DateTime.UtcNow });
+        Assert.Equal(1, (await new OsiDashboardService(h.HttpService, h.ErrorService, h.UserService).GetDailyConnectionCounts(osi)).Single().RecordedMovementsCount);
     }
 }

@@ -79,7 +79,7 @@ public static class BiosecurityEndpoints
             lock (store.Lock)
             {
                 var company = store.OsiCompanies().FirstOrDefault(c => c.Id == monitoringCompanyId);
-                return company == null ? Api.NotFound<AppOsiDetailsDto>() : Api.Ok(store.OsiDetails.GetValueOrDefault(company.Id)?.AppOsiDetailsDto ?? AppDetails(company));
+                return company == null ? Api.NotFound<AppOsiDetailsDto>() : Api.Ok(AppDetails(store, company));
             }
         });
 
@@ -88,13 +88,7 @@ public static class BiosecurityEndpoints
         {
             lock (store.Lock)
             {
-                return Api.Ok(new GetMovementFormTemplateDto
-                {
-                    Questions = (store.OsiFormTemplates.GetValueOrDefault(osiCompanyId) ?? new List<FormTemplateQuestionDto>()).Select(q => new GetFormTemplateQuestionDto
-                    {
-                        Title = q.Title, Tag = q.Tag, QuestionType = q.QuestionType, IsShownInGraphs = q.IsShownInGraphs, Options = q.Options?.ToList() ?? new List<string>()
-                    }).ToList()
-                });
+                return Api.Ok(new GetMovementFormTemplateDto { Questions = TemplateQuestions(store, osiCompanyId) });
             }
         });
 
@@ -344,4 +338,15 @@ public static class BiosecurityEndpoints
         (dto.Tags ?? new Dictionary<string, string>()).ToDictionary(t => t.Key, t => new List<string> { t.Value });
 
     private static AppOsiDetailsDto AppDetails(CompanyRecord company) => new() { CompanyName = company.Name };
+
+    /// <summary>The OSI company's details for the app (and kiosk): as system maintenance set them, else its name.</summary>
+    internal static AppOsiDetailsDto AppDetails(Store store, CompanyRecord company) =>
+        store.OsiDetails.GetValueOrDefault(company.Id)?.AppOsiDetailsDto ?? AppDetails(company);
+
+    /// <summary>The questions of the OSI company's movement form.</summary>
+    internal static List<GetFormTemplateQuestionDto> TemplateQuestions(Store store, long osiCompanyId) =>
+        (store.OsiFormTemplates.GetValueOrDefault(osiCompanyId) ?? new List<FormTemplateQuestionDto>()).Select(q => new GetFormTemplateQuestionDto
+        {
+            Title = q.Title, Tag = q.Tag, QuestionType = q.QuestionType, IsShownInGraphs = q.IsShownInGraphs, Options = q.Options?.ToList() ?? new List<string>()
+        }).ToList();
 }

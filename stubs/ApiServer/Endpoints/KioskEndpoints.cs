@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BriroBex.Portable.Common.DataEnums.Risks;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Utils;
 using GeoJSON.Net.Feature;
@@ -16,9 +17,10 @@ using Portable.Dtos;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Images;
 using Portable.Dtos.Kiosk;
+using Portable.Dtos.Monitor;
 using Portable.Dtos.Properties;
-using Portable.Dtos.Risk;
 using Portable.Dtos.Users;
+using QRCoder;
 
 namespace ApiServer.Endpoints;
 
@@ -63,14 +65,20 @@ public static class KioskEndpoints
         Get(app, store, "CompanyName", (k, _) => Api.Ok(store.FindCompany(k.Setup.CompanyId)?.Name));
         Get(app, store, "KioskStates", (k, _) => Api.Ok(new KioskStateFlowDto
         {
-            KioskFeatureEnabled = k.Setup.KioskFeatureEnabled, WhoAreYouHereToSeeEnabled = k.Setup.WhoAreYouHereToSeeEnabled
+            KioskFeatureEnabled = k.Setup.KioskFeatureEnabled, WhoAreYouHereToSeeEnabled = k.Setup.IsNotifyHostEnabled
         }));
-        Get(app, store, "CheckInQrCode", (k, c) => Api.Ok($"{c.Request.Scheme}://{c.Request.Host}/checkin/{k.PropertyId}/{k.AuthCode}"));
+        // The QR code of the check-in link, drawn as the property tabs' QR code is, as an image source.
+        Get(app, store, "CheckInQrCode", (k, c) => Api.Ok("data:image/png;base64," + Convert.ToBase64String(
+            PngByteQRCodeHelper.GetQRCode($"{c.Request.Scheme}://{c.Request.Host}/checkin/{k.PropertyId}/{k.AuthCode}", QRCodeGenerator.ECCLevel.Q, 20))));
         Get(app, store, "ShowQrCode", (k, _) => Api.Ok(k.Setup.IsQrCheckInEnabled));
         Get(app, store, "CheckInQuestions", (k, _) => Api.Ok(k.Setup.CheckInQuestions.OrderBy(q => q.OrderNum).ToList()));
-        Get(app, store, "Risks", (k, _) => Api.Ok(k.Setup.Risks));
+        // The property's risks as its risks page loads them (the states it asks for), newest first.
+        Get(app, store, "Risks", (k, _) => Api.Ok(RiskEndpoints.Live(store).Where(r => r.PropertyId == k.PropertyId &&
+                r.Risk.MitigationState is RiskMitigationState.Unmitigated or RiskMitigationState.MitigationPlanned or RiskMitigationState.Mitigated)
+            .OrderByDescending(r => r.Risk.CreatedUtc).Select(r => r.Risk).ToList()));
         Get(app, store, "PropertyRules", (k, _) => Api.Ok(k.Setup.Rules ?? new PropertyRulesDto { FarmId = k.PropertyId, Rules = new List<string>() }));
-        Get(app, store, "Boundary", (k, _) => Api.Ok(k.Setup.Boundary ?? new PropertyLocationDto { GeoFence = new FeatureCollection() }));
+        Get(app, store, "Boundary", (k, _) => Api.Ok((store.FindProperty(k.PropertyId) is { } property ? PropertyEndpoints.Location(property) : null)
+            ?? new PropertyLocationDto { GeoFence = new FeatureCollection() }));
         Get(app, store, "PropertyContact", (k, _) =>
         {
             var admin = store.Memberships.Where(m => m.CompanyId == k.Setup.CompanyId && m.IsAdmin && m.Status == CompanyMembershipStatus.Active)
@@ -78,8 +86,12 @@ public static class KioskEndpoints
             return Api.Ok(admin == null ? null : new ContactDto { FirstName = admin.FirstName, LastName = admin.LastName, Email = admin.Email, PhoneNumber = admin.PhoneNumber });
         });
         Get(app, store, "Jobs", (k, _) => Api.Ok(k.Setup.Jobs));
-        Get(app, store, "MonitoringCompanies", (k, _) => Api.Ok(new List<KioskMonitoringCompanyDto>()));
-        Get(app, store, "GetPropertyHosts", (k, _) => Api.Ok(k.Setup.HostUserIds.Select(id => store.FindUser(id)).Where(u => u != null)
+        Get(app, store, "MonitoringCompanies", (k, _) => Api.Ok(MonitoringCompanies(store, k).Select(c => new KioskMonitoringCompanyDto
+        {
+            CompanyId = c.Id, OsiDetails = BiosecurityEndpoints.AppDetails(store, c), Questions = BiosecurityEndpoints.TemplateQuestions(store, c.Id),
+            OsiJobs = store.Jobs.Where(j => store.OsiCompanyJobIds.GetValueOrDefault(c.Id)?.Contains(j.Id) == true).OrderBy(j => j.Name).ToList()
+        }).ToList()));
+        Get(app, store, "GetPropertyHosts", (k, _) => Api.Ok(Hosts(store, k)
             .Select(u => new KeyValuePair<long, string>(u.Id, $"{u.FirstName} {u.LastName}".Trim())).ToList()));
         Get(app, store, "LocationsOfInterest", (k, _) => Api.Ok(store.PropertyLocationsOfInterest(k.PropertyId).ToList()));
 
@@ -181,7 +193,7 @@ public static class KioskEndpoints
         });
         Post<NotifyHostRequestDto>(app, store, "NotifyHost", (k, c, dto) =>
         {
-            var host = k.Setup.HostUserIds.Contains(dto?.HostUserId ?? 0) ? store.FindUser(dto.HostUserId) : null;
+            var host = Hosts(store, k).FirstOrDefault(u => u.Id == dto?.HostUserId);
             var visit = store.OpenVisits(k.PropertyId).LastOrDefault(v => v.UserId == dto?.VisitorUserId);
             if (host == null || visit == null)
             {
@@ -192,7 +204,40 @@ public static class KioskEndpoints
             c.RequestServices.GetRequiredService<ILogger<Store>>().LogInformation("Host {Host} notified: {Visitor} has checked in at {Property}", host.Email, $"{visitor.FirstName} {visitor.LastName}", k.Setup.PropertyName);
             return Api.Ok(k.Setup.IsNotifyHostEnabled);
         });
+        // A visitor's movement to the property, reported to one of its monitoring companies as a movement of the company.
+        Post<KioskReportedMovementDto>(app, store, "ReportMovement", (k, c, dto) =>
+        {
+            var monitoring = MonitoringCompanies(store, k).FirstOrDefault(m => m.Id == dto?.MonitoringCompanyId);
+            if (monitoring == null || store.FindUser(dto.KioskUserId) == null)
+            {
+                return Api.BadRequest<long>(ErrorCode.Unknown);
+            }
+            if (dto.SourcePropertyId == null && string.IsNullOrWhiteSpace(dto.SourcePropertyIndustryId))
+            {
+                return Api.BadRequest<long>(ErrorCode.PleaseSelectAnOption);
+            }
+            var movement = new MovementRecord
+            {
+                Id = store.NextId(), MonitoringCompanyId = monitoring.Id, ReportingCompanyId = k.Setup.CompanyId, ReportedByUserId = dto.KioskUserId,
+                MovementDateUtc = dto.CreatedUtc, Movement = new ReportedMovementDto
+                {
+                    MonitoringCompanyId = monitoring.Id, CreatedUtc = dto.CreatedUtc, SourcePropertyId = dto.SourcePropertyId,
+                    SourcePropertyIndustryId = dto.SourcePropertyIndustryId, DestinationPropertyId = k.PropertyId, Tags = dto.Tags, Notes = dto.Notes
+                }
+            };
+            store.Movements.Add(movement);
+            return Api.Ok(movement.Id);
+        });
     }
+
+    /// <summary>Who a visitor can be here to see: the members of the property's company.</summary>
+    private static IEnumerable<UserRecord> Hosts(Store store, KioskRecord kiosk) =>
+        store.Memberships.Where(m => m.CompanyId == kiosk.Setup.CompanyId && m.Status == CompanyMembershipStatus.Active)
+            .Select(m => store.FindUser(m.UserId)).Where(u => u != null).Distinct();
+
+    /// <summary>The OSI companies that the property's company shares with (approved), as the biosecurity area knows them.</summary>
+    private static IEnumerable<CompanyRecord> MonitoringCompanies(Store store, KioskRecord kiosk) =>
+        store.MonitoringCompanyIds(kiosk.Setup.CompanyId).Where(id => store.IsSharingApproved(kiosk.Setup.CompanyId, id)).Select(id => store.FindCompany(id));
 
     private static KioskUserDto KioskUser(Store store, KioskRecord kiosk, UserRecord user)
     {

@@ -430,7 +430,7 @@ public static class PropertyEndpoints
             .Select(m => m.UserId).ToList(),
     };
 
-    private static PropertyLocationDto Location(PropertyRecord property) => string.IsNullOrWhiteSpace(property.Boundary)
+    internal static PropertyLocationDto Location(PropertyRecord property) => string.IsNullOrWhiteSpace(property.Boundary)
         ? null
         : new PropertyLocationDto
         {

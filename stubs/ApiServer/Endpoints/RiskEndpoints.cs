@@ -269,7 +269,7 @@ public static class RiskEndpoints
         PropertyName = store.FindProperty(record.PropertyId)?.Name,
     };
 
-    private static IEnumerable<RiskRecord> Live(Store store) =>
+    internal static IEnumerable<RiskRecord> Live(Store store) =>
         store.Risks.Where(r => !r.IsDeleted && store.FindProperty(r.PropertyId) != null);
 
     private static IResult Create(Store store, PropertyRecord property, RiskCreateDto dto)
