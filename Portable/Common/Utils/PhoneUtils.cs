@@ -3,7 +3,8 @@ using System.Linq;
 namespace BriroBex.Portable.Common.Utils;
 
 /// <summary>
-/// Phone numbers are kept as the country prefix and the national number joined by a space, e.g. "+45 12345678".
+/// Phone numbers are kept as the country prefix and the national number joined by a space, e.g. "+45 12345678", or
+/// "64 211234567" with a prefix of digits as the countries list keeps it.
 /// </summary>
 public static class PhoneUtils
 {
@@ -23,17 +24,19 @@ public static class PhoneUtils
     }
 
     /// <summary>
-    /// The prefix part of a stored number, e.g. "+45" of "+45 12345678"; null when the number has no prefix.
+    /// The prefix part of a stored number, e.g. "+45" of "+45 12345678" or "64" of "64 211234567"; null when the
+    /// number has no prefix. A prefix without '+' is read only from the stored form: digits, one space, digits.
     /// </summary>
     public static string GetCountryCodeFromPhoneNumber(string phoneNumber)
     {
         var trimmed = phoneNumber?.Trim();
-        if (string.IsNullOrEmpty(trimmed) || !trimmed.StartsWith('+') || !trimmed.Contains(' '))
+        var space = trimmed?.IndexOf(' ') ?? -1;
+        if (space < 1 || !trimmed.StartsWith('+') && !trimmed.Remove(space, 1).All(char.IsDigit))
         {
             return null;
         }
 
-        return trimmed[..trimmed.IndexOf(' ')];
+        return trimmed[..space];
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net.Mail;
 using BriroBex.Portable.Common.DataEnums.Risks;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Utils;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
@@ -171,7 +172,7 @@ public static class AccountEndpoints
                 user = store.FindUser(dto.Email) ?? store.AddUser(dto.Email.Trim(), dto.Password, dto.FirstName, dto.LastName);
                 user.FirstName = dto.FirstName.Trim();
                 user.LastName = dto.LastName.Trim();
-                user.PhoneNumber = string.IsNullOrWhiteSpace(dto.PhoneNumber) ? null : $"{dto.PhonePrefix}{dto.PhoneNumber}";
+                user.PhoneNumber = PhoneUtils.FormatPhoneNumber(dto.PhonePrefix, dto.PhoneNumber);
                 store.SetPassword(user, dto.Password);
                 var token = store.AddEmailedToken(user, ConfirmEmailPurpose);
                 log.LogInformation("Confirm-email link for {Email}: {Link}", user.Email, $"{Host(context)}/account/confirm-email?token={token.Token}");

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BriroBex.Portable.Common.DataEnums.Subscription;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Utils;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -326,8 +327,8 @@ public static class CompanyEndpoints
                 store.UserProfiles.TryGetValue(user.Id, out var saved);
                 return Api.Ok(new EditProfileDto
                 {
-                    FirstName = user.FirstName, LastName = user.LastName, PhoneNumber = user.PhoneNumber,
-                    SelectedPhonePrefix = saved?.SelectedPhonePrefix, ProfileImage = saved?.ProfileImage,
+                    FirstName = user.FirstName, LastName = user.LastName, PhoneNumber = PhoneUtils.GetNationalNumberFromPhoneNumber(user.PhoneNumber),
+                    SelectedPhonePrefix = PhoneUtils.GetCountryCodeFromPhoneNumber(user.PhoneNumber), ProfileImage = saved?.ProfileImage,
                     GetTaskAssignmentEmails = saved?.GetTaskAssignmentEmails ?? true,
                     GetWeeklyVisitorReportsEmailed = saved?.GetWeeklyVisitorReportsEmailed ?? true,
                 });
@@ -350,7 +351,7 @@ public static class CompanyEndpoints
                 }
                 user.FirstName = dto.FirstName.Trim();
                 user.LastName = dto.LastName?.Trim();
-                user.PhoneNumber = dto.PhoneNumber;
+                user.PhoneNumber = PhoneUtils.FormatPhoneNumber(dto.SelectedPhonePrefix, dto.PhoneNumber);
                 store.UserProfiles[user.Id] = dto;
                 return Api.Ok(true);
             }
