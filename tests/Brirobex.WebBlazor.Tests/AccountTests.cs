@@ -1,6 +1,11 @@
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Pages.Account;
 using Brirobex.WebBlazor.Client.Services;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.Account;
 using Portable.Dtos.Logon;
@@ -14,7 +19,7 @@ public class AccountTests
     private const string Email = "jane.farmer@example.com";
 
     private static RegisterDto Registration(string password = "Passw0rdX") =>
-        new() { Email = Email, Password = password, FirstName = "Jane", LastName = "Farmer", PhonePrefix = "+64", PhoneNumber = "211234567", JobTitle = "Farm manager" };
+        new() { Email = Email, Password = password, FirstName = "Jane", LastName = "Farmer", PhonePrefix = "64", PhoneNumber = "211234567", JobTitle = "Farm manager" };
 
     private static string LastToken(ClientHarness h, string purpose) => h.Store.EmailedTokens.Last(t => t.Purpose == purpose).Token;
 
@@ -62,6 +67,44 @@ public class AccountTests
         Assert.False(await h.UserService.ChangePassword(userId, new ChangePasswordDto { CurrentPassword = "wrong", NewPassword = "Th1rdPassword", ConfirmPassword = "Th1rdPassword" }));
         Assert.True(await h.UserService.ChangePassword(userId, new ChangePasswordDto { CurrentPassword = "N3wPassword", NewPassword = "Th1rdPassword", ConfirmPassword = "Th1rdPassword" }));
         Assert.True(h.Store.CheckPassword(h.Store.FindUser(Email), "Th1rdPassword"));
+    }
+
+    [Fact]
+    public async Task TheProfileShowsTheRegisteredNumberApartFromItsCountryPrefix()
+    {
+        using var h = new ClientHarness();
+        await new AccountService(h.HttpService).Register(Registration());
+        var profile = await h.UserService.GetProfileForEdit((await h.UserService.GetLoggedInUserAsync(true)).UserId);
+        Assert.Equal(("64", "211234567"), (profile.SelectedPhonePrefix, profile.PhoneNumber));
+    }
+
+    [Fact]
+    public async Task MismatchedNewPasswordsShowTheTabsOwnMessage()
+    {
+        using var h = new ClientHarness();
+        await new AccountService(h.HttpService).Register(Registration());
+        var user = await h.UserService.GetLoggedInUserAsync(true);
+        await using var ctx = new BunitContext();
+        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
+        // The client's services as Program registers them, over this harness's server and logged-in user.
+        foreach (var add in new[] { "AddComponentServices", "AddCommonUtils" })
+        {
+            typeof(AccountService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
+                .GetMethod(add, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
+        }
+        ctx.Services.AddMudServices();
+        ctx.Services.AddSingleton(h.HttpService);
+        ctx.Services.AddSingleton(h.UserService);
+        var tab = ctx.Render<ChangePasswordTab>(p => p.Add(x => x.CurrentUser, user));
+
+        var inputs = tab.FindAll("input");
+        inputs[0].Change("Passw0rdX");
+        inputs[1].Input("N3wPassword");
+        inputs[2].Input("Other1Password");
+        tab.Find("form").Submit();
+
+        tab.WaitForAssertion(() => Assert.Contains("Passwords must match.", tab.Markup));
+        Assert.True(h.Store.CheckPassword(h.Store.FindUser(Email), "Passw0rdX"));
     }
 
     [Fact]
