@@ -143,7 +143,7 @@ public static class CompanyEndpoints
                     AuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
                 };
                 store.PreCompanies.Add(pre);
-                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?authCode={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
+                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?claimAuth={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
                 return Api.Ok(new ProxyCompanyDto { Id = pre.Id, PreCompanyId = pre.Id, Name = pre.Name });
             }
         });
