@@ -70,5 +70,7 @@ public class MembershipRecord
     public bool IsAdmin { get; set; }
     public string JobTitle { get; set; }
     public string AuthCode { get; set; }
+    /// <summary>The code of the invite to become an admin, which the company's admins send an active member.</summary>
+    public string AdminAuthCode { get; set; }
     public DateTime LastModifiedUtc { get; set; }
 }

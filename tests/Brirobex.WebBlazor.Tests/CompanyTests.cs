@@ -40,9 +40,9 @@ public class CompanyTests
     }
 
     [Fact]
-    public async Task InvitedMemberIsActiveOnlyAfterAcceptingWithItsCode()
+    public async Task InvitedMemberIsActiveThenAdminOnlyAfterAcceptingEachInviteWithItsCode()
     {
-        var (h, _, companyId) = await AdminWithCompany("Acme Farms");
+        var (h, companies, companyId) = await AdminWithCompany("Acme Farms");
         using var __ = h;
         var memberships = new MembershipService(h.HttpService, h.ErrorService);
 
@@ -60,6 +60,14 @@ public class CompanyTests
         var table = await memberships.GetMembersForTable(companyId);
         Assert.Equal(CompanyMembershipDisplayStatus.Active, table.Single(m => m.MembershipId == invited.MembershipId).MembershipStatus);
         Assert.Equal(2, (await h.HttpService.Get<CompanyDashboardDto>($"dashboard/companies/{companyId}")).Content.Teams.Metrics["Members"].Number);
+
+        // Company settings' ADD ADMIN then SAVE sends the member an admin invite: an admin once it is accepted.
+        var admins = await companies.GetCompanyAdmins(companyId);
+        Assert.True(await companies.PostCompanyAdmins(companyId, [.. admins, new CompanyAdminDto { MembershipId = invited.MembershipId }]));
+        Assert.Single(await companies.GetCompanyAdmins(companyId));
+        var adminCode = h.Store.Memberships.Single(m => m.Id == invited.MembershipId).AdminAuthCode;
+        Assert.Equal(companyId, await h.UserService.AcceptCompanyAdmin(invited.MembershipId, adminCode));
+        Assert.Equal(2, (await companies.GetCompanyAdmins(companyId)).Count);
     }
 
     [Fact]

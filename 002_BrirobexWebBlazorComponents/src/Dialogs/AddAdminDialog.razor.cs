@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -75,7 +76,7 @@ public class AddAdminDialog : ComponentBase
             body.AddAttribute(15, "AdornmentIcon", SearchIcon);
             body.AddAttribute(16, "IconSize", Size.Small);
             body.AddAttribute(17, "HelperText", "Search for a user");
-            body.AddAttribute(18, "SearchFunc", new Func<string, Task<IEnumerable<CompanyMemberDto>>>(Search));
+            body.AddAttribute(18, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CompanyMemberDto>>>(Search));
             // With a minimum of one character, no search runs on an empty box, so the full member
             // list is never shown unfiltered.
             body.AddAttribute(19, "MinCharacters", 1);
@@ -148,7 +149,7 @@ public class AddAdminDialog : ComponentBase
 
     private CompanyMemberDto SelectedUser { get; set; }
 
-    private Task<IEnumerable<CompanyMemberDto>> Search(string searchText)
+    private Task<IEnumerable<CompanyMemberDto>> Search(string searchText, CancellationToken cancellationToken)
     {
         return Task.FromResult(_members.Where(member => !ExistingAdminMembershipIds.Contains(member.MembershipId) && (
             (member.FullName?.Contains(searchText, StringComparison.CurrentCultureIgnoreCase) ?? false)

@@ -240,11 +240,12 @@ public static class CompanyEndpoints
             lock (store.Lock)
             {
                 // Only an invite to be an admin is accepted here: a member's invite code makes no admin.
-                var membership = ByCode(companyMembershipId, authCode);
-                if (membership == null || !membership.IsAdmin)
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == companyMembershipId && authCode != null && m.AdminAuthCode == authCode && store.FindCompany(m.CompanyId) != null);
+                if (membership == null)
                 {
                     return Api.BadRequest<long>(ErrorCode.NotFound);
                 }
+                membership.IsAdmin = true;
                 Activate(membership);
                 return Api.Ok(membership.CompanyId);
             }
@@ -441,9 +442,17 @@ public static class CompanyEndpoints
                 }
                 foreach (var dto in dtos ?? new())
                 {
-                    if (store.ActiveMembers(companyId).Any(m => m.Id == dto.MembershipId && m.IsAdmin))
+                    var member = store.ActiveMembers(companyId).FirstOrDefault(m => m.Id == dto.MembershipId);
+                    if (member?.IsAdmin == true)
                     {
                         store.AdminNotifications[dto.MembershipId] = dto;
+                    }
+                    else if (member != null)
+                    {
+                        // A member added as admin is sent an invite; accepting it makes them an admin.
+                        member.AdminAuthCode ??= AuthEndpoints.NewToken();
+                        log.LogInformation("Admin invite to {Company} for {Email}: /UserAcceptOrganisationAdmin?orgMembershipId={Id}&authCode={AuthCode}",
+                            store.FindCompany(companyId).Name, store.FindUser(member.UserId).Email, member.Id, member.AdminAuthCode);
                     }
                 }
                 return Api.Ok(true);
