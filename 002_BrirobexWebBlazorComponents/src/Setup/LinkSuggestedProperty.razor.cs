@@ -111,6 +111,7 @@ public class LinkSuggestedProperty : ComponentBase
             builder.AddComponentParameter(10, "ToStringFunc", new Func<PropertyIndustryIdDto, string>(dto => dto.Name));
             builder.AddComponentParameter(11, "Label", Resource.Search);
             builder.AddComponentParameter(12, "Clearable", true);
+            builder.AddComponentParameter(13, "Searchable", true);
             builder.AddComponentParameter(14, "SelectedItem", SelectedProperty);
             builder.AddComponentParameter(15, "SelectedItemChanged", EventCallback.Factory.Create<PropertyIndustryIdDto>(this, value => SelectedProperty = value));
             builder.AddComponentParameter(16, "ChildContent", (RenderFragment<PropertyIndustryIdDto>)(context => item =>

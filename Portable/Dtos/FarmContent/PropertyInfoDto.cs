@@ -10,7 +10,7 @@ public class PropertyInfoDto
     public string Address { get; set; }
     public string IndustryId { get; set; }
     public bool IsAlertingDisabled { get; set; }
-    public List<FarmType> PropertyTypes { get; set; }
+    public List<FarmType> PropertyTypes { get; set; } = new();
     public long? PropertyGroupId { get; set; }
     public List<PropertyGroupDto> PropertyGroups { get; set; }
     public List<MonitoringCompanyDetailsDto> MonitoringCompanyDetails { get; set; }
