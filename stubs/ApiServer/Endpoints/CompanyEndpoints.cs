@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BriroBex.Portable.Common.DataEnums.Subscription;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Utils;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -142,7 +143,7 @@ public static class CompanyEndpoints
                     AuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
                 };
                 store.PreCompanies.Add(pre);
-                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?authCode={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
+                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?claimAuth={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
                 return Api.Ok(new ProxyCompanyDto { Id = pre.Id, PreCompanyId = pre.Id, Name = pre.Name });
             }
         });
@@ -239,11 +240,12 @@ public static class CompanyEndpoints
             lock (store.Lock)
             {
                 // Only an invite to be an admin is accepted here: a member's invite code makes no admin.
-                var membership = ByCode(companyMembershipId, authCode);
-                if (membership == null || !membership.IsAdmin)
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == companyMembershipId && authCode != null && m.AdminAuthCode == authCode && store.FindCompany(m.CompanyId) != null);
+                if (membership == null)
                 {
                     return Api.BadRequest<long>(ErrorCode.NotFound);
                 }
+                membership.IsAdmin = true;
                 Activate(membership);
                 return Api.Ok(membership.CompanyId);
             }
@@ -326,8 +328,8 @@ public static class CompanyEndpoints
                 store.UserProfiles.TryGetValue(user.Id, out var saved);
                 return Api.Ok(new EditProfileDto
                 {
-                    FirstName = user.FirstName, LastName = user.LastName, PhoneNumber = user.PhoneNumber,
-                    SelectedPhonePrefix = saved?.SelectedPhonePrefix, ProfileImage = saved?.ProfileImage,
+                    FirstName = user.FirstName, LastName = user.LastName, PhoneNumber = PhoneUtils.GetNationalNumberFromPhoneNumber(user.PhoneNumber),
+                    SelectedPhonePrefix = PhoneUtils.GetCountryCodeFromPhoneNumber(user.PhoneNumber), ProfileImage = saved?.ProfileImage,
                     GetTaskAssignmentEmails = saved?.GetTaskAssignmentEmails ?? true,
                     GetWeeklyVisitorReportsEmailed = saved?.GetWeeklyVisitorReportsEmailed ?? true,
                 });
@@ -350,7 +352,7 @@ public static class CompanyEndpoints
                 }
                 user.FirstName = dto.FirstName.Trim();
                 user.LastName = dto.LastName?.Trim();
-                user.PhoneNumber = dto.PhoneNumber;
+                user.PhoneNumber = PhoneUtils.FormatPhoneNumber(dto.SelectedPhonePrefix, dto.PhoneNumber);
                 store.UserProfiles[user.Id] = dto;
                 return Api.Ok(true);
             }
@@ -440,9 +442,17 @@ public static class CompanyEndpoints
                 }
                 foreach (var dto in dtos ?? new())
                 {
-                    if (store.ActiveMembers(companyId).Any(m => m.Id == dto.MembershipId && m.IsAdmin))
+                    var member = store.ActiveMembers(companyId).FirstOrDefault(m => m.Id == dto.MembershipId);
+                    if (member?.IsAdmin == true)
                     {
                         store.AdminNotifications[dto.MembershipId] = dto;
+                    }
+                    else if (member != null)
+                    {
+                        // A member added as admin is sent an invite; accepting it makes them an admin.
+                        member.AdminAuthCode ??= AuthEndpoints.NewToken();
+                        log.LogInformation("Admin invite to {Company} for {Email}: /UserAcceptOrganisationAdmin?orgMembershipId={Id}&authCode={AuthCode}",
+                            store.FindCompany(companyId).Name, store.FindUser(member.UserId).Email, member.Id, member.AdminAuthCode);
                     }
                 }
                 return Api.Ok(true);
