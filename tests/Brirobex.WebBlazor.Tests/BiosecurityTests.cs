@@ -1,12 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using ApiServer;
 using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Components.Dialogs;
+using Brirobex.WebBlazor.Components.Models;
+using Brirobex.WebBlazor.Components.Services.Caches;
+using Brirobex.WebBlazor.Components.Resources;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Models;
+using Bunit;
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
 using Portable.Dtos.Monitor;
 using Portable.Dtos.Logon;
 using Xunit;
@@ -71,13 +78,19 @@ public class BiosecurityTests
         var counts = (await dashboard.GetDailyConnectionCounts(osi)).Single();
         Assert.Equal(2, counts.RecordedMovementsCount);
 
+        var ofInterest = new List<MovementPropertyIdDto> { new() { IndustryId = "A1" } };
         var trace = (await new OsiConnectionTracingService(h.HttpService).RunTrace(new ConnectionTraceRequestDto
         {
             CompanyId = osi, MinTimeUtc = day.AddHours(-1), MaxTimeUtc = day.AddHours(5), MaxDuration = TimeSpan.FromHours(3),
-            MovementTypes = new List<OsiConnectionType> { OsiConnectionType.RecordedMovement },
-            PropertiesOfInterest = new List<MovementPropertyIdDto> { new() { IndustryId = "A1" } }
-        })).Content.MovementTracingSteps;
-        Assert.Equal(new int?[] { 1, 2 }, trace.Select(s => s.ForwardStep).ToArray());
+            MovementTypes = new List<OsiConnectionType> { OsiConnectionType.RecordedMovement }, PropertiesOfInterest = ofInterest
+        })).Content;
+        Assert.Equal(new int?[] { 1, 2 }, trace.MovementTracingSteps.Select(s => s.ForwardStep).ToArray());
+
+        // The insights, from the model the tracing page makes, two steps out: A1, B2 and C3 (A1 once though named twice), two connections.
+        var model = (ConnectionTraceModel)typeof(ConnectionTraceModel).Assembly.GetType("Brirobex.WebBlazor.Components.Extensions.DtoConversions.ConnectionTraceDtoExtensions")
+            .GetMethod("ToModel", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { trace, ofInterest, new List<OsiConnectionType>() });
+        model.MaxSteps = 2;
+        Assert.Equal((3, 2), (model.TotalProperties(new MovementPropertyLocationCacheService(null)), model.TotalUniqueConnections()));
     }
 
     [Fact]
@@ -117,5 +130,29 @@ public class BiosecurityTests
 
         var notOsi = await h.HttpService.Get<List<ConnectionCountsForDateDto>>($"Movements/{osi}/DailyCounts");
         Assert.Contains(ErrorCode.Forbidden, notOsi.ErrorCodes);
+    }
+
+    [Fact]
+    public async Task TheAddMovementDialogTakesASingleChoiceAnswer()
+    {
+        using var h = new ClientHarness();
+        await LogIn(h, ClientHarness.AdminEmail);
+        await using var ctx = new BunitContext();
+        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
+        typeof(MovementsService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
+            .GetMethod("AddComponentServices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
+        ctx.Services.AddMudServices();
+        ctx.Services.AddSingleton(h.HttpService);
+        ctx.Services.AddSingleton(h.ErrorService);
+        ctx.Services.AddSingleton(h.UserService);
+        ctx.Render<MudBlazor.MudPopoverProvider>();
+        var question = new GetFormTemplateQuestionDto { Title = "Material", Tag = "material", QuestionType = FormQuestionType.Multiple, Options = new() { "Soil", "Water" } };
+        var dialog = ctx.Render<AddMovementDialog>(p => p.Add(x => x.IsVisible, true).Add(x => x.Questions, new List<GetFormTemplateQuestionDto> { question }));
+
+        dialog.WaitForAssertion(() => dialog.FindAll(".mud-chip").Single(c => c.TextContent == "Soil").Click(), TimeSpan.FromSeconds(30));
+        dialog.FindAll("button").Single(b => b.TextContent.Contains(Resource.Save)).Click();
+
+        dialog.WaitForAssertion(() => Assert.Contains(Resource.SourcePropertyIsRequired, dialog.Markup));
+        Assert.DoesNotContain($"Material {Resource.IsRequired}", dialog.Markup);
     }
 }

@@ -172,8 +172,17 @@ public class AddMovementDialog : ComponentBase
                 builder.AddAttribute(14, "class", "d-flex");
                 builder.OpenComponent<MudChipSet<string>>(15);
                 builder.AddComponentParameter(16, "SelectionMode", question.QuestionType == FormQuestionType.MultiSelect ? SelectionMode.MultiSelection : SelectionMode.ToggleSelection);
-                builder.AddComponentParameter(17, "SelectedValues", (IReadOnlyCollection<string>)question.SelectedOptions);
-                builder.AddComponentParameter(18, "SelectedValuesChanged", EventCallback.Factory.Create<IReadOnlyCollection<string>>(this, value => question.SelectedOptions = value?.ToArray()));
+                // MudBlazor 7's chip set keeps a single-choice (toggle) selection in SelectedValue only.
+                if (question.QuestionType == FormQuestionType.MultiSelect)
+                {
+                    builder.AddComponentParameter(17, "SelectedValues", (IReadOnlyCollection<string>)question.SelectedOptions);
+                    builder.AddComponentParameter(18, "SelectedValuesChanged", EventCallback.Factory.Create<IReadOnlyCollection<string>>(this, value => question.SelectedOptions = value?.ToArray()));
+                }
+                else
+                {
+                    builder.AddComponentParameter(24, "SelectedValue", question.SelectedOptions?.FirstOrDefault());
+                    builder.AddComponentParameter(25, "SelectedValueChanged", EventCallback.Factory.Create<string>(this, value => question.SelectedOptions = value is null ? null : new[] { value }));
+                }
                 builder.AddComponentParameter(19, "ChildContent", (RenderFragment)(chipsBuilder =>
                 {
                     foreach (var option in question.Options)

@@ -5,8 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Utils;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json;
 using Portable.Dtos;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Monitor;
@@ -258,7 +260,7 @@ public static class BiosecurityEndpoints
             }
             steps.Add(new MovementTracingStepDto
             {
-                MovementId = m.Id, ObfuscatedUserId = $"U{m.ReportedByUserId:X}", DateTimeUtc = m.MovementDateUtc, MovementType = m.Type,
+                MovementId = m.Id, ObfuscatedUserId = InsecureIdObfuscator.Obfuscate(m.ReportedByUserId), DateTimeUtc = m.MovementDateUtc, MovementType = m.Type,
                 SourceProperty = new MovementPropertyIdDto { BrirobexId = m.Movement.SourcePropertyId, IndustryId = m.Movement.SourcePropertyIndustryId },
                 DestinationProperty = new MovementPropertyIdDto { BrirobexId = m.Movement.DestinationPropertyId, IndustryId = m.Movement.DestinationPropertyIndustryId },
                 Tags = Answers(m.Movement), Notes = m.Movement.Notes, ForwardStep = from + 1
@@ -340,8 +342,10 @@ public static class BiosecurityEndpoints
         };
     }
 
+    /// <summary>A multi-choice answer comes as a JSON array of the chosen options, a single-choice answer as the option itself.</summary>
     private static Dictionary<string, List<string>> Answers(ReportedMovementDto dto) =>
-        (dto.Tags ?? new Dictionary<string, string>()).ToDictionary(t => t.Key, t => new List<string> { t.Value });
+        (dto.Tags ?? new Dictionary<string, string>()).ToDictionary(t => t.Key, t => t.Value?.TrimStart().StartsWith('[') == true
+            ? JsonConvert.DeserializeObject<List<string>>(t.Value) : new List<string> { t.Value });
 
     private static AppOsiDetailsDto AppDetails(CompanyRecord company) => new() { CompanyName = company.Name };
 }
