@@ -1,12 +1,13 @@
 using System;
+using System.Linq;
 
 namespace BriroBex.Portable.Common.Constants;
 
 public static class EmailConstants
 {
     /// <summary>
-    /// Whether the address belongs to the company's own domain, ignoring case and surrounding spaces.
+    /// Whether the address belongs to one of the company's own domains, ignoring case and surrounding spaces.
     /// </summary>
     public static bool HasBrirobexEmailExtension(string email) =>
-        email?.Trim().EndsWith("@brirobex.co.nz", StringComparison.OrdinalIgnoreCase) == true;
+        new[] { "@brirobex.co.nz", "@getonside.com" }.Any(domain => email?.Trim().EndsWith(domain, StringComparison.OrdinalIgnoreCase) == true);
 }

@@ -200,6 +200,7 @@ public static class SystemMaintenanceEndpoints
                 return Api.Ok(new DeleteCompanyDetailsForSystemDto
                 {
                     Id = company.Id, Name = company.Name, ChargeBeeId = chargeBeeId, NumMembers = members,
+                    NumProperties = store.CompanyProperties(companyId).Count(), NumTeams = store.Teams.Count(t => t.CompanyId == companyId),
                     // A company with a billing account is not deleted here.
                     CanDelete = string.IsNullOrEmpty(chargeBeeId)
                 });
@@ -239,6 +240,60 @@ public static class SystemMaintenanceEndpoints
                     CountryCode = dto.CountryCode?.Trim()
                 };
                 return Api.Ok(true);
+            }
+        });
+
+        app.MapPost("api/system-maintenance/users", async (HttpContext context) =>
+        {
+            var term = (await Api.Body<string>(context.Request))?.Trim();
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<DeleteUserConfirmationDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                var user = long.TryParse(term, out var id) ? store.FindUser(id) : store.FindUser(term);
+                return Api.Ok(user == null ? new DeleteUserConfirmationDto { NotFound = true, NotFoundTerm = term } : DeleteConfirmation(store, user));
+            }
+        });
+
+        app.MapDelete("api/system-maintenance/users/{userId:long}", (HttpContext context, long userId) =>
+        {
+            lock (store.Lock)
+            {
+                var user = store.FindUser(userId);
+                if (!HasRole(store, context, UserRoleType.SystemAdmin) || user == null || !DeleteConfirmation(store, user).CanDelete)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.Forbidden);
+                }
+                store.Memberships.RemoveAll(m => m.UserId == userId);
+                store.Users.Remove(user);
+                return Api.Ok(true);
+            }
+        });
+
+        app.MapGet("api/system-maintenance/check-property-exist/{propertyId:long}", (HttpContext context, long propertyId) =>
+        {
+            lock (store.Lock)
+            {
+                return HasRole(store, context, UserRoleType.SystemAdmin)
+                    ? Api.Ok(store.FindProperty(propertyId) != null)
+                    : Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+            }
+        });
+
+        app.MapPost("api/system-maintenance/delete-properties", async (HttpContext context) =>
+        {
+            var propertyIds = await Api.Body<List<long>>(context.Request) ?? new List<long>();
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                var properties = propertyIds.Select(id => store.FindProperty(id)).Where(p => p != null).ToList();
+                properties.ForEach(p => p.IsDeleted = true);
+                return Api.Ok(properties.Count > 0);
             }
         });
 
@@ -381,8 +436,61 @@ public static class SystemMaintenanceEndpoints
                 return Api.Ok(new LocationOfInterestSysAdminDto
                 {
                     PropertyName = property.Name,
-                    LocationsOfInterest = JsonConvert.SerializeObject(new FeatureCollection(features))
+                    // Base64, as the properties page downloads it.
+                    LocationsOfInterest = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new FeatureCollection(features))))
                 });
+            }
+        });
+
+        app.MapGet("api/system-maintenance/properties/{propertyId:long}/incidents", (HttpContext context, long propertyId) =>
+        {
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<PropertyIncidentsDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                if (store.FindProperty(propertyId) == null)
+                {
+                    return Api.Fail<PropertyIncidentsDto>(StatusCodes.Status404NotFound, ErrorCode.PropertyDoesNotExist);
+                }
+                return Api.Ok(new PropertyIncidentsDto
+                {
+                    PropertyIncidents = store.Incidents.Where(i => i.PropertyId == propertyId).Select(i => new IncidentForSystemMaintenanceDto
+                    {
+                        Id = i.Id, Title = i.Incident.Title, Description = i.Incident.Description,
+                        AffectedPersonName = $"{i.Incident.PersonFirstName} {i.Incident.PersonLastName}".Trim(),
+                        IncidentTypes = i.Incident.IncidentTypes ?? new()
+                    }).ToList()
+                });
+            }
+        });
+
+        app.MapPost("api/system-maintenance/properties/{propertyId:long}/incidents/delete", async (HttpContext context, long propertyId) =>
+        {
+            var dto = await Api.Body<PropertyIncidentsToDeleteDto>(context.Request);
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                return Api.Ok(store.Incidents.RemoveAll(i => i.PropertyId == propertyId && dto?.IncidentIds.Contains(i.Id) == true) > 0);
+            }
+        });
+
+        app.MapPost("api/system-maintenance/properties/{propertyId:long}/risks/delete", async (HttpContext context, long propertyId) =>
+        {
+            var dto = await Api.Body<PropertyRisksToDeleteDto>(context.Request);
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<bool>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                var risks = store.Risks.Where(r => r.PropertyId == propertyId && !r.IsDeleted && dto?.RisksIds.Contains(r.Id) == true).ToList();
+                risks.ForEach(r => r.IsDeleted = true);
+                return Api.Ok(risks.Count > 0);
             }
         });
 
@@ -692,6 +800,24 @@ public static class SystemMaintenanceEndpoints
     {
         Id = user.Id, FullName = $"{user.FirstName} {user.LastName}".Trim(), Email = user.Email, ElevatedPrivilegeLevel = Store.PrivilegeOf(user)
     };
+
+    /// <summary>
+    /// What a system admin sees before deleting a user: a user who is still in a company (and so in its teams and
+    /// properties) or holds elevated privileges can't be deleted.
+    /// </summary>
+    private static DeleteUserConfirmationDto DeleteConfirmation(Store store, UserRecord user)
+    {
+        var memberships = store.ActiveMemberships(user.Id).ToList();
+        int Properties(bool admin) => memberships.Where(m => m.IsAdmin == admin).SelectMany(m => store.CompanyProperties(m.CompanyId)).Distinct().Count();
+        return new DeleteUserConfirmationDto
+        {
+            UserId = user.Id, Name = Store.FullName(user), Email = user.Email, PhoneNumber = user.PhoneNumber,
+            Roles = string.Join(", ", Store.Roles(user)), HasConfirmedEmail = user.EmailConfirmed,
+            NumberOfCompanies = memberships.Count, NumberOfAdminCompanies = memberships.Count(m => m.IsAdmin),
+            NumberOfPropertiesAdmin = Properties(true), NumberOfPropertiesMember = Properties(false),
+            CanDelete = memberships.Count == 0 && Store.PrivilegeOf(user) == ElevatedPrivilege.None
+        };
+    }
 
     private static CompanyDetailsForSystemDto CompanyForSystem(Store store, CompanyRecord company)
     {
