@@ -5,7 +5,12 @@ using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Components.Models;
+using Brirobex.WebBlazor.Components.Inputs.Uploads;
 using Brirobex.WebBlazor.Components.Services;
+using Bunit;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
 using Portable.Dtos;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Enums;
@@ -187,5 +192,26 @@ public class SystemMaintenanceTests
         Assert.Equal(new[] { "North Block", "River Flats" }, h.Store.CompanyProperties(companyId).Select(p => p.Name));
         var report = await service.DownloadBulkUploadReport((await service.GetBulkUploadReportFilenames()).Filenames.Single());
         Assert.Contains("Skipped", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(report.Bytes)));
+    }
+
+    [Fact]
+    public async Task UsersBulkUploadRegistersTheUsersOfACsvAndReportsABadRow()
+    {
+        using var h = new ClientHarness();
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        await using var ctx = new BunitContext();
+        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
+        ctx.Services.AddMudServices();
+        ctx.Services.AddSingleton(SystemService(h));
+        ctx.Render<MudBlazor.MudPopoverProvider>();
+        var upload = ctx.Render<BulkUploadUsers>();
+
+        upload.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText(
+            "FirstName,LastName,Email,PhoneNumber\nAni,Aroha,ani@example.nz,\nBen,Brown,ben@example.nz,021 555 0101\nCal,Cole,cal.example.nz,\n", "users.csv"));
+        upload.FindAll("button").Single(b => b.TextContent.Contains("Bulk Upload Users")).Click();
+
+        upload.WaitForAssertion(() => Assert.Contains("Users added: 2", upload.Markup));
+        Assert.Equal("Row 4: \"cal.example.nz\" is not a valid email address", upload.Find("li").TextContent);
+        Assert.Equal(("Ben Brown", "021 555 0101"), (ApiServer.Store.FullName(h.Store.FindUser("ben@example.nz")), h.Store.FindUser("ben@example.nz").PhoneNumber));
     }
 }

@@ -360,7 +360,7 @@ public static class AccountEndpoints
         return user?.PasswordHash == null && store.Memberships.Any(m => m.UserId == id && m.AuthCode == authCode) ? user : null;
     }
 
-    private static bool IsValidEmail(string email) => !string.IsNullOrWhiteSpace(email) && MailAddress.TryCreate(email.Trim(), out _);
+    internal static bool IsValidEmail(string email) => !string.IsNullOrWhiteSpace(email) && MailAddress.TryCreate(email.Trim(), out _);
 
     private static string Host(HttpContext context) => $"{context.Request.Scheme}://{context.Request.Host}";
 

@@ -1,6 +1,7 @@
 // Stand-in back end: system maintenance's bulk upload of properties from a CSV file (columns Name, Address and an
 // optional Boundary in GeoJSON) that a company owns or is linked to, with a report per upload, and the preprocessing of such a file, which
-// adds the location (Latitude, Longitude) of each address from the boundaries the store holds.
+// adds the location (Latitude, Longitude) of each address from the boundaries the store holds; and the bulk upload of users
+// (columns FirstName, LastName, Email, PhoneNumber), each registered as a user without a password.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,33 @@ public static class BulkUploadEndpoints
                 store.BulkUploadReports[$"{name}-report.csv"] = report.ToString();
                 return Api.Ok(true);
             }
+        });
+
+        app.MapPost("api/system-maintenance/bulk-upload-users", async (HttpContext context) =>
+        {
+            var dto = await Api.Body<UserBulkUploadDto>(context.Request);
+            return Admin<UserBulkUploadStatDto>(store, context, () =>
+            {
+                var rows = Rows(dto?.NewFileData);
+                if (rows == null)
+                {
+                    return Api.BadRequest<UserBulkUploadStatDto>(ErrorCode.Unknown);
+                }
+                var stats = new UserBulkUploadStatDto();
+                for (var i = 0; i < rows.Count; i++)
+                {
+                    var error = Register(store, rows[i]);
+                    if (error == null)
+                    {
+                        stats.UsersAdded++;
+                    }
+                    else
+                    {
+                        stats.Errors.Add($"Row {i + 2}: {error}");
+                    }
+                }
+                return Api.Ok(stats);
+            });
         });
 
         app.MapGet("api/system-maintenance/bulk-upload/reports", (HttpContext context) => Admin<BulkUploadReportFilenamesDto>(store, context, () =>
@@ -107,6 +135,32 @@ public static class BulkUploadEndpoints
             existing.ManagingCompanyIds.Add(dto.CompanyId);
         }
         return $"Linked property {existing.Id}";
+    }
+
+    /// <summary>
+    /// Registers one row's user as registration does (a valid email no one has, a first and a last name), without a
+    /// password: they log in by an emailed link. Null when registered, else why not.
+    /// </summary>
+    private static string Register(Store store, Dictionary<string, string> row)
+    {
+        var email = row.GetValueOrDefault("email")?.Trim();
+        var firstName = row.GetValueOrDefault("firstname")?.Trim();
+        var lastName = row.GetValueOrDefault("lastname")?.Trim();
+        if (!AccountEndpoints.IsValidEmail(email))
+        {
+            return $"\"{email}\" is not a valid email address";
+        }
+        if (store.FindUser(email) != null)
+        {
+            return $"{email} is already registered";
+        }
+        if (string.IsNullOrEmpty(firstName) || string.IsNullOrEmpty(lastName))
+        {
+            return $"{email} needs a first and a last name";
+        }
+        var phone = row.GetValueOrDefault("phonenumber")?.Trim();
+        store.AddPreUser(email, firstName, lastName, string.IsNullOrEmpty(phone) ? null : phone);
+        return null;
     }
 
     /// <summary>The file's rows by lower-case column name, or null when it has no header row.</summary>
