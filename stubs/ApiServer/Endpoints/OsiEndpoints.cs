@@ -84,10 +84,11 @@ public static class OsiEndpoints
             }));
 
         app.MapGet("api/osicompanies/{companyId:long}/properties/boundaries", (HttpContext context, long companyId) =>
-            Osi(store, context, companyId, false, () => Api.Ok(Traceable(store, companyId).Select(p => new MonitoredPropertyFullLocationDto
+            // Only properties with a boundary: the tracing map draws each one it is given.
+            Osi(store, context, companyId, false, () => Api.Ok(Traceable(store, companyId).Where(p => !string.IsNullOrWhiteSpace(p.Boundary)).Select(p => new MonitoredPropertyFullLocationDto
             {
                 Id = new MovementPropertyIdDto { BrirobexId = p.Id, IndustryId = p.IndustryId },
-                Location = string.IsNullOrWhiteSpace(p.Boundary) ? null : new PropertyLocationDto
+                Location = new PropertyLocationDto
                 {
                     GeoFence = JsonConvert.DeserializeObject<GeoJSON.Net.Feature.FeatureCollection>(p.Boundary),
                     GeoFenceCentre = Store.BoundaryCentre(p.Boundary)
