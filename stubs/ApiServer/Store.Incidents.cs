@@ -11,6 +11,13 @@ public partial class Store
 
     /// <summary>The property's incidents that nobody has opened yet.</summary>
     public int NewIncidentCount(long propertyId) => Incidents.Count(i => i.PropertyId == propertyId && i.IsNew && !i.Incident.IsArchived);
+
+    /// <summary>The company's incidents not archived: its own (with no property) and those of its properties, wherever reported.</summary>
+    public IEnumerable<IncidentRecord> CompanyIncidents(long companyId)
+    {
+        var propertyIds = CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
+        return Incidents.Where(i => !i.Incident.IsArchived && (i.PropertyId == null ? i.CompanyId == companyId : propertyIds.Contains(i.PropertyId.Value)));
+    }
 }
 
 public class IncidentRecord

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Services;
@@ -96,5 +97,20 @@ public class CompanyTests
         Assert.True(request.MembershipStatus == CompanyMembershipDisplayStatus.Inviting && request.MembershipStatus == CompanyMembershipDisplayStatus.Requesting);
         Assert.True(await memberships.ApproveMembershipRequest(companyId, request.MembershipId));
         Assert.Equal(CompanyMembershipDisplayStatus.Active, (await memberships.GetMembersForTable(companyId)).Single(m => m.MembershipId == request.MembershipId).MembershipStatus);
+    }
+
+    [Fact]
+    public async Task TheDashboardCountsThePropertiesAndTheCheckInsOfTheRange()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
+        var farm = await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "Green Acres Farm");
+        await VisitorsTests.CheckIn(h, farm, await VisitorsTests.KioskOf(h, farm), "Ana", "ana@example.com");
+        async Task<CompanyDashboardDto> From(int days) => (await h.HttpService.Post<CompanyDashboardDto>($"dashboard/companies/{companyId}/custom",
+            new CompanyDashboardFilterDto { StartDateUtc = DateTime.UtcNow.AddDays(days), EndDateUtc = DateTime.UtcNow.AddDays(days + 2) })).Content;
+
+        Assert.Equal(1, (await h.HttpService.Get<CompanyDashboardDto>($"dashboard/companies/{companyId}")).Content.Properties.Metrics["Properties"].Number);
+        Assert.Equal("Ana", Assert.Single((await From(-1)).CheckIns.CheckInChampions).Name);
+        Assert.Equal(0, (await From(1)).CheckIns.NumCheckIns);
     }
 }

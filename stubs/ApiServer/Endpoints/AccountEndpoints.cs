@@ -100,9 +100,7 @@ public static class AccountEndpoints
         app.MapGet("api/dashboard/incidents/count", (HttpContext context, long companyId, string sinceUtc) => Dashboard(store, context, companyId, () =>
         {
             var since = Since(sinceUtc);
-            var propertyIds = store.CompanyProperties(companyId).Select(p => p.Id).ToHashSet();
-            // The company's own incidents have no property; those of its properties count wherever they were reported.
-            return store.Incidents.Where(i => !i.Incident.IsArchived && (i.PropertyId == null ? i.CompanyId == companyId : propertyIds.Contains(i.PropertyId.Value)))
+            return store.CompanyIncidents(companyId)
                 .GroupBy(i => i.PropertyId)
                 .Select(g => new IncidentDashboardDto { PropertyId = g.Key, TotalIncidents = g.Count(), NewIncidents = g.Count(i => i.Incident.ReportedUtc >= since) })
                 .ToList();
@@ -123,7 +121,7 @@ public static class AccountEndpoints
     }
 
     /// <summary>Risks that nobody has started to manage.</summary>
-    private static readonly RiskMitigationState[] UnmanagedStates = { RiskMitigationState.New, RiskMitigationState.Identified, RiskMitigationState.Unmitigated };
+    internal static readonly RiskMitigationState[] UnmanagedStates = { RiskMitigationState.New, RiskMitigationState.Identified, RiskMitigationState.Unmitigated };
 
     /// <summary>The client writes the date as M/d/yyyy hh:mm:ss tt in UTC; anything unreadable counts from the start.</summary>
     private static DateTime Since(string sinceUtc) =>

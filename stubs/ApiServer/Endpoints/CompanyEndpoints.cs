@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BriroBex.Portable.Common.DataEnums.Subscription;
+using BriroBex.Portable.Common.EnumExtensions;
 using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -17,6 +18,7 @@ using Portable.Dtos.Images;
 using Portable.Dtos.Subscription;
 using Portable.Dtos.User;
 using Portable.Dtos.Users;
+using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
 namespace ApiServer.Endpoints;
 
@@ -687,12 +689,14 @@ public static class CompanyEndpoints
         // Not this area's: the invite dialog's phone field reads the countries list (the countries' own area keeps
         // them); answered here, with none, only because the dialog fails without an answer. The lead dedupes.
 
-        // Company dashboard (J12): figures from the store's companies and memberships; the areas whose records
-        // are not in this store part (properties, risks, incidents, tasks, check-ins) count nothing.
-        app.MapGet("api/dashboard/companies/{companyId:long}", (HttpContext context, long companyId) => Dashboard(context, companyId));
-        app.MapPost("api/dashboard/companies/{companyId:long}/custom", (HttpContext context, long companyId) => Dashboard(context, companyId));
+        // Company dashboard (J12): figures from the store: people from the memberships; properties, their risks, blocks
+        // (locations of interest) and check-in questions, and the company's tasks, all time; check-ins, incidents and
+        // unmanaged risks within the custom range (all time when none is sent).
+        app.MapGet("api/dashboard/companies/{companyId:long}", (HttpContext context, long companyId) => Dashboard(context, companyId, null));
+        app.MapPost("api/dashboard/companies/{companyId:long}/custom", async (HttpContext context, long companyId) =>
+            Dashboard(context, companyId, await Api.Body<CompanyDashboardFilterDto>(context.Request)));
 
-        IResult Dashboard(HttpContext context, long companyId)
+        IResult Dashboard(HttpContext context, long companyId, CompanyDashboardFilterDto range)
         {
             lock (store.Lock)
             {
@@ -707,16 +711,54 @@ public static class CompanyEndpoints
                 people.Metrics["Admins"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.Active && m.IsAdmin) };
                 people.Metrics["Invited"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.Invited) };
                 people.Metrics["Requests to join"] = new NumericValueDto { Number = members.Count(m => m.Status == CompanyMembershipStatus.RequestedToJoin) };
+                bool InRange(DateTime utc) => range == null || (utc >= range.StartDateUtc && utc <= range.EndDateUtc);
+                var properties = store.CompanyProperties(companyId).ToList();
+                var ids = properties.Select(p => p.Id).ToHashSet();
+                var risks = store.Risks.Where(r => !r.IsDeleted && ids.Contains(r.PropertyId)).ToList();
+                var tasks = store.Tasks.Select(t => t.Task).Where(t => t.CompanyId == companyId).ToList();
+                var questions = properties.Select(p => store.PropertyQuestions.GetValueOrDefault(p.Id)?.Count ?? 0).ToList();
+                var checkIns = store.Visits.Where(v => ids.Contains(v.PropertyId) && InRange(v.CheckInUtc)).ToList();
+                var incidents = store.CompanyIncidents(companyId).Where(i => InRange(i.Incident.IncidentOccurredUtc)).ToList();
+                var unmanaged = risks.Where(r => AccountEndpoints.UnmanagedStates.Contains(r.Risk.MitigationState) && InRange(r.Risk.CreatedUtc)).ToList();
+                var checkInQuestions = new CheckInQuestionsMetricGroupDto
+                {
+                    IsFeatureEnabled = store.SystemCompanyFeatures.GetValueOrDefault(companyId)?.IsCheckInQuestionsEnabled == true,
+                    Metrics = Figures(("Questions", questions.Sum()), ("Properties with questions", questions.Count(n => n > 0))).Metrics
+                };
                 return Api.Ok(new CompanyDashboardDto
                 {
                     CompanyName = company.Name,
                     AdminEmails = members.Where(m => m.IsAdmin && m.Status == CompanyMembershipStatus.Active).Select(m => store.FindUser(m.UserId).Email).ToList(),
-                    Properties = new MetricGroupDto(), Teams = people, Risks = new MetricGroupDto(), Blocks = new MetricGroupDto(),
-                    Tasks = new MetricGroupDto(), CheckInQuestions = new CheckInQuestionsMetricGroupDto(),
-                    CheckIns = new CheckInsMetricGroupDto { CheckInChampions = new() },
-                    Incidents = new(), IncidentTypes = new(), UnmanagedRisks = new UnmanagedRisksDto { Stats = new() },
+                    Properties = Figures(("Properties", properties.Count), ("With boundaries", properties.Count(p => !string.IsNullOrWhiteSpace(p.Boundary)))),
+                    Teams = people,
+                    Risks = Figures(("Risks", risks.Count), ("Unmanaged", risks.Count(r => AccountEndpoints.UnmanagedStates.Contains(r.Risk.MitigationState)))),
+                    Blocks = Figures(("Blocks", store.LocationsOfInterest.Count(l => ids.Contains(l.PropertyId)))),
+                    Tasks = Figures(("Tasks", tasks.Count), ("To do", tasks.Count(t => t.Status == TaskStatus.ToDo)), ("Completed", tasks.Count(t => t.Status == TaskStatus.Completed))),
+                    CheckInQuestions = checkInQuestions,
+                    CheckIns = new CheckInsMetricGroupDto
+                    {
+                        NumCheckIns = checkIns.Count,
+                        Metrics = Figures(("Check-ins", checkIns.Count), ("Visitors", checkIns.Select(v => v.UserId).Distinct().Count())).Metrics,
+                        CheckInChampions = checkIns.GroupBy(v => v.UserId).Select(g => (User: store.FindUser(g.Key), Count: g.Count())).OrderByDescending(c => c.Count)
+                            .Select(c => new CheckInChampionStatDto { Name = Store.FullName(c.User), Email = c.User?.Email, NumCheckIns = c.Count }).ToList(),
+                    },
+                    TotalIncidents = incidents.Count,
+                    Incidents = incidents.GroupBy(i => store.FindProperty(i.PropertyId))
+                        .Select(g => new IncidentStatDto { PropertyName = g.Key?.Name ?? company.Name, PropertyAddress = g.Key?.Address, NumIncidents = g.Count() }).ToList(),
+                    IncidentTypes = incidents.SelectMany(i => i.Incident.IncidentTypes ?? new()).GroupBy(t => t)
+                        .Select(g => new IncidentTypeStatDto { Type = g.Key.GetDescriptionFromEnumValue(), NumIncidents = g.Count() }).ToList(),
+                    UnmanagedRisks = new UnmanagedRisksDto
+                    {
+                        NumUnmanagedRisks = unmanaged.Count,
+                        Stats = unmanaged.GroupBy(r => store.FindProperty(r.PropertyId))
+                            .Select(g => new UnmanagedRiskStatDto { PropertyName = g.Key.Name, PropertyAddress = g.Key.Address, NumUnmanagedRisks = g.Count() }).ToList()
+                    },
                 });
             }
         }
     }
+
+    /// <summary>One card of the company dashboard: each figure under its name.</summary>
+    private static MetricGroupDto Figures(params (string Name, int Number)[] figures) =>
+        new() { Metrics = figures.ToDictionary(f => f.Name, f => new NumericValueDto { Number = f.Number }) };
 }
