@@ -435,8 +435,8 @@ public static class TasksEndpoints
         task.Assignees = (assigneeIds ?? new()).Distinct().Select(store.Profile).Where(p => p != null).ToList();
         task.DueDateUtc = dueDateUtc;
         task.Color = color;
-        // Properties are another area's records: a task keeps only the id it was given (and a name the area gave before).
-        task.Property = propertyId == null ? null : task.Property?.Id == propertyId ? task.Property : new PropertyTextDto { Id = propertyId.Value };
+        // The property's name and address as the property pages answer them (only the id when no stored property has it).
+        task.Property = propertyId == null ? null : store.FindProperty(propertyId) is { } property ? PropertyEndpoints.Text(store, property) : new PropertyTextDto { Id = propertyId.Value };
         task.Checklists = (checklists ?? new()).Select(c => Checklist(store, c)).ToList();
         task.FollowUpActions = Checklist(store, followUpActions ?? new ChecklistDto());
         task.RecurringSchedule = schedule;
