@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Services;
@@ -49,5 +50,27 @@ public class TeamsTests
 
         Assert.Equal("North Block", (await teams.GetTeam(crew)).AssignedProperties.Single().Name);
         Assert.Equal("River Flats", (await teams.GetAvailablePropertiesForTeam(crew)).Single().Name);
+    }
+
+    [Fact]
+    public async Task TheLocatorShowsWhereAMemberIsCheckedInAndTheHistoryKeepsTheVisitsOfTheRange()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Hill Farms");
+        var north = await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "North Block");
+        var teams = new TeamService(h.HttpService, h.ErrorService);
+        var crew = (await teams.CreateTeam(companyId, new TeamCreateDto { Name = "Crew" })).Content;
+        var available = await teams.GetAvailableCompanyMembersForTeam(crew);
+        available.Single().Selected = true;
+        await teams.AddTeamMembers(crew, available);
+        await VisitorsTests.CheckIn(h, north, await VisitorsTests.KioskOf(h, north), "System", ClientHarness.AdminEmail, isKnown: true);
+        var locator = new TeamLocatorService(h.HttpService, h.ErrorService);
+        TeamLocatorHistoryFilterDto From(int days) => new() { CustomStartTime = DateTime.UtcNow.Date.AddDays(days), CustomEndTime = DateTime.UtcNow.Date.AddDays(days + 1) };
+
+        var member = Assert.Single(await locator.GetDashboard(companyId));
+        Assert.True(member.IsOnSite);
+        Assert.Equal("North Block", member.CurrentVisit.PropertyLocatedAt);
+        Assert.Equal(crew, Assert.Single((await locator.GetTeamLocatorHistory(companyId, From(-1))).Histories).TeamIds.Single());
+        Assert.Empty((await locator.GetTeamLocatorHistory(companyId, From(-3))).Histories);
     }
 }

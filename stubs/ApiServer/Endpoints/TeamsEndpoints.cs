@@ -1,7 +1,7 @@
 // Stand-in back end: teams (list, create, settings, members, call order, delete, properties) and the team locator.
 // Also the company's automatic check-out setting that the teams page shows.
-// The locator shows where team members checked in from the phone app; the stand-in holds no such location records,
-// so members are listed as not seen and the history is empty. A team's subscription level stays Standard (unpaid).
+// The locator shows where team members checked in, from their visits (kiosk and check-in link) at the company's
+// properties. A team's subscription level stays Standard (unpaid).
 using System.Collections.Generic;
 using System.Linq;
 using BriroBex.Portable.Common.DataEnums;
@@ -160,28 +160,78 @@ public static class TeamsEndpoints
             WithTeam(store, context, teamId, false, team => Api.Ok(store.CompanyProperties(team.CompanyId)
                 .Where(p => !team.PropertyIds.Contains(p.Id)).Select(p => PropertyEndpoints.Text(store, p)).ToList())));
 
+        // Each team member with where they are checked in (a visit at one of the company's properties not checked out),
+        // when last seen there (the last check-out, or check-in while on site) and their past visits.
         app.MapGet("api/companies/{companyId:long}/team-locator", (HttpContext context, long companyId) =>
-            WithMember(store, context, companyId, () => Api.Ok(store.Teams.Where(t => t.CompanyId == companyId)
-                .SelectMany(t => t.Members.Select(m => (Team: t, Membership: store.Memberships.FirstOrDefault(cm => cm.Id == m.CompanyMembershipId))))
-                .Where(x => x.Membership != null)
-                .GroupBy(x => x.Membership.UserId)
-                .Select(g => new TeamMemberLocationDto
+            WithMember(store, context, companyId, () => Api.Ok(TeamMembers(store, companyId)
+                .Select(g =>
                 {
-                    UserId = g.Key,
-                    Name = Store.FullName(store.FindUser(g.Key)),
-                    PhoneNumber = store.FindUser(g.Key)?.PhoneNumber,
-                    TeamNames = g.Select(x => x.Team.Name).OrderBy(n => n).ToList(),
-                    CompanyMembershipStatus = g.First().Membership.Status,
-                    IsActive = g.First().Membership.Status == CompanyMembershipStatus.Active,
-                    History = new List<TeamMemberVisitDto>(),
+                    var visits = Visits(store, companyId, g.Key);
+                    var current = visits.FirstOrDefault(v => v.Visit.CheckOutUtc == null);
+                    return new TeamMemberLocationDto
+                    {
+                        UserId = g.Key,
+                        Name = Store.FullName(store.FindUser(g.Key)),
+                        PhoneNumber = store.FindUser(g.Key)?.PhoneNumber,
+                        TeamNames = g.Select(x => x.Team.Name).OrderBy(n => n).ToList(),
+                        CompanyMembershipStatus = g.First().Membership.Status,
+                        IsActive = g.First().Membership.Status == CompanyMembershipStatus.Active,
+                        IsOnSite = current.Visit != null,
+                        LastSeenUtc = visits.Select(v => v.Visit.CheckOutUtc ?? v.Visit.CheckInUtc).Cast<System.DateTime?>().FirstOrDefault(),
+                        CurrentVisit = current.Visit == null ? null : Visit<TeamMemberVisitDto>(current.Visit, current.Property),
+                        History = visits.Where(v => v.Visit.CheckOutUtc != null).Select(v => Visit<TeamMemberVisitDto>(v.Visit, v.Property)).ToList(),
+                    };
                 }).OrderBy(m => m.Name).ToList())));
 
-        app.MapPost("api/companies/{companyId:long}/team-locator/history", (HttpContext context, long companyId) =>
-            WithMember(store, context, companyId, () => Api.Ok(new TeamLocatorHistoryDto
+        // The team members' visits at the company's properties that began in the picked range (the whole of its last day).
+        // The page narrows them by team and property itself, so the filter's team and property ids are not applied here.
+        app.MapPost("api/companies/{companyId:long}/team-locator/history", async (HttpContext context, long companyId) =>
+        {
+            var filter = await Api.Body<TeamLocatorHistoryFilterDto>(context.Request) ?? new TeamLocatorHistoryFilterDto();
+            return WithMember(store, context, companyId, () =>
             {
-                Histories = new List<TeamMemberVisitHistoryDto>(), PropertiesFilterDto = new List<PropertyTextDto>()
-            })));
+                var histories = TeamMembers(store, companyId).SelectMany(g => Visits(store, companyId, g.Key)
+                    .Where(v => v.Visit.CheckInUtc >= filter.CustomStartTime && v.Visit.CheckInUtc < filter.CustomEndTime.Date.AddDays(1))
+                    .Select(v =>
+                    {
+                        var history = Visit<TeamMemberVisitHistoryDto>(v.Visit, v.Property);
+                        history.PropertyId = v.Property.Id;
+                        history.Name = Store.FullName(store.FindUser(g.Key));
+                        history.TeamName = string.Join(", ", g.Select(x => x.Team.Name).OrderBy(n => n));
+                        history.TeamIds = g.Select(x => x.Team.Id).ToList();
+                        history.QuestionAnswers = v.Visit.CheckIn?.CheckInAnswers ?? new();
+                        return history;
+                    })).ToList();
+                return Api.Ok(new TeamLocatorHistoryDto
+                {
+                    Histories = histories,
+                    PropertiesFilterDto = histories.Select(h => h.PropertyId).Distinct().Select(id => PropertyEndpoints.Text(store, store.FindProperty(id))).ToList()
+                });
+            });
+        });
     }
+
+    /// <summary>The company's team members by user, each with the teams they are in.</summary>
+    private static IEnumerable<IGrouping<long, (TeamRecord Team, MembershipRecord Membership)>> TeamMembers(Store store, long companyId) =>
+        store.Teams.Where(t => t.CompanyId == companyId)
+            .SelectMany(t => t.Members.Select(m => (Team: t, Membership: store.Memberships.FirstOrDefault(cm => cm.Id == m.CompanyMembershipId))))
+            .Where(x => x.Membership != null)
+            .GroupBy(x => x.Membership.UserId);
+
+    /// <summary>The user's visits (kiosk and check-in link) at the company's properties, newest first.</summary>
+    private static List<(VisitRecord Visit, PropertyRecord Property)> Visits(Store store, long companyId, long userId)
+    {
+        var properties = store.CompanyProperties(companyId).ToDictionary(p => p.Id);
+        return store.Visits.Where(v => v.UserId == userId && properties.ContainsKey(v.PropertyId)).OrderByDescending(v => v.CheckInUtc)
+            .Select(v => (v, properties[v.PropertyId])).ToList();
+    }
+
+    /// <summary>A visit as the locator shows it, in the property's time zone. No arrival (the phone app's) is kept.</summary>
+    private static T Visit<T>(VisitRecord visit, PropertyRecord property) where T : TeamMemberVisitDto, new() => new T
+    {
+        PropertyLocatedAt = property.Name, PropertyTimezone = property.TimeZone, JobName = visit.CheckIn?.SelectedJob?.Name,
+        VisitComment = visit.CheckIn?.Comments, StartTimeUtc = visit.CheckInUtc, CheckInTimeUtc = visit.CheckInUtc, EndTimeUtc = visit.CheckOutUtc
+    };
 
     private static IResult WithMember(Store store, HttpContext context, long companyId, System.Func<IResult> answer)
     {
