@@ -35,4 +35,18 @@ public class ContractorsTests
         Assert.True((await contractors.AcceptInvite(invite)).Content);
         Assert.False((await contractors.AcceptInvite(invite)).Content);
     }
+
+    [Fact]
+    public async Task ACompanyNewToTheProductIsInvitedAsAContractorByItsName()
+    {
+        using var h = new ClientHarness();
+        var farm = await TasksTests.AdminWithCompany(h, tasksOnWeb: false);
+        var pre = (await new PreCompanyService(h.HttpService, h.ErrorService).CreatePreCompany(farm, new PreCompanyCreateDto { CompanyName = "Hedge Cutters", Email = "hana@example.com" })).Content;
+        var contractors = new CompanyContractorService(h.HttpService, h.ErrorService);
+
+        var added = await contractors.AddContractor(new AddContractorDto { InvitingCompanyId = farm, ContractorProxyCompanyId = pre.Id, DontSendInviteEmail = true });
+
+        Assert.Null(added.Content.ProxyCompany.CompanyId);
+        Assert.Equal("Hedge Cutters", (await contractors.GetCurrentContractors(farm)).Single().Name);
+    }
 }

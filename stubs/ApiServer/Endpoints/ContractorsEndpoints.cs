@@ -1,4 +1,5 @@
-// Stand-in back end: a company's contractors (other companies it works with): search, add, approval status,
+// Stand-in back end: a company's contractors (other companies it works with): search, add (a company, or a
+// pre-company it invited by name and email), approval status,
 // delete, their documents, invites (the email link is logged, not sent) and accepting an invite.
 // Also the proxy company id of a company, which the client asks for before adding a document: a company stands
 // for itself as a proxy company with the same id.
@@ -26,7 +27,7 @@ public static class ContractorsEndpoints
 
         app.MapGet("api/companies/{companyId:long}/contractors", (HttpContext context, long companyId) =>
             WithMember(store, context, companyId, false, _ => Api.Ok(store.Contractors
-                .Where(c => c.CompanyId == companyId && store.FindCompany(c.ProxyCompanyId) != null)
+                .Where(c => c.CompanyId == companyId && store.ProxyCompany(c.ProxyCompanyId) != null)
                 .Select(c => Dto(store, c)).OrderBy(c => c.Name).ToList())));
 
         app.MapGet("api/companies/{companyId:long}/contractors/available", (HttpContext context, long companyId, string searchText, int maxItems) =>
@@ -41,7 +42,7 @@ public static class ContractorsEndpoints
             var dto = await Api.Body<AddContractorDto>(context.Request);
             return WithMember(store, context, companyId, true, user =>
             {
-                var proxy = store.FindCompany(dto?.ContractorProxyCompanyId);
+                var proxy = store.ProxyCompany(dto?.ContractorProxyCompanyId ?? 0);
                 if (proxy == null || proxy.Id == companyId)
                 {
                     return Api.NotFound<ContractorDto>();
@@ -131,17 +132,17 @@ public static class ContractorsEndpoints
 
     private static ContractorDto Dto(Store store, ContractorRecord c)
     {
-        var proxy = store.FindCompany(c.ProxyCompanyId);
+        var proxy = store.ProxyCompany(c.ProxyCompanyId);
         return new ContractorDto
         {
             Id = c.Id,
             Name = proxy?.Name,
-            ProxyCompany = new ProxyCompanyDto { Id = c.ProxyCompanyId, CompanyId = c.ProxyCompanyId, Name = proxy?.Name },
+            ProxyCompany = proxy,
             Status = c.Status,
             CreatedByUser = store.Profile(c.CreatedByUserId),
             CreatedUtc = c.CreatedUtc,
             LastInvitedUtc = c.LastInvitedUtc,
-            DocumentsFeatureEnabled = false,
+            DocumentsFeatureEnabled = store.SystemCompanyFeatures.GetValueOrDefault(c.CompanyId)?.IsCompanyDocumentsSharingEnabled == true,
         };
     }
 

@@ -1,6 +1,6 @@
 // Stand-in back end: company documents: add (the file kept in memory), list, fetch the file, archive and unarchive,
 // rename, share with companies the company works with (its contractors and those it contracts for), and the
-// documents other companies shared with it. The documents premium feature answers false (unpaid).
+// documents other companies shared with it. The documents premium feature is the system admin's documents sharing switch.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +60,7 @@ public static class DocumentsEndpoints
                 .OrderByDescending(d => d.CreatedUtc).Select(d => Dto(store, d)).ToList())));
 
         app.MapGet("api/companies/{companyId:long}/features/company-documents-premium", (HttpContext context, long companyId) =>
-            WithMember(store, context, companyId, () => Api.Ok(false)));
+            WithMember(store, context, companyId, () => Api.Ok(store.SystemCompanyFeatures.GetValueOrDefault(companyId)?.IsCompanyDocumentsSharingEnabled == true)));
 
         app.MapGet("api/companies/{companyId:long}/company-documents/available-companies-for-sharing", (HttpContext context, long companyId) =>
             WithMember(store, context, companyId, () => Api.Ok(Partners(store, companyId)
@@ -127,7 +127,6 @@ public static class DocumentsEndpoints
     {
         var user = store.FindUser(d.CreatedByUserId);
         var company = store.FindCompany(d.CompanyId);
-        var proxy = store.FindCompany(d.ForProxyCompanyId);
         return new CompanyDocumentDto
         {
             Id = d.Id,
@@ -136,7 +135,7 @@ public static class DocumentsEndpoints
             ExpiryUtc = d.ExpiryUtc,
             CreatedByCompany = new CompanyNameDto { Id = d.CompanyId, Name = company?.Name },
             CreatedByUser = user == null ? null : new ContactDto { FirstName = user.FirstName, LastName = user.LastName, Email = user.Email, PhoneNumber = user.PhoneNumber },
-            ForProxyCompany = proxy == null ? null : new ProxyCompanyDto { Id = proxy.Id, CompanyId = proxy.Id, Name = proxy.Name },
+            ForProxyCompany = store.ProxyCompany(d.ForProxyCompanyId),
             SharedToCompanies = d.SharedToCompanyIds.Select(id => store.FindCompany(id)).Where(c => c != null).Select(c => new CompanyNameDto { Id = c.Id, Name = c.Name }).ToList(),
             FromContractorId = store.Contractors.FirstOrDefault(c => c.ProxyCompanyId == d.CompanyId && d.SharedToCompanyIds.Contains(c.CompanyId))?.Id,
         };
