@@ -89,6 +89,9 @@ public partial class Store
         return $"{baseUrl}/s/{code}";
     }
 
+    /// <summary>True when a system admin set team locator seats on the company.</summary>
+    public bool HasTeamLocator(long companyId) => SystemCompanyFeatures.GetValueOrDefault(companyId)?.NumTeamLocatorSeatsPaid > 0;
+
     public int PropertyCount() => SystemProperties().Select(p => p.PropertyId).Distinct().Count();
 
     /// <summary>The seeded system administrator has full privileges until someone sets them.</summary>

@@ -91,7 +91,7 @@ public static class AccountSetupEndpoints
             return info;
         }
         info.IdOfOsiCompanyRequestingToMonitorActiveCompany = store.OsiCompanyRequestingToMonitor(active.Id);
-        info.ActiveCompanyHasTeamLocator = store.SystemCompanyFeatures.GetValueOrDefault(active.Id)?.NumTeamLocatorSeatsPaid > 0;
+        info.ActiveCompanyHasTeamLocator = store.HasTeamLocator(active.Id);
         info.IsTeamLeader = store.Teams.Any(t => t.CompanyId == active.Id &&
             t.Members.Any(tm => tm.IsTeamLeader && store.Memberships.Any(m => m.Id == tm.CompanyMembershipId && m.UserId == user.Id)));
         return info;

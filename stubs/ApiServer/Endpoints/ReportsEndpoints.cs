@@ -59,13 +59,14 @@ public static class ReportsEndpoints
                 {
                     return Api.BadRequest<FileDto>(ErrorCode.PleaseSelectAnOption);
                 }
-                // Reports by team need the team locator plan and company-wide incident reports the company incidents
-                // plan; the stand-in's billing is unpaid, so neither is open.
-                if (dto.SelectedTeamIds?.Any() == true || dto.CompanyId != null)
+                // Reports by team need team locator seats on the teams' company (a system admin sets them) and report on the
+                // teams' properties; company-wide incident reports need the company incidents plan, which unpaid billing never opens.
+                var teams = dto.SelectedTeamIds?.Select(store.FindTeam).ToList() ?? new List<TeamRecord>();
+                if (teams.Any(t => t == null || !store.IsMember(user.Id, t.CompanyId) || !store.HasTeamLocator(t.CompanyId)) || dto.CompanyId != null)
                 {
                     return Api.Fail<FileDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
                 }
-                var propertyIds = dto.SelectedPropertyIds?.Distinct().ToList() ?? new List<long>();
+                var propertyIds = (dto.SelectedPropertyIds ?? new List<long>()).Concat(teams.SelectMany(t => t.PropertyIds).Where(id => store.FindProperty(id) != null)).Distinct().ToList();
                 if (propertyIds.Count == 0)
                 {
                     return Api.BadRequest<FileDto>(ErrorCode.PleaseSelectAnOption);
