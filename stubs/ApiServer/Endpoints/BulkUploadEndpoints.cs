@@ -164,7 +164,7 @@ public static class BulkUploadEndpoints
     }
 
     /// <summary>The file's rows by lower-case column name, or null when it has no header row.</summary>
-    private static List<Dictionary<string, string>> Rows(byte[] data)
+    internal static List<Dictionary<string, string>> Rows(byte[] data)
     {
         if (data == null || data.Length == 0)
         {

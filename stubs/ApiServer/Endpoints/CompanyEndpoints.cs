@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BriroBex.Portable.Common.DataEnums.Subscription;
 using BriroBex.Portable.Common.Enums;
+using BriroBex.Portable.Common.Models;
 using BriroBex.Portable.Common.Utils;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -568,6 +569,49 @@ public static class CompanyEndpoints
                 }
                 // The text message is not sent either: the link is logged with the email's.
                 return Api.Ok(new CompanyMemberInviteResponseDto { InvitedMember = ForTable(membership), SmsWasSent = true });
+            }
+        });
+
+        // Inviting from the CSV file of the invite dialog: the rows it found valid that name a member already are set
+        // apart, then the file's valid rows are invited as above.
+        app.MapPost("api/companies/{companyId:long}/memberships/bulk-invite/get-duplicates", async (HttpContext context, long companyId) =>
+        {
+            var model = await Api.Body<CsvValidationModel<UserCsvRow>>(context.Request) ?? new CsvValidationModel<UserCsvRow>();
+            lock (store.Lock)
+            {
+                if (!store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var members = model.ValidRows.Where(r => store.FindUser(r.Email?.Trim()) is { } user
+                    && store.Memberships.Any(m => m.CompanyId == companyId && m.UserId == user.Id)).ToList();
+                if (members.Count > 0)
+                {
+                    model.ValidRows.RemoveAll(members.Contains);
+                    model.InvalidRows.AddRange(members);
+                    model.Errors.Add($"Already a member of the company ({members.Count} {(members.Count == 1 ? "row" : "rows")})");
+                }
+                return Api.Ok(model);
+            }
+        });
+
+        app.MapPost("api/companies/{companyId:long}/memberships/bulk-invite", async (HttpContext context, long companyId) =>
+        {
+            var rows = BulkUploadEndpoints.Rows(await Api.Body<byte[]>(context.Request));
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var csvRows = (rows ?? []).Select(r => new UserCsvRow { FirstName = r.GetValueOrDefault("firstname"),
+                    LastName = r.GetValueOrDefault("lastname"), Email = r.GetValueOrDefault("email"), PhoneNumber = r.GetValueOrDefault("phonenumber") });
+                foreach (var row in CsvUtils.ValidateUserInviteCsv(csvRows.ToList()).ValidRows)
+                {
+                    Invite(company, row.Email.Trim(), row.FirstName, row.LastName, string.IsNullOrWhiteSpace(row.PhoneNumber) ? null : row.PhoneNumber.Trim());
+                }
+                return Api.Ok(new BulkInvitationResultDto());
             }
         });
 
