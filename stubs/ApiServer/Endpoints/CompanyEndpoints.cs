@@ -1,8 +1,9 @@
 // Stand-in back end: finding, joining and claiming companies, company invites, company settings, members,
-// billing (always unpaid) and the company dashboard's figures from what the store holds.
+// billing (always unpaid) and the company dashboard's figures from what the store holds, and its cards' CSV exports.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using BriroBex.Portable.Common.DataEnums.Subscription;
 using BriroBex.Portable.Common.EnumExtensions;
 using BriroBex.Portable.Common.Enums;
@@ -705,6 +706,31 @@ public static class CompanyEndpoints
         app.MapGet("api/dashboard/companies/{companyId:long}", (HttpContext context, long companyId) => Dashboard(context, companyId, null));
         app.MapPost("api/dashboard/companies/{companyId:long}/custom", async (HttpContext context, long companyId) =>
             Dashboard(context, companyId, await Api.Body<CompanyDashboardFilterDto>(context.Request)));
+
+        // The cards' exports: the client sends back a card's rows as the range it picked answered them (the download has
+        // no range of its own); each is written as a CSV file, one line a row.
+        Download<IncidentStatDto>("incidents", s => new[] { s.PropertyName, s.PropertyAddress, $"{s.NumIncidents}" }, "Property", "Address", "Incidents");
+        Download<IncidentTypeStatDto>("incident-types", s => new[] { s.Type, $"{s.NumIncidents}" }, "Incident type", "Incidents");
+        Download<UnmanagedRiskStatDto>("unmanaged-risks", s => new[] { s.PropertyName, s.PropertyAddress, $"{s.NumUnmanagedRisks}" }, "Property", "Address", "Unmanaged risks");
+        Download<CheckInChampionStatDto>("checkins-champions", s => new[] { s.Name, s.Email, $"{s.NumCheckIns}" }, "Name", "Email", "Check-ins");
+
+        void Download<T>(string name, Func<T, string[]> cells, params string[] header) =>
+            app.MapPost($"api/dashboard/companies/{{companyId:long}}/download/{name}", async (HttpContext context, long companyId) =>
+            {
+                var dto = await Api.Body<StatsDownloadDto<T>>(context.Request);
+                lock (store.Lock)
+                {
+                    var company = store.FindCompany(companyId);
+                    if (company == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                    {
+                        return Api.Forbidden();
+                    }
+                    var csv = new StringBuilder();
+                    ReportsEndpoints.Row(csv, header);
+                    dto.Stats.ForEach(s => ReportsEndpoints.Row(csv, cells(s)));
+                    return Api.Ok(ReportsEndpoints.File($"{company.Name} {name} {DateTime.UtcNow:yyyy-MM-dd}.csv", csv));
+                }
+            });
 
         IResult Dashboard(HttpContext context, long companyId, CompanyDashboardFilterDto range)
         {

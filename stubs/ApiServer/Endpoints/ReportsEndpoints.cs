@@ -210,11 +210,11 @@ public static class ReportsEndpoints
         }
     }
 
-    private static string Date(DateTime? value) => value?.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) ?? "";
+    internal static string Date(DateTime? value) => value?.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) ?? "";
 
-    private static void Row(StringBuilder csv, params string[] cells) =>
+    internal static void Row(StringBuilder csv, params string[] cells) =>
         csv.AppendLine(string.Join(",", cells.Select(c => "\"" + (c ?? "").Replace("\"", "\"\"") + "\"")));
 
-    private static FileDto File(string name, StringBuilder csv) =>
+    internal static FileDto File(string name, StringBuilder csv) =>
         new() { FileName = name, Bytes = Convert.ToBase64String(Encoding.UTF8.GetBytes(csv.ToString())) };
 }
