@@ -35,7 +35,7 @@ public class ReportingTests
         Assert.DoesNotContain("Mend the fence", csv);
     }
 
-    private static string Text(FileDto file) => Encoding.UTF8.GetString(Convert.FromBase64String(file.Bytes));
+    internal static string Text(FileDto file) => Encoding.UTF8.GetString(Convert.FromBase64String(file.Bytes));
 
     /// <summary>Two properties of the admin's company, Ana checked in at the first and Ben at the second.</summary>
     private static async Task<(long Farm, long Block)> TwoPropertiesWithVisits(ClientHarness h)

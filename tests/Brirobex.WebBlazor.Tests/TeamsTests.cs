@@ -53,7 +53,7 @@ public class TeamsTests
     }
 
     [Fact]
-    public async Task TheLocatorShowsWhereAMemberIsCheckedInAndTheHistoryKeepsTheVisitsOfTheRange()
+    public async Task TheLocatorShowsWhereAMemberIsCheckedInAndTheHistoryKeepsTheVisitsOfTheRangeItsExportThoseOfTheSelection()
     {
         using var h = new ClientHarness();
         var companyId = await PropertyTests.LogInWithCompany(h, "Hill Farms");
@@ -72,5 +72,11 @@ public class TeamsTests
         Assert.Equal("North Block", member.CurrentVisit.PropertyLocatedAt);
         Assert.Equal(crew, Assert.Single((await locator.GetTeamLocatorHistory(companyId, From(-1))).Histories).TeamIds.Single());
         Assert.Empty((await locator.GetTeamLocatorHistory(companyId, From(-3))).Histories);
+
+        var selected = From(-1);
+        (selected.TeamIds, selected.PropertyIds) = (new() { crew }, new() { north });
+        Assert.Contains("\"North Block\"", ReportingTests.Text(await locator.GetTeamLocatorHistoryReport(companyId, selected)));
+        selected.PropertyIds.Clear();
+        Assert.DoesNotContain("North Block", ReportingTests.Text(await locator.GetTeamLocatorHistoryReport(companyId, selected)));
     }
 }

@@ -4,6 +4,7 @@
 // properties. A team's subscription level stays Standard (unpaid).
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using BriroBex.Portable.Common.DataEnums;
 using BriroBex.Portable.Common.Enums;
 using Microsoft.AspNetCore.Builder;
@@ -190,18 +191,7 @@ public static class TeamsEndpoints
             var filter = await Api.Body<TeamLocatorHistoryFilterDto>(context.Request) ?? new TeamLocatorHistoryFilterDto();
             return WithMember(store, context, companyId, () =>
             {
-                var histories = TeamMembers(store, companyId).SelectMany(g => Visits(store, companyId, g.Key)
-                    .Where(v => v.Visit.CheckInUtc >= filter.CustomStartTime && v.Visit.CheckInUtc < filter.CustomEndTime.Date.AddDays(1))
-                    .Select(v =>
-                    {
-                        var history = Visit<TeamMemberVisitHistoryDto>(v.Visit, v.Property);
-                        history.PropertyId = v.Property.Id;
-                        history.Name = Store.FullName(store.FindUser(g.Key));
-                        history.TeamName = string.Join(", ", g.Select(x => x.Team.Name).OrderBy(n => n));
-                        history.TeamIds = g.Select(x => x.Team.Id).ToList();
-                        history.QuestionAnswers = v.Visit.CheckIn?.CheckInAnswers ?? new();
-                        return history;
-                    })).ToList();
+                var histories = Histories(store, companyId, filter);
                 return Api.Ok(new TeamLocatorHistoryDto
                 {
                     Histories = histories,
@@ -209,7 +199,38 @@ public static class TeamsEndpoints
                 });
             });
         });
+
+        // The history's export: those visits of the teams and properties selected on the page, as CSV.
+        app.MapPost("api/companies/{companyId:long}/team-locator/history/report", async (HttpContext context, long companyId) =>
+        {
+            var filter = await Api.Body<TeamLocatorHistoryFilterDto>(context.Request) ?? new TeamLocatorHistoryFilterDto();
+            return WithMember(store, context, companyId, () =>
+            {
+                var csv = new StringBuilder();
+                ReportsEndpoints.Row(csv, "Name", "Teams", "Property", "Checked in (UTC)", "Checked out (UTC)", "Job", "Comments");
+                foreach (var h in Histories(store, companyId, filter).Where(h => h.TeamIds.Any(filter.TeamIds.Contains) && filter.PropertyIds.Contains(h.PropertyId)))
+                {
+                    ReportsEndpoints.Row(csv, h.Name, h.TeamName, h.PropertyLocatedAt, ReportsEndpoints.Date(h.CheckInTimeUtc), ReportsEndpoints.Date(h.EndTimeUtc), h.JobName, h.VisitComment);
+                }
+                return Api.Ok(ReportsEndpoints.File($"Team locator history {filter.CustomStartTime:yyyy-MM-dd} to {filter.CustomEndTime:yyyy-MM-dd}.csv", csv));
+            });
+        });
     }
+
+    /// <summary>The team members' visits at the company's properties that began in the filter's range (the whole of its last day).</summary>
+    private static List<TeamMemberVisitHistoryDto> Histories(Store store, long companyId, TeamLocatorHistoryFilterDto filter) =>
+        TeamMembers(store, companyId).SelectMany(g => Visits(store, companyId, g.Key)
+            .Where(v => v.Visit.CheckInUtc >= filter.CustomStartTime && v.Visit.CheckInUtc < filter.CustomEndTime.Date.AddDays(1))
+            .Select(v =>
+            {
+                var history = Visit<TeamMemberVisitHistoryDto>(v.Visit, v.Property);
+                history.PropertyId = v.Property.Id;
+                history.Name = Store.FullName(store.FindUser(g.Key));
+                history.TeamName = string.Join(", ", g.Select(x => x.Team.Name).OrderBy(n => n));
+                history.TeamIds = g.Select(x => x.Team.Id).ToList();
+                history.QuestionAnswers = v.Visit.CheckIn?.CheckInAnswers ?? new();
+                return history;
+            })).ToList();
 
     /// <summary>The company's team members by user, each with the teams they are in.</summary>
     private static IEnumerable<IGrouping<long, (TeamRecord Team, MembershipRecord Membership)>> TeamMembers(Store store, long companyId) =>
