@@ -1,11 +1,8 @@
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Pages.Account;
 using Brirobex.WebBlazor.Client.Services;
 using Bunit;
-using Microsoft.Extensions.DependencyInjection;
-using MudBlazor.Services;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.Account;
 using Portable.Dtos.Logon;
@@ -84,17 +81,7 @@ public class AccountTests
         using var h = new ClientHarness();
         await new AccountService(h.HttpService).Register(Registration());
         var user = await h.UserService.GetLoggedInUserAsync(true);
-        await using var ctx = new BunitContext();
-        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
-        // The client's services as Program registers them, over this harness's server and logged-in user.
-        foreach (var add in new[] { "AddComponentServices", "AddCommonUtils" })
-        {
-            typeof(AccountService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
-                .GetMethod(add, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
-        }
-        ctx.Services.AddMudServices();
-        ctx.Services.AddSingleton(h.HttpService);
-        ctx.Services.AddSingleton(h.UserService);
+        await using var ctx = h.Components();
         var tab = ctx.Render<ChangePasswordTab>(p => p.Add(x => x.CurrentUser, user));
 
         var inputs = tab.FindAll("input");

@@ -13,7 +13,6 @@ using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Models;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
-using MudBlazor.Services;
 using Portable.Dtos.Monitor;
 using Portable.Dtos.Logon;
 using Xunit;
@@ -137,15 +136,7 @@ public class BiosecurityTests
     {
         using var h = new ClientHarness();
         await LogIn(h, ClientHarness.AdminEmail);
-        await using var ctx = new BunitContext();
-        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
-        typeof(MovementsService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
-            .GetMethod("AddComponentServices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
-        ctx.Services.AddMudServices();
-        ctx.Services.AddSingleton(h.HttpService);
-        ctx.Services.AddSingleton(h.ErrorService);
-        ctx.Services.AddSingleton(h.UserService);
-        ctx.Render<MudBlazor.MudPopoverProvider>();
+        await using var ctx = h.Components();
         var question = new GetFormTemplateQuestionDto { Title = "Material", Tag = "material", QuestionType = FormQuestionType.Multiple, Options = new() { "Soil", "Water" } };
         var dialog = ctx.Render<AddMovementDialog>(p => p.Add(x => x.IsVisible, true).Add(x => x.Questions, new List<GetFormTemplateQuestionDto> { question }));
 

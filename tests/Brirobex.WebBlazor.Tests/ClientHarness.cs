@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Reflection;
 using Brirobex.WebBlazor.Client.Auth;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Components.Services;
@@ -7,6 +8,8 @@ using Microsoft.AspNetCore.Components;
 using Bunit;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
 using Microsoft.JSInterop;
 
 namespace Brirobex.WebBlazor.Tests;
@@ -48,6 +51,27 @@ public sealed class ClientHarness : IDisposable
     public IJSRuntime JsRuntime { get; } = new BunitJSInterop { Mode = JSRuntimeMode.Loose }.JSRuntime;
 
     public AuthenticationService Authentication() => new(HttpService, AuthState, JsRuntime, Settings, UserService);
+
+    /// <summary>
+    /// A component context with the client's services as Program registers them, over this harness's server and
+    /// logged-in user, and MudBlazor's popover provider rendered.
+    /// </summary>
+    public BunitContext Components()
+    {
+        var ctx = new BunitContext();
+        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
+        foreach (var add in new[] { "AddComponentServices", "AddCommonUtils" })
+        {
+            typeof(AuthenticationService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
+                .GetMethod(add, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
+        }
+        ctx.Services.AddMudServices();
+        ctx.Services.AddSingleton(HttpService);
+        ctx.Services.AddSingleton(ErrorService);
+        ctx.Services.AddSingleton(UserService);
+        ctx.Render<MudBlazor.MudPopoverProvider>();
+        return ctx;
+    }
 
     /// <summary>The stand-in's store, to read what an email would have carried (tokens, links).</summary>
 

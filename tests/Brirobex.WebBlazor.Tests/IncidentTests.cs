@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Enums.Incidents;
@@ -10,8 +9,6 @@ using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Models.Properties.Incidents;
 using Brirobex.WebBlazor.Components.Services;
 using Bunit;
-using Microsoft.Extensions.DependencyInjection;
-using MudBlazor.Services;
 using Portable.Dtos.Incidents;
 using Xunit;
 
@@ -78,16 +75,7 @@ public class IncidentTests
             }
         }
         await h.UserService.GetLoggedInUserAsync(true);
-        await using var ctx = new BunitContext();
-        ctx.JSInterop.Mode = JSRuntimeMode.Loose;
-        // The client's services as Program registers them, over this harness's server and logged-in user.
-        typeof(IncidentService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.ServiceCollectionExtensions")
-            .GetMethod("AddComponentServices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ctx.Services });
-        ctx.Services.AddMudServices();
-        ctx.Services.AddSingleton(h.HttpService);
-        ctx.Services.AddSingleton(h.ErrorService);
-        ctx.Services.AddSingleton(h.UserService);
-        ctx.Render<MudBlazor.MudPopoverProvider>();
+        await using var ctx = h.Components();
 
         var page = ctx.Render<CompanyIncidentsPage>(p => p.Add(x => x.CompanyId, companyId));
 
