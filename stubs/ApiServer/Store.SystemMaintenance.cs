@@ -92,6 +92,9 @@ public partial class Store
     /// <summary>True when a system admin set team locator seats on the company.</summary>
     public bool HasTeamLocator(long companyId) => SystemCompanyFeatures.GetValueOrDefault(companyId)?.NumTeamLocatorSeatsPaid > 0;
 
+    /// <summary>True when a system admin switched on company documents sharing for the company.</summary>
+    public bool HasDocumentsSharing(long companyId) => SystemCompanyFeatures.GetValueOrDefault(companyId)?.IsCompanyDocumentsSharingEnabled == true;
+
     public int PropertyCount() => SystemProperties().Select(p => p.PropertyId).Distinct().Count();
 
     /// <summary>The seeded system administrator has full privileges until someone sets them.</summary>

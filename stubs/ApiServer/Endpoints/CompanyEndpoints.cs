@@ -794,7 +794,7 @@ public static class CompanyEndpoints
                 bool InRange(DateTime utc) => range == null || (utc >= range.StartDateUtc && utc <= range.EndDateUtc);
                 var properties = store.CompanyProperties(companyId).ToList();
                 var ids = properties.Select(p => p.Id).ToHashSet();
-                var risks = store.Risks.Where(r => !r.IsDeleted && ids.Contains(r.PropertyId)).ToList();
+                var risks = RiskEndpoints.Live(store).Where(r => ids.Contains(r.PropertyId)).ToList();
                 var tasks = store.Tasks.Select(t => t.Task).Where(t => t.CompanyId == companyId).ToList();
                 var questions = properties.Select(p => store.PropertyQuestions.GetValueOrDefault(p.Id)?.Count ?? 0).ToList();
                 var checkIns = store.Visits.Where(v => ids.Contains(v.PropertyId) && InRange(v.CheckInUtc)).ToList();

@@ -142,7 +142,7 @@ public static class ContractorsEndpoints
             CreatedByUser = store.Profile(c.CreatedByUserId),
             CreatedUtc = c.CreatedUtc,
             LastInvitedUtc = c.LastInvitedUtc,
-            DocumentsFeatureEnabled = store.SystemCompanyFeatures.GetValueOrDefault(c.CompanyId)?.IsCompanyDocumentsSharingEnabled == true,
+            DocumentsFeatureEnabled = store.HasDocumentsSharing(c.CompanyId),
         };
     }
 

@@ -60,7 +60,7 @@ public static class DocumentsEndpoints
                 .OrderByDescending(d => d.CreatedUtc).Select(d => Dto(store, d)).ToList())));
 
         app.MapGet("api/companies/{companyId:long}/features/company-documents-premium", (HttpContext context, long companyId) =>
-            WithMember(store, context, companyId, () => Api.Ok(store.SystemCompanyFeatures.GetValueOrDefault(companyId)?.IsCompanyDocumentsSharingEnabled == true)));
+            WithMember(store, context, companyId, () => Api.Ok(store.HasDocumentsSharing(companyId))));
 
         app.MapGet("api/companies/{companyId:long}/company-documents/available-companies-for-sharing", (HttpContext context, long companyId) =>
             WithMember(store, context, companyId, () => Api.Ok(Partners(store, companyId)

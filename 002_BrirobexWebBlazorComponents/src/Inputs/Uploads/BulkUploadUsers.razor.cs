@@ -5,8 +5,6 @@ using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Services;
-using BriroBex.Portable.Common.Constants;
-using System.IO;
 using Brirobex.WebBlazor.Components.Models.Properties.Files;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Portable.Dtos.BulkUpload;
@@ -27,8 +25,6 @@ public partial class BulkUploadUsers : ComponentBase
 
     private UserBulkUploadStatDto _stats;
 
-    private readonly string[] _acceptedExtensions = [".csv"];
-
     /// <summary>
     /// Upload stays disabled until a file is chosen.
     /// </summary>
@@ -37,28 +33,13 @@ public partial class BulkUploadUsers : ComponentBase
     private void UploadUsers(InputFileChangeEventArgs e)
     {
         // A rejected file leaves any earlier accepted file in the model unchanged.
-        if (IsValidFile(e.File)) {
+        if (UploadBulkProperties.IsValidFile(e.File, Snackbar)) {
             _userBulkUploadModel.FileUploadModel = new FileUploadModel
             {
                 FileObject = e.File,
                 FileId = e.File.Name
             };
         }
-    }
-
-    private bool IsValidFile(IBrowserFile file)
-    {
-        // The size is in bytes; 20971520 is 20 × 1024 × 1024.
-        if (file.Size > 20971520L) {
-            Snackbar.Add($"Please choose a file that is smaller than {FileConstants.MaxFileSizeMbText}.", Severity.Error);
-            return false;
-        }
-        var ext = Path.GetExtension(file.Name);
-        if (!_acceptedExtensions.Contains(ext)) {
-            Snackbar.Add($"Invalid file type, only support {string.Join(", ", _acceptedExtensions)} file", Severity.Error);
-            return false;
-        }
-        return true;
     }
 
     private async Task SaveUsers()

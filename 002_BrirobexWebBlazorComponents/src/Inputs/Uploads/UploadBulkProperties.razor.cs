@@ -31,7 +31,7 @@ public partial class UploadBulkProperties : ComponentBase
     [Parameter]
     public CompanyFarmConnectionType Type { get; set; }
 
-    private readonly string[] _acceptedExtensions = [".csv"];
+    private static readonly string[] _acceptedExtensions = [".csv"];
 
     /// <summary>
     /// Upload stays disabled until a non-zero company id is entered.
@@ -41,7 +41,7 @@ public partial class UploadBulkProperties : ComponentBase
     private void UploadProperties(InputFileChangeEventArgs e)
     {
         // A rejected file leaves any earlier accepted file in the model unchanged.
-        if(IsValidFile(e.File)) {
+        if(IsValidFile(e.File, Snackbar)) {
             _bulkUploadModel.ConnectionType = Type;
             _bulkUploadModel.FileUploadModel = new FileUploadModel
             {
@@ -51,17 +51,20 @@ public partial class UploadBulkProperties : ComponentBase
         } 
     }
 
-    private bool IsValidFile(IBrowserFile file)
+    /// <summary>
+    /// Also checks the users bulk upload's file.
+    /// </summary>
+    internal static bool IsValidFile(IBrowserFile file, ISnackbar snackbar)
     {
         // The size is in bytes; 20971520 is 20 × 1024 × 1024.
         if (file.Size > 20971520L) {
-            Snackbar.Add($"Please choose a file that is smaller than {FileConstants.MaxFileSizeMbText}.", Severity.Error);
+            snackbar.Add($"Please choose a file that is smaller than {FileConstants.MaxFileSizeMbText}.", Severity.Error);
             return false;
         }
         // The extension comparison is case-sensitive, so a name ending in ".CSV" fails this check.
         var ext = Path.GetExtension(file.Name);
         if (!_acceptedExtensions.Contains(ext)) {
-            Snackbar.Add($"Invalid file type, only support {string.Join(", ", _acceptedExtensions)} file", Severity.Error);
+            snackbar.Add($"Invalid file type, only support {string.Join(", ", _acceptedExtensions)} file", Severity.Error);
             return false;
         }
         return true;
