@@ -37,6 +37,14 @@ public partial class Store
         return membership;
     }
 
+    /// <summary>Makes the membership active; a user with no active company yet gets this one.</summary>
+    public void ActivateMembership(MembershipRecord membership)
+    {
+        membership.Status = CompanyMembershipStatus.Active;
+        membership.LastModifiedUtc = DateTime.UtcNow;
+        FindUser(membership.UserId).ActiveCompanyId ??= membership.CompanyId;
+    }
+
     /// <summary>The user's active memberships, in the companies that still exist.</summary>
     public IEnumerable<MembershipRecord> ActiveMemberships(long userId) =>
         Memberships.Where(m => m.UserId == userId && m.Status == CompanyMembershipStatus.Active && FindCompany(m.CompanyId) != null);

@@ -31,6 +31,17 @@ public partial class Store
         return property;
     }
 
+    /// <summary>Makes the company the property's owner, no longer one of its managing companies; its kiosk follows.</summary>
+    public void SetPropertyOwner(PropertyRecord property, long companyId)
+    {
+        property.OwningCompanyId = companyId;
+        property.ManagingCompanyIds.Remove(companyId);
+        if (Kiosks.Find(k => k.PropertyId == property.Id) is { } kiosk)
+        {
+            kiosk.Setup.CompanyId = companyId;
+        }
+    }
+
     /// <summary>The properties set aside for the user to claim into a company.</summary>
     public IEnumerable<PropertyRecord> ClaimableProperties(UserRecord user) =>
         Properties.Where(p => !p.IsDeleted && p.ClaimableByUserId == user.Id);

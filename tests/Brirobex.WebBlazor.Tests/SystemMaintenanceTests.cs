@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using BriroBex.Portable.Common.Enums;
 using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Client.Services.Companies;
+using Brirobex.WebBlazor.Client.Services.Teams;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Inputs.Uploads;
 using Brirobex.WebBlazor.Components.Services;
@@ -18,6 +20,7 @@ using Portable.Dtos.Enums.SystemMaintenance;
 using Portable.Dtos.Logon;
 using Portable.Dtos.Monitor;
 using Portable.Dtos.SystemMaintenance;
+using Portable.Dtos.Teams;
 using Xunit;
 
 namespace Brirobex.WebBlazor.Tests;
@@ -213,5 +216,77 @@ public class SystemMaintenanceTests
         upload.WaitForAssertion(() => Assert.Contains("Users added: 2", upload.Markup));
         Assert.Equal("Row 4: \"cal.example.nz\" is not a valid email address", upload.Find("li").TextContent);
         Assert.Equal(("Ben Brown", "021 555 0101"), (ApiServer.Store.FullName(h.Store.FindUser("ben@example.nz")), h.Store.FindUser("ben@example.nz").PhoneNumber));
+    }
+
+    [Fact]
+    public async Task MembersAreAddedByTheEmailsOfRegisteredUsersWhoAreNotMembersYet()
+    {
+        using var h = new ClientHarness();
+        var ani = h.Store.AddUser("ani@example.nz", "Ani12345!", "Ani", "Aroha");
+        await LogIn(h, ClientHarness.AdminEmail, ClientHarness.AdminPassword);
+        var companyId = await AddCompany(h, "Hill Farms");
+
+        var result = await new BulkMembershipService(h.HttpService, h.ErrorService)
+            .BulkAdd(companyId, new[] { "ani@example.nz", "nobody@example.nz", ClientHarness.AdminEmail });
+
+        Assert.Equal(new[] { "ani@example.nz" }, result.SuccessfullyAddedEmails);
+        Assert.Equal(new[] { "nobody@example.nz", ClientHarness.AdminEmail }, result.FailedToAddEmails);
+        Assert.Equal(companyId, Assert.Single(h.Store.ActiveMemberships(ani.Id)).CompanyId);
+    }
+
+    [Fact]
+    public async Task TransferredPropertiesLeaveTheirTeamsAndBelongPubliclyToTheCompanyWithTheEmailAsContact()
+    {
+        using var h = new ClientHarness();
+        var kauri = await PropertyTests.LogInWithCompany(h, "Kauri Farms");
+        var properties = new PropertyService(h.HttpService, h.ErrorService, h.UserService);
+        var north = await PropertyTests.AddProperty(properties, "North Block");
+        await PropertyTests.AddProperty(properties, "River Flats");
+        var teams = new TeamService(h.HttpService, h.ErrorService);
+        var crew = (await teams.CreateTeam(kauri, new TeamCreateDto { Name = "Crew" })).Content;
+        Assert.True(await teams.AssignToProperties(crew, new() { north }));
+        h.Store.FindProperty(north).IsPublic = false;
+        var totara = await AddCompany(h, "Totara Orchards");
+        var ben = h.Store.AddUser("ben@example.nz", "Ben12345!", "Ben", "Brown");
+        var service = SystemService(h);
+
+        Assert.Contains(ErrorCode.InvalidEmailAddress, (await service.TransferProperties(totara, "ben@example.nz", new[] { north })).ErrorCodes);
+        await new BulkMembershipService(h.HttpService, h.ErrorService).BulkAdd(totara, new[] { "ben@example.nz" });
+        Assert.Contains(ErrorCode.PropertyNotFound, (await service.TransferProperties(totara, "ben@example.nz", new[] { north, 999 })).ErrorCodes);
+        Assert.True((await service.TransferProperties(totara, "ben@example.nz", new[] { north })).Content);
+
+        Assert.Equal("North Block", Assert.Single(h.Store.CompanyProperties(totara)).Name);
+        Assert.Equal("River Flats", Assert.Single(h.Store.CompanyProperties(kauri)).Name);
+        Assert.Empty((await teams.GetTeam(crew)).AssignedProperties);
+        Assert.True(h.Store.FindProperty(north).IsPublic);
+        Assert.Equal(ben.Id, h.Store.PropertyCompanyContacts[(north, totara)]);
+    }
+
+    [Fact]
+    public async Task AMergedCompanysMembersPropertiesAndTeamsGoToTheRetainedCompanyAndItIsRemoved()
+    {
+        using var h = new ClientHarness();
+        var totara = await PropertyTests.LogInWithCompany(h, "Totara Orchards");
+        var north = await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "North Block");
+        var ani = h.Store.AddUser("ani@example.nz", "Ani12345!", "Ani", "Aroha");
+        await new BulkMembershipService(h.HttpService, h.ErrorService).BulkAdd(totara, new[] { "ani@example.nz" });
+        var teams = new TeamService(h.HttpService, h.ErrorService);
+        var crew = (await teams.CreateTeam(totara, new TeamCreateDto { Name = "Crew" })).Content;
+        var available = await teams.GetAvailableCompanyMembersForTeam(crew);
+        available.ForEach(m => m.Selected = true);
+        await teams.AddTeamMembers(crew, available);
+        var kauri = await AddCompany(h, "Kauri Farms");
+        var service = SystemService(h);
+
+        Assert.False((await service.MergeCompanies(kauri, new[] { kauri })).IsSuccess);
+        Assert.True((await service.MergeCompanies(kauri, new[] { totara })).IsSuccess);
+
+        Assert.Equal("Kauri Farms", Assert.Single((await service.GetCompanies()).Items).Name);
+        Assert.Equal(kauri, Assert.Single(h.Store.ActiveMemberships(ani.Id)).CompanyId);
+        Assert.Equal(north, Assert.Single(h.Store.CompanyProperties(kauri)).Id);
+        Assert.Equal(crew, Assert.Single((await teams.GetManageableTeams(kauri)).Teams).Id);
+        // The admin, a member of both, keeps the retained company's membership, which is now the team's member.
+        Assert.Equal(new[] { "Ani Aroha", "System Administrator" }, (await teams.GetTeam(crew)).Members.Select(m => m.FullName).OrderBy(n => n));
+        Assert.All(h.Store.FindTeam(crew).Members, tm => Assert.Equal(kauri, h.Store.Memberships.Single(m => m.Id == tm.CompanyMembershipId).CompanyId));
     }
 }

@@ -19,6 +19,7 @@ using Portable.Dtos.CompanyDashboard;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Images;
 using Portable.Dtos.Subscription;
+using Portable.Dtos.Subscription.Trials;
 using Portable.Dtos.User;
 using Portable.Dtos.Users;
 using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
@@ -234,7 +235,7 @@ public static class CompanyEndpoints
                 {
                     return Api.BadRequest<bool>(ErrorCode.NotFound);
                 }
-                Activate(membership);
+                store.ActivateMembership(membership);
                 return Api.Ok(true);
             }
         });
@@ -250,7 +251,7 @@ public static class CompanyEndpoints
                     return Api.BadRequest<long>(ErrorCode.NotFound);
                 }
                 membership.IsAdmin = true;
-                Activate(membership);
+                store.ActivateMembership(membership);
                 return Api.Ok(membership.CompanyId);
             }
         });
@@ -278,7 +279,7 @@ public static class CompanyEndpoints
                 {
                     return Api.BadRequest<string>(ErrorCode.NotFound);
                 }
-                Activate(membership);
+                store.ActivateMembership(membership);
                 return Api.Ok(store.FindCompany(membership.CompanyId).Name);
             }
         });
@@ -292,7 +293,7 @@ public static class CompanyEndpoints
                 {
                     return Api.NotFound<bool>();
                 }
-                Activate(membership);
+                store.ActivateMembership(membership);
                 return Api.Ok(true);
             }
         });
@@ -310,14 +311,6 @@ public static class CompanyEndpoints
                 return Api.Ok(true);
             }
         });
-
-        void Activate(MembershipRecord membership)
-        {
-            membership.Status = CompanyMembershipStatus.Active;
-            membership.LastModifiedUtc = DateTime.UtcNow;
-            var user = store.FindUser(membership.UserId);
-            user.ActiveCompanyId ??= membership.CompanyId;
-        }
 
         // Profile (J11).
         app.MapGet("api/users/{userId:long}/edit", (HttpContext context, long userId) =>
@@ -666,7 +659,7 @@ public static class CompanyEndpoints
                 {
                     return Api.NotFound<bool>();
                 }
-                Activate(membership);
+                store.ActivateMembership(membership);
                 return Api.Ok(true);
             }
         });
@@ -740,6 +733,10 @@ public static class CompanyEndpoints
             Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
         app.MapPost("api/companies/{companyId:long}/subscription/properties", () =>
             Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
+        // Trials stay unstarted: a company has no trial, and a system admin's change or removal of one is refused.
+        app.MapGet("api/companies/{companyId:long}/subscription/trial", () => Api.Ok<TrialDetailsDto>(null));
+        app.MapPost("api/companies/{companyId:long}/subscription/update-properties-trial", () => Api.BadRequest<bool>(ErrorCode.Forbidden));
+        app.MapPost("api/companies/{companyId:long}/subscription/remove-properties-trial", () => Api.BadRequest<bool>(ErrorCode.Forbidden));
 
         // Not this area's: the invite dialog's phone field reads the countries list (the countries' own area keeps
         // them); answered here, with none, only because the dialog fails without an answer. The lead dedupes.

@@ -1,5 +1,6 @@
 // Stand-in back end: the system administrators' api: privileged users, acting as another user, the status
-// banner every page reads, companies, countries, analytics and the trial configuration.
+// banner every page reads, companies (their members, property transfers and merges), deleting users, countries,
+// analytics and the trial configuration.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -243,6 +244,118 @@ public static class SystemMaintenanceEndpoints
             }
         });
 
+        // Adds the registered users of the emails as active members; an email no user has, or an active member's, fails.
+        app.MapPost("api/system-maintenance/companies/{companyId:long}/memberships", async (HttpContext context, long companyId) =>
+        {
+            var emails = await Api.Body<List<string>>(context.Request) ?? new List<string>();
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (!HasRole(store, context, UserRoleType.SystemAdmin) || company == null)
+                {
+                    return Api.NotFound<BulkAddMembersResultDto>();
+                }
+                var result = new BulkAddMembersResultDto();
+                foreach (var email in emails.Select(e => e?.Trim()).Where(e => !string.IsNullOrEmpty(e)))
+                {
+                    var user = store.FindUser(email);
+                    var membership = store.Memberships.FirstOrDefault(m => m.CompanyId == companyId && m.UserId == user?.Id);
+                    if (user == null || membership?.Status == CompanyMembershipStatus.Active)
+                    {
+                        result.FailedToAddEmails.Add(email);
+                        continue;
+                    }
+                    // An invite or a request to join the company becomes the active membership.
+                    store.ActivateMembership(membership ?? store.AddMembership(company, user, CompanyMembershipStatus.Active, isAdmin: false));
+                    result.SuccessfullyAddedEmails.Add(email);
+                }
+                return Api.Ok(result);
+            }
+        });
+
+        // Moves the properties to the company, as its transfer dialog says: their teams (so their members and admins
+        // on them) and contacts go, they become public, and the email (a member of the company) becomes the contact.
+        app.MapPost("api/system-maintenance/companies/{companyId:long}/properties", async (HttpContext context, long companyId) =>
+        {
+            var dto = await Api.Body<TransferPropertiesDto>(context.Request);
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin) || store.FindCompany(companyId) == null || dto == null)
+                {
+                    return Api.NotFound<bool>();
+                }
+                var contact = store.FindUser(dto.ContactEmail);
+                if (contact == null || store.ActiveMemberships(contact.Id).All(m => m.CompanyId != companyId))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.InvalidEmailAddress);
+                }
+                var properties = (dto.PropertyIds ?? new List<long>()).Select(id => store.FindProperty(id)).ToList();
+                if (properties.Count == 0 || properties.Contains(null))
+                {
+                    return Api.BadRequest<bool>(ErrorCode.PropertyNotFound);
+                }
+                foreach (var property in properties)
+                {
+                    store.Teams.ForEach(t => t.PropertyIds.Remove(property.Id));
+                    foreach (var key in store.PropertyCompanyContacts.Keys.Where(k => k.PropertyId == property.Id).ToList())
+                    {
+                        store.PropertyCompanyContacts.Remove(key);
+                    }
+                    store.SetPropertyOwner(property, companyId);
+                    property.IsPublic = true;
+                    store.PropertyCompanyContacts[(property.Id, companyId)] = contact.Id;
+                }
+                return Api.Ok(true);
+            }
+        });
+
+        // The retained company takes the absorbed companies' members, teams, properties and property groups; the
+        // absorbed companies are removed. A user in both keeps the retained company's membership, now in both's teams.
+        app.MapPost("api/system-maintenance/companies/{companyId:long}/absorbed-companies", async (HttpContext context, long companyId) =>
+        {
+            var absorbedIds = await Api.Body<List<long>>(context.Request) ?? new List<long>();
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin) || store.FindCompany(companyId) == null)
+                {
+                    return Api.NotFound<MergeCompaniesResultDto>();
+                }
+                var absorbed = absorbedIds.Distinct().Select(id => store.FindCompany(id)).ToList();
+                if (absorbed.Count == 0 || absorbed.Any(c => c == null || c.Id == companyId))
+                {
+                    return Api.Ok(new MergeCompaniesResultDto { ErrorMessage = "Pick one or more other companies that exist." });
+                }
+                foreach (var company in absorbed)
+                {
+                    var teams = store.Teams.Where(t => t.CompanyId == company.Id).ToList();
+                    foreach (var membership in store.Memberships.Where(m => m.CompanyId == company.Id).ToList())
+                    {
+                        var kept = store.Memberships.FirstOrDefault(m => m.CompanyId == companyId && m.UserId == membership.UserId);
+                        if (kept == null)
+                        {
+                            membership.CompanyId = companyId;
+                            continue;
+                        }
+                        store.Memberships.Remove(membership);
+                        teams.SelectMany(t => t.Members).Where(tm => tm.CompanyMembershipId == membership.Id).ToList().ForEach(tm => tm.CompanyMembershipId = kept.Id);
+                    }
+                    teams.ForEach(t => t.CompanyId = companyId);
+                    store.PropertyGroups.Where(g => g.CompanyId == company.Id).ToList().ForEach(g => g.CompanyId = companyId);
+                    store.Properties.Where(p => p.OwningCompanyId == company.Id).ToList().ForEach(p => store.SetPropertyOwner(p, companyId));
+                    // The properties it managed are managed by the retained company, unless that owns or manages them already.
+                    foreach (var property in store.Properties.Where(p => p.ManagingCompanyIds.Remove(company.Id)))
+                    {
+                        if (property.OwningCompanyId != companyId && !property.ManagingCompanyIds.Contains(companyId))
+                        {
+                            property.ManagingCompanyIds.Add(companyId);
+                        }
+                    }
+                    company.IsDeleted = true;
+                }
+                return Api.Ok(new MergeCompaniesResultDto { IsSuccess = true });
+            }
+        });
+
         app.MapPost("api/system-maintenance/users", async (HttpContext context) =>
         {
             var term = (await Api.Body<string>(context.Request))?.Trim();
@@ -252,8 +365,7 @@ public static class SystemMaintenanceEndpoints
                 {
                     return Api.Fail<DeleteUserConfirmationDto>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
                 }
-                var user = long.TryParse(term, out var id) ? store.FindUser(id) : store.FindUser(term);
-                return Api.Ok(user == null ? new DeleteUserConfirmationDto { NotFound = true, NotFoundTerm = term } : DeleteConfirmation(store, user));
+                return Api.Ok(DeleteConfirmation(store, term));
             }
         });
 
@@ -261,13 +373,39 @@ public static class SystemMaintenanceEndpoints
         {
             lock (store.Lock)
             {
-                var user = store.FindUser(userId);
-                if (!HasRole(store, context, UserRoleType.SystemAdmin) || user == null || !DeleteConfirmation(store, user).CanDelete)
+                if (!HasRole(store, context, UserRoleType.SystemAdmin) || !DeleteUser(store, userId))
                 {
                     return Api.BadRequest<bool>(ErrorCode.Forbidden);
                 }
-                store.Memberships.RemoveAll(m => m.UserId == userId);
-                store.Users.Remove(user);
+                return Api.Ok(true);
+            }
+        });
+
+        // Bulk user deletion: each user of the list (ids or emails) is looked up and deleted as the single delete does it.
+        app.MapPost("api/system-maintenance/users/delete-info", async (HttpContext context) =>
+        {
+            var csv = await Api.Body<string>(context.Request) ?? "";
+            lock (store.Lock)
+            {
+                if (!HasRole(store, context, UserRoleType.SystemAdmin))
+                {
+                    return Api.Fail<List<DeleteUserConfirmationDto>>(StatusCodes.Status403Forbidden, ErrorCode.Forbidden);
+                }
+                return Api.Ok(csv.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                    .Select(term => DeleteConfirmation(store, term)).ToList());
+            }
+        });
+
+        app.MapPost("api/system-maintenance/users/delete", async (HttpContext context) =>
+        {
+            var userIds = (await Api.Body<List<long>>(context.Request) ?? new List<long>()).Distinct().ToList();
+            lock (store.Lock)
+            {
+                // A user who can't be deleted fails the call; the others are deleted.
+                if (!HasRole(store, context, UserRoleType.SystemAdmin) || userIds.Count(id => DeleteUser(store, id)) < userIds.Count)
+                {
+                    return Api.BadRequest<bool>(ErrorCode.Forbidden);
+                }
                 return Api.Ok(true);
             }
         });
@@ -817,6 +955,26 @@ public static class SystemMaintenanceEndpoints
             NumberOfPropertiesAdmin = Properties(true), NumberOfPropertiesMember = Properties(false),
             CanDelete = memberships.Count == 0 && Store.PrivilegeOf(user) == ElevatedPrivilege.None
         };
+    }
+
+    /// <summary>What a system admin sees before deleting the user with this id or email, or that none has it.</summary>
+    private static DeleteUserConfirmationDto DeleteConfirmation(Store store, string term)
+    {
+        var user = long.TryParse(term, out var id) ? store.FindUser(id) : store.FindUser(term);
+        return user == null ? new DeleteUserConfirmationDto { NotFound = true, NotFoundTerm = term } : DeleteConfirmation(store, user);
+    }
+
+    /// <summary>Deletes the user, with their memberships, when their delete confirmation allows it.</summary>
+    private static bool DeleteUser(Store store, long userId)
+    {
+        var user = store.FindUser(userId);
+        if (user == null || !DeleteConfirmation(store, user).CanDelete)
+        {
+            return false;
+        }
+        store.Memberships.RemoveAll(m => m.UserId == userId);
+        store.Users.Remove(user);
+        return true;
     }
 
     private static CompanyDetailsForSystemDto CompanyForSystem(Store store, CompanyRecord company)
