@@ -718,7 +718,10 @@ public static class CompanyEndpoints
             }
         });
 
-        // Billing (J11): no payment provider stands in, so every company is on the free level with no paid licences.
+        // Billing (J11): no payment provider stands in, so every company is on the free level with no paid licences; its
+        // owned properties are listed with the licence each has.
+        IEnumerable<PropertyRecord> Owned(long companyId) => store.Properties.Where(p => !p.IsDeleted && p.OwningCompanyId == companyId).OrderBy(p => p.Name);
+
         app.MapGet("api/companies/{companyId:long}/subscription", (HttpContext context, long companyId) =>
         {
             lock (store.Lock)
@@ -727,7 +730,11 @@ public static class CompanyEndpoints
                 {
                     return Api.Forbidden();
                 }
-                return Api.Ok(new CompanySubscriptionDetailsDto { PropertySubscriptionLevel = PropertySubscriptionLevel.Free });
+                return Api.Ok(new CompanySubscriptionDetailsDto
+                {
+                    PropertySubscriptionLevel = PropertySubscriptionLevel.Free,
+                    Properties = Owned(companyId).Select(p => new PropertyPaidStatusDto { Id = p.Id, Name = p.Name, IsPaid = store.PaidPropertyIds.Contains(p.Id) }).ToList()
+                });
             }
         });
 
@@ -740,6 +747,26 @@ public static class CompanyEndpoints
             Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
         app.MapPost("api/companies/{companyId:long}/subscription/properties", () =>
             Api.BadRequest<CompanySubscriptionDetailsDto>(ErrorCode.Forbidden));
+
+        // EXPORT ALL: the same list as a CSV file.
+        app.MapGet("api/companies/{companyId:long}/subscription/properties/download", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var csv = new StringBuilder();
+                ReportsEndpoints.Row(csv, "Property", "Address", "Licence");
+                foreach (var property in Owned(companyId))
+                {
+                    ReportsEndpoints.Row(csv, property.Name, property.Address, store.PaidPropertyIds.Contains(property.Id) ? "Paid" : "None");
+                }
+                return Api.Ok(ReportsEndpoints.File($"{company.Name} properties {DateTime.UtcNow:yyyy-MM-dd}.csv", csv));
+            }
+        });
 
         // Not this area's: the invite dialog's phone field reads the countries list (the countries' own area keeps
         // them); answered here, with none, only because the dialog fails without an answer. The lead dedupes.
