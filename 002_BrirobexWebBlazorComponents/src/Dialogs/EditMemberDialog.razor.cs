@@ -118,9 +118,7 @@ public class EditMemberDialog : ComponentBase
             return;
         }
 
-        // Holds the whole PropertyTextDto, not a name string. The format placeholder receives the
-        // object itself.
-        var firstPropertyName = _propertiesForRemovedMemberContact.OrderBy(x => x.Name).First();
+        var firstPropertyName = _propertiesForRemovedMemberContact.OrderBy(x => x.Name).First().Name;
         var otherCount = _propertiesForRemovedMemberContact.Count - 1;
         var spaceAndXOthers = otherCount switch
         {

@@ -18,6 +18,7 @@ using Portable.Dtos.Account;
 using Portable.Dtos.CompanyDashboard;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Images;
+using Portable.Dtos.Properties;
 using Portable.Dtos.Subscription;
 using Portable.Dtos.User;
 using Portable.Dtos.Users;
@@ -694,6 +695,22 @@ public static class CompanyEndpoints
                 return Api.Ok(true);
             }
         }
+
+        // The properties for which the member is the company's contact, listed before the member is removed.
+        app.MapGet("api/companies/{companyId:long}/members/{membershipId:long}/contact-properties", (HttpContext context, long companyId, long membershipId) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.CompanyId == companyId);
+                if (membership == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<List<PropertyTextDto>>();
+                }
+                return Api.Ok(store.PropertyCompanyContacts
+                    .Where(c => c.Key.CompanyId == companyId && c.Value == membership.UserId && store.FindProperty(c.Key.PropertyId) != null)
+                    .Select(c => PropertyEndpoints.Text(store, store.FindProperty(c.Key.PropertyId))).ToList());
+            }
+        });
 
         app.MapPost("api/companies/{companyId:long}/members/{membershipId:long}", async (HttpContext context, long companyId, long membershipId) =>
         {
