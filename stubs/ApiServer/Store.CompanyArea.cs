@@ -52,6 +52,8 @@ public class PreCompanyRecord
     public long CreatedByCompanyId { get; set; }
     public PreCompanyCreateDto Details { get; set; }
     public string AuthCode { get; set; }
+    /// <summary>The code with which a contact who had no account registers as the pre-user made for them.</summary>
+    public string ContactAuthCode { get; set; }
     public bool Rejected { get; set; }
     public long? ClaimedCompanyId { get; set; }
     public DateTime CreatedUtc { get; set; }

@@ -226,10 +226,11 @@ public static class AccountEndpoints
                 user.LastName = dto.LastName.Trim();
                 user.PhoneNumber = dto.PhoneNumber;
                 store.SetPassword(user, dto.Password);
-                // The invite link reached the user's inbox, which confirms the email, and accepts the invite it carried.
+                // The invite link reached the user's inbox, which confirms the email, and accepts the company invite it
+                // carried (a pre-company's contact has none: they go on to claim the company).
                 user.EmailConfirmed = true;
-                var invite = store.Memberships.First(m => m.UserId == user.Id && m.AuthCode == authCode);
-                if (invite.Status == CompanyMembershipStatus.Invited && store.FindCompany(invite.CompanyId) != null)
+                var invite = store.Memberships.FirstOrDefault(m => m.UserId == user.Id && m.AuthCode == authCode);
+                if (invite?.Status == CompanyMembershipStatus.Invited && store.FindCompany(invite.CompanyId) != null)
                 {
                     invite.Status = CompanyMembershipStatus.Active;
                     invite.JobTitle = string.IsNullOrWhiteSpace(dto.JobTitle) ? invite.JobTitle : dto.JobTitle.Trim();
@@ -352,11 +353,15 @@ public static class AccountEndpoints
         : token.ExpiresUtc < DateTime.UtcNow ? ErrorCode.AccessCodeExpired
         : null;
 
-    /// <summary>An invited user without a password, whose invite (membership) carries the auth code.</summary>
+    /// <summary>
+    /// An invited user without a password, whose invite (membership) carries the auth code, or the contact of a
+    /// pre-company whose link carries it.
+    /// </summary>
     private static UserRecord FindPreUser(Store store, long id, string authCode)
     {
         var user = store.FindUser(id);
-        return user?.PasswordHash == null && store.Memberships.Any(m => m.UserId == id && m.AuthCode == authCode) ? user : null;
+        return user?.PasswordHash == null && (store.Memberships.Any(m => m.UserId == id && m.AuthCode == authCode)
+            || store.PreCompanies.Any(p => p.ContactAuthCode == authCode && SameEmail(p.Details?.Email, user?.Email))) ? user : null;
     }
 
     internal static bool IsValidEmail(string email) => !string.IsNullOrWhiteSpace(email) && MailAddress.TryCreate(email.Trim(), out _);

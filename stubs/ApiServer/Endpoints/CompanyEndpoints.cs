@@ -145,19 +145,32 @@ public static class CompanyEndpoints
                 var pre = new PreCompanyRecord
                 {
                     Id = store.NextId(), Name = dto.CompanyName.Trim(), CreatedByCompanyId = companyId, Details = dto,
-                    AuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
+                    AuthCode = AuthEndpoints.NewToken(), ContactAuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
                 };
                 store.PreCompanies.Add(pre);
-                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?claimAuth={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
+                // A contact with no account is made a pre-user, as an invited member is; the link carries its code
+                // too, with which the contact registers before claiming the company.
+                NameUtils.GetFirstAndLastFromFullName(dto.FullName, out var firstName, out var lastName);
+                var contact = store.FindUser(dto.Email) ?? store.AddPreUser(dto.Email, firstName, lastName, PhoneUtils.FormatPhoneNumber(dto.PhoneCountryCode, dto.PhoneNumber));
+                var registerAuth = contact.PasswordHash == null ? $"&registerAuth={pre.ContactAuthCode}" : "";
+                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?claimAuth={AuthCode}{RegisterAuth}", dto.Email, pre.Id, pre.AuthCode, registerAuth);
                 return Api.Ok(new ProxyCompanyDto { Id = pre.Id, PreCompanyId = pre.Id, Name = pre.Name });
             }
         });
 
-        PreCompanyDto PreCompany(PreCompanyRecord pre) => new()
+        PreCompanyDto PreCompany(PreCompanyRecord pre)
         {
-            Id = pre.Id, Name = pre.Name, CreatedByCompanyId = pre.CreatedByCompanyId,
-            ContactProxyUser = new ContactProxyUserDto { Email = pre.Details?.Email, UserId = store.FindUser(pre.Details?.Email)?.Id }
-        };
+            // A contact who has not registered yet is a pre-user.
+            var contact = store.FindUser(pre.Details?.Email);
+            return new PreCompanyDto
+            {
+                Id = pre.Id, Name = pre.Name, CreatedByCompanyId = pre.CreatedByCompanyId,
+                ContactProxyUser = new ContactProxyUserDto
+                {
+                    Email = pre.Details?.Email, UserId = contact?.PasswordHash != null ? contact.Id : null, PreUserId = contact is { PasswordHash: null } ? contact.Id : null
+                }
+            };
+        }
 
         app.MapGet("api/pre-companies/{preCompanyId:long}/{authCode}", (long preCompanyId, string authCode) =>
         {
@@ -218,6 +231,8 @@ public static class CompanyEndpoints
                 var company = store.AddCompany(name, user);
                 pre.ClaimedCompanyId = company.Id;
                 user.ActiveCompanyId = company.Id;
+                // The companies that took the pre-company on as a contractor now have the claimed company.
+                store.Contractors.Where(c => c.ProxyCompanyId == pre.Id).ToList().ForEach(c => c.ProxyCompanyId = company.Id);
                 return Api.Ok(company.Id);
             }
         });
