@@ -69,6 +69,7 @@ public class Program
         BiosecurityEndpoints.Map(app, store);
         MapEndpoints.Map(app, store);
         OsiEndpoints.Map(app, store);
+        SsoEndpoints.Map(app, store);
 
         app.MapFallback("api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

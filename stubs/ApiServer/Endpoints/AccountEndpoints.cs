@@ -162,16 +162,17 @@ public static class AccountEndpoints
                 {
                     return Api.BadRequest<RegisterResponseDto>(ErrorCode.InvalidEmailAddress);
                 }
-                if (string.IsNullOrWhiteSpace(dto.Password) || string.IsNullOrWhiteSpace(dto.FirstName) || string.IsNullOrWhiteSpace(dto.LastName))
+                var password = Password(context, dto.Password, dto.ProtectedData, dto.Email);
+                if (string.IsNullOrWhiteSpace(password) || string.IsNullOrWhiteSpace(dto.FirstName) || string.IsNullOrWhiteSpace(dto.LastName))
                 {
                     return Api.BadRequest<RegisterResponseDto>(ErrorCode.Unknown);
                 }
                 // An invited pre-user who registers by the form takes over their record.
-                user = store.FindUser(dto.Email) ?? store.AddUser(dto.Email.Trim(), dto.Password, dto.FirstName, dto.LastName);
+                user = store.FindUser(dto.Email) ?? store.AddUser(dto.Email.Trim(), password, dto.FirstName, dto.LastName);
                 user.FirstName = dto.FirstName.Trim();
                 user.LastName = dto.LastName.Trim();
                 user.PhoneNumber = PhoneUtils.FormatPhoneNumber(dto.PhonePrefix, dto.PhoneNumber);
-                store.SetPassword(user, dto.Password);
+                store.SetPassword(user, password);
                 var token = store.AddEmailedToken(user, ConfirmEmailPurpose);
                 log.LogInformation("Confirm-email link for {Email}: {Link}", user.Email, $"{Host(context)}/account/confirm-email?token={token.Token}");
             }
@@ -218,14 +219,15 @@ public static class AccountEndpoints
                 {
                     return Api.BadRequest<RegisterResponseDto>(ErrorCode.NoAccessCodeFound);
                 }
-                if (string.IsNullOrWhiteSpace(dto?.Password) || string.IsNullOrWhiteSpace(dto.FirstName) || string.IsNullOrWhiteSpace(dto.LastName))
+                var password = Password(context, dto?.Password, dto?.ProtectedData, user.Email);
+                if (string.IsNullOrWhiteSpace(password) || string.IsNullOrWhiteSpace(dto.FirstName) || string.IsNullOrWhiteSpace(dto.LastName))
                 {
                     return Api.BadRequest<RegisterResponseDto>(ErrorCode.Unknown);
                 }
                 user.FirstName = dto.FirstName.Trim();
                 user.LastName = dto.LastName.Trim();
                 user.PhoneNumber = dto.PhoneNumber;
-                store.SetPassword(user, dto.Password);
+                store.SetPassword(user, password);
                 // The invite link reached the user's inbox, which confirms the email, and accepts the company invite it
                 // carried (a pre-company's contact has none: they go on to claim the company).
                 user.EmailConfirmed = true;
@@ -363,6 +365,14 @@ public static class AccountEndpoints
         return user?.PasswordHash == null && (store.Memberships.Any(m => m.UserId == id && m.AuthCode == authCode)
             || store.PreCompanies.Any(p => p.ContactAuthCode == authCode && SameEmail(p.Details?.Email, user?.Email))) ? user : null;
     }
+
+    /// <summary>
+    /// The password the form gave; with none, when a sign-in provider vouched for the email (the SSO stand-in's
+    /// ProtectedData), one that nobody knows: the person signs in through the provider.
+    /// </summary>
+    private static string Password(HttpContext context, string password, string protectedData, string email) =>
+        string.IsNullOrWhiteSpace(password) && SsoEndpoints.VouchedEmail(context, protectedData) is { } vouched && SameEmail(vouched, email)
+            ? AuthEndpoints.NewToken() : password;
 
     internal static bool IsValidEmail(string email) => !string.IsNullOrWhiteSpace(email) && MailAddress.TryCreate(email.Trim(), out _);
 
