@@ -18,6 +18,7 @@ using Portable.Dtos.Account;
 using Portable.Dtos.CompanyDashboard;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Images;
+using Portable.Dtos.Properties;
 using Portable.Dtos.Subscription;
 using Portable.Dtos.Subscription.Trials;
 using Portable.Dtos.User;
@@ -145,19 +146,32 @@ public static class CompanyEndpoints
                 var pre = new PreCompanyRecord
                 {
                     Id = store.NextId(), Name = dto.CompanyName.Trim(), CreatedByCompanyId = companyId, Details = dto,
-                    AuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
+                    AuthCode = AuthEndpoints.NewToken(), ContactAuthCode = AuthEndpoints.NewToken(), CreatedUtc = DateTime.UtcNow
                 };
                 store.PreCompanies.Add(pre);
-                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?claimAuth={AuthCode}", dto.Email, pre.Id, pre.AuthCode);
+                // A contact with no account is made a pre-user, as an invited member is; the link carries its code
+                // too, with which the contact registers before claiming the company.
+                NameUtils.GetFirstAndLastFromFullName(dto.FullName, out var firstName, out var lastName);
+                var contact = store.FindUser(dto.Email) ?? store.AddPreUser(dto.Email, firstName, lastName, PhoneUtils.FormatPhoneNumber(dto.PhoneCountryCode, dto.PhoneNumber));
+                var registerAuth = contact.PasswordHash == null ? $"&registerAuth={pre.ContactAuthCode}" : "";
+                log.LogInformation("Claim company link for {Email}: /links/claim-companies/{PreCompanyId}?claimAuth={AuthCode}{RegisterAuth}", dto.Email, pre.Id, pre.AuthCode, registerAuth);
                 return Api.Ok(new ProxyCompanyDto { Id = pre.Id, PreCompanyId = pre.Id, Name = pre.Name });
             }
         });
 
-        PreCompanyDto PreCompany(PreCompanyRecord pre) => new()
+        PreCompanyDto PreCompany(PreCompanyRecord pre)
         {
-            Id = pre.Id, Name = pre.Name, CreatedByCompanyId = pre.CreatedByCompanyId,
-            ContactProxyUser = new ContactProxyUserDto { Email = pre.Details?.Email, UserId = store.FindUser(pre.Details?.Email)?.Id }
-        };
+            // A contact who has not registered yet is a pre-user.
+            var contact = store.FindUser(pre.Details?.Email);
+            return new PreCompanyDto
+            {
+                Id = pre.Id, Name = pre.Name, CreatedByCompanyId = pre.CreatedByCompanyId,
+                ContactProxyUser = new ContactProxyUserDto
+                {
+                    Email = pre.Details?.Email, UserId = contact?.PasswordHash != null ? contact.Id : null, PreUserId = contact is { PasswordHash: null } ? contact.Id : null
+                }
+            };
+        }
 
         app.MapGet("api/pre-companies/{preCompanyId:long}/{authCode}", (long preCompanyId, string authCode) =>
         {
@@ -218,6 +232,8 @@ public static class CompanyEndpoints
                 var company = store.AddCompany(name, user);
                 pre.ClaimedCompanyId = company.Id;
                 user.ActiveCompanyId = company.Id;
+                // The companies that took the pre-company on as a contractor now have the claimed company.
+                store.Contractors.Where(c => c.ProxyCompanyId == pre.Id).ToList().ForEach(c => c.ProxyCompanyId = company.Id);
                 return Api.Ok(company.Id);
             }
         });
@@ -688,6 +704,22 @@ public static class CompanyEndpoints
             }
         }
 
+        // The properties for which the member is the company's contact, listed before the member is removed.
+        app.MapGet("api/companies/{companyId:long}/members/{membershipId:long}/contact-properties", (HttpContext context, long companyId, long membershipId) =>
+        {
+            lock (store.Lock)
+            {
+                var membership = store.Memberships.FirstOrDefault(m => m.Id == membershipId && m.CompanyId == companyId);
+                if (membership == null || !store.IsCompanyAdmin(context.UserId() ?? 0, companyId))
+                {
+                    return Api.NotFound<List<PropertyTextDto>>();
+                }
+                return Api.Ok(store.PropertyCompanyContacts
+                    .Where(c => c.Key.CompanyId == companyId && c.Value == membership.UserId && store.FindProperty(c.Key.PropertyId) != null)
+                    .Select(c => PropertyEndpoints.Text(store, store.FindProperty(c.Key.PropertyId))).ToList());
+            }
+        });
+
         app.MapPost("api/companies/{companyId:long}/members/{membershipId:long}", async (HttpContext context, long companyId, long membershipId) =>
         {
             var dto = await Api.Body<UpdateCompanyMemberDetailsDto>(context.Request);
@@ -711,7 +743,10 @@ public static class CompanyEndpoints
             }
         });
 
-        // Billing (J11): no payment provider stands in, so every company is on the free level with no paid licences.
+        // Billing (J11): no payment provider stands in, so every company is on the free level with no paid licences; its
+        // owned properties are listed with the licence each has.
+        IEnumerable<PropertyRecord> Owned(long companyId) => store.Properties.Where(p => !p.IsDeleted && p.OwningCompanyId == companyId).OrderBy(p => p.Name);
+
         app.MapGet("api/companies/{companyId:long}/subscription", (HttpContext context, long companyId) =>
         {
             lock (store.Lock)
@@ -720,7 +755,11 @@ public static class CompanyEndpoints
                 {
                     return Api.Forbidden();
                 }
-                return Api.Ok(new CompanySubscriptionDetailsDto { PropertySubscriptionLevel = PropertySubscriptionLevel.Free });
+                return Api.Ok(new CompanySubscriptionDetailsDto
+                {
+                    PropertySubscriptionLevel = PropertySubscriptionLevel.Free,
+                    Properties = Owned(companyId).Select(p => new PropertyPaidStatusDto { Id = p.Id, Name = p.Name, IsPaid = store.PaidPropertyIds.Contains(p.Id) }).ToList()
+                });
             }
         });
 
@@ -737,6 +776,26 @@ public static class CompanyEndpoints
         app.MapGet("api/companies/{companyId:long}/subscription/trial", () => Api.Ok<TrialDetailsDto>(null));
         app.MapPost("api/companies/{companyId:long}/subscription/update-properties-trial", () => Api.BadRequest<bool>(ErrorCode.Forbidden));
         app.MapPost("api/companies/{companyId:long}/subscription/remove-properties-trial", () => Api.BadRequest<bool>(ErrorCode.Forbidden));
+
+        // EXPORT ALL: the same list as a CSV file.
+        app.MapGet("api/companies/{companyId:long}/subscription/properties/download", (HttpContext context, long companyId) =>
+        {
+            lock (store.Lock)
+            {
+                var company = store.FindCompany(companyId);
+                if (company == null || !store.IsMember(context.UserId() ?? 0, companyId))
+                {
+                    return Api.Forbidden();
+                }
+                var csv = new StringBuilder();
+                ReportsEndpoints.Row(csv, "Property", "Address", "Licence");
+                foreach (var property in Owned(companyId))
+                {
+                    ReportsEndpoints.Row(csv, property.Name, property.Address, store.PaidPropertyIds.Contains(property.Id) ? "Paid" : "None");
+                }
+                return Api.Ok(ReportsEndpoints.File($"{company.Name} properties {DateTime.UtcNow:yyyy-MM-dd}.csv", csv));
+            }
+        });
 
         // Not this area's: the invite dialog's phone field reads the countries list (the countries' own area keeps
         // them); answered here, with none, only because the dialog fails without an answer. The lead dedupes.
