@@ -460,7 +460,7 @@ public class DataManagementTools : ComponentBase
             var url = await SystemService.GetKioskUrl(_propertyIdForKiosk);
             // Calls window.open with "_blank", so the kiosk opens in a new tab and this page stays
             // open.
-            await JsRuntime.InvokeAsync<object>("open", url, "_blank");
+            await JsRuntime.InvokeVoidAsync("open", url, "_blank");
         }
         else
             Snackbar.Add("Property doesn't exist", Severity.Error);
@@ -472,7 +472,7 @@ public class DataManagementTools : ComponentBase
         if (await CheckPropertyExist(_propertyIdForCheckIn))
         {
             var url = await SystemService.GetCheckInLinkUrl(_propertyIdForCheckIn);
-            await JsRuntime.InvokeAsync<object>("open", url, "_blank");
+            await JsRuntime.InvokeVoidAsync("open", url, "_blank");
         }
         else
             Snackbar.Add("Property doesn't exist", Severity.Error);
