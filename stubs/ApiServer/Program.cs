@@ -57,6 +57,7 @@ public class Program
         KioskEndpoints.Map(app, store);
         KioskSettingsEndpoints.Map(app, store);
         SystemMaintenanceEndpoints.Map(app, store);
+        DataManagementToolsEndpoints.Map(app, store);
         LandingEndpoints.Map(app, store);
         IncidentEndpoints.Map(app, store);
         RiskEndpoints.Map(app, store);

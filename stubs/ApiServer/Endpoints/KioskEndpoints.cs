@@ -69,7 +69,7 @@ public static class KioskEndpoints
         }));
         // The QR code of the check-in link, drawn as the property tabs' QR code is, as an image source.
         Get(app, store, "CheckInQrCode", (k, c) => Api.Ok("data:image/png;base64," + Convert.ToBase64String(
-            PngByteQRCodeHelper.GetQRCode($"{c.Request.Scheme}://{c.Request.Host}/checkin/{k.PropertyId}/{k.AuthCode}", QRCodeGenerator.ECCLevel.Q, 20))));
+            PngByteQRCodeHelper.GetQRCode(KioskSettingsEndpoints.CheckInLink(c, k), QRCodeGenerator.ECCLevel.Q, 20))));
         Get(app, store, "ShowQrCode", (k, _) => Api.Ok(k.Setup.IsQrCheckInEnabled));
         Get(app, store, "CheckInQuestions", (k, _) => Api.Ok(k.Setup.CheckInQuestions.OrderBy(q => q.OrderNum).ToList()));
         // The property's risks as its risks page loads them (the states it asks for), newest first.

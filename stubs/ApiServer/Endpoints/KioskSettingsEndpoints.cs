@@ -49,7 +49,11 @@ public static class KioskSettingsEndpoints
             Jobs = store.Jobs.Where(j => store.PropertyJobIds.GetValueOrDefault(property.Id)?.Contains(j.Id) == true).ToList(),
         });
 
-    private static KioskSettingsDto Settings(Store store, KioskRecord kiosk) => new()
+    /// <summary>The property's check-in link (the kiosk's link for phones), as its QR codes carry it.</summary>
+    public static string CheckInLink(HttpContext context, KioskRecord kiosk) =>
+        $"{context.Request.Scheme}://{context.Request.Host}/checkin/{kiosk.PropertyId}/{kiosk.AuthCode}";
+
+    public static KioskSettingsDto Settings(Store store, KioskRecord kiosk) => new()
     {
         IsQrCheckInEnabled = kiosk.Setup.IsQrCheckInEnabled,
         IsNotifyHostEnabledForKiosk = kiosk.Setup.IsNotifyHostEnabled,

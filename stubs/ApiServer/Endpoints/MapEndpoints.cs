@@ -102,7 +102,7 @@ public static class MapEndpoints
         });
     }
 
-    private static void Apply(LocationOfInterestDto location, string name, Feature shape, string color, string notes,
+    public static void Apply(LocationOfInterestDto location, string name, Feature shape, string color, string notes,
         string reference, BriroBex.Portable.Common.DataEnums.LocationOfInterestType type, float? area, float? calculatedArea,
         float? length, float? calculatedLength)
     {

@@ -30,7 +30,7 @@ public static class PropertyTabsEndpoints
         app.MapGet("api/properties/{propertyId:long}/check-in-qr", (HttpContext context, long propertyId, bool withFrame) => PropertyEndpoints.WithProperty<byte[]>(store, context, propertyId, (_, property) =>
         {
             var kiosk = KioskSettingsEndpoints.Kiosk(store, property);
-            var link = $"{context.Request.Scheme}://{context.Request.Host}/checkin/{kiosk.PropertyId}/{kiosk.AuthCode}";
+            var link = KioskSettingsEndpoints.CheckInLink(context, kiosk);
             return Api.Ok(withFrame
                 ? PdfByteQRCodeHelper.GetQRCode(link, QRCodeGenerator.ECCLevel.Q, 20)
                 : PngByteQRCodeHelper.GetQRCode(link, QRCodeGenerator.ECCLevel.Q, 20));
