@@ -10,6 +10,7 @@ using Portable.Dtos;
 using Portable.Dtos.Companies;
 using Portable.Dtos.FarmContent;
 using Portable.Dtos.Logon;
+using Portable.Dtos.Monitor.OsiDetails;
 using Portable.Dtos.Properties;
 using Portable.Dtos.SystemMaintenance;
 using Portable.Dtos.Teams;
@@ -87,6 +88,33 @@ public class PropertyTests
         var boundary = await properties.GetBoundary(id);
         Assert.Equal(-41.1, boundary.GeoFenceCentre.Latitude, 6);
         Assert.Equal(174.1, boundary.GeoFenceCentre.Longitude, 6);
+    }
+
+    [Fact]
+    public async Task InfoTabAnswersAndSavesTheIndustryIdOfTheMonitoringCompany()
+    {
+        using var h = new ClientHarness();
+        var companyId = await LogInWithCompany(h, "Green Acres");
+        var settings = new PropertySettingsService(h.HttpService, h.ErrorService);
+        var id = await AddProperty(Properties(h), "Top Farm");
+        // The system admin makes a biosecurity company, names its industry id and has it monitor the property.
+        var osi = (await h.HttpService.Post<long?>(ApiRoutes.Companies.CreateCompany(), new CompanyCreateDto { Name = "Kiwi Biosecurity" })).Content.Value;
+        var system = (ISystemMaintenanceService)System.Activator.CreateInstance(
+            typeof(UserService).Assembly.GetType("Brirobex.WebBlazor.Client.Services.SystemMaintenanceService"), h.HttpService, h.ErrorService, h.Settings);
+        await system.UpdateCompanySeatsAndFeatures(osi, new SystemCompanyFeaturesUpdateDto { IsOsiEnabled = true });
+        await h.HttpService.Post<bool>($"OsiSystemMaintenance/SetOsiDetails/{osi}",
+            new OsiDetailsDto { InviteEmailSlug = "osi-invite-kiwi", IndustryIdShownToPropertyAdmins = true, AppOsiDetailsDto = new AppOsiDetailsDto { IndustryId = "KPIN" } });
+        await h.HttpService.Post<bool>($"OsiSystemMaintenance/MonitorProperty/{osi}/{id}", null);
+
+        var monitoring = Assert.Single((await settings.GetPropertyInfo(companyId, id)).Content.MonitoringCompanyDetails);
+        Assert.Equal((osi, "Kiwi Biosecurity", "KPIN", true, null), (monitoring.CompanyId, monitoring.Name, monitoring.IndustryIdName, monitoring.IndustryIdShownToPropertyAdmins, monitoring.IndustryIdValue));
+        monitoring.IndustryIdValue = "K-4410";
+        await settings.EditPropertyInfo(companyId, id, new PropertyInfoUpdateDto("Top Farm", "Top Farm Road", false, new List<FarmType>(), null, null, null)
+        {
+            MonitoringCompanyDetails = new List<MonitoringCompanyDetailsDto> { monitoring }
+        });
+
+        Assert.Equal("K-4410", (await settings.GetPropertyInfo(companyId, id)).Content.MonitoringCompanyDetails.Single().IndustryIdValue);
     }
 
     [Fact]

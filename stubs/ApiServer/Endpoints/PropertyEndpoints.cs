@@ -1,5 +1,6 @@
 // Stand-in back end: managed properties, creating, editing and deleting a property, its boundary, general info,
-// managing companies, emergency plan, property groups and claimable properties.
+// managing companies, the industry ids of the monitoring (OSI) companies, emergency plan, property
+// groups and claimable properties.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,7 +126,7 @@ public static class PropertyEndpoints
                 PropertyTypes = property.PropertyTypes.ToList(),
                 PropertyGroupId = property.GroupId,
                 PropertyGroups = Groups(store, companyId),
-                MonitoringCompanyDetails = new List<MonitoringCompanyDetailsDto>(),
+                MonitoringCompanyDetails = MonitoringCompanyDetails(store, property),
                 GeneralInfo = property.GeneralInfo.ToList(),
                 OwningCompanyId = property.OwningCompanyId,
                 CanDelete = isOwner && store.IsCompanyAdmin(user.Id, property.OwningCompanyId),
@@ -150,6 +151,19 @@ public static class PropertyEndpoints
                 property.GroupId = GroupOf(store, companyId, dto.PropertyGroupId);
                 property.TimeZone = dto.TimeZone ?? property.TimeZone;
                 property.IndustryId = dto.IndustryId;
+                // The industry ids sent back for the companies monitoring the property; a blank one is removed.
+                foreach (var sent in (dto.MonitoringCompanyDetails ?? new List<MonitoringCompanyDetailsDto>())
+                             .Where(d => MonitoringCompanyDetails(store, property).Any(m => m.CompanyId == d.CompanyId)))
+                {
+                    if (string.IsNullOrWhiteSpace(sent.IndustryIdValue))
+                    {
+                        store.PropertyIndustryIds.Remove((sent.CompanyId.Value, property.Id));
+                    }
+                    else
+                    {
+                        store.PropertyIndustryIds[(sent.CompanyId.Value, property.Id)] = sent.IndustryIdValue.Trim();
+                    }
+                }
                 if (dto.Location?.GeoFence != null)
                 {
                     property.Boundary = JsonConvert.SerializeObject(dto.Location.GeoFence);
@@ -429,6 +443,21 @@ public static class PropertyEndpoints
         PropertyManagerUserIds = store.Memberships.Where(m => m.CompanyId == property.OwningCompanyId && m.Status == CompanyMembershipStatus.Active && m.IsAdmin)
             .Select(m => m.UserId).ToList(),
     };
+
+    /// <summary>
+    /// The OSI companies monitoring the property, each with its industry id's name and whether property admins see it
+    /// (from the company's biosecurity settings) and the industry id it has for the property.
+    /// </summary>
+    private static List<MonitoringCompanyDetailsDto> MonitoringCompanyDetails(Store store, PropertyRecord property) =>
+        store.OsiCompanies().Where(c => store.OsiMonitoredPropertyIds.GetValueOrDefault(c.Id)?.Contains(property.Id) == true).OrderBy(c => c.Name)
+            .Select(c => new MonitoringCompanyDetailsDto
+            {
+                CompanyId = c.Id,
+                Name = c.Name,
+                IndustryIdName = store.OsiDetails.GetValueOrDefault(c.Id)?.AppOsiDetailsDto?.IndustryId,
+                IndustryIdShownToPropertyAdmins = store.OsiDetails.GetValueOrDefault(c.Id)?.IndustryIdShownToPropertyAdmins == true,
+                IndustryIdValue = store.PropertyIndustryIds.GetValueOrDefault((c.Id, property.Id)),
+            }).ToList();
 
     internal static PropertyLocationDto Location(PropertyRecord property) => string.IsNullOrWhiteSpace(property.Boundary)
         ? null
