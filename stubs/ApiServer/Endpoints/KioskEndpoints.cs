@@ -119,7 +119,8 @@ public static class KioskEndpoints
             .Select(v => (Visit: v, User: store.FindUser(v.UserId)))
             .Select(x => new VisitingUserDto { UserId = x.Visit.UserId, FirstName = x.User?.FirstName, LastName = x.User?.LastName, OtherVisitors = x.Visit.CheckIn.NumOfOtherVisitors })
             .ToList()));
-        Get(app, store, "PropertiesForSearchQuery", (k, c) => Api.Ok(new List<PropertyTextDto>()));
+        Get(app, store, "PropertiesForSearchQuery", (k, c) => Api.Ok(PropertyEndpoints.Search(store, c.Request.Query["searchText"],
+            int.TryParse(c.Request.Query["maxItems"], out var maxItems) ? maxItems : 0, bool.TryParse(c.Request.Query["includeTimeZone"], out var timeZone) && timeZone)));
 
         Post<CreatingKioskUserDto>(app, store, "Register", (k, c, dto) =>
         {

@@ -1,6 +1,6 @@
 // Stand-in back end: managed properties, creating, editing and deleting a property, its boundary, general info,
-// managing companies, the industry ids of the monitoring (OSI) companies, emergency plan, property
-// groups and claimable properties.
+// managing companies, the industry ids of the monitoring (OSI) companies, the property search, emergency plan,
+// property groups and claimable properties.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,15 +99,7 @@ public static class PropertyEndpoints
                 {
                     return Api.Fail<List<PropertyTextDto>>(StatusCodes.Status401Unauthorized, ErrorCode.Unauthorized);
                 }
-                var text = searchText?.Trim() ?? "";
-                return Api.Ok(store.Properties.Where(p => !p.IsDeleted && p.IsPublic &&
-                        ((p.Name ?? "").Contains(text, StringComparison.OrdinalIgnoreCase) || (p.Address ?? "").Contains(text, StringComparison.OrdinalIgnoreCase)))
-                    .OrderBy(p => p.Name).Take(maxItems).Select(p =>
-                    {
-                        var dto = Text(store, p);
-                        dto.TimeZone = includeTimeZone ? p.TimeZone : null;
-                        return dto;
-                    }).ToList());
+                return Api.Ok(Search(store, searchText, maxItems, includeTimeZone));
             }
         });
 
@@ -443,6 +435,20 @@ public static class PropertyEndpoints
         PropertyManagerUserIds = store.Memberships.Where(m => m.CompanyId == property.OwningCompanyId && m.Status == CompanyMembershipStatus.Active && m.IsAdmin)
             .Select(m => m.UserId).ToList(),
     };
+
+    /// <summary>The public properties whose name or address holds the text, by name (the property search and the kiosk's).</summary>
+    internal static List<PropertyTextDto> Search(Store store, string searchText, int maxItems, bool includeTimeZone)
+    {
+        var text = searchText?.Trim() ?? "";
+        return store.Properties.Where(p => !p.IsDeleted && p.IsPublic &&
+                ((p.Name ?? "").Contains(text, StringComparison.OrdinalIgnoreCase) || (p.Address ?? "").Contains(text, StringComparison.OrdinalIgnoreCase)))
+            .OrderBy(p => p.Name).Take(maxItems).Select(p =>
+            {
+                var dto = Text(store, p);
+                dto.TimeZone = includeTimeZone ? p.TimeZone : null;
+                return dto;
+            }).ToList();
+    }
 
     /// <summary>
     /// The OSI companies monitoring the property, each with its industry id's name and whether property admins see it
