@@ -144,8 +144,9 @@ public static class PropertyEndpoints
                 property.TimeZone = dto.TimeZone ?? property.TimeZone;
                 property.IndustryId = dto.IndustryId;
                 // The industry ids sent back for the companies monitoring the property; a blank one is removed.
+                var monitoringCompanyIds = MonitoringCompanyDetails(store, property).Select(m => m.CompanyId).ToList();
                 foreach (var sent in (dto.MonitoringCompanyDetails ?? new List<MonitoringCompanyDetailsDto>())
-                             .Where(d => MonitoringCompanyDetails(store, property).Any(m => m.CompanyId == d.CompanyId)))
+                             .Where(d => monitoringCompanyIds.Contains(d.CompanyId)))
                 {
                     if (string.IsNullOrWhiteSpace(sent.IndustryIdValue))
                     {
