@@ -359,7 +359,7 @@ public static class PropertyEndpoints
                 }
                 foreach (var property in store.ClaimableProperties(user).Where(p => ids.Contains(p.Id)).ToList())
                 {
-                    property.OwningCompanyId = company.Id;
+                    store.SetPropertyOwner(property, company.Id);
                     property.ClaimableByUserId = null;
                 }
                 return Api.Ok(new NoContentResponse());
