@@ -3,12 +3,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Companies;
+using Brirobex.WebBlazor.Client.Services.Property;
+using Brirobex.WebBlazor.Client.Services.Teams;
 using BriroBex.Portable.Common.DataEnums.Subscription;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.CompanyDashboard;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Logon;
 using Portable.Dtos.Subscription;
+using Portable.Dtos.Teams;
 using Portable.Dtos.Users;
 using Xunit;
 
@@ -86,6 +89,33 @@ public class CompanyTests
         Assert.NotEmpty((await subscriptions.GetCompanyPropertiesCheckout(companyId, new CompanyPropertiesSubscriptionUpdateDto())).ErrorCodes);
         Assert.Equal(PropertySubscriptionLevel.Free, (await subscriptions.GetCompanySubscriptionInfo(companyId)).PropertySubscriptionLevel);
     }
+
+    [Fact]
+    public async Task ARemovedMemberLeavesTheTeamsAndTheRemovingAdminBecomesContactOfTheirProperties()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Kauri Farms");
+        var north = await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "North Block");
+        var mia = h.Store.AddUser("mia@example.nz", "Mia12345!", "Mia", "Moana");
+        await new BulkMembershipService(h.HttpService, h.ErrorService).BulkAdd(companyId, new[] { "mia@example.nz" });
+        var teams = new TeamService(h.HttpService, h.ErrorService);
+        var crew = (await teams.CreateTeam(companyId, new TeamCreateDto { Name = "Crew" })).Content;
+        var available = await teams.GetAvailableCompanyMembersForTeam(crew);
+        available.ForEach(m => m.Selected = true);
+        await teams.AddTeamMembers(crew, available);
+        var propertyTeams = new PropertyTeamService(h.HttpService, h.ErrorService);
+        await propertyTeams.AddTeamToProperty(north, crew);
+        Assert.True(await propertyTeams.UpdateCompanyContactForProperty(north, companyId, mia.Id));
+        var memberships = new MembershipService(h.HttpService, h.ErrorService);
+        var miaMembership = (await memberships.GetMembersForTable(companyId)).Single(m => m.UserProfile.Email == "mia@example.nz").MembershipId;
+
+        Assert.True((await memberships.RemoveMembership(companyId, miaMembership)).Content);
+
+        Assert.Equal("System Administrator", Assert.Single((await teams.GetTeam(crew)).Members).FullName);
+        var team = Assert.Single(await propertyTeams.GetPropertyTeams(north));
+        Assert.Equal(h.Store.FindUser(ClientHarness.AdminEmail).Id, team.CompanyContactUserId);
+    }
+
     [Fact]
     public async Task AJoinRequestShowsTheApproveButtonsAndApprovingMakesTheMemberActive()
     {

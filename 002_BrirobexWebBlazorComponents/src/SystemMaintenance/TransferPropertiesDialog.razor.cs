@@ -93,6 +93,8 @@ public class TransferPropertiesDialog : ComponentBase
 
             body.CloseElement();
         }));
+        // Above the side bar's drawer, which this wide dialog reaches under on a narrower screen.
+        builder.AddComponentParameter(45, "ZIndex", 1300);
         builder.CloseComponent();
     }
 

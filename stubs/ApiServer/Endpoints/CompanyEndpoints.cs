@@ -177,8 +177,9 @@ public static class CompanyEndpoints
         {
             lock (store.Lock)
             {
-                var pre = store.PreCompanies.FirstOrDefault(p => p.Id == preCompanyId && p.AuthCode == authCode && !p.Rejected && p.ClaimedCompanyId == null);
-                return pre == null ? Api.NotFound<PreCompanyDto>() : Api.Ok(PreCompany(pre));
+                var pre = store.PreCompanies.FirstOrDefault(p => p.Id == preCompanyId && p.AuthCode == authCode && !p.Rejected);
+                // A claimed pre-company answers with no content and no error: the link's page reads that as already claimed.
+                return pre == null ? Api.NotFound<PreCompanyDto>() : Api.Ok(pre.ClaimedCompanyId == null ? PreCompany(pre) : null);
             }
         });
 
@@ -700,6 +701,16 @@ public static class CompanyEndpoints
                     return Api.BadRequest<bool>(ErrorCode.Forbidden);
                 }
                 store.Memberships.Remove(membership);
+                // As the removal dialog tells the admin: the member leaves the company's teams, and the admin becomes
+                // the contact of each property the member was the company's contact for.
+                foreach (var team in store.Teams.Where(t => t.CompanyId == companyId))
+                {
+                    team.Members.RemoveAll(tm => tm.CompanyMembershipId == membership.Id);
+                }
+                foreach (var key in store.PropertyCompanyContacts.Where(c => c.Key.CompanyId == companyId && c.Value == membership.UserId).Select(c => c.Key).ToList())
+                {
+                    store.PropertyCompanyContacts[key] = context.UserId().Value;
+                }
                 return Api.Ok(true);
             }
         }
