@@ -417,6 +417,7 @@ public class CompletePreUserRegisterPage : ComponentBase
             // shown, next to the sign-on buttons.
             _ssoValidationError = result.ErrorCodes
                 .FirstOrDefault().GetLocalizedDescription();
+            _model.ProtectedData = null;
         }
     }
 
