@@ -234,6 +234,11 @@ public class LinkSuggestedPropertiesPage : ComponentBase
 
     private async Task Reject(SuggestedPropertyModel targetProperty)
     {
+        if (_isMoving)
+        {
+            return;
+        }
+
         _rejectionList.RejectedSuggestions.Add(new SuggestedPropertyRejectionDto
         {
             SuggestionId = targetProperty.Dto.Id,
@@ -250,6 +255,11 @@ public class LinkSuggestedPropertiesPage : ComponentBase
 
     private async Task NextLinkingInner(bool isRejecting)
     {
+        if (_isMoving)
+        {
+            return;
+        }
+
         // The approval flag is reset so the next card starts unapproved. The same applies on the
         // last card, before navigating away.
         PropertyApproved = false;
@@ -310,9 +320,9 @@ public class LinkSuggestedPropertiesPage : ComponentBase
             {
                 // Confirm that the user intended to finish this step without approving any properties 
                 var propertyNotApprovedConfirm = await _confirmationDialog.Show();
-                // Any answer other than Yes leaves the user on this page. No state is changed and
+                // Any answer other than No leaves the user on this page. No state is changed and
                 // no rejections are sent.
-                if (propertyNotApprovedConfirm != ConfirmationDialog.DialogResult.Yes)
+                if (propertyNotApprovedConfirm != ConfirmationDialog.DialogResult.No)
                 {
                     return;
                 }
