@@ -93,7 +93,7 @@ namespace Brirobex.WebBlazor.Client.Pages.AccountSetup
                         // no company id.
                         if (!maybeCompany.Errors.Any())
                         {
-                            if(maybeCompany.Content.CompanyId is not null)
+                            if(maybeCompany.Content?.CompanyId is not null)
                             {
                                 await UserService.SetActiveCompanyAsync(maybeCompany.Content.CompanyId.Value);
                                 Log.Information("Switched company for osi invite to {CompanyId} for {UserId}", maybeCompany.Content.CompanyId, UserId);
