@@ -310,6 +310,7 @@ public class LoginPage : ComponentBase
         {
             _model.Email = Email;
             _currentState = State.EnterPassword;
+            StateHasChanged();
         }
     }
 
