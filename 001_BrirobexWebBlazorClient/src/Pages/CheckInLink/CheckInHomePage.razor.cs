@@ -152,6 +152,7 @@ public class CheckInHomePage : ComponentBase
         };
             
         _isConfirmationDialogVisible = true;
+        StateHasChanged();
     }
 
     /// <summary>
