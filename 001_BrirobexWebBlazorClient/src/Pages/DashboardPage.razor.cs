@@ -284,7 +284,7 @@ public class DashboardPage : ComponentBase
                 .Select(p => p.Id)
                 .ToImmutableHashSet();
 
-            _selectedPropertiesFilter = _selectedPropertiesFilter
+            _selectedPropertiesFilter = (_selectedPropertiesFilter ?? new List<PropertyNameDto>())
                 .Where(p => managedOrOwnedPropertyIds.Contains(p.Id))
                 .ToList();
         }
