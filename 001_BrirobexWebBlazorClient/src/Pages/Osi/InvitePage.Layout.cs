@@ -328,7 +328,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                 }));
                 builder.AddAttribute(188, "RowTemplate", (RenderFragment<OsiPropertyContactModel>)(context => row =>
                 {
-                    row.OpenComponent<MudTh>(240);
+                    row.OpenComponent<MudTd>(240);
                     row.AddAttribute(241, "ChildContent", (RenderFragment)(contactCell =>
                     {
                         contactCell.OpenElement(242, "div");
@@ -343,7 +343,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                     }));
                     row.CloseComponent();
 
-                    row.OpenComponent<MudTh>(250);
+                    row.OpenComponent<MudTd>(250);
                     row.AddAttribute(251, "ChildContent", (RenderFragment)(statusCell =>
                     {
                         statusCell.OpenElement(252, "div");
@@ -391,7 +391,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                     }));
                     row.CloseComponent();
 
-                    row.OpenComponent<MudTh>(275);
+                    row.OpenComponent<MudTd>(275);
                     row.AddAttribute(276, "ChildContent", (RenderFragment)(propertiesCell =>
                     {
                         propertiesCell.OpenComponent<MudText>(277);
@@ -402,10 +402,10 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                     }));
                     row.CloseComponent();
 
-                    row.OpenComponent<MudTh>(281);
+                    row.OpenComponent<MudTd>(281);
                     row.CloseComponent();
 
-                    row.OpenComponent<MudTh>(282);
+                    row.OpenComponent<MudTd>(282);
                     row.AddComponentParameter(283, "Class", "pr-sm-8");
                     row.AddAttribute(284, "ChildContent", (RenderFragment)(toggleCell =>
                     {
