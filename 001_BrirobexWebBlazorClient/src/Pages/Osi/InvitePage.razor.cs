@@ -411,8 +411,8 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
             if (t2.IsCompleted)
             {
-                // When the call returns false the sending flags stay set; only the overlay is
-                // removed.
+                // When the call returns false the sending flags are cleared and the overlay is
+                // removed; the service has already raised the error.
                 if (await t2)
                 {
                     UpdateButtonToBeResend(toInvite);
@@ -422,6 +422,10 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                 }
                 else
                 {
+                    foreach (var c in _contacts.Where(i => toInvite.Contains(i.Email)))
+                    {
+                        c.IsSending = false;
+                    }
                     _showLoadingOverlay = false;
                     await InvokeAsync(StateHasChanged);
                 }
