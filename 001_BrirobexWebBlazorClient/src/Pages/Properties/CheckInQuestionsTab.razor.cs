@@ -309,9 +309,9 @@ public class CheckInQuestionsTab : ComponentBase
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        // The flag is only set by `AddNewQuestion`, which a user triggers after
-        // `OnInitializedAsync` has created `_pageScroll`.
-        if (_pendingScrollToBottomAfterRender)
+        // The flag is only set by `AddNewQuestion`, which a user may trigger before
+        // `OnInitializedAsync` has created `_pageScroll`. The scroll then waits for a later render.
+        if (_pendingScrollToBottomAfterRender && _pageScroll != null)
         {
             // The flag is cleared before the await. A render that happens while the scroll is
             // running will not start a second scroll.
