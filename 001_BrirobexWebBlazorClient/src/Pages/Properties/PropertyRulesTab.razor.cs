@@ -90,6 +90,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Properties
             // later edits would change the snapshot and a second cancel would not revert them.
             _propertyRules = CopyRulesList(_originalRules);
             _files = CopyFileList(_originalFiles);
+            _isAtMaxFiles = _files.Count == 2;
             // Goes through the property setter, which calls FormChanged and sets the flag to true;
             // the next line has to come after it to clear the flag again.
             WarningHeader = _originalHeader;
