@@ -282,7 +282,8 @@ namespace Brirobex.WebBlazor.Client.Pages.Risks
                 // Another load has happened while we were loading this one, so discard this one
                 // This won't really prevent the unnecessary load, but at least it will prevent 
                 // inconsistent data in the UI.
-                batch = _lastBatch;
+                // If no batch has been stored yet, this one is kept until the newer load arrives.
+                batch = _lastBatch ?? batch;
             }
             else
             {
