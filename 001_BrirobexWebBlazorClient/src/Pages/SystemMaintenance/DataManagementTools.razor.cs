@@ -565,11 +565,22 @@ public class DataManagementTools : ComponentBase
             return;
         }
 
+        GeoJSON.Net.Feature.FeatureCollection? location;
+        try
+        {
+            location = JsonConvert.DeserializeObject<GeoJSON.Net.Feature.FeatureCollection>(_mappingLocation);
+        }
+        catch (Exception e)
+        {
+            Snackbar.Add("Error parsing location GeoJSON " + e.Message, Severity.Error);
+            return;
+        }
+
         var newLoc = new LocationOfInterestDto
         {
             PropertyId = _mappingPropertyId,
             Name = _mappingName,
-            LocationToImport = JsonConvert.DeserializeObject<GeoJSON.Net.Feature.FeatureCollection>(_mappingLocation),
+            LocationToImport = location,
             Type = _mappingType,
             Reference = _mappingReference,
             Notes = _mappingNotes,
