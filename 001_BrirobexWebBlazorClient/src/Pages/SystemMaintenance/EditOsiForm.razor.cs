@@ -98,9 +98,9 @@ public class EditOsiForm : ComponentBase
 
             page.OpenComponent<BrirobexButton>(37);
             page.AddComponentParameter(38, "Class", "mt-8");
-            // Save is disabled during a request to stop double submits, and while the last
-            // validation failed.
-            page.AddComponentParameter(39, "Disabled", _isFormInvalid || _isSaving);
+            // Save is disabled during a request to stop double submits, while the last
+            // validation failed, and while any tag or option holds an invalid value.
+            page.AddComponentParameter(39, "Disabled", _isFormInvalid || _isSaving || HasInvalidFields());
             page.AddComponentParameter(40, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, SendRequestToServer));
             page.AddAttribute(41, "ChildContent", (RenderFragment)(text => text.AddMarkupContent(42, "Save")));
             page.CloseComponent();
@@ -221,8 +221,7 @@ public class EditOsiForm : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
-        // The flag starts false so Save is enabled until a validator runs. Fields loaded from the
-        // server are not checked until they are edited.
+        // The flag starts false. Save is still disabled while any tag or option is invalid.
         _isFormInvalid = false;
 
         await GetListFromServer();
@@ -288,9 +287,12 @@ public class EditOsiForm : ComponentBase
             );
         ErrorService.HandleAnyErrors(response);
 
-        // The list is always reloaded from the server after a save, even a failed one, so local
-        // edits are replaced by the stored template either way.
-        await GetListFromServer();
+        // The list is reloaded from the server only after a successful save, so local edits are
+        // kept when the save fails.
+        if (response.ErrorCodes.Count == 0)
+        {
+            await GetListFromServer();
+        }
         // _isSaving is reset only after the reload, so Save stays disabled until the server copy
         // is back. If an awaited call throws, the flag stays true.
         _isSaving = false;
@@ -330,8 +332,8 @@ public class EditOsiForm : ComponentBase
             _forms[questionIndex].Options = new();
         }
 
-        // New options start empty and show the "Field cannot be empty" error once validated. Until
-        // then, Save reflects the last validation.
+        // New options start empty and show the "Field cannot be empty" error once validated. Save
+        // stays disabled while the option is empty.
         _forms[questionIndex].Options.Add("");
 
         await InvokeAsync(StateHasChanged);
@@ -369,10 +371,20 @@ public class EditOsiForm : ComponentBase
         }
 
         // _isFormInvalid is overwritten by whichever field validated last, so one valid option can
-        // clear an error that another field still shows. The Save button reads this flag.
+        // clear an error that another field still shows. The Save button therefore also checks
+        // HasInvalidFields.
         _isFormInvalid = validationMessage != null;
 
         return validationMessage;
+    }
+
+    private bool HasInvalidFields()
+    {
+        List<string> tags = _forms.Select(t => t.Tag).ToList();
+        return tags.Count != tags.Distinct().Count()
+            || _forms.Any(f => string.IsNullOrWhiteSpace(f.Tag))
+            || _forms.Any(f => f.Options != null && f.Options.Any(o =>
+                string.IsNullOrWhiteSpace(o) || o.Contains(',') || o.Contains(':')));
     }
 
     private string? ValidateTags(string? tag)
