@@ -186,7 +186,7 @@ public class OsiUploadMovements : ComponentBase
             // stay equal to the one IsValidFile enforces. With HeaderValidated and
             // MissingFieldFound set to null, headers or columns absent from the file do not throw;
             // those properties keep their default values.
-            var reader = new CsvReader(new StreamReader(File.FileObject.OpenReadStream(MaxFileSize)), new CsvConfiguration(CultureInfo.CurrentCulture)
+            var reader = new CsvReader(new StreamReader(File.FileObject.OpenReadStream(MaxFileSize)), new CsvConfiguration(CultureInfo.InvariantCulture)
             {
                 HeaderValidated = null, MissingFieldFound = null
             });
