@@ -148,9 +148,9 @@ public class StatusBannerPage : ComponentBase
             }
             else
             {
-                _model = response.Content;
+                _model = response.Content ?? new StatusBannerMessageDto();
 
-                // The ?. guards against the response carrying no content. When no expiry is set,
+                // A response with no content leaves an empty banner. When no expiry is set,
                 // the pickers start at the current local date and time.
                 if (_model?.ExpiryTimeUtc.IsSet() == true)
                 {
