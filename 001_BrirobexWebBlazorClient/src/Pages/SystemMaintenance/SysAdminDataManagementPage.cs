@@ -585,6 +585,8 @@ public class SysAdminDataManagementPage : ComponentBase
 			return;
 		}
 		
+		_existPropertyIds = new List<long>();
+
 		// Each id is checked with its own awaited call, one after another, so the time taken grows
 		// with the number of ids.
 		foreach (var propertyId in propertyIds)
