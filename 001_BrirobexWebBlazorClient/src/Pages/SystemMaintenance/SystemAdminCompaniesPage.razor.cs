@@ -1063,5 +1063,6 @@ public class SystemAdminCompaniesPage : ComponentBase
     private void ClearSearch()
     {
         _searchString = null;
+        InvokeAsync(ReloadAllData);
     }
 }
