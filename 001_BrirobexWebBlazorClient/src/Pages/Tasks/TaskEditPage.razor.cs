@@ -933,7 +933,7 @@ public class TaskEditPage : ComponentBase
         {
             if (ActionFromRiskId is not null && RiskPropertyId is not null)
             {
-                redirectUrl = RiskCompanyId is null
+                redirectUrl = RiskCompanyId is null || !IsLocalUrl(ReturnUrl)
                     ? PageUrls.Properties.Risks(RiskPropertyId.Value, ActionFromRiskId.Value, newlyCreatedTaskId)
                     : ReturnUrl;
             }
@@ -949,6 +949,13 @@ public class TaskEditPage : ComponentBase
         }
 
         NavigationManager.NavigateTo(redirectUrl);
+    }
+
+    private bool IsLocalUrl(string url)
+    {
+        return !string.IsNullOrWhiteSpace(url)
+            && Uri.TryCreate(new Uri(NavigationManager.BaseUri), url, out var target)
+            && target.AbsoluteUri.StartsWith(NavigationManager.BaseUri, StringComparison.OrdinalIgnoreCase);
     }
 
     private MarkupString FormatCreatedByString()
