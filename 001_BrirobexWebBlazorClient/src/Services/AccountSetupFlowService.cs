@@ -452,8 +452,8 @@ namespace Brirobex.WebBlazor.Client.Services
 
         private bool IsLoggedInAsCorrectUser(UserInfoDto? user)
         {
-            // With no expected user ID, any state counts as correct, including being logged out.
-            return !UserId.HasValue || user?.UserId == UserId;
+            // With no expected user ID, any logged-in user counts as correct. Being logged out never does.
+            return user != null && (!UserId.HasValue || user.UserId == UserId);
         }
 
         private bool UserIsInCompany(long companyId, UserInfoDto user)
