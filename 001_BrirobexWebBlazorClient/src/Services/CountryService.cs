@@ -2,6 +2,7 @@ using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Services;
 using Portable.Dtos;
 using Serilog;
+using System.Globalization;
 
 namespace Brirobex.WebBlazor.Client.Services;
 
@@ -60,7 +61,7 @@ public class CountryService : ICountryService
 
         // Null when no country in the list has a matching two-letter code; that null is not
         // cached, so the next call searches again.
-        _currentCountry = countries.FirstOrDefault(c => c.IsoDualCode == countryCode);
+        _currentCountry = countries?.FirstOrDefault(c => c.IsoDualCode == countryCode);
 
         return _currentCountry;
     }
@@ -100,7 +101,7 @@ public class CountryService : ICountryService
             response = await _httpService.GetRaw<IpLookupResponse>("https://ipinfo.io/json?token="+_settings.IpInfoKey);
             // "Loc" is expected as "latitude,longitude"; a missing field or unparsable number
             // throws and lands in the catch below, returning the fallback.
-            var latLong = response.Content.Loc.Split(',').Select(double.Parse).ToList();
+            var latLong = response.Content.Loc.Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToList();
             coordinates = (latLong[0], latLong[1]);
         }
         catch (Exception ex)
