@@ -34,9 +34,9 @@ public class DashboardService : IDashboardService
 
     public async Task<List<IncidentDashboardDto>> GetIncidentCount(DateTime sinceUtc, long companyId)
     {
-        // The date is written with the current culture and a 12-hour clock plus AM/PM, e.g.
+        // The date is written with the invariant culture and a 12-hour clock plus AM/PM, e.g.
         // 3/7/2024 02:05:00 PM, and is not URL-escaped; the server has to parse the same shape.
-        var routeplusQuery = $"dashboard/incidents/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}";
+        var routeplusQuery = FormattableString.Invariant($"dashboard/incidents/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
             
         var response = await _httpService.Get<List<IncidentDashboardDto>>(routeplusQuery);
         _errorService.HandleAnyErrors(response);
@@ -46,7 +46,7 @@ public class DashboardService : IDashboardService
 
     public async Task<List<RiskDashboardDto>> GetRiskCount(DateTime sinceUtc, long companyId)
     {
-        var routeplusQuery = $"dashboard/risks/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}";
+        var routeplusQuery = FormattableString.Invariant($"dashboard/risks/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
             
         var response = await _httpService.Get<List<RiskDashboardDto>>(routeplusQuery);
         _errorService.HandleAnyErrors(response);
@@ -56,7 +56,7 @@ public class DashboardService : IDashboardService
 
     public async Task<List<CheckinDashboardDto>> GetCheckInCounts(DateTime sinceUtc, long companyId)
     {
-        var routeplusQuery = $"dashboard/check-in/counts?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}";
+        var routeplusQuery = FormattableString.Invariant($"dashboard/check-in/counts?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
             
         var response = await _httpService.Get<List<CheckinDashboardDto>>(routeplusQuery);
         _errorService.HandleAnyErrors(response);
