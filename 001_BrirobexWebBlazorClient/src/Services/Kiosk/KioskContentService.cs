@@ -193,6 +193,11 @@ public class KioskContentService : IKioskContentService
             };
         }
 
+        if (kioskVersions.Content is null)
+        {
+            return new KioskUpdatesNeeded();
+        }
+
         var lastChangedUtc = kioskVersions.Content;
         // Any difference, older or newer, counts as a code update. The server version is taken as
         // the one the client must match.
@@ -274,7 +279,7 @@ public class KioskContentService : IKioskContentService
     public async Task<List<RiskDto>> GetAllRiskDtos(long propertyId, string authCode)
     {
         await PopulateCacheIfNeeded($"{propertyId}", authCode);
-        return _cachedContent.RiskDtos;
+        return _cachedContent.RiskDtos ?? new List<RiskDto>();
     }
 
     public async Task<List<RiskDto>> GetUnreadRiskDtos(long propertyId, string authCode, DateTime? sinceUtc)
@@ -282,7 +287,7 @@ public class KioskContentService : IKioskContentService
         await PopulateCacheIfNeeded($"{propertyId}", authCode);
         // A null sinceUtc returns every risk. Otherwise the bound is inclusive, so a risk modified
         // exactly at sinceUtc counts as unread.
-        return _cachedContent.RiskDtos
+        return (_cachedContent.RiskDtos ?? new List<RiskDto>())
             .Where(r => !sinceUtc.HasValue || r.LastModifiedUtc >= sinceUtc.Value)
             .ToList();
     }
