@@ -22,7 +22,7 @@ public class LinzService : ILinzService
     public async Task<FeatureCollection> GetPolygonsForPoint(double lat, double lng)
     {
         var response = await _httpService.Get<FeatureCollection>(
-            $"linz/boundary?lat={lat}&lng={lng}"
+            FormattableString.Invariant($"linz/boundary?lat={lat}&lng={lng}")
         );
 
         // A null response, null content or an empty feature list all show the same notice and
