@@ -185,7 +185,7 @@ public class OsiDashboardService : IOsiDashboardService
             // Checks the raw question list, including entries that are null or have null answers.
             // A day whose question for a tag has null answers counts as present here and gets no
             // zero, leaving a gap for that date.
-            if (dataPoint.Questions.All(q => q.Tag != question))
+            if (dataPoint.Questions.All(q => q?.Tag != question))
             {
                 foreach (var (_, listDataPoints) in graph)
                 {
