@@ -38,9 +38,11 @@ namespace Brirobex.WebBlazor.Client.Services
 
         public async Task<PropertySummaryDto> GetPropertySummaryById(long id)
         {
-            // Value throws when the user has no active company, unlike GetManagedProperties, which
-            // returns an empty list then.
+            // Returns null when the user has no active company, as GetManagedProperties returns an
+            // empty list then.
             var userDto = await _userService.GetLoggedInUserAsync(false);
+            if (userDto.ActiveCompanyId == null)
+                return null;
             long cid = userDto.ActiveCompanyId.Value;
 
             var apiResult = await _httpService.Get<PropertySummaryDto>(ApiRoutes.Properties.GetPropertySummary(cid, id), true);
