@@ -90,10 +90,16 @@ public class UserService : IUserService, IDisposable
             }
             else
             {
-                // Response errors are not checked here, so a failed call leaves dto null and the
-                // property read below throws.
+                // A failed call leaves dto null; errors are reported and nothing is cached, so the
+                // next call fetches again.
                 var response = await _httpService.Get<UserInfoDto>("User/UserInfo", true);
+                _errorService.HandleAnyErrors(response);
                 var dto = response.Content;
+
+                if (dto == null)
+                {
+                    return null;
+                }
 
                 // A deleted account is cached as signed out and sent to the logout page.
                 if (dto.IsDeleted)
