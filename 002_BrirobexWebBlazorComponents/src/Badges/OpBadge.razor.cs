@@ -103,17 +103,18 @@ namespace Brirobex.WebBlazor.Components.Badges
             };
 
         /// <summary>
-        /// With OnClick set, the badge renders as a button and returns early. IsVisible and
-        /// Disabled are not consulted, and the cancel button is not drawn, even though DerivedClass
+        /// With OnClick set and IsVisible true, the badge renders as a button and returns early.
+        /// Disabled disables the button, and the cancel button is not drawn, even though DerivedClass
         /// still adds has-cancel-action.
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
-            if (OnClick.HasDelegate)
+            if (OnClick.HasDelegate && IsVisible)
             {
                 __builder.OpenElement(0, "button");
                 __builder.AddAttribute(1, "class", DerivedClass);
                 __builder.AddAttribute(2, "style", Style);
+                __builder.AddAttribute(2, "disabled", Disabled);
                 __builder.AddAttribute<MouseEventArgs>(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClick));
                 // Prevents default and stops propagation, so a badge click does not trigger
                 // handlers on enclosing elements.
