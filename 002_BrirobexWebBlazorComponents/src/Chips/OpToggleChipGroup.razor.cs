@@ -55,10 +55,12 @@ public partial class OpToggleChipGroup<T> : ComponentBase
             _selectedValues = value;
             
             foreach (var item in select)
-                SelectValue(item);
+                if (_chips.FirstOrDefault(c => ValueEquals(c.Value, item)) is { } chip)
+                    SelectChip(chip);
 
             foreach (var item in unselect)
-                UnselectValue(item);
+                if (_chips.FirstOrDefault(c => ValueEquals(c.Value, item)) is { } chip)
+                    UnselectChip(chip);
         }
     }
 
@@ -223,6 +225,12 @@ public partial class OpToggleChipGroup<T> : ComponentBase
         {
             if (ValueEquals(value, SelectedValue))
                 return;
+            
+            if (_selectedChip != null && !ValueEquals(_selectedChip.Value, value))
+            {
+                _selectedChip.Selected = false;
+                _selectedChip = null;
+            }
             
             _selectedValue = value;
             _ = SelectedValueChanged.InvokeAsync(SelectedValue);
