@@ -34,6 +34,7 @@ namespace Brirobex.WebBlazor.Components.Companies
         private CompanyNameDto _contractorAutofill;
         private CompanyDocumentDto _selectedDocument;
         private List<CompanyDocumentDto> _documents;
+        private List<CompanyDocumentDto> _sourceDocuments;
         private bool _showRenaming;
         private string _renamingName;
         private CompanyDocumentDto _renamingDocument;
@@ -126,7 +127,13 @@ namespace Brirobex.WebBlazor.Components.Companies
         {
             // Comparison is by reference, so documents changed inside the same list instance do
             // not trigger a re-sort. Documents is then replaced by a newly sorted list, and
-            // _documents keeps that list.
+            // _documents keeps that list. _sourceDocuments keeps the parent's list, which archive and
+            // unarchive change too, so a later re-sort of it keeps those changes.
+            if (Documents != _documents)
+            {
+                _sourceDocuments = Documents;
+            }
+
             if (Search != _search || Documents != _documents)
             {
                 // prioritise search based sorting
@@ -239,6 +246,11 @@ namespace Brirobex.WebBlazor.Components.Companies
                 // The updated DTO replaces the old one at the same index, so the row keeps its
                 // position. Outside the archived view, Filter then hides it if DeletedUtc is set.
                 Documents[Documents.IndexOf(document)] = updatedDocument;
+                var sourceIndex = _sourceDocuments.IndexOf(document);
+                if (sourceIndex >= 0)
+                {
+                    _sourceDocuments[sourceIndex] = updatedDocument;
+                }
                 Snackbar.Add($"{Resource.Archived}", Severity.Success);
             }
             
@@ -254,6 +266,7 @@ namespace Brirobex.WebBlazor.Components.Companies
             {
                 // On success the row leaves this list entirely rather than being updated.
                 Documents.Remove(document);
+                _sourceDocuments.Remove(document);
                 Snackbar.Add($"{Resource.Unarchived}", Severity.Success);
             }
 
