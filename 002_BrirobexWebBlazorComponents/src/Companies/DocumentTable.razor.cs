@@ -20,6 +20,7 @@ public partial class DocumentTable
     {
         if(!firstRender) return;
         PropertyTeamAreas = await GetOrganisation();
+        StateHasChanged();
     }
     protected override async Task OnParametersSetAsync()
     {
