@@ -144,9 +144,9 @@ public class CreateCompanyScreen : ComponentBase
         builder.OpenComponent<BasicForm>(32);
         builder.AddComponentParameter(33, "Id", "register-company-form");
         builder.AddComponentParameter(34, "OnValidSubmit", EventCallback.Factory.Create(this, OnSubmit));
-        // Relies on _user being loaded in OnInitializedAsync; if a render happens before that call
-        // completes, _user is still null here.
-        builder.AddComponentParameter(35, "EmailForHubspot", _user.Email);
+        // _user is loaded in OnInitializedAsync; a render before that call completes passes no
+        // email.
+        builder.AddComponentParameter(35, "EmailForHubspot", _user?.Email);
         builder.AddComponentParameter(36, "FieldContainerClass", "register-company-form-fields");
         builder.AddComponentParameter(37, "Fields", (RenderFragment)(fields =>
         {
@@ -288,6 +288,7 @@ public class CreateCompanyScreen : ComponentBase
         if (dialogResult == ConfirmationDialog.DialogResult.No)
         {
             await PreCompanyService.RejectPreCompany(preCompany.Id);
+            PreCompanyId = null;
             // A user who already has a company leaves the wizard; one without a company is sent
             // back to the find step when a handler is wired. Otherwise they stay on the form.
             if (_user.ActiveCompanyId.HasValue)
