@@ -8,13 +8,13 @@ public static class OpColors
     #region CoreColours
 
     /// <summary>
-    /// The eight-digit values put alpha first, as in #AARRGGBB; 0x99 is 153 of 255, which is 60%,
+    /// The eight-digit values put alpha last, as in #RRGGBBAA; 0x99 is 153 of 255, which is 60%,
     /// and 0x1a is 26 of 255, which is about 10%.
     /// </summary>
     public const string HexWhite = "#FFFFFF"; //FFFFFF
-    public const string HexWhiteAlpha60 = "#99FFFFFF"; //FFFFFF(60% Opacity)
-    public const string HexBlackAlpha60 = "#99000000"; //000000(60% Opacity)
-    public const string HexBlackAlpha10 = "#1a000000"; //000000(10% Opacity)
+    public const string HexWhiteAlpha60 = "#FFFFFF99"; //FFFFFF(60% Opacity)
+    public const string HexBlackAlpha60 = "#00000099"; //000000(60% Opacity)
+    public const string HexBlackAlpha10 = "#0000001a"; //000000(10% Opacity)
 
     #endregion CoreColours
 
