@@ -182,7 +182,7 @@ public class AddContractorDialog : ComponentBase
                     EventCallback.Factory.Create<string>(this, value => _searchText = value));
                 builder.AddComponentParameter(20, "SelectedItem", _selectedCompany);
                 builder.AddComponentParameter(21, "SelectedItemChanged",
-                    EventCallback.Factory.Create<ProxyCompanyDto>(this, value => _selectedCompany = value));
+                    EventCallback.Factory.Create<ProxyCompanyDto>(this, value => SelectedCompany = value));
                 builder.AddAttribute(22, "ChildContent", (RenderFragment<ProxyCompanyDto>)(company => itemBuilder =>
                 {
                     itemBuilder.OpenComponent<CompanyListItem>(23);
@@ -231,6 +231,13 @@ public class AddContractorDialog : ComponentBase
                 builder.AddComponentParameter(54, "ValueChanged",
                     EventCallback.Factory.Create<string>(this, value => _noteText = value));
                 builder.CloseComponent();
+                if (!string.IsNullOrEmpty(_warningText))
+                {
+                    builder.OpenComponent<BrirobexText>(127);
+                    builder.AddComponentParameter(128, "Size", FontSize.TextSm);
+                    builder.AddAttribute(129, "ChildContent", (RenderFragment)(b => b.AddContent(130, _warningText)));
+                    builder.CloseComponent();
+                }
                 break;
             case ContractorDialogState.SendInvite:
                 builder.OpenComponent<BrirobexInput<string>>(55);
@@ -403,7 +410,8 @@ public class AddContractorDialog : ComponentBase
                 break;
             case ContractorDialogState.AddAdditionalInfo:
                 await SendInviteForNewUserNewCompany();
-                PageState = ContractorDialogState.Finish;
+                if (_addedContractorId.HasValue)
+                    PageState = ContractorDialogState.Finish;
                 break;
             case ContractorDialogState.Finish:
                 SeeContractor();
@@ -481,8 +489,8 @@ public class AddContractorDialog : ComponentBase
         var result = await CompanyContractorService.AddContractor(dto);
         Loading = false;
 
-        // Errors here go to the error service. _addedContractorId stays null, so "See contractor"
-        // on Finish only closes the dialog.
+        // Errors here go to the error service. _addedContractorId stays null, so the dialog stays
+        // on this step.
         if (result.ErrorCodes.Any() || result.Content == null)
         {
             ErrorService.HandleAnyErrors(result);
