@@ -9,6 +9,7 @@ using Portable.Dtos.Contractors;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Services.Companies;
+using System;
 using System.Linq;
 
 namespace Brirobex.WebBlazor.Components.Contractors;
@@ -94,7 +95,7 @@ public class ApprovalStatusSelector : ComponentBase
 
     /// <summary>
     /// async void, because the menu click callbacks call it fire-and-forget. Exceptions from the
-    /// awaited call are not caught here.
+    /// awaited call are caught here and undo the change.
     /// </summary>
     private async void ContractorStatusSelected(ApprovalStatus newStatus)
     {
@@ -104,13 +105,20 @@ public class ApprovalStatusSelector : ComponentBase
         // ContractorDto the parent passed in, so the parent sees the change too.
         Contractor.Status = newStatus;
 
-        var response = await CompanyContractorService.UpdateContractorApprovalStatus(CompanyId, Contractor.Id, newStatus);
+        try
+        {
+            var response = await CompanyContractorService.UpdateContractorApprovalStatus(CompanyId, Contractor.Id, newStatus);
 
-        if (response.ErrorCodes.Any()) 
-        { 
-            ErrorService.HandleAnyErrors(response);
-            // Puts back the status from before this click. No re-render is requested here, so the
-            // reverted status appears only on the next render.
+            if (response.ErrorCodes.Any()) 
+            { 
+                ErrorService.HandleAnyErrors(response);
+                // Puts back the status from before this click. No re-render is requested here, so the
+                // reverted status appears only on the next render.
+                Contractor.Status = oldStatus;
+            }
+        }
+        catch (Exception)
+        {
             Contractor.Status = oldStatus;
         }
     }
