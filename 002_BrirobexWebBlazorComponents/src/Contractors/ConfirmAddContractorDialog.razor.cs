@@ -66,5 +66,6 @@ public partial class ConfirmAddContractorDialog : ComponentBase
         // The dialog closes even after an error, leaving the error service's report as the only
         // feedback.
         IsVisible = false;
+        await IsVisibleChanged.InvokeAsync(IsVisible);
     }
 }
