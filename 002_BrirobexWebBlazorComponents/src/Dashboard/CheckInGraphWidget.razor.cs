@@ -56,6 +56,7 @@ public partial class CheckInGraphWidget
     private int _currentArrivalsIndex = 1;
     private int _previousArrivalsIndex;
     private int _selectedPropertiesCount;
+    private HashSet<long> _selectedPropertyIds = [];
     private bool _initialLoadDone;
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
@@ -76,7 +77,7 @@ public partial class CheckInGraphWidget
         InvokeAsync(Refresh);
     }
     
-    private bool SelectedPropertiesHasChanged => _selectedPropertiesCount != SelectedPropertyFilterIds.Count;
+    private bool SelectedPropertiesHasChanged => _selectedPropertiesCount != SelectedPropertyFilterIds.Count || !_selectedPropertyIds.SetEquals(SelectedPropertyFilterIds);
     
     /// <summary>
     /// The add-property action is offered only when a company is chosen and it has no properties at
@@ -86,15 +87,15 @@ public partial class CheckInGraphWidget
 
     protected override async Task OnParametersSetAsync()
     {
-        // Only a change in the number of selected properties triggers a redraw; swapping one
-        // property for another with the same count does not.
+        // Only a change in the set of selected properties triggers a redraw.
         if (!SelectedPropertiesHasChanged)
         {
             return;
         }
         _selectedPropertiesCount = SelectedPropertyFilterIds.Count;
+        _selectedPropertyIds = SelectedPropertyFilterIds.ToHashSet();
         // Before the first render finishes, InitialLoad draws with the current selection, so only
-        // the count is recorded here.
+        // the selection is recorded here.
         if (!_initialLoadDone)
         {
             return;
@@ -115,6 +116,9 @@ public partial class CheckInGraphWidget
 
     private async Task Refresh()
     {
+        _now = DateTimeProvider.GetNow();
+        _nowDate = _now.Date;
+        _graphMinimum = _nowDate.Subtract(GetTimeRange(_selectedTimeRange));
         // The Week view needs only 14 days: 7 shown plus 7 more for the previous-period
         // comparison. _allCheckInsLoaded stays false so a later range change fetches the two-year
         // set.
