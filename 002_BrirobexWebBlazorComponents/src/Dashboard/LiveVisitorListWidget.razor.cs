@@ -310,10 +310,12 @@ public class LiveVisitorListWidget : ComponentBase, IDisposable
     private async Task Refresh()
     {
         Loading = true;
+        try
+        {
 
         // The visitor list is capped at MaxVisitors, while the totals come from a separate call,
         // so Check-ins and Arrivals can exceed the number of cards shown.
-        _allVisitors = await CompanyService.GetCompanyVisitors(CompanyId, MaxVisitors);
+        _allVisitors = await CompanyService.GetCompanyVisitors(CompanyId, MaxVisitors) ?? [];
         IEnumerable<LiveVisitorCountDto> counts = await CompanyService.GetCompanyVisitorsCounts(CompanyId);
         _allCounts = counts.ToList();
         FilterVisitors();
@@ -322,7 +324,11 @@ public class LiveVisitorListWidget : ComponentBase, IDisposable
         // to UTC.
         _lastUpdated = DateTime.Now;
         
-        Loading = false;
+        }
+        finally
+        {
+            Loading = false;
+        }
         await InvokeAsync(StateHasChanged);
     }
 
