@@ -10,7 +10,7 @@ using Portable.Dtos.Dashboard;
 
 namespace Brirobex.WebBlazor.Components.Dashboard;
 
-public class RisksIncidentsCountWidget : ComponentBase
+public class RisksIncidentsCountWidget : ComponentBase, IDisposable
 {
     [Parameter]
     public long? CompanyId { get; set; }
@@ -160,14 +160,19 @@ public class RisksIncidentsCountWidget : ComponentBase
 
     protected override void OnParametersSet()
     {
-        // Filters are recalculated only after the first load and only when the number of selected
-        // properties differs from the last seen count, so a new selection with the same count
-        // keeps the old totals.
-        if (!_initialLoadDone || _selectedPropertiesCount == SelectedPropertyFilterIds.Count)
+        // Filters are recalculated only after the first load, on every parameter update, since a
+        // new selection can keep the same count.
+        if (!_initialLoadDone)
             return;
 
         _selectedPropertiesCount = SelectedPropertyFilterIds.Count;
         RefreshFilters();
+    }
+
+    protected override async Task OnParametersSetAsync()
+    {
+        if (!_initialLoadDone && CompanyId.HasValue)
+            await Refresh();
     }
 
     /// <summary>
@@ -175,6 +180,8 @@ public class RisksIncidentsCountWidget : ComponentBase
     /// through InvokeAsync.
     /// </summary>
     private void OnRefresh(object? sender, EventArgs e) => InvokeAsync(Refresh);
+
+    public void Dispose() => DashboardService.OnRefresh -= OnRefresh;
 
     private async Task Refresh()
     {
