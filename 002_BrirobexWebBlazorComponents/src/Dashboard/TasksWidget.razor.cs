@@ -24,7 +24,7 @@ using TaskStatus = BriroBex.Portable.Common.Enums.Tasks.TaskStatus;
 
 namespace Brirobex.WebBlazor.Components.Dashboard;
 
-public class TasksWidget : ComponentBase
+public class TasksWidget : ComponentBase, IDisposable
 {
     [Inject]
     private IDashboardService DashboardService { get; set; } = null!;
@@ -319,6 +319,11 @@ public class TasksWidget : ComponentBase
     {
         DashboardService.OnRefresh -= RefreshPage;
         DashboardService.OnRefresh += RefreshPage;
+    }
+
+    public void Dispose()
+    {
+        DashboardService.OnRefresh -= RefreshPage;
     }
 
     /// <summary>
