@@ -21,7 +21,7 @@ namespace Brirobex.WebBlazor.Components.Dashboard;
 /// Dashboard card with three member counts for one company. Without permission it shows no counts
 /// and a link to an external page instead.
 /// </summary>
-public class TeamLocatorWidget : ComponentBase
+public class TeamLocatorWidget : ComponentBase, System.IDisposable
 {
     #region Internal State
 
@@ -148,6 +148,11 @@ public class TeamLocatorWidget : ComponentBase
         // The event may be raised outside the renderer's sync context, so the refresh is
         // marshalled through InvokeAsync.
         InvokeAsync(Refresh);
+    }
+
+    public void Dispose()
+    {
+        DashboardService.OnRefresh -= OnRefresh;
     }
 
     private async Task Refresh()
