@@ -157,6 +157,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs
             Loading = false;
 
             _isVisible = false;
+            await IsVisibleChanged.InvokeAsync(false);
         }
 
         private void Reset()
