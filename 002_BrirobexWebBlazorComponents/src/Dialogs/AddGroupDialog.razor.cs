@@ -74,9 +74,10 @@ public class AddGroupDialog : ComponentBase
                 form.OpenComponent<BrirobexButton>(32);
                 form.AddComponentParameter(33, "Type", ButtonType.Secondary);
                 form.AddComponentParameter(34, "FullWidth", true);
-                form.AddComponentParameter(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
+                form.AddComponentParameter(35, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () =>
                 {
                     IsVisible = false;
+                    await IsVisibleChanged.InvokeAsync(false);
                 }));
                 form.AddAttribute(36, "ChildContent", (RenderFragment)(content =>
                 {
@@ -118,6 +119,7 @@ public class AddGroupDialog : ComponentBase
         // The dialog is hidden before Added runs, so it is already closing by the time the new id
         // is reported.
         IsVisible = false;
+        await IsVisibleChanged.InvokeAsync(false);
         // Clearing the name here means the next opening of the dialog starts with an empty field.
         GroupName = null;
         // A result of 0 is taken to mean no group was created, so Added is raised only for a
