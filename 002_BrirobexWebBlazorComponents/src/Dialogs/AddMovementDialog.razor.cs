@@ -321,6 +321,7 @@ public class AddMovementDialog : ComponentBase
         if (!HasChanged())
         {
             IsVisible = false;
+            await IsVisibleChanged.InvokeAsync(IsVisible);
             return;
         }
 
@@ -596,6 +597,7 @@ public class AddMovementDialog : ComponentBase
         {
             await MovementAdded.InvokeAsync();
             IsVisible = false;
+            await IsVisibleChanged.InvokeAsync(IsVisible);
             _snackbar.Add(Resource.MovementSuccessfullySaved, Severity.Success);
         }
     }
