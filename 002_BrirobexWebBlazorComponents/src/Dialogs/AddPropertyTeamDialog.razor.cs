@@ -78,12 +78,13 @@ public partial class AddPropertyTeamDialog
 
         _loading = false;
     }
-    private void SelectedPropertyTeamChanged(PropertyTeamDto team)
+    private async void SelectedPropertyTeamChanged(PropertyTeamDto team)
     {
         // get unit key by property team
         _targetPropertyTeam = _propertyTeams.First(e => e.PropertyTeamId == team.PropertyTeamId);
         // update datasource
-        _ = GetDropDownData(_targetPropertyTeam.PropertyTeamId);
+        await GetDropDownData(_targetPropertyTeam.PropertyTeamId);
+        StateHasChanged();
     }
     // get and update datasource
     private async Task GetDropDownData(long propertyTeamId)
