@@ -3,8 +3,8 @@ using Microsoft.AspNetCore.Components;
 namespace Brirobex.WebBlazor.Components.Dialogs;
 
 /// <summary>
-/// Base dialog component. IsVisible is two-way bound, and any assignment is reported back through
-/// IsVisibleChanged.
+/// Base dialog component. IsVisible is two-way bound, and changes made by the dialog itself are
+/// reported back through IsVisibleChanged.
 /// </summary>
 public class BrirobexDialog : ComponentBase
 {
@@ -17,10 +17,8 @@ public class BrirobexDialog : ComponentBase
         get => _isVisible;
         set
         {
+            // Only stores the value; the parent setting the parameter is not reported back.
             _isVisible = value;
-            // Fires on every assignment, including when the parent sets the parameter. Its task is
-            // not awaited.
-            IsVisibleChanged.InvokeAsync(value);
         }
     }
 
@@ -59,11 +57,12 @@ public class BrirobexDialog : ComponentBase
     /// A click on the background closes the dialog only when background clicks are enabled and
     /// closing is not blocked, for example while saving.
     /// </summary>
-    private void HandleBackgroundClick()
+    private async void HandleBackgroundClick()
     {
         if (IsClickableBackground && !DisableClose)
         {
             IsVisible = false;
+            await IsVisibleChanged.InvokeAsync(false);
         }
     }
     #endregion
