@@ -58,8 +58,9 @@ public partial class ConfirmActionDialog: ComponentBase
     private async Task OnAction()
     {
         await OnActionClicked.InvokeAsync();
-        // Sets local state without raising IsVisibleChanged, so a parent bound to IsVisible keeps
-        // its old value.
+        // Sets local state and raises IsVisibleChanged, so a parent bound to IsVisible receives
+        // the new value.
         IsVisible = false;
+        await IsVisibleChanged.InvokeAsync(false);
     }
 }
