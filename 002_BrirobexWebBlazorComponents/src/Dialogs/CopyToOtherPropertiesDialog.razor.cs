@@ -121,9 +121,8 @@ public partial class CopyToOtherPropertiesDialog
     }
     private async Task RecommendedTextChanged(string value)
     {
-        // This flips on every text change rather than marking the text as edited, so two edits
-        // read as unchanged.
-        _recommendedTextUpdated = !_recommendedTextUpdated;
+        // Any text change marks the text as edited.
+        _recommendedTextUpdated = true;
         await TogglePreventSubmit();
     }
     /// <summary>
@@ -457,7 +456,7 @@ public partial class CopyToOtherPropertiesDialog
     private async Task TogglePreventSubmit()
     {
         if(_measurementErrors.Any(e => e.Value != Resource.If_0_is_selected)
-           || _validationErrors.Any()
+           || _validationErrors.Any(e => e.Value is { Count: > 0 })
            || (!_recommendedTextUpdated
                && !_recommendedDetailsShowTextBelowUpdated
                && !(SelectedOptionRadioButton != null
@@ -480,8 +479,8 @@ public partial class CopyToOtherPropertiesDialog
     }
     /// <summary>
     /// Stores the errors per tab under its readable name, overwriting earlier errors for that tab.
-    /// A tab is never removed here, even when its list is empty, and Any only counts keys, so an
-    /// empty list still blocks submission.
+    /// A tab is never removed here, even when its list is empty; only tabs with a non-empty list
+    /// block submission.
     /// </summary>
     private async Task SubmitValidationErrors(Dictionary<TabCopyOptionEnum, List<string>> errors)
     {
