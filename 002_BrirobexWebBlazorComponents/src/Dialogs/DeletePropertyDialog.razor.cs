@@ -112,7 +112,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs
                 content.AddComponentParameter(35, "Type", ButtonType.Tertiary);
                 content.AddComponentParameter(36, "Size", ButtonSize.Xl);
                 content.AddComponentParameter(37, "FullWidth", true);
-                content.AddComponentParameter(38, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, _ => { IsVisible = false; }));
+                content.AddComponentParameter(38, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async _ => { IsVisible = false; await IsVisibleChanged.InvokeAsync(false); }));
                 content.AddAttribute(39, "ChildContent", (RenderFragment)(text => text.AddContent(40, Resource.Cancel)));
                 content.CloseComponent();
 
