@@ -66,9 +66,9 @@ public class DismissRiskReportDialog : ComponentBase
     }
 
     /// <summary>
-    /// Only the local flag changes here; the parent is not notified.
+    /// Closes the dialog and notifies the parent through IsVisibleChanged.
     /// </summary>
-    private void Cancel() => IsVisible = false;
+    private Task Cancel() => OnIsVisibleChanged(false);
 
     /// <summary>
     /// _loading is set around the awaited call so the dialog shows its loading state while the
