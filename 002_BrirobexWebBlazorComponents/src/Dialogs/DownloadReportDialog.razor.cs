@@ -164,9 +164,10 @@ public partial class DownloadReportDialog
             await _downloadInterop.DownloadAs(_report.FileName, _report.Bytes);
 
         _isDownloading = false;
-        // Only the local value is changed, and IsVisibleChanged is not raised, so the parent's
-        // bound value stays as it was.
+        // The local value is changed and IsVisibleChanged is raised, so the parent's bound value
+        // follows it.
         IsVisible = false;
+        await IsVisibleChanged.InvokeAsync(IsVisible);
         
         Snackbar.Add(Resource.Downloaded, Severity.Success);
     }
