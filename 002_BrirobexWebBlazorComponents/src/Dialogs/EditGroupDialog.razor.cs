@@ -32,5 +32,6 @@ public partial class EditGroupDialog
         await Updated.InvokeAsync();
 
         IsVisible = false;
+        await IsVisibleChanged.InvokeAsync(IsVisible);
     }
 }
