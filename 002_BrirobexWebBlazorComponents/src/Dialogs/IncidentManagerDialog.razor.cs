@@ -143,6 +143,8 @@ public class IncidentManagerDialog : ComponentBase
         // previous incident leaks into this one.
         _result = new TaskCompletionSource<IncidentManagerDto>();
         SelectableUsers = new List<IncidentManagerDto>();
+        SelectedUser = null;
+        _resetManager = false;
         CurrentManagerId = incident.Manager?.UserId;
         IncidentId = incident.Id;
 
