@@ -169,7 +169,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs {
             // Only one search runs at a time. Text typed during a search is parked here, and only
             // the latest value is kept, so intermediate keystrokes never reach the service.
             if (_searching) {
-                _queueSearchText = _searchText;
+                _queueSearchText = _searchText ?? string.Empty;
                 return;
             }
 
@@ -206,9 +206,9 @@ namespace Brirobex.WebBlazor.Components.Dialogs {
                 var queuedSearchText = _queueSearchText;
                 _queueSearchText = null;
 
-                // A follow-up search runs only when the parked text is non-empty and differs from
-                // the searched text. A cleared box typed mid-search does not trigger another run.
-                if (!string.IsNullOrEmpty(queuedSearchText) && searchText != queuedSearchText) {
+                // A follow-up search runs only when text was parked and differs from the searched
+                // text. A cleared box typed mid-search is parked as an empty string.
+                if (queuedSearchText is not null && (searchText ?? string.Empty) != queuedSearchText) {
                     _searchText = queuedSearchText;
                     // The follow-up is started without awaiting, so this run's finally completes
                     // and _searching is already false when the next UpdateRisks starts.
