@@ -374,6 +374,7 @@ public class InviteMemberDialog : ComponentBase
                 break;
             case DialogState.Finish:
                 IsVisible = false;
+                await IsVisibleChanged.InvokeAsync(false);
                 break;
         }
     }
@@ -382,18 +383,20 @@ public class InviteMemberDialog : ComponentBase
     /// Cancel on the upload step only goes back to the single-member form. Every other step closes
     /// the dialog.
     /// </summary>
-    private void Cancel()
+    private async Task Cancel()
     {
         switch (PageState)
         {
             case DialogState.InviteSingleMember:
                 IsVisible = false;
+                await IsVisibleChanged.InvokeAsync(false);
                 break;
             case DialogState.UploadCsv:
                 PageState = DialogState.InviteSingleMember;
                 break;
             default:
                 IsVisible = false;
+                await IsVisibleChanged.InvokeAsync(false);
                 break;
         }
     }
