@@ -111,11 +111,12 @@ public class KioskCheckoutConfirmationDialog : ComponentBase
             __builder2.AddAttribute(28, "class", "d-flex w100 gap-3");
             __builder2.OpenComponent<KioskButton>(29);
             __builder2.AddComponentParameter(30, nameof(KioskButton.Disabled), _loadingCheckout);
-            // Cancel only sets the local property and does not invoke IsVisibleChanged, so the
-            // parent is not told through this path.
-            __builder2.AddComponentParameter(31, nameof(KioskButton.OnClicked), Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (_) =>
+            // Cancel sets the local property and invokes IsVisibleChanged, so the parent is told
+            // through this path.
+            __builder2.AddComponentParameter(31, nameof(KioskButton.OnClicked), Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async (_) =>
             {
                 IsVisible = false;
+                await IsVisibleChanged.InvokeAsync(false);
             }
             ));
             __builder2.AddComponentParameter(32, nameof(KioskButton.Text), Resource.Cancel);
