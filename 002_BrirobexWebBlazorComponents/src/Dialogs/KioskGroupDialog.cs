@@ -27,7 +27,8 @@ public class KioskGroupDialog : ConfirmationDialog
     public EventCallback<int> NumOfOtherVisitorsChanged { get; set; }
 
     /// <summary>
-    /// Starts false, so OK stays disabled until an input change has been validated.
+    /// Starts false, so OK stays disabled until an input change has been validated; opening with a
+    /// previous count shown counts as validated.
     /// </summary>
     private bool _isValid;
     private string _rawInput = "";
@@ -136,13 +137,14 @@ public class KioskGroupDialog : ConfirmationDialog
     private async Task VisibilityChanged(bool isVisible)
     {
         // On opening, a previous count above zero is shown for editing; zero shows as an empty
-        // box. _isValid is not reset here.
+        // box. _isValid follows the shown value, so an empty box keeps OK disabled as on the
+        // first opening.
         if (isVisible)
         {
             _rawInput = NumOfOtherVisitors > 0 ? NumOfOtherVisitors.ToString() : "";
-            // The parsed value is reset to 0 even when the box shows a previous count, so
-            // confirming without editing sends 0.
-            _inputValue = "0";
+            // The parsed value matches the shown count, so confirming without editing sends it.
+            _inputValue = NumOfOtherVisitors > 0 ? NumOfOtherVisitors.ToString() : "0";
+            _isValid = NumOfOtherVisitors > 0;
         }
         await IsVisibleChanged(isVisible);
     }
