@@ -109,12 +109,12 @@ public partial class LinkTasksDialog : ComponentBase
         {
             _searching = false;
             // Re-runs the queued text only if it differs from the text just searched. A queued
-            // empty string (cleared box) is not re-run, so the list can keep the last non-empty
-            // results.
-            if (!string.IsNullOrEmpty(_queueSearchText) && searchText != _queueSearchText)
+            // empty string (cleared box) is re-run too, and the queue is cleared either way.
+            var queuedText = _queueSearchText;
+            _queueSearchText = null;
+            if (queuedText != null && searchText != queuedText)
             {
-                searchText = _queueSearchText;
-                _queueSearchText = null;
+                searchText = queuedText;
                 InvokeAsync(() => SearchTextChanged(searchText)).FireForgetSafely();
             }
         }
