@@ -316,9 +316,8 @@ namespace Brirobex.WebBlazor.Components.Dialogs
             // The map gets a one-item list holding just this report, and the same report is passed
             // again as the selection.
             _risks = new List<BaseRiskModel> { _riskReport };
-            // _propertyId is taken from the report DTO's Id, not from riskSummary.PropertyId, and
-            // it is only passed to RiskMap.
-            _propertyId = riskDto.Id;
+            // _propertyId is taken from riskSummary.PropertyId, and it is only passed to RiskMap.
+            _propertyId = riskSummary.PropertyId;
             
             _loading = false;
             await InvokeAsync(StateHasChanged);
