@@ -97,9 +97,9 @@ public class RemoveManagingCompanyFromPropertyDialog : ComponentBase
             builder.AddComponentParameter(24, "Type", ButtonType.Tertiary);
             builder.AddComponentParameter(25, "Size", ButtonSize.Xl);
             builder.AddComponentParameter(26, "FullWidth", true);
-            // Cancel only flips the local flag and does not invoke IsVisibleChanged, so a parent
-            // binding IsVisible keeps its own value.
-            builder.AddComponentParameter(27, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, _ => { IsVisible = false; }));
+            // Cancel clears the local flag and invokes IsVisibleChanged, so a parent binding
+            // IsVisible receives the closed state.
+            builder.AddComponentParameter(27, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async _ => { IsVisible = false; await IsVisibleChanged.InvokeAsync(false); }));
             builder.AddComponentParameter(28, "ChildContent", (RenderFragment)(content => content.AddContent(0, Resource.Cancel)));
             builder.CloseComponent();
 
