@@ -196,6 +196,8 @@ _initializing = true;
 _isVisible = true;
 _companyDocument = companyDocument;
 _readonly = false;
+_selectedCompany = null;
+_searchText = string.Empty;
 if (selectedCompany != null)
 {
 _selectedCompany = selectedCompany;
