@@ -279,6 +279,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs
         private void Cancel()
         {
             IsVisible = false;
+            _ = IsVisibleChanged.InvokeAsync(false);
         }
 
         /// <summary>
@@ -289,12 +290,18 @@ namespace Brirobex.WebBlazor.Components.Dialogs
         private async Task UploadProperties()
         {
             _saving = true;
-            // Only ValidRows are sent, so rows that failed validation are dropped from the upload
-            // rather than blocking it.
-            await MonitoredPropertiesService.UploadProperties(CompanyId, ValidationModel.ValidRows);
-            await PropertiesUploaded.InvokeAsync();
-            PageState = DialogState.Finish;
-            _saving = false;
+            try
+            {
+                // Only ValidRows are sent, so rows that failed validation are dropped from the upload
+                // rather than blocking it.
+                await MonitoredPropertiesService.UploadProperties(CompanyId, ValidationModel.ValidRows);
+                await PropertiesUploaded.InvokeAsync();
+                PageState = DialogState.Finish;
+            }
+            finally
+            {
+                _saving = false;
+            }
         }
 
         private async Task DownloadTemplate()
