@@ -35,7 +35,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs
                 if (value != User.Selected)
                 {
                     User.Selected = value;
-                    Selected.InvokeAsync();
+                    Selected.InvokeAsync(value);
                 }
             }
         }
