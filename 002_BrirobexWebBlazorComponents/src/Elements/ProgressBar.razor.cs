@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using System.Globalization;
 
 namespace Brirobex.WebBlazor.Components.Elements;
 
@@ -16,7 +17,7 @@ public class ProgressBar : ComponentBase
     /// <summary>
     /// Value is a fraction, so 0.35 yields "35%"; values outside 0 to 1 pass through unclamped.
     /// </summary>
-    private string Percentage => $"{Value * 100}%";
+    private string Percentage => (Value * 100).ToString(CultureInfo.InvariantCulture) + "%";
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
