@@ -12,8 +12,8 @@ public static class ConfigurationExtensions
     /// </summary>
     public static EnvironmentType GetEnvironment(this IConfiguration configuration)
     {
-        // A missing value gives null, and ToUpperInvariant then throws.
-        return configuration.GetValue<string>(nameof(IEnvironment.Env)).ToUpperInvariant() switch
+        // A missing value gives null, which matches no name and falls through to Prod.
+        return configuration.GetValue<string>(nameof(IEnvironment.Env))?.ToUpperInvariant() switch
         {
             "LOCAL" => EnvironmentType.Local,
             "CI" => EnvironmentType.CI,
