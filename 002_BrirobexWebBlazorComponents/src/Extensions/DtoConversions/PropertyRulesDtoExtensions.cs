@@ -47,7 +47,7 @@ public static class PropertyRulesDtoExtensions
                 {
                     model.Rules.Add(new PropertyRuleModel()
                     {
-                        Text = rule.Substring(1, index + 1) + text,
+                        Text = rule.Substring(0, index) + text,
                         Hyperlink = link,
                     });
                 }
