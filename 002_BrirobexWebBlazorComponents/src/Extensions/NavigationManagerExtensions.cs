@@ -80,7 +80,7 @@ public static class NavigationManagerExtensions
 
         value = typeof(T).IsEnum
             ? (T)Enum.Parse(typeof(T), strVal)
-            : (T)Convert.ChangeType(queryValues[0], typeof(T));
+            : (T)Convert.ChangeType(queryValues[0], Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         return true;
     }
 
