@@ -158,8 +158,9 @@ public partial class ImageGalleryPopup
 
         // Stepping away and then back makes the carousel show the item that now sits at the same
         // index after a removal.
+        var index = FocusImageIndex;
         _carousel.Next();
-        _carousel.MoveTo(FocusImageIndex);
+        _carousel.MoveTo(index);
     }
 
     private async Task DownloadImage()
