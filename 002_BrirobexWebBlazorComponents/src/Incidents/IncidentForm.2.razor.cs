@@ -246,12 +246,12 @@ public partial class IncidentForm
                 // Otherwise the answer is treated as Cancel.
                 if (oldProperty?.Id > 0)
                 {
-                    current.PropertyId = oldProperty.Id;
+                    Incident.PropertyId = Property?.Id == 0 ? null : Property?.Id;
                     var moveResult = await IncidentService.UpdateIncident(Incident.Id!.Value, await Incident.ToUpdateDto());
                     if (moveResult is not null)
                     {
                         var newOwners = await LoadManagerCandidates(Property!.Id);
-                        if (!newOwners.Select(m => m.UserId).Contains(Incident.Manager.UserId))
+                        if (Incident.Manager is not null && !newOwners.Select(m => m.UserId).Contains(Incident.Manager.UserId))
                         {
                             Incident.Manager = null;
                             await IncidentService.SetManager(Incident.Id!.Value, null);
@@ -275,8 +275,8 @@ public partial class IncidentForm
             }
 
             // This flag must be set before Property is reassigned below, so the setter swallows
-            // the rollback. When no reassignment follows, the flag stays set, and the next user
-            // change will be swallowed.
+            // the rollback. When no reassignment follows, the flag is cleared after the checks
+            // below.
             _revertingProperty = true;
             await InvokeAsync(StateHasChanged);
             if (result == ConfirmationDialog.DialogResult.Cancel && bidirectional)
@@ -290,13 +290,15 @@ public partial class IncidentForm
                 // Candidates are loaded with no property here. The current manager is cleared if
                 // they are not among them.
                 var owners = await LoadManagerCandidates(null);
-                if (!owners.Select(m => m.UserId).Contains(Incident.Manager!.UserId))
+                if (Incident.Manager is not null && !owners.Select(m => m.UserId).Contains(Incident.Manager.UserId))
                 {
                     Incident.Manager = null;
-                    await IncidentService.SetManager(Incident.Id!.Value, null);
+                    if (Incident.Id is not null)
+                        await IncidentService.SetManager(Incident.Id!.Value, null);
                     Snackbar.Add(Resource.IncidentManagerUnassignedError, Severity.Error);
                 }
             }
+            _revertingProperty = false;
         }
 
         _propertyLocationDto = Property is null ? null : await PropertyService.GetBoundary(Property!.Id);
