@@ -93,8 +93,8 @@ namespace Brirobex.WebBlazor.Components.Incidents
                 __builder2.OpenElement(33, "div");
                 __builder2.AddAttribute(34, "class", "d-flex flex-column gap-3");
                 __builder2.AddAttribute(35, "b-snfgsb2d8u");
-                // HelpItems is never assigned in this class, so this loop depends on the list
-                // being set before the first render; a null list throws here.
+                // HelpItems starts as an empty list, so this loop renders no links until items
+                // are added to it.
                 for (int i = 0; i < HelpItems.Count; i++)
                 {
                     var helpItem = HelpItems[i];
@@ -134,9 +134,9 @@ namespace Brirobex.WebBlazor.Components.Incidents
         }
 
         /// <summary>
-        /// Read by the link loop; see the null note there.
+        /// Read by the link loop; starts empty.
         /// </summary>
-        private List<HelpItem> HelpItems { get; set; }
+        private List<HelpItem> HelpItems { get; set; } = new List<HelpItem>();
 
         /// <summary>
         /// Opens only; closing is handled by the dropdown through IsOpenChanged.
