@@ -18,6 +18,7 @@ public class IncidentHistoryDataProvider
     private bool _loading = true;
     private bool _downloading;
     private bool _moreToLoad = true;
+    private int _rowsLoaded;
 
     public event EventHandler? StateHasChanged;
 
@@ -36,6 +37,7 @@ public class IncidentHistoryDataProvider
         // Exactly 21 rows back means at least one more page exists; fewer means the history is
         // complete.
         _moreToLoad = audits.IncidentAudits.Count == 21;
+        _rowsLoaded = Math.Min(audits.IncidentAudits.Count, PageSize);
         Audits = newAudits;
 
         _loading = false;
@@ -53,13 +55,14 @@ public class IncidentHistoryDataProvider
         
         _downloading = true;
 
-        // The extra row of the previous fetch was dropped, so Audits.Count is the offset of the
+        // The extra row of the previous fetch was dropped, so _rowsLoaded is the offset of the
         // next unseen audit.
-        var from = Audits.Count;
+        var from = _rowsLoaded;
         var incidentDescriptionsDto = await _incidentService.GetIncidentAudits(_incidentId.Value, from, PageSize + 1);
         var newAudits = GetModelsFromDto(incidentDescriptionsDto);
         
         _moreToLoad = incidentDescriptionsDto.IncidentAudits.Count == PageSize + 1;
+        _rowsLoaded += Math.Min(incidentDescriptionsDto.IncidentAudits.Count, PageSize);
         Audits.AddRange(newAudits);
 
         _downloading = false;
