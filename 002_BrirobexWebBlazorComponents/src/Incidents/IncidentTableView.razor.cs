@@ -116,12 +116,12 @@ public partial class IncidentTableView
         // only update the incidents for the filtering if the observed incident changed
         if (_incidents != Incidents)
         {
-            // This resets the filtered list to every incident and ignores the current filter, even
-            // if search text or statuses are already set.
-            FilteredIncidents = Incidents.ToList();
-
             _incidentsCountByStatus = _statusList.ToDictionary(status => status,
                 status => Incidents.Count(r => r.Status == status));
+
+            // This rebuilds the filtered list from every incident and applies the current filter,
+            // including any search text or statuses already set.
+            FilteredIncidents = FilterIncidents(Incidents, IncidentsFilter);
 
             _innerLoading = false;
         }
