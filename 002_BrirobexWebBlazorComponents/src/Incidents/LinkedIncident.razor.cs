@@ -1,12 +1,14 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
+using Brirobex.WebBlazor.Components.Badges;
 using Brirobex.WebBlazor.Components.Cards;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Menus;
 using Brirobex.WebBlazor.Components.Models.Tasks;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Text;
+using BriroBex.Portable.Common.EnumExtensions;
 using Brirobex.WebShared.Enums;
 
 namespace Brirobex.WebBlazor.Components.Incidents;
@@ -49,11 +51,11 @@ public class LinkedIncident : ComponentBase
             card.CloseComponent();
 
             card.AddMarkupContent(17, "\r\n            ");
-            // Opened as a plain element name, not a component, so it renders as a literal tag
-            // rather than a Blazor component.
-            card.OpenElement(18, "IncidentStatusChip");
-            card.AddAttribute(19, "Status", Incident.Status);
-            card.CloseElement();
+            // Opened as a badge component so the incident status chip is rendered.
+            card.OpenComponent<OpBadge>(18);
+            card.AddComponentParameter(19, "Text", Incident.Status.GetLocalizedDescription().ToUpperInvariant());
+            card.AddComponentParameter(33, "Color", Incident.Status.GetBadgeColor());
+            card.CloseComponent();
 
             card.CloseElement();
 
