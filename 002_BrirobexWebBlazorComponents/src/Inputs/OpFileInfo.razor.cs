@@ -66,7 +66,7 @@ namespace Brirobex.WebBlazor.Components.Inputs
         /// the extension is ".PDF" and the name is "Report". A name with no dot yields an extension
         /// of "." plus the whole name, so the name part comes out empty.
         /// </summary>
-        private string FileName => File.Name.Substring(0, File.Name.IndexOf(FileExtension, StringComparison.InvariantCultureIgnoreCase));
+        private string FileName => File.Name.Substring(0, Math.Max(0, File.Name.IndexOf(FileExtension, StringComparison.InvariantCultureIgnoreCase)));
         private string FileExtension => "." + File.Name.Split('.').LastOrDefault();
         /// <summary>
         /// The groups are checked in a fixed order and the first match wins. A path that matches no
@@ -135,6 +135,7 @@ namespace Brirobex.WebBlazor.Components.Inputs
 
             builder.OpenElement(27, "div");
             builder.AddAttribute(28, "class", "op-file-info-action");
+            builder.AddEventStopPropagationAttribute(47, "onclick", true);
             // The delete button only appears when the parent has bound OnDeleteClick, so the card
             // stays read-only otherwise.
             if (OnDeleteClick.HasDelegate)
