@@ -18,6 +18,15 @@ namespace Brirobex.WebBlazor.Components.Inputs
         private T _value;
         private string _stringValue;
         private object _rawValue;
+        private bool _minSet;
+        private bool _maxSet;
+
+        public override Task SetParametersAsync(ParameterView parameters)
+        {
+            _minSet |= parameters.TryGetValue<T>(nameof(Min), out _);
+            _maxSet |= parameters.TryGetValue<T>(nameof(Max), out _);
+            return base.SetParametersAsync(parameters);
+        }
 
         /// <summary>
         /// A fresh GUID per instance keeps the label's "for" and the input's id unique when the
@@ -88,17 +97,17 @@ namespace Brirobex.WebBlazor.Components.Inputs
             await base.OnInitializedAsync();
             Form?.Add(this);
 
-            // Min and Max are overwritten with the type's full range on init. Any Min or Max the
-            // caller passed is replaced here.
+            // Min and Max default to the type's full range on init. Any Min or Max the
+            // caller passed is kept.
             if (typeof(T) == typeof(int) || typeof(T) == typeof(int?))
             {
-                Max = (T)(object)int.MaxValue;
-                Min = (T)(object)int.MinValue;
+                if (!_maxSet) Max = (T)(object)int.MaxValue;
+                if (!_minSet) Min = (T)(object)int.MinValue;
             }
             else if (typeof(T) == typeof(float) || typeof(T) == typeof(float?))
             {
-                Max = (T)(object)float.MaxValue;
-                Min = (T)(object)float.MinValue;
+                if (!_maxSet) Max = (T)(object)float.MaxValue;
+                if (!_minSet) Min = (T)(object)float.MinValue;
             }
             else
             {
@@ -110,7 +119,7 @@ namespace Brirobex.WebBlazor.Components.Inputs
         {
             // Internal state is only resynced when the parent's Value really changes. This keeps
             // unparsed typed text from being reset on unrelated re-renders.
-            if ((_value == null && Value != null) || (_value != null && !_value.Equals(Value)))
+            if (_rawValue == null || (_value == null && Value != null) || (_value != null && !_value.Equals(Value)))
             {
                 _value = Value;
                 _rawValue = _value;
