@@ -71,12 +71,16 @@ namespace Brirobex.WebBlazor.Components.Inputs.Pickers
             {
                 if(value is null)
                 {
-                    _dateLocal = null;
-                    _timeLocal = null;
+                    if (_dateLocal is not null)
+                    {
+                        _dateLocal = null;
+                        _timeLocal = null;
+                    }
                     return;
                 }
 
-                // A null value clears both halves. Otherwise the value is turned to local time
+                // A null value clears both halves when a date is set, since without a date the
+                // value is already null and a chosen time is kept. Otherwise the value is turned to local time
                 // first, so the date half is the local calendar day and can differ from the UTC
                 // day near midnight.
                 var localDateTime = value.Value.ToLocalTime();
