@@ -284,6 +284,8 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
 
         private bool _keypressPreventDefault;
 
+        private bool _arrowNavigated;
+
         private bool _validateCalled;
 
         private bool _loadingSearchResults;
@@ -718,7 +720,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
                 SetSelectedItem(default);
             }
 
-            if (AllowCustomValue)
+            if (AllowCustomValue && _hasTypedSinceLastSelect && (!MultiSelect || !string.IsNullOrWhiteSpace(InputValue)))
             {
                 SelectCustomValue(InputValue);
             }
@@ -764,8 +766,8 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
             {
                 // Custom values are validated while typing. If the text breaks the length limit,
                 // the dropdown closes rather than offering an invalid entry.
-                var valid = await Validate();
-                if (!valid)
+                await Validate();
+                if (CustomValueMaxLength != null && value?.Length > CustomValueMaxLength)
                 {
                     CloseDropdown();
                     return;
@@ -945,6 +947,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
         private void InitFocused()
         {
             _focusedItem = SelectedItem != null && DisplayedItems.Any(i => ItemEquals(SelectedItem, i)) ? SelectedItem : DisplayedItems.FirstOrDefault();
+            _arrowNavigated = false;
         }
 
         private string? GetValidationErrors()
@@ -993,6 +996,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
                         // 0. At the last item it stays put, for example Min(4, 5) for five items.
                         _focusedItem = arrowDownList[Math.Min(arrowDownList.Count - 1, arrowDownList.IndexOf(_focusedItem!) + 1)];
                         _keypressPreventDefault = true;
+                        _arrowNavigated = true;
                     }
 
                     break;
@@ -1006,6 +1010,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
                         // 0.
                         _focusedItem = arrowUpList[Math.Max(0, arrowUpList.IndexOf(_focusedItem!) - 1)];
                         _keypressPreventDefault = true;
+                        _arrowNavigated = true;
                     }
 
                     break;
@@ -1021,7 +1026,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Select
                         Submit.InvokeAsync();
                     }
 
-                    if (AllowCustomValue)
+                    if (AllowCustomValue && (!_arrowNavigated || _focusedItem == null))
                     {
                         SelectCustomValue(InputValue);
                         _keypressPreventDefault = true;
