@@ -21,7 +21,8 @@ public partial class CompanySelector
         set
         {
             // Skips replacing the list when the items are unchanged, keeping the same instance
-            // bound to the select. A null value throws here.
+            // bound to the select. A null value is treated as an empty list.
+            value ??= new();
             if (value.SequenceEqual(_companies))
                 return;
             _companies = value;
