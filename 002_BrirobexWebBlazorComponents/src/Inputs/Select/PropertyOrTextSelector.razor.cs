@@ -38,9 +38,9 @@ public class PropertyOrTextSelector : ComponentBase
             if (value != null && _value.Property == value.Property && _value.Text == value.Text)
                 return;
 
-            // A null value gets through the check and is stored, and later reads of _value.Text
-            // would then throw.
-            _value = value;
+            // A null value gets through the check and is stored as an empty value, so later reads
+            // of _value.Text stay safe.
+            _value = value ?? new PropertyOrText();
             // The setter raises ValueChanged itself, so both parent binding and the internal
             // handlers notify through this one path; the call is not awaited.
             ValueChanged.InvokeAsync(_value);
