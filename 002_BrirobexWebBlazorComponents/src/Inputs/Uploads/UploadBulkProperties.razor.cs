@@ -61,9 +61,9 @@ public partial class UploadBulkProperties : ComponentBase
             snackbar.Add($"Please choose a file that is smaller than {FileConstants.MaxFileSizeMbText}.", Severity.Error);
             return false;
         }
-        // The extension comparison is case-sensitive, so a name ending in ".CSV" fails this check.
+        // The extension comparison ignores case, so a name ending in ".CSV" passes this check.
         var ext = Path.GetExtension(file.Name);
-        if (!_acceptedExtensions.Contains(ext)) {
+        if (!_acceptedExtensions.Contains(ext, StringComparer.OrdinalIgnoreCase)) {
             snackbar.Add($"Invalid file type, only support {string.Join(", ", _acceptedExtensions)} file", Severity.Error);
             return false;
         }
