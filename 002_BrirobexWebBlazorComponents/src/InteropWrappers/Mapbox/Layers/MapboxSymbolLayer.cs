@@ -25,10 +25,10 @@ internal sealed class MapboxSymbolLayout
     public string? SymbolPlacement { get; set; }
     
     /// <summary>
-    /// The value type never serialises as null, so when unset a 0 is still sent; the same applies
-    /// to the other int, bool and double properties.
+    /// The value type never serialises as null, so default-value handling is what leaves out an unset 0;
+    /// text-size and icon-allow-overlap still send their defaults.
     /// </summary>
-    [JsonProperty("symbol-spacing", NullValueHandling = NullValueHandling.Ignore)]
+    [JsonProperty("symbol-spacing", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
     public int SymbolSpacing { get; set; }
     
     [JsonProperty("icon-allow-overlap", NullValueHandling = NullValueHandling.Ignore)]
@@ -40,7 +40,7 @@ internal sealed class MapboxSymbolLayout
     [JsonProperty("icon-image", NullValueHandling = NullValueHandling.Ignore)]
     public object IconImage { get; set; }
     
-    [JsonProperty("icon-size", NullValueHandling = NullValueHandling.Ignore)]
+    [JsonProperty("icon-size", NullValueHandling = NullValueHandling.Ignore, DefaultValueHandling = DefaultValueHandling.Ignore)]
     public double IconSize { get; set; }
     
     [JsonProperty("visibility", NullValueHandling = NullValueHandling.Ignore)]
