@@ -43,10 +43,9 @@ namespace Brirobex.WebBlazor.Components.Jobs
                 if (value == SelectableJob.Selected)
                     return;
                 SelectableJob.Selected = value;
-                // CheckChanged is invoked without the new value, so handlers read
-                // SelectableJob.Selected to learn it; neither this call nor the re-render is
-                // awaited.
-                CheckChanged.InvokeAsync()
+                // CheckChanged is invoked with the new value; neither this call nor the
+                // re-render is awaited.
+                CheckChanged.InvokeAsync(value)
                     .FireForgetSafely();
                 InvokeAsync(StateHasChanged)
                     .FireForgetSafely();
