@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -56,9 +57,9 @@ namespace Brirobex.WebBlazor.Components.Kiosk
             builder.AddComponentParameter(8, "ChildContent", (RenderFragment)(content => content.AddContent(9, Description)));
             builder.CloseComponent();
 
-            // The extension check is case-sensitive, so ".PDF" or a null FileName falls through to
+            // The extension check ignores case, and a null FileName falls through to
             // the image branch.
-            if (Path.GetExtension(FileName) == ".pdf")
+            if (string.Equals(Path.GetExtension(FileName), ".pdf", StringComparison.OrdinalIgnoreCase))
             {
                 builder.OpenElement(10, "iframe");
                 builder.AddAttribute(11, "draggable", "true");
