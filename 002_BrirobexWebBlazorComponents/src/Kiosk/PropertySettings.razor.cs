@@ -257,11 +257,16 @@ public partial class PropertySettings : ComponentBase
         // even while the save is pending.
         _kioskSettingsDto.IsQrCheckInEnabled = value;
 
-        await KioskSettingsService.UpdateQrCheckInSetting(PropertyId, _kioskSettingsDto.IsQrCheckInEnabled);
-
-        // If the request throws, this line is never reached and later toggles of this setting are
-        // ignored until the component is created again.
-        _updatingCheckIn = false;
+        try
+        {
+            await KioskSettingsService.UpdateQrCheckInSetting(PropertyId, _kioskSettingsDto.IsQrCheckInEnabled);
+        }
+        finally
+        {
+            // The flag is cleared even if the request throws, so later toggles of this setting
+            // are still handled.
+            _updatingCheckIn = false;
+        }
     }
 
     /// <summary>
@@ -279,9 +284,14 @@ public partial class PropertySettings : ComponentBase
 
         _kioskSettingsDto.IsNotifyHostEnabledForKiosk = value;
 
-        await KioskSettingsService.UpdateNotifyHostSetting(PropertyId, _kioskSettingsDto.IsNotifyHostEnabledForKiosk);
-
-        _updatingNotify = false;
+        try
+        {
+            await KioskSettingsService.UpdateNotifyHostSetting(PropertyId, _kioskSettingsDto.IsNotifyHostEnabledForKiosk);
+        }
+        finally
+        {
+            _updatingNotify = false;
+        }
     }
 
     private async Task CopyTextToClipboard()
