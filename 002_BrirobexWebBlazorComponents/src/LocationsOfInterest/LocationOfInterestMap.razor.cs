@@ -43,8 +43,8 @@ public class LocationOfInterestMapMenu : ComponentBase
     [Parameter] public bool Saving { get; set; } = false;
 
     /// <summary>
-    /// Every assignment, including setting the same value again, raises FormClosed, so opening the
-    /// details raises it too; handlers cannot tell an open from a close by this event alone.
+    /// Every assignment of false, including setting false again, raises FormClosed; opening the
+    /// details does not raise it.
     /// </summary>
     private bool IsDetailsOpen
     {
@@ -52,20 +52,26 @@ public class LocationOfInterestMapMenu : ComponentBase
         set
         {
             _isDetailsOpen = value;
-            FormClosed.InvokeAsync();
+            if (!value)
+            {
+                FormClosed.InvokeAsync();
+            }
         }
     }
 
     /// <summary>
     /// Sets the validate flag before opening so the form is rendered with ValidateOnOpen already
-    /// true; StateHasChanged goes through InvokeAsync so this can be called from outside the
+    /// true; the whole update goes through InvokeAsync so this can be called from outside the
     /// renderer's context.
     /// </summary>
     public async Task OpenFormAndValidate()
     {
-        _validateOnOpen = true;
-        IsDetailsOpen = true;
-        await InvokeAsync(StateHasChanged);
+        await InvokeAsync(() =>
+        {
+            _validateOnOpen = true;
+            IsDetailsOpen = true;
+            StateHasChanged();
+        });
     }
 
     /// <summary>
@@ -159,8 +165,7 @@ public class LocationOfInterestMapMenu : ComponentBase
     {
         builder.OpenComponent<DropdownActivatorButton>(32);
         builder.AddComponentParameter(33, "IsOpen", IsDetailsOpen);
-        // Toggles through the setter, so each click raises FormClosed whether it opens or closes
-        // the panel.
+        // Toggles through the setter, so a click that closes the panel raises FormClosed.
         builder.AddComponentParameter(34, "OnClick", EventCallback.Factory.Create(this, () => IsDetailsOpen = !IsDetailsOpen));
         builder.AddAttribute(35, "ChildContent", (RenderFragment)(textBuilder =>
         {
