@@ -225,7 +225,7 @@ public sealed class LocationOfInterestMapLogic
     {
         // The popup button sends the id as a string; it is acted on only when it matches the
         // current selection, so a stale popup does nothing.
-        if (long.TryParse(data, out long id) && SelectedLocationOfInterest!.Id == id)
+        if (long.TryParse(data, out long id) && SelectedLocationOfInterest?.Id == id)
         {
             await EditSelectedInterest(map, _clickedFeature!);
         }
@@ -233,7 +233,7 @@ public sealed class LocationOfInterestMapLogic
 
     public async Task OnDeleteInterestButtonClicked(string data, ConfirmationDialog confirmationDialog)
     {
-        if (long.TryParse(data, out long id) && SelectedLocationOfInterest!.Id == id)
+        if (long.TryParse(data, out long id) && SelectedLocationOfInterest?.Id == id)
         {
             await TryDeleteInterest(confirmationDialog);
         }
@@ -295,11 +295,17 @@ public sealed class LocationOfInterestMapLogic
             await _drawingCancelledTask.Task;
         }
         // Remove editing layer and cancel editing
-        RemoveFromEditLayer(EditingLocationOfInterest!);
+        if (EditingLocationOfInterest is not null) RemoveFromEditLayer(EditingLocationOfInterest);
         // An existing location was taken off the view layer when editing began, so it is restored
         // there unchanged.
         if (SelectedLocationOfInterest is not null)
         {
+            // The editing copy shares these features, so a colour picked during the edit is put
+            // back first.
+            foreach (var feature in SelectedLocationOfInterest.Location.Features)
+            {
+                feature.Properties["color"] = SelectedLocationOfInterest.Color;
+            }
             AddToViewLayer(SelectedLocationOfInterest);
         }
         
@@ -574,6 +580,7 @@ public sealed class LocationOfInterestMapLogic
     private async Task SetupForCreate(IMapboxMap map)
     {
         UnselectInterestInViewLayer(SelectedLocationOfInterest);
+        SelectedLocationOfInterest = null;
         await map.RemoveAllPopups();
         SetViewLayerFocus(false);
     }
