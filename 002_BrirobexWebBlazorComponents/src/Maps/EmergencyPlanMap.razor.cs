@@ -53,7 +53,7 @@ public class EmergencyPlanMap : ComponentBase
             // The setter can run before the map has loaded, so drawing goes through
             // DrawEmergenciesIfReady, which does nothing until OnMapLoaded sets _mapLoaded and
             // draws itself.
-            _ = Task.Run(async () =>
+            _ = InvokeAsync(async () =>
             {
                 await DrawEmergenciesIfReady();
             });
@@ -267,6 +267,7 @@ public class EmergencyPlanMap : ComponentBase
         if (newValue == EmergencyLocationType.Helicopter && HelicopterIsPlaced)
         {
             Snackbar.Add(Resource.OnlyOneHelicopter, Severity.Error);
+            _activeLocation = _emergencyLocations.Find(loc => loc.Type == oldValue);
             return;
         }
 
