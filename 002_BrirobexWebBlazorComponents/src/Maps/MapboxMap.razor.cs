@@ -33,6 +33,11 @@ public class MapboxMap: ComponentBase, IMapboxMap, IAsyncDisposable
     /// are applied afterwards.
     /// </summary>
     private TaskCompletionSource _mapLoaded = new TaskCompletionSource();
+
+    /// <summary>
+    /// Lets only one SetLayers run change the map at a time.
+    /// </summary>
+    private readonly SemaphoreSlim _setLayersLock = new SemaphoreSlim(1, 1);
     
     private List<MapLayer> _layers = new List<MapLayer>();
 
@@ -189,28 +194,36 @@ public class MapboxMap: ComponentBase, IMapboxMap, IAsyncDisposable
         // Ensure the map is loaded before attemtping to add/remove layers
         await _mapLoaded.Task;
 
-        // Except uses MapLayer equality and drops duplicates; adds run before removes.
-        var layersToAdd = Layers.Except(_currentLayers);
-        var layersToRemove = _currentLayers.Except(Layers).ToList();
-
-        foreach (MapLayer layer in layersToAdd)
+        await _setLayersLock.WaitAsync();
+        try
         {
-            if (!_layerManagers.TryGetValue(layer.GetType(), out var manager))
-                throw new KeyNotFoundException("Manager for type must exist");
+            // Except uses MapLayer equality and drops duplicates; adds run before removes.
+            var layersToAdd = Layers.Except(_currentLayers).ToList();
+            var layersToRemove = _currentLayers.Except(Layers).ToList();
 
-            await manager.AddLayer(layer);
-            // Recorded only after a successful add, so a failing manager leaves the layer
-            // untracked.
-            _currentLayers.Add(layer);
+            foreach (MapLayer layer in layersToAdd)
+            {
+                if (!_layerManagers.TryGetValue(layer.GetType(), out var manager))
+                    throw new KeyNotFoundException("Manager for type must exist");
+
+                await manager.AddLayer(layer);
+                // Recorded only after a successful add, so a failing manager leaves the layer
+                // untracked.
+                _currentLayers.Add(layer);
+            }
+
+            foreach (MapLayer layer in layersToRemove)
+            {
+                if (!_layerManagers.TryGetValue(layer.GetType(), out var manager))
+                    throw new KeyNotFoundException("Manager for type must exist");
+
+                await manager.RemoveLayer(layer);
+                _currentLayers.Remove(layer);
+            }
         }
-
-        foreach (MapLayer layer in layersToRemove)
+        finally
         {
-            if (!_layerManagers.TryGetValue(layer.GetType(), out var manager))
-                throw new KeyNotFoundException("Manager for type must exist");
-
-            await manager.RemoveLayer(layer);
-            _currentLayers.Remove(layer);
+            _setLayersLock.Release();
         }
     }
     
