@@ -585,7 +585,7 @@ public class RiskMap : ComponentBase
         }
     }
 
-    private async void OnMapClicked((double lat, double lon, List<string> featureIds) args)
+    private async Task OnMapClicked((double lat, double lon, List<string> featureIds) args)
     {
         if (!Interactive)
             return;
