@@ -118,15 +118,16 @@ public class ImageList : IList<ImageDto>
     
     /// <summary>
     /// Sequence is set to the list position, and saved images whose position changes are flagged as
-    /// reordered. Unsaved images keep their old Sequence.
+    /// reordered. Unsaved images get their Sequence set too but are not flagged.
     /// </summary>
     private void RecalculateSequences() {
         for (var i = 0; i < _images.Count; i++) {
             var dto = _images[i];
-            if (dto.Id != 0 && dto.Sequence != i) {
+            if (dto.Sequence != i) {
                 // If the sequence has changed, then reorder
                 dto.Sequence = i;
-                _reorderedImages.Add(dto);                
+                if (dto.Id != 0)
+                    _reorderedImages.Add(dto);                
             }
         }
     }
