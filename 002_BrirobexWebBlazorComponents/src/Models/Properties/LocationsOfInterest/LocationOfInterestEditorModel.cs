@@ -70,18 +70,19 @@ internal sealed class LocationOfInterestLocationModel
     }
 
     /// <summary>
-    /// Rebuilds through the constructor, so the copy's features get new ids and labels are
-    /// recalculated.
+    /// The copy keeps the same features and labels in new lists, so feature ids are preserved.
     /// </summary>
     internal LocationOfInterestLocationModel Copy()
     {
-        return new LocationOfInterestLocationModel(new Feature(new GeometryCollection(Features.Select(
-                    f => ((Feature<IGeometryObject, IDictionary<string, object>>)f).Geometry).ToList())), this.Color);
+        var copy = new LocationOfInterestLocationModel { Color = this.Color };
+        copy.Features.AddRange(this.Features);
+        copy.LabelFeatures.AddRange(this.LabelFeatures);
+        return copy;
     }
 
     /// <summary>
-    /// Compares the feature lists in order; because Copy assigns new ids, a copy may not compare
-    /// equal to its source unless Feature equality ignores ids.
+    /// Compares the feature lists in order; a copy keeps its source's features, so it compares
+    /// equal until edited.
     /// </summary>
     internal bool Equals(LocationOfInterestLocationModel other)
         => other.Features.SequenceEqual(this.Features);
