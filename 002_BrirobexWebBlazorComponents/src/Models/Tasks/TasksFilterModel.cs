@@ -97,9 +97,10 @@ public class TasksFilterModel
     /// </summary>
     public void Reset()
     {
-        // Clears every filter except DueAfter and DueBefore, which keep their values and are still
-        // sent by ToDto.
+        // Clears every filter.
         SearchText = null;
+        DueAfter = null;
+        DueBefore = null;
         Properties.Clear();
         Assignees.Clear();
         DueDate = null;
@@ -180,7 +181,10 @@ public class TasksFilterModel
             case TasksFilterOptions.Search:
                 SearchText = null;
                 break;
-            // Options with no case here, such as CreationDate, change nothing.
+            case TasksFilterOptions.CreationDate:
+                CreatedInRange = new DateRange();
+                break;
+            // Options with no case here change nothing.
             default: break;
         }
     }
