@@ -205,13 +205,12 @@ public class TeamLocator : ComponentBase, IDisposable
     {
         var teams = await TeamService.GetTeamLocatorTeams(CompanyId);
 
-        // When the service returns null, _teamFilterDtos and the selection become null.
-        // FilterDashboard would then throw on SelectedTeamNames.
+        // When the service returns null, _teamFilterDtos and the selection become empty lists.
         _teamFilterDtos = teams
             ?.Teams
             .Select(t => new SelectableTeam() { Id = t.Id, Name = t.Name, Selected = true, Members = t.Members})
             .OrderBy(t => t.Name)
-            .ToList();
+            .ToList() ?? new List<SelectableTeam>();
 
         // This assigns the backing field, not SelectedTeams, so no filtering runs before any data
         // is loaded. Every team starts selected.
@@ -294,16 +293,20 @@ public class TeamLocator : ComponentBase, IDisposable
     private async Task FetchDashboard()
     {
         // The spinner shows only on the next render, since StateHasChanged is called only after
-        // the fetch. If GetDashboard throws, _loading stays true and the refresh button and team
-        // selector remain disabled.
+        // the fetch. If GetDashboard throws, _loading is still reset and the page re-renders.
         _loading = true;
-        _rawTeamMemberLocations = await TeamLocatorService.GetDashboard(CompanyId);
-        _loading = false;
-        // Filtering reads the current team selection, so a selection changed during the fetch
-        // still applies to the new data.
-        _filteredTeamMemberLocations = FilterDashboard(_rawTeamMemberLocations);
-        
-        await InvokeAsync(StateHasChanged);
+        try
+        {
+            _rawTeamMemberLocations = await TeamLocatorService.GetDashboard(CompanyId);
+            // Filtering reads the current team selection, so a selection changed during the fetch
+            // still applies to the new data.
+            _filteredTeamMemberLocations = FilterDashboard(_rawTeamMemberLocations);
+        }
+        finally
+        {
+            _loading = false;
+            await InvokeAsync(StateHasChanged);
+        }
     }
 
     private List<TeamMemberLocationModel> FilterDashboard(IEnumerable<TeamMemberLocationDto> raw)
