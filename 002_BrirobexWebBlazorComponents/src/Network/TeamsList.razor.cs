@@ -308,12 +308,12 @@ namespace Brirobex.WebBlazor.Components.Network
             else
                 _teamCreateDto.Image = null;
             var createResult = await TeamService.CreateTeam(CompanyId, _teamCreateDto);
-            // Only the duplicate-name error is handled. The dialog stays open with its input so
-            // the user can rename. Any other outcome falls through to reload and reset.
-            if (createResult.ErrorCodes.Contains(ErrorCode.TeamNameAlreadyExists))
+            // On any error the dialog stays open with its input so the user can correct it, for
+            // example rename after a duplicate name. Success falls through to reload and reset.
+            if (createResult.ErrorCodes.Any())
             {
                 Snackbar.Add(
-                    ErrorCode.TeamNameAlreadyExists.GetLocalizedDescription(), Severity.Error);
+                    createResult.ErrorCodes.First().GetLocalizedDescription(), Severity.Error);
                 _saving = false;
                 return;
             }
