@@ -756,7 +756,7 @@ namespace Brirobex.WebBlazor.Components.OSI.ConnectionTracing
             bool isPropertyOfInterest = false)
         {
             var idDto = new MovementPropertyIdDto { IndustryId = locationDto.Id.IndustryId, BrirobexId = locationDto.Id.BrirobexId};
-            var markerId = $"property{idDto.BrirobexId}";
+            var markerId = idDto.BrirobexId.HasValue ? $"property{idDto.BrirobexId}" : $"propertyindustry{idDto.IndustryId}";
 
             _propertiesInTrace[markerId] = idDto;
 
