@@ -126,7 +126,7 @@ public class ConnectionsTiles : ComponentBase, IDashboardTiles
         if (!_connectionSeriesList.Contains(_binMovementsSeries))
         {
             // do we have any bin movements in our results? Note, this only actually needs to be done once
-            if (_connectionCounts.Any(cc => cc.BinMovementsCount != 0))
+            if (_connectionCounts != null && _connectionCounts.Any(cc => cc.BinMovementsCount != 0))
             {
                 // Once added, the bin series is never removed, even if later results hold no bin
                 // movements.
