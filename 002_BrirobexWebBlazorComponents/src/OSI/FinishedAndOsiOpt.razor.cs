@@ -306,19 +306,23 @@ public class FinishedAndOsiOpt : ComponentBase
         _downloading = true;
         await InvokeAsync(StateHasChanged);
 
-        // The whole PDF is read into memory before anything is saved. If this call throws, nothing
-        // below runs, so _downloading stays true and the spinner remains until the component is
-        // rebuilt.
-        var file = await HttpClient.GetByteArrayAsync("_content/Brirobex.WebBlazor.Components/pdf/check_in_with_biosecurity_movements.pdf");
-        var downloadFileWrapper = await DownloadFileWrapper.CreateInstance(Js);
-        // This name is what the browser offers when saving. It is independent of the static asset
-        // path above, so renaming one does not rename the other.
-        await downloadFileWrapper.DownloadAs("Check-in with biosecurity movements.pdf", file);
-
-        // Cleared only after the save call returns, so the button comes back once the browser has
-        // been handed the file.
-        _downloading = false;
-        await InvokeAsync(StateHasChanged);
+        try
+        {
+            // The whole PDF is read into memory before anything is saved. If this call throws, the
+            // finally block below still clears _downloading and brings the button back.
+            var file = await HttpClient.GetByteArrayAsync("_content/Brirobex.WebBlazor.Components/pdf/check_in_with_biosecurity_movements.pdf");
+            var downloadFileWrapper = await DownloadFileWrapper.CreateInstance(Js);
+            // This name is what the browser offers when saving. It is independent of the static asset
+            // path above, so renaming one does not rename the other.
+            await downloadFileWrapper.DownloadAs("Check-in with biosecurity movements.pdf", file);
+        }
+        finally
+        {
+            // Cleared once the save call returns or any step fails, so the button always comes
+            // back.
+            _downloading = false;
+            await InvokeAsync(StateHasChanged);
+        }
     }
 
     /// <summary>
