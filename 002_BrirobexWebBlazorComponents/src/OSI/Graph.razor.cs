@@ -239,6 +239,7 @@ public partial class Graph : ComponentBase
 	/// </summary>
 	private void Loaded(LoadedEventArgs obj)
 	{
+		if (_fullyLoaded) return;
 		_fullyLoaded = true;
 		StateHasChanged();
 	}
