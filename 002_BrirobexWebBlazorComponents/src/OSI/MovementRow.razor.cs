@@ -61,7 +61,7 @@ namespace Brirobex.WebBlazor.Components.OSI
             // The time zone comes from the destination property first, then the source property,
             // and falls back to "UTC". The same chain is repeated in EditedByString, so the two
             // must be kept in step.
-            var timeZone = Movement.Dto.Destination.Property?.TimeZone ?? Movement.Dto.Source.Property?.TimeZone ?? "UTC";
+            var timeZone = Movement.Dto.Destination?.Property?.TimeZone ?? Movement.Dto.Source?.Property?.TimeZone ?? "UTC";
 
             // The wrapper uses display: contents, so the browser drops its own box. The rows
             // inside then lay out as if they were direct children of the table body.
@@ -474,7 +474,7 @@ namespace Brirobex.WebBlazor.Components.OSI
                 editType = Resource.Deleted;
             }
             
-            var timeZone = Movement.Dto.Destination.Property?.TimeZone ?? Movement.Dto.Source.Property?.TimeZone ?? "UTC";
+            var timeZone = Movement.Dto.Destination?.Property?.TimeZone ?? Movement.Dto.Source?.Property?.TimeZone ?? "UTC";
             
             return string.Format(Resource.MovementEditedBy, editType, movement.EditedBy,
                 movement.EditedTimeUtc.UtcToTimeZoneDateString(timeZone));
