@@ -17,9 +17,9 @@ namespace Brirobex.WebBlazor.Components.Profile
             __builder.OpenComponent<global::MudBlazor.MudAvatarGroup>(0);
             __builder.AddComponentParameter(1, "Spacing", (object)Spacing);
             __builder.AddComponentParameter(2, "MaxSize", (object)AvatarSize);
-            // Max is also handed to MudAvatarGroup. _usersToDisplay already holds at most that
-            // many entries, so the overflow marker comes only from this component.
-            __builder.AddComponentParameter(3, "Max", (object)MaxAvatarsToDisplay);
+            // MudAvatarGroup gets one more than the limit, so the displayed users plus the marker
+            // all fit and the overflow marker comes only from this component.
+            __builder.AddComponentParameter(3, "Max", (object)(MaxAvatarsToDisplay + 1));
             __builder.AddAttribute(4, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 foreach (var user in _usersToDisplay)
                 {
@@ -61,6 +61,15 @@ namespace Brirobex.WebBlazor.Components.Profile
         private List<UserProfileModel> _usersToDisplay = [];
         private UserProfileModel _maxUser = new();
         private List<UserProfileModel> _users = [];
+        private int _computedMax;
+
+        protected override void OnParametersSet()
+        {
+            if (_computedMax != MaxAvatarsToDisplay)
+            {
+                UpdateDisplayedUsers();
+            }
+        }
 
         [Parameter]
         public List<UserProfileModel> Users
@@ -84,11 +93,12 @@ namespace Brirobex.WebBlazor.Components.Profile
         }
 
         /// <summary>
-        /// The displayed subset is computed once per assigned list. A later change to
-        /// MaxAvatarsToDisplay on its own does not recompute it.
+        /// The displayed subset is computed once per assigned list, and again when
+        /// MaxAvatarsToDisplay changes.
         /// </summary>
         private void UpdateDisplayedUsers()
         {
+            _computedMax = MaxAvatarsToDisplay;
             if (Users.Count > MaxAvatarsToDisplay)
             {
                 // Sorting happens before Take, so the shown users are the first by name rather
