@@ -435,6 +435,10 @@ namespace Brirobex.WebBlazor.Components.Property
         /// </summary>
         async Task Cancel()
         {
+            if (_originalEmergencyPlanModel == null)
+            {
+                return;
+            }
             _emergencyPlanModel = _originalEmergencyPlanModel.Copy();
             // The re-render must happen before validation so the fields show the restored values.
             await InvokeAsync(StateHasChanged);
@@ -446,7 +450,7 @@ namespace Brirobex.WebBlazor.Components.Property
 
         /// <summary>
         /// Reloads the plan from the server and rebuilds both the original snapshot and the
-        /// editable copy. It runs on first load and after every save attempt.
+        /// editable copy. It runs on first load and after every successful save.
         /// </summary>
         async Task RefreshData()
         {
@@ -489,12 +493,17 @@ namespace Brirobex.WebBlazor.Components.Property
 
             EmergencyPlanDto emergencyPlanDto = await _emergencyPlanModel.ToDto();
 
-            // Only success shows a message. On both success and failure, RefreshData runs
-            // afterwards and replaces the editable copy with the server's data, so unsaved edits
-            // are discarded either way.
+            // Only success shows a message. On success, RefreshData runs afterwards and replaces
+            // the editable copy with the server's data. On failure the edits are kept.
             if (await PropertyService.CreateOrUpdatePropertyEmergencyPlan(PropertyId, emergencyPlanDto))
             {
                 Snackbar.Add(Resource.EmergencyPlanUpdated, Severity.Success);
+            }
+            else
+            {
+                _isSaving = false;
+                await InvokeAsync(StateHasChanged);
+                return;
             }
 
             // The flag is cleared before RefreshData, so the overlay hides while the fields are
