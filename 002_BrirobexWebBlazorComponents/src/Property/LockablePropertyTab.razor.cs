@@ -44,7 +44,7 @@ namespace Brirobex.WebBlazor.Components.Property
         {
             // Calls window.open with a "_blank" target, so the demo page opens in a new tab and
             // this page stays put.
-            await _js.InvokeAsync<object>("open", BriroBex.Portable.Common.Constants.MarketingWebsiteUrls.Demo, "_blank");
+            await _js.InvokeVoidAsync("open", BriroBex.Portable.Common.Constants.MarketingWebsiteUrls.Demo, "_blank");
         }
 
         private void Upgrade()
