@@ -371,6 +371,7 @@ public partial class PropertyInfo : IAsyncDisposable
         _managingCompaniesToRemove.Clear();
         _newAndExistingManagingCompanies = _managingCompanies;
         _currentModel = _initialModel.Copy();
+        _canAddPropertyGeneralInfoDetails = _currentModel.GeneralInfo.Count < MaxGeneralPropertyInfoEntries;
         _propertyGeneralInfoUpdates = new PropertyGeneralInfoUpdateDto();
 
         await TrySetPreviewBoundary();
