@@ -253,7 +253,7 @@ public class DismissedRiskRecordDialog : ComponentBase
         _riskRecord = riskRecord.ToModel();
         // Capacity 1 because the map is only ever given this single risk.
         _risks = new List<BaseRiskModel>(1) { _riskRecord };
-        _propertyId = riskRecord.Id;
+        _propertyId = dismissedRiskSummaryModel.PropertyId;
         // Loading is cleared only after both fetches complete. If either call throws, the flag
         // stays true.
         _loading = false;
