@@ -150,15 +150,14 @@ public partial class EditRiskForm
             return;
         }
 
-        if (_navigationLock != null)
-        {
-            // Set before the lock can prompt, so this form's own move to the task page is not held
-            // back by the navigation lock.
-            _navigationLock.BypassForInternalNavigation = true;
-        }
-
         //Require form validation before proceeding
         await _riskFormRef.Validate();
+
+        // Invalid edits cannot be saved, so stay on the form rather than lose them.
+        if (FormHasChanges && !_riskFormRef.IsValid)
+        {
+            return;
+        }
 
         // The unsaved-changes prompt is shown only when there are edits and the form passes
         // validation.
@@ -181,6 +180,13 @@ public partial class EditRiskForm
 
         if (EditingRisk.Id.HasValue)
         {
+            if (_navigationLock != null)
+            {
+                // Set before the lock can prompt, so this form's own move to the task page is not held
+                // back by the navigation lock.
+                _navigationLock.BypassForInternalNavigation = true;
+            }
+
             // The URL also needs the risk id, so a risk without one does not navigate.
             NavigationManager.NavigateTo(PageUrls.Tasks.ConvertRiskManagementActionToTask(EditingRisk.Id.Value, checkboxModel.Id.Value, PropertyId));
         }
