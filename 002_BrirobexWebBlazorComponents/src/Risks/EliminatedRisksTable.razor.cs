@@ -44,6 +44,14 @@ public class EliminatedRisksTable : ComponentBase
         builder.AddComponentParameter(8, "DataEmptyStateContent", (RenderFragment)BuildEmptyState);
         builder.AddComponentParameter(9, "RowTemplate", (RenderFragment<RiskDto>)(risk => row => BuildRow(row, risk)));
         builder.CloseComponent();
+        if (_riskCount > _pageSize)
+        {
+            builder.OpenComponent<MudPagination>(10);
+            builder.AddComponentParameter(11, "Count", (_riskCount + _pageSize - 1) / _pageSize);
+            builder.AddComponentParameter(12, "Selected", _currentPage);
+            builder.AddComponentParameter(13, "SelectedChanged", EventCallback.Factory.Create<int>(this, LoadPageData));
+            builder.CloseComponent();
+        }
         builder.CloseElement();
     }
 
