@@ -186,6 +186,7 @@ public partial class RiskForm
                 return false;
             }
 
+            riskModel.Id ??= response.Content.Id;
             _internalLoading = false;
             Snackbar.Add(Resource.Saved, Severity.Success);
         }
