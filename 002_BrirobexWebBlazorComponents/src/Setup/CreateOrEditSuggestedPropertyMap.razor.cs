@@ -198,11 +198,10 @@ public class CreateOrEditSuggestedPropertyMap : ComponentBase
 
     private async Task UpdateBoundaryForPropertyAsync(long? propertyId)
     {
-        // With no property ID the boundary becomes an empty DTO rather than null, so IsValid()
-        // returns true for it.
+        // With no property ID the boundary becomes null, so IsValid() stays false until one is set.
         if (!propertyId.HasValue)
         {
-            CurrentEditingPropertyLocation = new PropertyLocationDto();
+            CurrentEditingPropertyLocation = null;
             return;
         }
 
@@ -216,9 +215,13 @@ public class CreateOrEditSuggestedPropertyMap : ComponentBase
     private async Task CurrentEditingPropertyLocationChanged(PropertyLocationDto obj)
     {
         CurrentEditingPropertyLocation = obj;
+        _showMapPreview = true;
 
-        // Assumes the preview exists; the editor is reachable only by the Creating button, shown
-        // after a location or boundary enabled the preview.
-        await _propertyMapPreview!.SetMapCenterAndZoomToProperty();
+        // The preview may not have been rendered yet; when it has not, it fits the boundary on
+        // its first render.
+        if (_propertyMapPreview != null)
+        {
+            await _propertyMapPreview.SetMapCenterAndZoomToProperty();
+        }
     }
 }
