@@ -307,10 +307,15 @@ public class LinkSuggestedProperty : ComponentBase
             {
                 _selectedProperty = value;
 
-                // Clearing the selection only resets the field. It leaves _pageState and
-                // _propertyForEdit as they were.
+                // Clearing the selection also drops an existing property's edit copy. A new
+                // property being created is left as it was.
                 if (value == null)
                 {
+                    if (_pageState == SuggestedPropertyState.Linking)
+                    {
+                        _pageState = SuggestedPropertyState.Undecided;
+                        _propertyForEdit = null;
+                    }
                     return;
                 }
 
@@ -334,6 +339,11 @@ public class LinkSuggestedProperty : ComponentBase
         if (propertyInfoResponse.ErrorCodes.Any())
         {
             ErrorService.HandleAnyErrors(propertyInfoResponse);
+            _pageState = SuggestedPropertyState.Undecided;
+            _propertyForEdit = null;
+            _selectedProperty = null;
+            await InvokeAsync(StateHasChanged);
+            return;
         }
 
         _propertyForEdit = propertyInfoResponse.Content;
