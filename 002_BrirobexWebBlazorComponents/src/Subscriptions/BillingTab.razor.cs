@@ -160,7 +160,7 @@ public class BillingTab : ComponentBase, IDisposable
 
     private string CorePricingInfo => !CanSelfServe
                                       && _companySubscriptionDetails?.PropertySubscriptionLevel !=
-                                      PropertySubscriptionLevel.Free
+                                      PropertySubscriptionLevel.Core
         ? string.Empty
         : _corePrice;
 
