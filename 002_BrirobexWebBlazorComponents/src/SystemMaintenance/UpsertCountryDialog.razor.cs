@@ -75,11 +75,12 @@ namespace Brirobex.WebBlazor.Components.SystemMaintenance
                 Snackbar.Add("Upsert country successfully", Severity.Success);
                 // The parent is notified only after a successful upsert.
                 await OnSave.InvokeAsync();
+
+                // The form is cleared only after a successful upsert, so after a failure the
+                // dialog stays open with the entered values.
+                _editDto = new CountryDto();
             }
 
-            // The form is cleared whether or not the upsert succeeded, so after a failure the
-            // dialog stays open with empty fields.
-            _editDto = new CountryDto();
             await InvokeAsync(StateHasChanged);
         }
     }
