@@ -278,15 +278,15 @@ public class TaskListView : ComponentBase
                 // Runs only when the active status filter excludes the new status, so the row
                 // would drop out of a reload. The 1 second wait leaves the change visible before
                 // the table refreshes.
-                await Task.Delay(1000).ContinueWith(_ =>
+                await Task.Delay(1000);
                 {
                     Snackbar.Add(Resource.TaskStatusSaved, Severity.Success);
                     // _lastChangedTaskId holds only the latest change. If another task changed
                     // during the wait, only that later call reloads, so several quick toggles give
                     // one reload rather than one per task.
-                    if (_lastChangedTaskId != task.Id) return Task.CompletedTask;
-                    return _tableRef.ReloadServerData();
-                });
+                    if (_lastChangedTaskId != task.Id) return;
+                    await _tableRef.ReloadServerData();
+                }
             }
             else
             {
