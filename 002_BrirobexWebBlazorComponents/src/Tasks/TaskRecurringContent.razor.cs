@@ -209,7 +209,7 @@ namespace Brirobex.WebBlazor.Components.Tasks
             builder.AddComponentParameter(7, "Required", true);
             // The number is locked while no due period is chosen. At that point
             // DueDatePeriodChanged has set it to 0, and Max is also 0.
-            builder.AddComponentParameter(8, "Disabled", RecurringSchedule.DueDatePeriod == TaskRecurrencePeriod.NoRecurrences);
+            builder.AddComponentParameter(8, "Disabled", Disabled || RecurringSchedule.DueDatePeriod == TaskRecurrencePeriod.NoRecurrences);
             builder.AddComponentParameter(9, "ErrorTextVisible", false);
             builder.AddComponentParameter(10, "Style", "width: 6rem;");
             builder.AddComponentParameter(11, "Value", RecurringSchedule.DueInXDate);
@@ -225,14 +225,15 @@ namespace Brirobex.WebBlazor.Components.Tasks
             // Unlike the repeat select, this one includes NoRecurrences, which makes the due
             // period optional.
             builder.AddComponentParameter(19, "Items", Enum.GetValues<TaskRecurrencePeriod>().ToList());
-            builder.AddComponentParameter(20, "ToStringFunc", new Func<TaskRecurrencePeriod, string>(RecurrencePeriodToString));
+            builder.AddComponentParameter(20, "Disabled", Disabled);
+            builder.AddComponentParameter(21, "ToStringFunc", new Func<TaskRecurrencePeriod, string>(RecurrencePeriodToString));
             builder.CloseComponent();
 
             builder.CloseElement();
 
             if (!string.IsNullOrWhiteSpace(_dueDatePeriodMultiplierErrorText))
             {
-                AddHintText(builder, 21, FontColor.Error, text => text.AddContent(0, _dueDatePeriodMultiplierErrorText));
+                AddHintText(builder, 22, FontColor.Error, text => text.AddContent(0, _dueDatePeriodMultiplierErrorText));
             }
 
             // The due-date preview appears only with no error, a positive count and a real period.
@@ -241,7 +242,7 @@ namespace Brirobex.WebBlazor.Components.Tasks
                 && RecurringSchedule.DueInXDate > 0
                 && RecurringSchedule.DueDatePeriod != TaskRecurrencePeriod.NoRecurrences)
             {
-                AddHintText(builder, 22, FontColor.Grey, text => text.AddContent(0,
+                AddHintText(builder, 23, FontColor.Grey, text => text.AddContent(0,
                     string.Format(Resource.TheDueDateWillBe, $"{RecurringSchedule.DueInXDate} {GetPeriodAsText(RecurringSchedule.DueDatePeriod)}")));
             }
 
