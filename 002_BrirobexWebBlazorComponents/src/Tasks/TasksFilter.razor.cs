@@ -54,26 +54,26 @@ public partial class TasksFilter : ComponentBase
             case TasksDueDateFilter.Overdue:
                 Filter.DueAfter = DateTime.MinValue;
                 Filter.DueBefore = DateTime.Today;
-                return;
+                break;
             case TasksDueDateFilter.Today:
                 Filter.DueAfter = DateTime.Today;
                 Filter.DueBefore = DateTime.Now.Date;
-                return;
+                break;
             case TasksDueDateFilter.Tomorrow:
                 Filter.DueAfter = DateTime.Today.AddDays(1);
                 Filter.DueBefore = DateTime.Now.Date.AddDays(1);
-                return;
+                break;
             case TasksDueDateFilter.Week:
                 Filter.DueAfter = DateTime.Today;
                 // A six-day offset makes a seven-day window including today, e.g. Monday through
                 // Sunday.
                 Filter.DueBefore = DateTime.Now.Date.AddDays(6);
-                return;
+                break;
             case TasksDueDateFilter.Month:
                 Filter.DueAfter = DateTime.Today;
                 // A 27-day offset makes a 28-day window starting today.
                 Filter.DueBefore = DateTime.Now.Date.AddDays(27);
-                return;
+                break;
             case TasksDueDateFilter.OnOrBefore:
                 // The hidden picker supplies the upper bound; its DateChanged handler notifies the
                 // parent. MinValue leaves the lower end open.
