@@ -375,6 +375,7 @@ public class PropertyTeamMembersTable : ComponentBase
         var message = updateTeamDto.DisableCheckInOutNotifications
             ? Resource.CheckinNotificationsDisabled
             : Resource.CheckinNotificationsEnabled;
+        member.IsCheckInNotificationsDisabled = updateTeamDto.DisableCheckInOutNotifications;
 
         Snackbar.Add(string.Format(message, member.FullName), Severity.Success);
 
