@@ -107,9 +107,9 @@ public class TeamLocatorDashboard : ComponentBase
             __builder2.AddAttribute(41, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
             {
                 __builder3.OpenComponent<global::MudBlazor.MudTableSortLabel<Brirobex.WebBlazor.Components.Models.Teams.TeamMemberLocationModel>>(42);
-                // The Arrival header sorts by CheckInTimeUtc, not ArrivalTimeUtc, so the sort
-                // order can differ from the arrival times shown in the column.
-                __builder3.AddComponentParameter(43, "SortBy", (global::System.Func<Brirobex.WebBlazor.Components.Models.Teams.TeamMemberLocationModel, System.Object>)((t) => t.CurrentVisit?.CheckInTimeUtc));
+                // The Arrival header sorts by ArrivalTimeUtc, matching the arrival times shown in
+                // the column.
+                __builder3.AddComponentParameter(43, "SortBy", (global::System.Func<Brirobex.WebBlazor.Components.Models.Teams.TeamMemberLocationModel, System.Object>)((t) => t.CurrentVisit?.ArrivalTimeUtc));
                 __builder3.AddAttribute(44, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
                     __builder4.AddContent(45, global::Brirobex.WebBlazor.Components.Resources.Resource.Arrival);
@@ -125,8 +125,7 @@ public class TeamLocatorDashboard : ComponentBase
             __builder2.AddAttribute(49, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
             {
                 __builder3.OpenComponent<global::MudBlazor.MudTableSortLabel<Brirobex.WebBlazor.Components.Models.Teams.TeamMemberLocationModel>>(50);
-                // The Check In, Departure and Arrival headers all sort on the same CheckInTimeUtc
-                // key.
+                // The Check In and Departure headers both sort on the same CheckInTimeUtc key.
                 __builder3.AddComponentParameter(51, "SortBy", (global::System.Func<Brirobex.WebBlazor.Components.Models.Teams.TeamMemberLocationModel, System.Object>)((t) => t.CurrentVisit?.CheckInTimeUtc));
                 __builder3.AddAttribute(52, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
@@ -438,11 +437,9 @@ public class TeamLocatorDashboard : ComponentBase
                 __builder2.AddMarkupContent(197, "\r\n                ");
                 __builder2.OpenComponent<Brirobex.WebBlazor.Components.Shared.TableCell>(198);
                 __builder2.AddComponentParameter(199, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(EtdTime(context.CurrentVisit)));
-                // The UTC ETD is converted to the property's time zone and then compared with the
-                // server's local DateTime.Now. The overdue flag is only correct when those two
-                // clocks line up. With no ETD the lifted comparison is false, and the class is
-                // left empty.
-                __builder2.AddComponentParameter(200, "Class", "d-flex flex-column " + (context.CurrentVisit?.EtdTimeUtc?.UtcToTimeZone(context.CurrentVisit.PropertyTimezone) < DateTime.Now ? "time-overdue" : ""));
+                // The UTC ETD is compared with the current UTC time. With no ETD the lifted
+                // comparison is false, and the class is left empty.
+                __builder2.AddComponentParameter(200, "Class", "d-flex flex-column " + (context.CurrentVisit?.EtdTimeUtc < DateTime.UtcNow ? "time-overdue" : ""));
                 __builder2.AddAttribute(201, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                 {
                     __builder3.OpenComponent<Brirobex.WebBlazor.Components.Text.BrirobexText>(202);
