@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using ApiServer;
@@ -144,6 +145,8 @@ public class AccountSetupTests
             h.Store.Visits.Add(new VisitRecord { Id = 8, PropertyId = block.Id, UserId = 99, CheckInUtc = DateTime.UtcNow.AddDays(-20), CheckOutUtc = DateTime.UtcNow.AddDays(-20) });
         }
         await LogIn(h, grower.Email);
+        // A browser whose culture writes dates with another calendar still sends the date the server reads.
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
         var dashboard = new DashboardService(h.HttpService, h.ErrorService);
 
         var risks = Assert.Single(await dashboard.GetRiskCount(weekAgo, farm.Id));

@@ -6,6 +6,8 @@ using BriroBex.Portable.Common.Enums.Incidents;
 using Brirobex.WebBlazor.Client.Pages.Companies;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
+using Brirobex.WebBlazor.Components.Incidents;
+using Brirobex.WebBlazor.Components.Models.Tasks;
 using Brirobex.WebBlazor.Components.Models.Properties.Incidents;
 using Brirobex.WebBlazor.Components.Services;
 using Bunit;
@@ -81,5 +83,16 @@ public class IncidentTests
 
         page.WaitForAssertion(() => Assert.Contains(shown, page.Markup), TimeSpan.FromSeconds(30));
         Assert.DoesNotContain(notShown, page.Markup);
+    }
+
+    [Fact]
+    public async Task ALinkedIncidentShowsItsStatus()
+    {
+        using var h = new ClientHarness();
+        await using var ctx = h.Components();
+
+        var card = ctx.Render<LinkedIncident>(p => p.Add(x => x.Incident, new LinkedIncidentModel { Title = "Van scraped", Status = IncidentStatus.Closed }));
+
+        Assert.Equal("CLOSED", card.Find(".op-badge-color-success").TextContent.Trim());
     }
 }

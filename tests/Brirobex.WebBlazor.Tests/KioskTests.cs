@@ -7,9 +7,12 @@ using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Kiosk;
 using Brirobex.WebBlazor.Client.Services.Property;
+using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Models.Users;
+using Brirobex.WebBlazor.Components.Resources;
 using BriroBex.Portable.Common.Enums;
+using Bunit;
 using Newtonsoft.Json;
 using Portable.Dtos;
 using Portable.Dtos.FarmContent;
@@ -159,5 +162,20 @@ public class KioskTests
         await kiosk.ReportMovementFromKiosk(propertyId, authCode, new KioskReportedMovementDto
             { MonitoringCompanyId = osi, KioskUserId = visitor.Id, SourcePropertyIndustryId = "A1", CreatedUtc = DateTime.UtcNow });
         Assert.Equal(1, (await new OsiDashboardService(h.HttpService, h.ErrorService, h.UserService).GetDailyConnectionCounts(osi)).Single().RecordedMovementsCount);
+    }
+
+    [Fact]
+    public async Task TheGroupDialogReopensWithTheCountAndOkSendsIt()
+    {
+        using var h = new ClientHarness();
+        await using var ctx = h.Components();
+        var sent = new List<int>();
+        var dialog = ctx.Render<KioskGroupDialog>(p => p.Add(x => x.NumOfOtherVisitors, 3).Add(x => x.NumOfOtherVisitorsChanged, n => sent.Add(n)));
+
+        var shown = dialog.InvokeAsync(() => dialog.Instance.Show());
+        dialog.WaitForAssertion(() => dialog.FindAll("button").Single(b => b.TextContent.Contains(Resource.Ok) && !b.HasAttribute("disabled")).Click());
+
+        Assert.Equal(ConfirmationDialog.DialogResult.Yes, await shown);
+        Assert.Equal(3, sent.Single());
     }
 }

@@ -209,7 +209,7 @@ public class PropertyTests
         var properties = Properties(h);
         var rules = new PropertyRuleService(h.HttpService, h.ErrorService);
         var propertyId = await AddProperty(properties, "Top Farm");
-        var dto = new PropertyRulesDto { WarningHeader = "Stop", Rules = new List<string> { "[Close gates]()", "[Sign in](https://example.com)" } };
+        var dto = new PropertyRulesDto { WarningHeader = "Stop", Rules = new List<string> { "[Close gates]()", "[Sign in](https://example.com)", "See [map](a) and [gate](b)" } };
 
         Assert.False((await properties.GetPropertySummaryById(propertyId)).Features.IsPropertyRulesFeatureEnabled);
         Assert.False(await rules.SavePropertyRulesForProperty(propertyId, dto));
@@ -221,7 +221,7 @@ public class PropertyTests
         Assert.True(await rules.SavePropertyRulesForProperty(propertyId, dto));
 
         var saved = await rules.GetPropertyRulesForProperty(propertyId);
-        Assert.Equal(new[] { ("Close gates", ""), ("Sign in", "https://example.com") }, saved.Rules.Select(r => (r.Text, r.Hyperlink)));
+        Assert.Equal(new[] { ("Close gates", ""), ("Sign in", "https://example.com"), ("See [map](a) and gate", "b") }, saved.Rules.Select(r => (r.Text, r.Hyperlink)));
     }
 
     [Fact]
