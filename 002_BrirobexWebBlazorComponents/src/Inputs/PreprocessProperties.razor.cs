@@ -183,10 +183,9 @@ namespace Brirobex.WebBlazor.Components.Inputs
                 return false;
             }
 
-            // The extension comparison is exact and case-sensitive, so "data.CSV" is rejected even
-            // though the picker filter accepts ".csv". A name with no extension yields an empty
-            // string and is rejected as well.
-            if (!_acceptedExtensions.Contains(Path.GetExtension(file.Name)))
+            // The extension comparison ignores case, so "data.CSV" is accepted as the picker filter
+            // accepts ".csv". A name with no extension yields an empty string and is rejected.
+            if (!_acceptedExtensions.Contains(Path.GetExtension(file.Name), StringComparer.OrdinalIgnoreCase))
             {
                 Snackbar.Add($"Invalid file type, only support {string.Join(", ", _acceptedExtensions)} file",
                     Severity.Error);

@@ -256,9 +256,8 @@ public class OsiUploadMovements : ComponentBase
          Snackbar.Add("That file is very large, maybe double check it is the right file!", Severity.Warning);
         }
 
-        // Path.GetExtension includes the leading dot and the array lookup is case-sensitive, so
-        // ".CSV" does not match.
-        if (_acceptedExtensions.Contains(Path.GetExtension(file.Name)) == false)
+        // Path.GetExtension includes the leading dot; the lookup ignores case, so ".CSV" matches.
+        if (_acceptedExtensions.Contains(Path.GetExtension(file.Name), StringComparer.OrdinalIgnoreCase) == false)
         {
             Snackbar.Add("Please choose a .csv file.", Severity.Error);
             return false;
