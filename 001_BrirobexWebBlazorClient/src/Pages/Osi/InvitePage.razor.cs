@@ -538,13 +538,20 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
             // The report uses the current search text, so the download matches the filtered table.
             // The Downloaded toast shows even when no file comes back.
-            FileDto? fileInfo = await PropertiesService.GetInvitesReport(_companyId, filters);
-            if (fileInfo is not null)
+            try
             {
-                await _downloadInterop.DownloadAs(fileInfo.FileName, fileInfo.Bytes);
+                FileDto? fileInfo = await PropertiesService.GetInvitesReport(_companyId, filters);
+                if (fileInfo is not null)
+                {
+                    await _downloadInterop.DownloadAs(fileInfo.FileName, fileInfo.Bytes);
+                }
             }
-            
-            _downloading = false;
+            finally
+            {
+                _downloading = false;
+                await InvokeAsync(StateHasChanged);
+            }
+
             Snackbar.Add(Resource.Downloaded, Severity.Success);
         }
 

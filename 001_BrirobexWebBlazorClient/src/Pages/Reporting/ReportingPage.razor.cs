@@ -547,15 +547,21 @@ public class ReportingPage : ComponentBase
 
         // The download button shows a loading state while this flag is set.
         _downloading = true;
-        var file = await ReportService.GetReportsForFilter(reportFilter);
-        // When no file comes back, nothing is downloaded and no success message is shown.
-        if (file != null)
+        try
         {
-            await _downloadInterop.DownloadAs(file.FileName, file.Bytes);
-            Snackbar.Add(Resource.Downloaded, Severity.Success);
+            var file = await ReportService.GetReportsForFilter(reportFilter);
+            // When no file comes back, nothing is downloaded and no success message is shown.
+            if (file != null)
+            {
+                await _downloadInterop.DownloadAs(file.FileName, file.Bytes);
+                Snackbar.Add(Resource.Downloaded, Severity.Success);
+            }
         }
-
-        _downloading = false;
+        finally
+        {
+            _downloading = false;
+            await InvokeAsync(StateHasChanged);
+        }
     }
 
     private bool DownloadButtonDisabled()
