@@ -111,11 +111,11 @@ public class AddMovementDialog : ComponentBase
                 QuestionType = fq.QuestionType,
             }).ToList();
 
-            Source = dto.Source.Property != null ? new PropertyOrText(dto.Source.Property) : new PropertyOrText(dto.Source.IndustryId);
-            Destination = dto.Destination.Property != null ? new PropertyOrText(dto.Destination.Property) : new PropertyOrText(dto.Destination.IndustryId);
+            Source = dto.Source?.Property != null ? new PropertyOrText(dto.Source.Property) : new PropertyOrText(dto.Source?.IndustryId);
+            Destination = dto.Destination?.Property != null ? new PropertyOrText(dto.Destination.Property) : new PropertyOrText(dto.Destination?.IndustryId);
             // Same zone order as ConvertFromPropertyTzToUtc, so that converting the stored UTC
             // value here and back on save gives the original instant.
-            var timeZone = dto.Destination.Property?.TimeZone ?? dto.Source.Property?.TimeZone ?? "UTC";
+            var timeZone = dto.Destination?.Property?.TimeZone ?? dto.Source?.Property?.TimeZone ?? "UTC";
             MovementDate = dto.MovementDateUtc.UtcToTimeZone(timeZone);
             Notes = dto.Notes;
         }

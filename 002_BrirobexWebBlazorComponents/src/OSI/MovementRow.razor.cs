@@ -361,13 +361,13 @@ namespace Brirobex.WebBlazor.Components.OSI
                 cell.AddComponentParameter(3, "Typo", Typo.body1);
                 cell.AddComponentParameter(4, "Class", textClass);
                 cell.AddAttribute(5, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Source.Property?.Name)));
+                    text.AddContent(0, movementEdit.Source?.Property?.Name)));
                 cell.CloseComponent();
                 cell.OpenComponent<MudText>(6);
                 cell.AddComponentParameter(7, "Typo", Typo.body1);
                 cell.AddComponentParameter(8, "Class", textClass);
                 cell.AddAttribute(9, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Source.IndustryId)));
+                    text.AddContent(0, movementEdit.Source?.IndustryId)));
                 cell.CloseComponent();
                 cell.CloseElement();
             }));
@@ -387,13 +387,13 @@ namespace Brirobex.WebBlazor.Components.OSI
                 cell.AddComponentParameter(3, "Typo", Typo.body1);
                 cell.AddComponentParameter(4, "Class", textClass);
                 cell.AddAttribute(5, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Destination.Property?.Name)));
+                    text.AddContent(0, movementEdit.Destination?.Property?.Name)));
                 cell.CloseComponent();
                 cell.OpenComponent<MudText>(6);
                 cell.AddComponentParameter(7, "Typo", Typo.body1);
                 cell.AddComponentParameter(8, "Class", textClass);
                 cell.AddAttribute(9, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Destination.IndustryId)));
+                    text.AddContent(0, movementEdit.Destination?.IndustryId)));
                 cell.CloseComponent();
                 cell.CloseElement();
             }));

@@ -117,17 +117,17 @@ public partial class MovementsPageContent
     {
         // Dates are searched as displayed in the destination property's zone, falling back to the
         // source's, then UTC.
-        var timeZone = model.Dto.Destination.Property?.TimeZone ?? model.Dto.Source.Property?.TimeZone ?? "UTC";
+        var timeZone = model.Dto.Destination?.Property?.TimeZone ?? model.Dto.Source?.Property?.TimeZone ?? "UTC";
         var dto = model.Dto;
         var lowerCaseSearchString = SearchString.ToLowerInvariant();
 
         // An empty or whitespace search matches every row.
         if (string.IsNullOrWhiteSpace(lowerCaseSearchString)) return true;
         if (dto.MovementDateUtc.UtcToTimeZoneDateTimeString(timeZone, "dd MMM yyyy HH:mm").ToLowerInvariant().Contains(lowerCaseSearchString)) return true;
-        if (dto.Source.Property?.Name.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
-        if (dto.Source.IndustryId?.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
-        if (dto.Destination.Property?.Name.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
-        if (dto.Destination.IndustryId?.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
+        if (dto.Source?.Property?.Name.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
+        if (dto.Source?.IndustryId?.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
+        if (dto.Destination?.Property?.Name.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
+        if (dto.Destination?.IndustryId?.ToLowerInvariant().Contains(lowerCaseSearchString) ?? false) return true;
 
         return dto.CustomerQuestionAnswers.Values.Any(answers => answers != null && answers.Any(answer => answer.ToLowerInvariant().Contains(lowerCaseSearchString)));
     }
