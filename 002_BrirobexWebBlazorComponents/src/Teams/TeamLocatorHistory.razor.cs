@@ -77,10 +77,10 @@ namespace Brirobex.WebBlazor.Components.Teams
 
 			AddSortableHeader(builder, 0, null, t => t.Name, SortByMemberName, null, Resource.Name);
 			AddSortableHeader(builder, 1, null, t => t.PropertyLocatedAt, SortByProperty, null, Resource.Property);
-			// Arrival and Check-in both sort by CheckInTimeUtc and toggle the same CheckInTime sort
-			// order. Departure sorts by EndTimeUtc and toggles the CheckOutTime sort order. Each
-			// starts descending, so clicking Arrival or Check-in produces the same ordering.
-			AddSortableHeader(builder, 2, noWrap, t => t.CheckInTimeUtc, SortByCheckInTime, SortDirection.Descending, Resource.Arrival);
+			// Arrival sorts by ArrivalTimeUtc and Check-in by CheckInTimeUtc; both toggle the same
+			// CheckInTime sort order. Departure sorts by EndTimeUtc and toggles the CheckOutTime sort
+			// order. Each starts descending.
+			AddSortableHeader(builder, 2, noWrap, t => t.ArrivalTimeUtc, SortByCheckInTime, SortDirection.Descending, Resource.Arrival);
 			AddSortableHeader(builder, 3, noWrap, t => t.CheckInTimeUtc, SortByCheckInTime, SortDirection.Descending, Resource.CheckIn);
 			AddSortableHeader(builder, 4, noWrap, t => t.EndTimeUtc, SortByCheckOutTime, SortDirection.Descending, Resource.Departure);
 			// The Duration label sorts client-side by minutes from check-in to end, ETD or now,
