@@ -254,7 +254,7 @@ public class TeamLocatorHistoryPage : ComponentBase
     {
         var teams = await TeamService.GetTeamLocatorTeams(_companyId);
         // Teams are offered in name order, all pre-selected.
-        _teamFilterDtos = teams?.Teams.Select(t => new SelectableTeam { Id = t.Id, Name = t.Name, Selected = true, Members = t.Members }).OrderBy(t => t.Name).ToList();
+        _teamFilterDtos = teams?.Teams.Select(t => new SelectableTeam { Id = t.Id, Name = t.Name, Selected = true, Members = t.Members }).OrderBy(t => t.Name).ToList() ?? new();
         // This sets the field, not `SelectedTeams`, so no filtering runs before any histories have
         // been fetched. Every team starts selected.
         _selectedTeams = _teamFilterDtos;
