@@ -269,6 +269,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs
 
                 case DialogState.Finish:
                     IsVisible = false;
+                    await IsVisibleChanged.InvokeAsync(false);
                     break;
 
                 default:
