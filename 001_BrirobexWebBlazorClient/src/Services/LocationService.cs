@@ -24,7 +24,7 @@ namespace Brirobex.WebBlazor.Client.Services
         {
             // A null address is sent as empty; a null latitude or longitude becomes an empty query
             // value.
-            var response = await _httpService.Get<LocationDto>($"location?address={Uri.EscapeDataString(address ?? string.Empty)}&latitude={latitude}&longitude={longitude}");
+            var response = await _httpService.Get<LocationDto>(FormattableString.Invariant($"location?address={Uri.EscapeDataString(address ?? string.Empty)}&latitude={latitude}&longitude={longitude}"));
             _errorService.HandleAnyErrors(response);
 
             return response.Content;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Mail;
 using BriroBex.Portable.Common.Models;
 
@@ -94,5 +95,5 @@ public static class CsvUtils
                                           && address.Address == value.Trim();
 
     private static bool IsCoordinate(string value, double limit) =>
-        double.TryParse(value, out var number) && Math.Abs(number) <= limit;
+        double.TryParse(value, CultureInfo.InvariantCulture, out var number) && Math.Abs(number) <= limit;
 }

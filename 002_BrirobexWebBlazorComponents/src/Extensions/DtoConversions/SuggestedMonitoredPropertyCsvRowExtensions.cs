@@ -1,3 +1,4 @@
+using System.Globalization;
 using BriroBex.Portable.Common.Models;
 using Portable.Dtos.MonitoredProperties;
 
@@ -8,13 +9,12 @@ public static class SuggestedMonitoredPropertyCsvRowExtensions
 {
     /// <summary>
     /// A latitude or longitude that is blank or fails to parse becomes null rather than zero, so a
-    /// bad cell is never read as a real coordinate. Parsing follows the current culture's number
-    /// format.
+    /// bad cell is never read as a real coordinate. Parsing follows the invariant number format.
     /// </summary>
     public static SuggestedMonitoredPropertyDto ToDto(this SuggestedMonitoredPropertyCsvRow csvRow)
     {
-        bool isLatitude = double.TryParse(csvRow.Latitude, out var latitude);
-        bool isLongitude = double.TryParse(csvRow.Longitude, out var longitude);
+        bool isLatitude = double.TryParse(csvRow.Latitude, CultureInfo.InvariantCulture, out var latitude);
+        bool isLongitude = double.TryParse(csvRow.Longitude, CultureInfo.InvariantCulture, out var longitude);
         return new SuggestedMonitoredPropertyDto
         {
             Email = csvRow.Email,
