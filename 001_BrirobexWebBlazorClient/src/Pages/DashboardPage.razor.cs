@@ -19,7 +19,7 @@ namespace Brirobex.WebBlazor.Client.Pages;
 /// properties the user manages or owns.
 /// </summary>
 [Route("/dashboard")]
-public class DashboardPage : ComponentBase
+public class DashboardPage : ComponentBase, IDisposable
 {
     [Inject]
     private IPropertyService PropertyService { get; set; }
@@ -254,6 +254,8 @@ public class DashboardPage : ComponentBase
     {
         InvokeAsync(Refresh);
     }
+
+    public void Dispose() => DashboardService.OnRefresh -= DashboardService_OnRefresh;
 
     /// <summary>
     /// Reloads the managed property names and reconciles the selection with them, keeping the

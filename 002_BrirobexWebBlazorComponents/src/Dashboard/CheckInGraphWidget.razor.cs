@@ -12,7 +12,7 @@ using Serilog;
 
 namespace Brirobex.WebBlazor.Components.Dashboard;
 
-public partial class CheckInGraphWidget
+public partial class CheckInGraphWidget : IDisposable
 {
     [Inject] private NavigationManager NavigationManager { get; set; }
     [Inject] private IDateTimeProvider DateTimeProvider { get; set; }
@@ -76,6 +76,8 @@ public partial class CheckInGraphWidget
         // InvokeAsync.
         InvokeAsync(Refresh);
     }
+    
+    public void Dispose() => DashboardService.OnRefresh -= OnRefresh;
     
     private bool SelectedPropertiesHasChanged => _selectedPropertiesCount != SelectedPropertyFilterIds.Count || !_selectedPropertyIds.SetEquals(SelectedPropertyFilterIds);
     
