@@ -191,23 +191,28 @@ public class RisksIncidentsCountWidget : ComponentBase, IDisposable
             return;
 
         Loading = true;
-        // The cutoff is in UTC and covers the last seven days. For example, a refresh at 10:00 UTC
-        // on a Monday counts items since 10:00 UTC on the previous Monday.
-        var oneWeekAgo = DateTime.UtcNow.AddDays(-7);
+        try
+        {
+            // The cutoff is in UTC and covers the last seven days. For example, a refresh at 10:00 UTC
+            // on a Monday counts items since 10:00 UTC on the previous Monday.
+            var oneWeekAgo = DateTime.UtcNow.AddDays(-7);
 
-        // call api to display the counters
-        var risks = await DashboardService.GetRiskCount(oneWeekAgo, CompanyId.Value);
-        _unActionedRisksCountDtos = risks;
+            // call api to display the counters
+            var risks = await DashboardService.GetRiskCount(oneWeekAgo, CompanyId.Value);
+            _unActionedRisksCountDtos = risks;
 
-        var incidents = await DashboardService.GetIncidentCount(oneWeekAgo, CompanyId.Value);
-        _incidentsCountDtos = incidents;
+            var incidents = await DashboardService.GetIncidentCount(oneWeekAgo, CompanyId.Value);
+            _incidentsCountDtos = incidents;
 
-        RefreshFilters();
-        // The flag is set only after the first successful fetch, so OnParametersSet does not
-        // filter empty lists before data arrives.
-        _initialLoadDone = true;
-
-        Loading = false;
+            RefreshFilters();
+            // The flag is set only after the first successful fetch, so OnParametersSet does not
+            // filter empty lists before data arrives.
+            _initialLoadDone = true;
+        }
+        finally
+        {
+            Loading = false;
+        }
     }
 
     private int _risksUnmanaged;

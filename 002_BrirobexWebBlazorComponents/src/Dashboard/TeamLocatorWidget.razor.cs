@@ -164,39 +164,43 @@ public class TeamLocatorWidget : ComponentBase, System.IDisposable
 
         Loading = true;
 
-        // A missing CompanyId leaves the counts untouched and just clears the loading flag.
-        if (CompanyId != null && IsAllowedToSeeCounts)
+        try
         {
-            var result = await DashboardService.GetTeamLocatorCounts(CompanyId.Value);
-            if (result.ErrorCodes.Any())
+            // A missing CompanyId leaves the counts untouched and just clears the loading flag.
+            if (CompanyId != null && IsAllowedToSeeCounts)
             {
-                if (result.ErrorCodes.Contains(ErrorCode.Unauthorized))
+                var result = await DashboardService.GetTeamLocatorCounts(CompanyId.Value);
+                if (result.ErrorCodes.Any())
                 {
-                    // An unauthorized response switches the card to its no-permission layout, and
-                    // later refreshes return early.
-                    IsAllowedToSeeCounts = false;
+                    if (result.ErrorCodes.Contains(ErrorCode.Unauthorized))
+                    {
+                        // An unauthorized response switches the card to its no-permission layout, and
+                        // later refreshes return early.
+                        IsAllowedToSeeCounts = false;
+                    }
+                    else
+                    {
+                        Snackbar.Add(ErrorCode.TryAgainLaterError.GetLocalizedDescription(), Severity.Error);
+                    }
+                    // Assigned to the field directly, and the one explicit StateHasChanged below
+                    // re-renders once. This also covers the permission change, which the Loading
+                    // setter would not notice.
+                    _loading = false;
+                    await InvokeAsync(StateHasChanged);
+                    return;
                 }
-                else
-                {
-                    Snackbar.Add(ErrorCode.TryAgainLaterError.GetLocalizedDescription(), Severity.Error);
-                }
-                // Assigned to the field directly, and the one explicit StateHasChanged below
-                // re-renders once. This also covers the permission change, which the Loading
-                // setter would not notice.
-                _loading = false;
-                await InvokeAsync(StateHasChanged);
-                return;
+
+                var content = result.Content;
+
+                _totalMembers = content.TotalMembersCount;
+                _onsiteMembers = content.OnsiteMembersCount;
+                _overdueMembers = content.OverdueMembersCount;
             }
-
-            var content = result.Content;
-
-            _totalMembers = content.TotalMembersCount;
-            _onsiteMembers = content.OnsiteMembersCount;
-            _overdueMembers = content.OverdueMembersCount;
         }
-
-        Loading = false;
-
+        finally
+        {
+            Loading = false;
+        }
     }
 
     #endregion
