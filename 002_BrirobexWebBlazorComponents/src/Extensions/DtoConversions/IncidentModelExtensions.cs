@@ -231,7 +231,7 @@ public static class IncidentModelExtensions
             HoursAtWork = model.HoursAtWork,
             ImagesToAdd = await model.Images.AddedImages.ToImageToAddDtoList(),
             ImagesToDelete = model.Images.RemovedImageIds.ToList(),
-            ImagesToUpdate = model.Images.AddedImages.ToImageToUpdateDtoList(),
+            ImagesToUpdate = model.Images.ReorderedImages.ToImageToUpdateDtoList(),
             AddedFiles = addedFiles,
             RemovedFileIds = model.Files.Removed.Where(f => f.Id != null)
                 .Select(f => (long)f.Id!).ToList(),
