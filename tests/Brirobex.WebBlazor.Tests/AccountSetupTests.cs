@@ -4,12 +4,16 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using ApiServer;
+using Brirobex.WebBlazor.Client.Pages.AccountSetup;
 using Brirobex.WebBlazor.Components.Badges;
+using Brirobex.WebBlazor.Components.Resources;
 using Bunit;
 using Brirobex.WebBlazor.Client.Services;
 using BriroBex.Portable.Common.DataEnums;
 using BriroBex.Portable.Common.DataEnums.Risks;
 using BriroBex.Portable.Common.Enums;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using Portable.Dtos.Incidents;
 using Portable.Dtos.Kiosk;
 using Portable.Dtos.Logon;
@@ -88,6 +92,33 @@ public class AccountSetupTests
         var user = await h.UserService.GetLoggedInUserAsync(true);
         Assert.Null(user.IdOfOsiCompanyRequestingToMonitorActiveCompany);
         Assert.True(user.ActiveCompanyHasApprovedMonitoringCompany && user.ActiveCompanyHasMonitoringCompany);
+    }
+
+    [Fact]
+    public async Task SkippingEverySuggestionAndChoosingFinishMovesTheSetUpOn()
+    {
+        using var h = new ClientHarness();
+        var (grower, farm, _, osi) = await SetUp(h);
+        Suggest(h, osi, "River Flats", grower.Email);
+        await LogIn(h, grower.Email);
+        await new MonitorService(h.ErrorService, h.HttpService).Approve(farm.Id, osi.Id);
+        await using var ctx = h.Components();
+        var navigation = ctx.Services.GetRequiredService<NavigationManager>();
+        navigation.NavigateTo("/Setup/SuggestedProperties/Link");
+        var page = ctx.Render<LinkSuggestedPropertiesPage>();
+        // The router would replace the page on navigation; here it is disposed the same way.
+        var movedTo = new TaskCompletionSource<string>();
+        navigation.LocationChanged += (_, e) =>
+        {
+            _ = ctx.DisposeComponentsAsync();
+            movedTo.TrySetResult(e.Location);
+        };
+
+        page.WaitForAssertion(() => page.FindAll("button").Single(b => b.TextContent.Contains(Resource.SkipAll)).Click(), TimeSpan.FromSeconds(30));
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".base-dialog")), TimeSpan.FromSeconds(30));
+        page.FindAll("button").Single(b => b.TextContent.Trim() == Resource.Finish).Click();
+
+        Assert.DoesNotContain("SuggestedProperties/Link", await movedTo.Task.WaitAsync(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]

@@ -69,6 +69,7 @@ public sealed class ClientHarness : IDisposable
         ctx.Services.AddSingleton(HttpService);
         ctx.Services.AddSingleton(ErrorService);
         ctx.Services.AddSingleton(UserService);
+        ctx.Services.AddSingleton(Settings);
         ctx.Render<MudBlazor.MudPopoverProvider>();
         return ctx;
     }
