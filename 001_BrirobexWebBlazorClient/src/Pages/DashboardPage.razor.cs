@@ -19,7 +19,7 @@ namespace Brirobex.WebBlazor.Client.Pages;
 /// properties the user manages or owns.
 /// </summary>
 [Route("/dashboard")]
-public class DashboardPage : ComponentBase
+public class DashboardPage : ComponentBase, IDisposable
 {
     [Inject]
     private IPropertyService PropertyService { get; set; }
@@ -255,6 +255,8 @@ public class DashboardPage : ComponentBase
         InvokeAsync(Refresh);
     }
 
+    public void Dispose() => DashboardService.OnRefresh -= DashboardService_OnRefresh;
+
     /// <summary>
     /// Reloads the managed property names and reconciles the selection with them, keeping the
     /// Refresh button disabled while the load runs.
@@ -284,7 +286,7 @@ public class DashboardPage : ComponentBase
                 .Select(p => p.Id)
                 .ToImmutableHashSet();
 
-            _selectedPropertiesFilter = _selectedPropertiesFilter
+            _selectedPropertiesFilter = (_selectedPropertiesFilter ?? new List<PropertyNameDto>())
                 .Where(p => managedOrOwnedPropertyIds.Contains(p.Id))
                 .ToList();
         }

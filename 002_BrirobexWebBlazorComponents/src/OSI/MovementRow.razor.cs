@@ -61,7 +61,7 @@ namespace Brirobex.WebBlazor.Components.OSI
             // The time zone comes from the destination property first, then the source property,
             // and falls back to "UTC". The same chain is repeated in EditedByString, so the two
             // must be kept in step.
-            var timeZone = Movement.Dto.Destination.Property?.TimeZone ?? Movement.Dto.Source.Property?.TimeZone ?? "UTC";
+            var timeZone = Movement.Dto.Destination?.Property?.TimeZone ?? Movement.Dto.Source?.Property?.TimeZone ?? "UTC";
 
             // The wrapper uses display: contents, so the browser drops its own box. The rows
             // inside then lay out as if they were direct children of the table body.
@@ -361,13 +361,13 @@ namespace Brirobex.WebBlazor.Components.OSI
                 cell.AddComponentParameter(3, "Typo", Typo.body1);
                 cell.AddComponentParameter(4, "Class", textClass);
                 cell.AddAttribute(5, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Source.Property?.Name)));
+                    text.AddContent(0, movementEdit.Source?.Property?.Name)));
                 cell.CloseComponent();
                 cell.OpenComponent<MudText>(6);
                 cell.AddComponentParameter(7, "Typo", Typo.body1);
                 cell.AddComponentParameter(8, "Class", textClass);
                 cell.AddAttribute(9, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Source.IndustryId)));
+                    text.AddContent(0, movementEdit.Source?.IndustryId)));
                 cell.CloseComponent();
                 cell.CloseElement();
             }));
@@ -387,13 +387,13 @@ namespace Brirobex.WebBlazor.Components.OSI
                 cell.AddComponentParameter(3, "Typo", Typo.body1);
                 cell.AddComponentParameter(4, "Class", textClass);
                 cell.AddAttribute(5, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Destination.Property?.Name)));
+                    text.AddContent(0, movementEdit.Destination?.Property?.Name)));
                 cell.CloseComponent();
                 cell.OpenComponent<MudText>(6);
                 cell.AddComponentParameter(7, "Typo", Typo.body1);
                 cell.AddComponentParameter(8, "Class", textClass);
                 cell.AddAttribute(9, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(0, movementEdit.Destination.IndustryId)));
+                    text.AddContent(0, movementEdit.Destination?.IndustryId)));
                 cell.CloseComponent();
                 cell.CloseElement();
             }));
@@ -474,7 +474,7 @@ namespace Brirobex.WebBlazor.Components.OSI
                 editType = Resource.Deleted;
             }
             
-            var timeZone = Movement.Dto.Destination.Property?.TimeZone ?? Movement.Dto.Source.Property?.TimeZone ?? "UTC";
+            var timeZone = Movement.Dto.Destination?.Property?.TimeZone ?? Movement.Dto.Source?.Property?.TimeZone ?? "UTC";
             
             return string.Format(Resource.MovementEditedBy, editType, movement.EditedBy,
                 movement.EditedTimeUtc.UtcToTimeZoneDateString(timeZone));

@@ -411,8 +411,8 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
             if (t2.IsCompleted)
             {
-                // When the call returns false the sending flags stay set; only the overlay is
-                // removed.
+                // When the call returns false the sending flags are cleared and the overlay is
+                // removed; the service has already raised the error.
                 if (await t2)
                 {
                     UpdateButtonToBeResend(toInvite);
@@ -422,6 +422,10 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                 }
                 else
                 {
+                    foreach (var c in _contacts.Where(i => toInvite.Contains(i.Email)))
+                    {
+                        c.IsSending = false;
+                    }
                     _showLoadingOverlay = false;
                     await InvokeAsync(StateHasChanged);
                 }
@@ -534,13 +538,20 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
             // The report uses the current search text, so the download matches the filtered table.
             // The Downloaded toast shows even when no file comes back.
-            FileDto? fileInfo = await PropertiesService.GetInvitesReport(_companyId, filters);
-            if (fileInfo is not null)
+            try
             {
-                await _downloadInterop.DownloadAs(fileInfo.FileName, fileInfo.Bytes);
+                FileDto? fileInfo = await PropertiesService.GetInvitesReport(_companyId, filters);
+                if (fileInfo is not null)
+                {
+                    await _downloadInterop.DownloadAs(fileInfo.FileName, fileInfo.Bytes);
+                }
             }
-            
-            _downloading = false;
+            finally
+            {
+                _downloading = false;
+                await InvokeAsync(StateHasChanged);
+            }
+
             Snackbar.Add(Resource.Downloaded, Severity.Success);
         }
 

@@ -186,7 +186,7 @@ public class OsiUploadMovements : ComponentBase
             // stay equal to the one IsValidFile enforces. With HeaderValidated and
             // MissingFieldFound set to null, headers or columns absent from the file do not throw;
             // those properties keep their default values.
-            var reader = new CsvReader(new StreamReader(File.FileObject.OpenReadStream(MaxFileSize)), new CsvConfiguration(CultureInfo.CurrentCulture)
+            var reader = new CsvReader(new StreamReader(File.FileObject.OpenReadStream(MaxFileSize)), new CsvConfiguration(CultureInfo.InvariantCulture)
             {
                 HeaderValidated = null, MissingFieldFound = null
             });
@@ -256,9 +256,8 @@ public class OsiUploadMovements : ComponentBase
          Snackbar.Add("That file is very large, maybe double check it is the right file!", Severity.Warning);
         }
 
-        // Path.GetExtension includes the leading dot and the array lookup is case-sensitive, so
-        // ".CSV" does not match.
-        if (_acceptedExtensions.Contains(Path.GetExtension(file.Name)) == false)
+        // Path.GetExtension includes the leading dot; the lookup ignores case, so ".CSV" matches.
+        if (_acceptedExtensions.Contains(Path.GetExtension(file.Name), StringComparer.OrdinalIgnoreCase) == false)
         {
             Snackbar.Add("Please choose a .csv file.", Severity.Error);
             return false;
