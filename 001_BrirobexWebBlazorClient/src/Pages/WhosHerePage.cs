@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Badges;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Enums;
@@ -105,7 +106,7 @@ public class WhosHerePage : ComponentBase
         builder.AddComponentParameter(28, "Style", "width: 320px");
         // With Immediate on, the value updates as the user types, 300 ms after the last keystroke,
         // and the table filters again on that value.
-        builder.AddComponentParameter(29, "DebounceInterval", 300);
+        builder.AddComponentParameter(29, "DebounceInterval", TextFieldConstants.RegularDebounceInterval);
         builder.AddComponentParameter(30, "Placeholder", Resource.Search);
         builder.AddComponentParameter(31, "Immediate", true);
         builder.AddComponentParameter(32, "Clearable", true);

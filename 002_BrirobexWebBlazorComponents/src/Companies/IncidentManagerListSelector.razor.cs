@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Cards;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Shared;
@@ -97,7 +98,7 @@ public partial class IncidentManagerListSelector : ComponentBase
         builder.OpenComponent<BrirobexInput<string>>(0);
         // Waits for a 300 ms pause in typing before SearchText is set, so the list is not
         // refiltered on every keystroke.
-        builder.AddComponentParameter(1, "DebounceInterval", 300);
+        builder.AddComponentParameter(1, "DebounceInterval", TextFieldConstants.RegularDebounceInterval);
         builder.AddComponentParameter(2, "Adornment", MudBlazor.Adornment.Start);
         builder.AddComponentParameter(3, "Icon", "icon-search-sm");
         builder.AddComponentParameter(4, "FullWidth", true);

@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Brirobex.WebBlazor.Components.Badges;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Inputs;
@@ -82,7 +83,7 @@ namespace Brirobex.WebBlazor.Components.Dialogs {
             builder.AddComponentParameter(31, "Placeholder", Resource.SearchRisks);
             // Typing triggers a search only after 300 ms without a keystroke, via
             // OnDebounceIntervalElapsed.
-            builder.AddComponentParameter(32, "DebounceInterval", 300);
+            builder.AddComponentParameter(32, "DebounceInterval", TextFieldConstants.RegularDebounceInterval);
             builder.AddComponentParameter(33, "Adornment", MudBlazor.Adornment.Start);
             builder.AddComponentParameter(34, "Icon", SearchIcon);
             builder.AddComponentParameter(35, "Clearable", true);

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using BriroBex.Portable.Common.EnumExtensions;
 using BriroBex.Portable.Common.Enums.Risks;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Inputs.Pickers;
@@ -99,7 +100,7 @@ public class RiskTableFilter : ComponentBase
         builder.AddComponentParameter(10, "ValueChanged", EventCallback.Factory.Create<string>(this, OnSearchFilterChanged));
         // Together with Immediate, the search raises a change 300 ms after typing stops rather
         // than on every keystroke or only on blur.
-        builder.AddComponentParameter(11, "DebounceInterval", 300);
+        builder.AddComponentParameter(11, "DebounceInterval", TextFieldConstants.RegularDebounceInterval);
         builder.AddComponentParameter(12, "Placeholder", Resource.SearchRisks);
         builder.AddComponentParameter(13, "Immediate", true);
         builder.AddComponentParameter(14, "Clearable", true);

@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using MudBlazor.Services;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Events;
@@ -94,7 +95,7 @@ public class VisitorsPageContent : ComponentBase, IAsyncDisposable
         builder.AddComponentParameter(18, "Variant", Variant.Outlined);
         // The search value is pushed 300 ms after typing stops, so the filter does not rerun on
         // every keystroke.
-        builder.AddComponentParameter(19, "DebounceInterval", 300d);
+        builder.AddComponentParameter(19, "DebounceInterval", (double)TextFieldConstants.RegularDebounceInterval);
         builder.AddComponentParameter(20, "AdornmentIcon", "icon-search-sm");
         builder.AddComponentParameter(21, "Margin", Margin.Dense);
         builder.AddComponentParameter(22, "IconSize", Size.Small);

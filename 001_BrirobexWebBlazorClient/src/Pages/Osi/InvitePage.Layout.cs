@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Elements;
 using Brirobex.WebBlazor.Components.Enums;
@@ -217,7 +218,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
             builder.AddComponentParameter(141, "Style", "width: 320px; margin-right: 4px");
             // Search updates as the user types, debounced by 300 ms so the table does not refilter
             // on every key.
-            builder.AddComponentParameter(142, "DebounceInterval", 300);
+            builder.AddComponentParameter(142, "DebounceInterval", TextFieldConstants.RegularDebounceInterval);
             builder.AddComponentParameter(143, "Placeholder", Resource.Search);
             builder.AddComponentParameter(144, "Immediate", true);
             builder.AddComponentParameter(145, "Clearable", true);

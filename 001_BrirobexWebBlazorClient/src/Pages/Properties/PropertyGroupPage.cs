@@ -162,7 +162,7 @@ public class PropertyGroupPage : ComponentBase
             __builder.AddComponentParameter(58, "Placeholder", RuntimeHelpers.TypeCheck<string>(Resource.Search));
             // Filter updates at most every 300 ms while typing, so the grid does not re-filter on
             // every keystroke.
-            __builder.AddComponentParameter(59, "DebounceInterval", RuntimeHelpers.TypeCheck<double>(300d));
+            __builder.AddComponentParameter(59, "DebounceInterval", RuntimeHelpers.TypeCheck<double>(TextFieldConstants.RegularDebounceInterval));
             __builder.AddComponentParameter(60, "Variant", RuntimeHelpers.TypeCheck<Variant>(Variant.Outlined));
             __builder.AddComponentParameter(61, "AdornmentIcon", RuntimeHelpers.TypeCheck<string>("icon-search-sm"));
             __builder.AddComponentParameter(62, "Adornment", RuntimeHelpers.TypeCheck<Adornment>(Adornment.Start));

@@ -100,7 +100,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Property
 
             builder.OpenComponent<MudBlazor.MudTextField<string>>(13);
             builder.AddComponentParameter(14, "Label", Resource.Search);
-            builder.AddComponentParameter(15, "DebounceInterval", 300d);
+            builder.AddComponentParameter(15, "DebounceInterval", (double)TextFieldConstants.RegularDebounceInterval);
             builder.AddComponentParameter(16, "Variant", MudBlazor.Variant.Outlined);
             builder.AddComponentParameter(17, "IconSize", MudBlazor.Size.Small);
             builder.AddComponentParameter(18, "Margin", MudBlazor.Margin.Dense);

@@ -8,6 +8,7 @@ using Portable.Dtos.Enums.SystemMaintenance;
 using Portable.Dtos.Users;
 using Brirobex.WebBlazor.Components.Services;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Shared;
 using Brirobex.WebBlazor.Client.Shared;
 using Brirobex.WebBlazor.Components.Resources;
@@ -75,7 +76,7 @@ public class AdminUsers : ComponentBase
         builder.AddComponentParameter(22, "Variant", Variant.Outlined);
         builder.AddComponentParameter(23, "Margin", Margin.Dense);
         // A 300 ms debounce means the filter runs after typing pauses, not on every key.
-        builder.AddComponentParameter(24, "DebounceInterval", 300d);
+        builder.AddComponentParameter(24, "DebounceInterval", (double)TextFieldConstants.RegularDebounceInterval);
         builder.AddComponentParameter(25, "Adornment", Adornment.Start);
         builder.AddComponentParameter(26, "AdornmentIcon", Icons.Material.Filled.Search);
         builder.AddComponentParameter(27, "IconSize", Size.Small);

@@ -4,6 +4,7 @@ using BriroBex.Portable.Common.Extensions;
 using BriroBex.Portable.Common.Interfaces;
 using Brirobex.WebBlazor.Client.Shared;
 using Brirobex.WebBlazor.Components.Buttons;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Inputs;
 using Brirobex.WebBlazor.Components.Menus;
@@ -228,7 +229,7 @@ public class SystemAdminCompaniesPage : ComponentBase
                 section.AddComponentParameter(60, "OnDebounceIntervalElapsed", EventCallback.Factory.Create<string>(this, ReloadAllData));
                 section.AddComponentParameter(61, "Placeholder", Resource.Search);
                 section.AddComponentParameter(62, "Icon", "icon-search-sm");
-                section.AddComponentParameter(63, "DebounceInterval", 300);
+                section.AddComponentParameter(63, "DebounceInterval", TextFieldConstants.RegularDebounceInterval);
                 section.AddComponentParameter(64, "Clearable", true);
                 section.AddComponentParameter(65, "Disabled", _disableTableActions);
                 section.AddComponentParameter(66, "Value", _searchString);

@@ -290,7 +290,7 @@ public class VisitedPropertiesPage : ComponentBase
          builder.AddComponentParameter(9, "Placeholder", Resource.Search);
          // Immediate sends every keystroke, and the 300 ms debounce limits how often _searchText
          // changes and the table re-filters.
-         builder.AddComponentParameter(10, "DebounceInterval", 300d);
+         builder.AddComponentParameter(10, "DebounceInterval", (double)TextFieldConstants.RegularDebounceInterval);
          builder.AddComponentParameter(11, "AdornmentIcon", "icon-search-sm");
          builder.AddComponentParameter(12, "Adornment", Adornment.Start);
          builder.AddComponentParameter(13, "Immediate", true);
