@@ -121,7 +121,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Properties
         /// Header is optional but capped at 80 characters; the same validator runs in the text
         /// field and in SaveRules.
         /// </summary>
-        public Func<string, string?> GetWarningHeaderErrors => CommonValidators.OptionalStringWithMaxLengthValidator(80);
+        public Func<string, string?> GetWarningHeaderErrors => CommonValidators.OptionalStringWithMaxLengthValidator(IEditablePropertyRulesModel.MaxWarningHeaderLength);
 
         private async Task SaveRules()
         {

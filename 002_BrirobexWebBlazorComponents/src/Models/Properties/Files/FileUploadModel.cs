@@ -1,6 +1,7 @@
 using System;
 using Microsoft.AspNetCore.Components.Forms;
 using Brirobex.WebBlazor.Components.Helpers;
+using Brirobex.WebBlazor.Components.Models.Properties.Rules;
 
 namespace Brirobex.WebBlazor.Components.Models.Properties.Files;
 
@@ -51,7 +52,7 @@ public interface IEditableFileUploadModel
     public bool IsValid => GetFileDescriptionErrors.Invoke(FileDescription) is null;
 
     public Func<string?, string?> GetFileDescriptionErrors =>
-        CommonValidators.RequiredStringWithMaxLengthValidator(80);
+        CommonValidators.RequiredStringWithMaxLengthValidator(IEditablePropertyRulesModel.MaxFileDescriptionLength);
 
     /// <summary>
     /// This default copy always produces a FileUploadModel, whatever type implements the interface.

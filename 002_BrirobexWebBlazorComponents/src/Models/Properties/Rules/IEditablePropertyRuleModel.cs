@@ -16,10 +16,10 @@ public interface IEditablePropertyRuleModel
     /// Text is required and limited to 125 characters; hyperlinks are optional, up to 255.
     /// </summary>
     public Func<string?, string?> GetTextErrors =>
-        CommonValidators.RequiredStringWithMaxLengthValidator(125);
+        CommonValidators.RequiredStringWithMaxLengthValidator(IEditablePropertyRulesModel.MaxRuleTextLength);
     
     public Func<string?, string?> GetHyperlinkErrors =>
-        CommonValidators.OptionalStringWithMaxLengthValidator(255);
+        CommonValidators.OptionalStringWithMaxLengthValidator(IEditablePropertyRulesModel.MaxHyperlinkLength);
 
     public string? Text { get; set; }
     public string? Hyperlink { get; set; }
