@@ -125,10 +125,10 @@ public class KioskTests
         kiosk.CurrentUser = await Register(kiosk, authCode, "Tom", "tom@example.com");
         kiosk.CurrentUser.QuestionAnswers = new() { new() { QuestionId = 101, SelectedOption = YesOrNoOption.No } };
 
-        await kiosk.CheckInAndNavigate(9001, authCode, h.Navigation, new KioskStateFlowDto { WhoAreYouHereToSeeEnabled = true }, false);
+        await kiosk.CheckInAndNavigate(PropertyId, authCode, h.Navigation, new KioskStateFlowDto { WhoAreYouHereToSeeEnabled = true }, false);
 
-        Assert.EndsWith($"/checkin/9001/{authCode}/visiting", h.Navigation.Uri);
-        Assert.Equal("Tom", (await kiosk.GetCheckOutList("9001", authCode)).Content.Single().FirstName);
+        Assert.EndsWith($"/checkin/{PropertyId}/{authCode}/visiting", h.Navigation.Uri);
+        Assert.Equal("Tom", (await kiosk.GetCheckOutList($"{PropertyId}", authCode)).Content.Single().FirstName);
     }
 
     [Fact]
