@@ -22,8 +22,7 @@ public partial class TrialDetailsInfo : ComponentBase
         builder.AddComponentParameter(1, "Label", Resource.FirstName);
         builder.AddComponentParameter(2, "Placeholder", Resource.FirstName);
         builder.AddComponentParameter(3, "Required", true);
-        // The cast to object matches the Validation parameter type expected by the input.
-        builder.AddComponentParameter(4, "Validation", (object)CommonValidators.FirstNameWithMaxLength());
+        builder.AddComponentParameter(4, "Validation", CommonValidators.FirstNameWithMaxLength());
         // Fifty characters here must agree with the limit enforced by the first-name validator.
         builder.AddComponentParameter(5, "MaxLength", 50);
         builder.AddComponentParameter(6, "AutoFocus", true);
@@ -36,7 +35,7 @@ public partial class TrialDetailsInfo : ComponentBase
         builder.AddComponentParameter(11, "Label", Resource.LastName);
         builder.AddComponentParameter(12, "Placeholder", Resource.LastName);
         builder.AddComponentParameter(13, "Required", true);
-        builder.AddComponentParameter(14, "Validation", (object)CommonValidators.LastNameWithMaxLength());
+        builder.AddComponentParameter(14, "Validation", CommonValidators.LastNameWithMaxLength());
         builder.AddComponentParameter(15, "MaxLength", 50);
         builder.AddComponentParameter(16, "Value", TrialRegistrationState.CurrentModel.LastName);
         builder.AddComponentParameter(17, "ValueChanged", EventCallback.Factory.Create<string>(this, value => TrialRegistrationState.CurrentModel.LastName = value));

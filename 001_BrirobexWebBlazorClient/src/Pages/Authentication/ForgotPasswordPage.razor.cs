@@ -66,7 +66,7 @@ public class ForgotPasswordPage : ComponentBase
             fieldsBuilder.AddComponentParameter(2, "Placeholder", Resource.YourEmailAddress);
             fieldsBuilder.AddComponentParameter(3, "InputType", MudBlazor.InputType.Email);
             fieldsBuilder.AddComponentParameter(4, "Required", true);
-            fieldsBuilder.AddComponentParameter(5, "Validation", (object)CommonValidators.Email());
+            fieldsBuilder.AddComponentParameter(5, "Validation", CommonValidators.Email());
             // 256 characters is the input cap; the server may apply its own limit.
             fieldsBuilder.AddComponentParameter(6, "MaxLength", 256);
             fieldsBuilder.AddComponentParameter(7, "aria-label", Resource.Email);
