@@ -60,8 +60,7 @@ namespace Brirobex.WebBlazor.Components.Services
             
             AddCorrelationIdHeader(requestMessage.Headers);
             
-            var response = await _httpClient.SendAsync(requestMessage);
-            return response;
+            return await _httpClient.SendAsync(requestMessage);
         }
         
         public async Task<Response<T>> Get<T>(string requestUri, bool checkForFailedCookie = true)
@@ -85,8 +84,7 @@ namespace Brirobex.WebBlazor.Components.Services
             
             AddCorrelationIdHeader(requestMessage.Headers);
             
-            var response = await _httpClient.SendAsync(requestMessage);
-            return response;
+            return await _httpClient.SendAsync(requestMessage);
         }
 
         /// <summary>

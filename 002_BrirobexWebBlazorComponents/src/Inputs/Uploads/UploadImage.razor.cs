@@ -212,8 +212,7 @@ namespace Brirobex.WebBlazor.Components.Inputs.Uploads
             var imageResize = new ImageResizeWrapper(Js);
             await imageResize.Init();
 
-            var processedImageBase64 = await imageResize.ResizeImage(path, width, height, cropToSquare, ImageFileFormat);
-            return processedImageBase64;
+            return await imageResize.ResizeImage(path, width, height, cropToSquare, ImageFileFormat);
         }
     }
 }
