@@ -67,7 +67,5 @@ public abstract class AbstractInteropWrapper : IInteropWrapper, IAsyncDisposable
         GC.SuppressFinalize(this);
     }
 
-    private const int DebugDelayTime = 100;
-
     #endregion
 }

@@ -6,7 +6,6 @@ using MudBlazor;
 using Brirobex.WebBlazor.Components.Buttons;
 using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services.Kiosk;
-using GetResource = Brirobex.WebBlazor.Components.Resources.Resource;
 
 namespace Brirobex.WebBlazor.Components.Kiosk
 {
