@@ -279,14 +279,12 @@ public class TaskListView : ComponentBase
                 // would drop out of a reload. The 1 second wait leaves the change visible before
                 // the table refreshes.
                 await Task.Delay(1000);
-                {
-                    Snackbar.Add(Resource.TaskStatusSaved, Severity.Success);
-                    // _lastChangedTaskId holds only the latest change. If another task changed
-                    // during the wait, only that later call reloads, so several quick toggles give
-                    // one reload rather than one per task.
-                    if (_lastChangedTaskId != task.Id) return;
-                    await _tableRef.ReloadServerData();
-                }
+                Snackbar.Add(Resource.TaskStatusSaved, Severity.Success);
+                // _lastChangedTaskId holds only the latest change. If another task changed
+                // during the wait, only that later call reloads, so several quick toggles give
+                // one reload rather than one per task.
+                if (_lastChangedTaskId != task.Id) return;
+                await _tableRef.ReloadServerData();
             }
             else
             {
