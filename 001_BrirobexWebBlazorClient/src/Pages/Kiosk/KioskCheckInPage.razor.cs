@@ -673,7 +673,7 @@ public class KioskCheckInPage : ComponentBase
 
       Snackbar.Add(errorMsg, Severity.Error, config => { config.VisibleStateDuration = ErrorToastDurationMilliSeconds; });
 
-      await TakeTheUserOnAMagicalJourneyToTheCommentSection();
+      await ScrollToCommentSection();
     }
 
 
@@ -682,7 +682,7 @@ public class KioskCheckInPage : ComponentBase
   //=== End File Validation ===//
 
   //=== File Misc Methods ===//
-  private async Task TakeTheUserOnAMagicalJourneyToTheCommentSection()
+  private async Task ScrollToCommentSection()
   {
     // This waits for interop setup so that a scroll triggered early still runs once the page has
     // rendered.
