@@ -25,20 +25,18 @@ public class DashboardService : IDashboardService
     {
         // Unlike the count methods below, this returns the raw response without passing it through
         // the error service.
-        var routeplusQuery = $"dashboard/team-locator/counts?{nameof(companyId)}={companyId}";
+        var routeWithQuery = $"dashboard/team-locator/counts?{nameof(companyId)}={companyId}";
             
-        var response = await _httpService.Get<TeamLocatorDashboardDto>(routeplusQuery);
-
-        return response;
+        return await _httpService.Get<TeamLocatorDashboardDto>(routeWithQuery);
     }
 
     public async Task<List<IncidentDashboardDto>> GetIncidentCount(DateTime sinceUtc, long companyId)
     {
         // The date is written with the invariant culture and a 12-hour clock plus AM/PM, e.g.
         // 3/7/2024 02:05:00 PM, and is not URL-escaped; the server has to parse the same shape.
-        var routeplusQuery = FormattableString.Invariant($"dashboard/incidents/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
+        var routeWithQuery = FormattableString.Invariant($"dashboard/incidents/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
             
-        var response = await _httpService.Get<List<IncidentDashboardDto>>(routeplusQuery);
+        var response = await _httpService.Get<List<IncidentDashboardDto>>(routeWithQuery);
         _errorService.HandleAnyErrors(response);
             
         return response.Content;
@@ -46,9 +44,9 @@ public class DashboardService : IDashboardService
 
     public async Task<List<RiskDashboardDto>> GetRiskCount(DateTime sinceUtc, long companyId)
     {
-        var routeplusQuery = FormattableString.Invariant($"dashboard/risks/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
+        var routeWithQuery = FormattableString.Invariant($"dashboard/risks/count?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
             
-        var response = await _httpService.Get<List<RiskDashboardDto>>(routeplusQuery);
+        var response = await _httpService.Get<List<RiskDashboardDto>>(routeWithQuery);
         _errorService.HandleAnyErrors(response);
             
         return response.Content;
@@ -56,9 +54,9 @@ public class DashboardService : IDashboardService
 
     public async Task<List<CheckinDashboardDto>> GetCheckInCounts(DateTime sinceUtc, long companyId)
     {
-        var routeplusQuery = FormattableString.Invariant($"dashboard/check-in/counts?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
+        var routeWithQuery = FormattableString.Invariant($"dashboard/check-in/counts?{nameof(sinceUtc)}={sinceUtc:M/d/yyyy hh:mm:ss tt}&{nameof(companyId)}={companyId}");
             
-        var response = await _httpService.Get<List<CheckinDashboardDto>>(routeplusQuery);
+        var response = await _httpService.Get<List<CheckinDashboardDto>>(routeWithQuery);
         _errorService.HandleAnyErrors(response);
             
         return response.Content;
