@@ -47,8 +47,8 @@ namespace Brirobex.WebBlazor.Client.Pages.Account
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            var getSetPassRes = await UserService.PreUserGetSetPasswordAuthCode(CompanyMembershipId, AuthCode);
-            if (getSetPassRes.Errors.Any())
+            var setPasswordCodeResponse = await UserService.PreUserGetSetPasswordAuthCode(CompanyMembershipId, AuthCode);
+            if (setPasswordCodeResponse.Errors.Any())
             {
                 // Get set password may fail for 2 reasons
                 //  i) The token is invalid when logged on a different device
@@ -60,9 +60,9 @@ namespace Brirobex.WebBlazor.Client.Pages.Account
 
             // AuthCode is used as non-null because the set-password lookup with the same code has
             // just succeeded. The acceptance result is passed only to the download-app route.
-            var acceptInvRes = await UserService.PreUserAcceptCompanyInvite(CompanyMembershipId, AuthCode!);
+            var acceptInviteResult = await UserService.PreUserAcceptCompanyInvite(CompanyMembershipId, AuthCode!);
 
-            var setPassDto = getSetPassRes.Content;
+            var setPassDto = setPasswordCodeResponse.Content;
             // WebRegister links finish registration in the web app; all others go to the
             // download-app page with the pre-user credentials.
             if (WebRegister)
@@ -71,7 +71,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Account
                 NavManager.NavigateTo(PageUrls.CompletePreUserRegister(setPassDto.PreUserId, setPassDto.AuthCode));
                 return;
             }
-            NavManager.NavigateTo(PageUrls.PreUserDownloadApp(setPassDto.PreUserId, setPassDto.AuthCode, acceptInvRes));
+            NavManager.NavigateTo(PageUrls.PreUserDownloadApp(setPassDto.PreUserId, setPassDto.AuthCode, acceptInviteResult));
         }
     }
 }
