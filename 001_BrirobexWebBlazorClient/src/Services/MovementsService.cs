@@ -73,23 +73,23 @@ public class MovementsService : IMovementsService
     {
         // Blank or whitespace-only industry IDs become null, so they are sent as absent rather
         // than as empty strings.
-        var movementDtos = movementCsvRows.Select(mcv => new MovementUploadDto()
+        var movementDtos = movementCsvRows.Select(row => new MovementUploadDto()
         {
-            SourcePropertyId = mcv.SourcePropertyBrirobexId,
-            SourcePropertyIndustryId = string.IsNullOrWhiteSpace(mcv.SourcePropertyIndustryId)?
+            SourcePropertyId = row.SourcePropertyBrirobexId,
+            SourcePropertyIndustryId = string.IsNullOrWhiteSpace(row.SourcePropertyIndustryId)?
                 null:
-                mcv.SourcePropertyIndustryId,
-            DestinationPropertyId = mcv.DestinationPropertyBrirobexId,
-            DestinationPropertyIndustryId = string.IsNullOrWhiteSpace(mcv.DestinationPropertyIndustryId)?
+                row.SourcePropertyIndustryId,
+            DestinationPropertyId = row.DestinationPropertyBrirobexId,
+            DestinationPropertyIndustryId = string.IsNullOrWhiteSpace(row.DestinationPropertyIndustryId)?
                 null:
-                mcv.DestinationPropertyIndustryId,
-            OccuredUtc = mcv.OccurredUtc,
-            StartedUtc = mcv.StartedUtc,
+                row.DestinationPropertyIndustryId,
+            OccuredUtc = row.OccurredUtc,
+            StartedUtc = row.StartedUtc,
             MovementType = movementType,
-            Tags = string.IsNullOrWhiteSpace(mcv.Tags) ? 
+            Tags = string.IsNullOrWhiteSpace(row.Tags) ? 
                 new() :
-                JsonConvert.DeserializeObject<Dictionary<string, string>>(mcv.Tags),
-            UserId = mcv.UserId
+                JsonConvert.DeserializeObject<Dictionary<string, string>>(row.Tags),
+            UserId = row.UserId
         }).ToList();
         
         var result = await _httpService.Post<bool>($"OsiSystemMaintenance/UploadMovements/{osiCompanyId}",
