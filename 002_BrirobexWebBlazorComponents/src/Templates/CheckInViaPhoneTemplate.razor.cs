@@ -93,13 +93,13 @@ public class CheckInViaPhoneTemplate : ComponentBase {
     private async Task ConfirmCheckInViaPhone() {
         _isNextPageLoading = true;
 
-        var usersRs = await KioskService.GetUsersWithPhoneNumber(PropertyId.ToString(), AuthCode, InputNumber, SelectedPhonePrefix);
+        var usersResponse = await KioskService.GetUsersWithPhoneNumber(PropertyId.ToString(), AuthCode, InputNumber, SelectedPhonePrefix);
 
         // Cleared before the result branches, so the selector and the inputs show a non-loading
         // state again.
         _isNextPageLoading = false;
 
-        Users = usersRs.Content.Select(u => u.ToModel()).ToList();
+        Users = usersResponse.Content.Select(u => u.ToModel()).ToList();
 
         // An empty result is treated as an unknown visitor, and the phone number already entered
         // carries over into registration.
@@ -131,9 +131,9 @@ public class CheckInViaPhoneTemplate : ComponentBase {
             await CheckInLinkService.SetCheckInLinkContext(new CheckInLinkContext(PropertyId.ToString(), user.EmailAddress));
         }
 
-        Response<Portable.Dtos.Users.KioskUserDto> userRs = await KioskService.GetUserByEmail(PropertyId.ToString(), AuthCode, user.EmailAddress);
+        var userResponse = await KioskService.GetUserByEmail(PropertyId.ToString(), AuthCode, user.EmailAddress);
         // CurrentUser must be set before navigating, because the check-in success header reads it.
-        KioskService.CurrentUser = userRs.Content.ToModel();
+        KioskService.CurrentUser = userResponse.Content.ToModel();
 
         NavigationManager.NavigateTo(PageUrls.Kiosk.KioskCheckIn(PropertyId, AuthCode, KioskService.IsCheckInLink), false, false);
     }
