@@ -306,16 +306,16 @@ public class DashboardPage : ComponentBase, IDisposable
         await InvokeAsync(StateHasChanged);
     }
 
-    private bool SearchFunc(PropertyNameDto arg1, string arg2)
+    private bool SearchFunc(PropertyNameDto property, string searchText)
     {
-        if (string.IsNullOrWhiteSpace(arg2))
+        if (string.IsNullOrWhiteSpace(searchText))
         {
             return true;
         }
         else
         {
             // A null item or a null name counts as no match instead of throwing.
-            return (arg1?.Name?.ToLower().Contains(arg2.ToLower())) == true;
+            return (property?.Name?.ToLower().Contains(searchText.ToLower())) == true;
         }
     }
 
