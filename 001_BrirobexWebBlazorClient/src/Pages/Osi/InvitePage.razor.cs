@@ -136,10 +136,10 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
                 // A "search" query string value seeds the search box, letting links open the page
                 // already filtered.
-                var qb = QueryHelpers.ParseQuery(NavManager.ToAbsoluteUri(NavManager.Uri).Query);
-                if (qb.TryGetValue("search", out var searchVal))
+                var query = QueryHelpers.ParseQuery(NavManager.ToAbsoluteUri(NavManager.Uri).Query);
+                if (query.TryGetValue("search", out var search))
                 {
-                    _searchString = searchVal!;
+                    _searchString = search!;
                 }
                 
                 // The download interop is created last, so the report button must stay disabled
@@ -404,16 +404,16 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
 
             // If the call is still running after 10 seconds, rows are shown as sent and the user
             // is told the emails are queued; the request goes on without being awaited further.
-            var t1 = Task.Delay(1000 * 10); // 10 seconds
-            var t2 = Task.Run(() => PropertiesService.PostInvitesToMonitoredPropertyContacts(_companyId, toInvite));
+            var timeout = Task.Delay(1000 * 10); // 10 seconds
+            var sendInvites = Task.Run(() => PropertiesService.PostInvitesToMonitoredPropertyContacts(_companyId, toInvite));
 
-            await Task.WhenAny(t1, t2);
+            await Task.WhenAny(timeout, sendInvites);
 
-            if (t2.IsCompleted)
+            if (sendInvites.IsCompleted)
             {
                 // When the call returns false the sending flags are cleared and the overlay is
                 // removed; the service has already raised the error.
-                if (await t2)
+                if (await sendInvites)
                 {
                     UpdateButtonToBeResend(toInvite);
                     _showLoadingOverlay = false;
@@ -430,7 +430,7 @@ namespace Brirobex.WebBlazor.Client.Pages.Osi
                     await InvokeAsync(StateHasChanged);
                 }
             }
-            else if (t1.IsCompleted)
+            else if (timeout.IsCompleted)
             {
                 UpdateButtonToBeResend(toInvite);
                 _showLoadingOverlay = false;
