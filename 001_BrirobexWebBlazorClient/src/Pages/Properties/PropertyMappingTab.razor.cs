@@ -115,11 +115,11 @@ public class PropertyMappingTab : ComponentBase, IAsyncDisposable
     /// </summary>
     private async Task OnMapLoaded()
     {
-        var bb = BriroBex.Portable.Common.Geography.BoundingBox.FromGeometries(_propertyLocation.GeoFence.Features
+        var boundingBox = BriroBex.Portable.Common.Geography.BoundingBox.FromGeometries(_propertyLocation.GeoFence.Features
             .Select(f => f.Geometry));
         // Pads the box by 0.2 so the boundary is not flush with the map edges.
-        bb.Pad(0.2);
-        await _map.MoveToBoundingBox(bb);
+        boundingBox.Pad(0.2);
+        await _map.MoveToBoundingBox(boundingBox);
 
     }
 
