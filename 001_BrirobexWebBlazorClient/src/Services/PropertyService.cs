@@ -43,9 +43,9 @@ namespace Brirobex.WebBlazor.Client.Services
             var userDto = await _userService.GetLoggedInUserAsync(false);
             if (userDto.ActiveCompanyId == null)
                 return null;
-            long cid = userDto.ActiveCompanyId.Value;
+            long companyId = userDto.ActiveCompanyId.Value;
 
-            var apiResult = await _httpService.Get<PropertySummaryDto>(ApiRoutes.Properties.GetPropertySummary(cid, id), true);
+            var apiResult = await _httpService.Get<PropertySummaryDto>(ApiRoutes.Properties.GetPropertySummary(companyId, id), true);
             _errorService.HandleAnyErrors(apiResult);
             return apiResult.Content;
         }
@@ -87,12 +87,12 @@ namespace Brirobex.WebBlazor.Client.Services
         public async Task<List<PropertyCardDto>> GetManagedProperties()
         {
             var userDto = await _userService.GetLoggedInUserAsync(false);
-            long? cid = userDto.ActiveCompanyId;
+            long? companyId = userDto.ActiveCompanyId;
 
-            if (cid == null)
+            if (companyId == null)
                 return new List<PropertyCardDto>();
 
-            var apiResult = await _httpService.Get<List<PropertyCardDto>>(ApiRoutes.Properties.GetManagedProperties(cid.Value), true);
+            var apiResult = await _httpService.Get<List<PropertyCardDto>>(ApiRoutes.Properties.GetManagedProperties(companyId.Value), true);
             _errorService.HandleAnyErrors(apiResult);
             return apiResult.Content;
         }
@@ -109,8 +109,7 @@ namespace Brirobex.WebBlazor.Client.Services
         /// </summary>
         public async Task<Response<CreatePropertyResponseDto>> CreateProperty(CreatePropertyDto dto)
         {
-            var apiResult = await _httpService.Post<CreatePropertyResponseDto>(ApiRoutes.Properties.CreateProperty(), dto);
-            return apiResult;
+            return await _httpService.Post<CreatePropertyResponseDto>(ApiRoutes.Properties.CreateProperty(), dto);
         }
 
         public async Task<string> GetTimeZoneForLatLong(double lat, double lng)
