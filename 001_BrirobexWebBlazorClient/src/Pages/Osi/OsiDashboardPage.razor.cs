@@ -260,21 +260,21 @@ public class OSIDashboardPage : ComponentBase
     /// The three card handlers keep at most one card selected; clicking the selected card deselects
     /// it, leaving none selected.
     /// </summary>
-    private void TotalMovementsCardClicked(MouseEventArgs obj)
+    private void TotalMovementsCardClicked(MouseEventArgs args)
     {
         _recordedMovementsSelected = false;
         _propertiesSelected = false;
         _totalMovementsSelected = !_totalMovementsSelected;
     }
     
-    private void RecordedMovementsCardClicked(MouseEventArgs obj)
+    private void RecordedMovementsCardClicked(MouseEventArgs args)
     {
         _totalMovementsSelected = false;
         _propertiesSelected = false;
         _recordedMovementsSelected = !_recordedMovementsSelected;
     }
     
-    private void PropertiesCardClicked(MouseEventArgs obj)
+    private void PropertiesCardClicked(MouseEventArgs args)
     {
         _totalMovementsSelected = false;
         _recordedMovementsSelected = false;
