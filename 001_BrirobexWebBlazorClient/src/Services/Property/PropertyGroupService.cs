@@ -53,8 +53,6 @@ public class PropertyGroupService: IPropertyGroupService
     /// </summary>
     public Task<bool> DeleteGroup(long companyId, long groupId)
     {
-        var response = _httpService.Delete(ApiRoutes.PropertyGroups.DeleteGroup(companyId, groupId));
-
-        return response;
+        return _httpService.Delete(ApiRoutes.PropertyGroups.DeleteGroup(companyId, groupId));
     }
 }

@@ -31,9 +31,7 @@ public class PropertySettingsService : IPropertySettingsService
 
     public Task<Response<PropertyInfoUpdateDto>> EditPropertyInfo(long companyId, long propertyId, PropertyInfoUpdateDto dto)
     {
-        var response = _httpService.Put<PropertyInfoUpdateDto>(ApiRoutes.Properties.UpdateProperty(companyId, propertyId), dto);
-        
-        return response;
+        return _httpService.Put<PropertyInfoUpdateDto>(ApiRoutes.Properties.UpdateProperty(companyId, propertyId), dto);
     }
 
     public Task<bool> DeleteProperty(long propertyId)
