@@ -88,8 +88,7 @@ internal class SystemMaintenanceService : ISystemMaintenanceService
     /// </summary>
     public async Task<bool> DeleteCompany(long companyId)
     {
-        var result = await _httpService.Delete($"{CompaniesUrl}/{companyId}");
-        return result;
+        return await _httpService.Delete($"{CompaniesUrl}/{companyId}");
     }
     public async Task<bool> UpdateCompany(long companyId, string companyCountryCode, string companyChargebeeId)
     {
@@ -338,8 +337,7 @@ internal class SystemMaintenanceService : ISystemMaintenanceService
 
     public async Task<bool> DeleteUser(long userId)
     {
-        var response = await _httpService.Delete($"system-maintenance/users/{userId}");
-        return response;
+        return await _httpService.Delete($"system-maintenance/users/{userId}");
     }
 
     /// <summary>
@@ -449,8 +447,7 @@ internal class SystemMaintenanceService : ISystemMaintenanceService
 
     public async Task<bool> DeleteAllLocationsOfInterest(long propertyId)
     {
-        var result = await _httpService.Delete($"system-maintenance/properties/{propertyId}/location-of-interests");
-        return result;
+        return await _httpService.Delete($"system-maintenance/properties/{propertyId}/location-of-interests");
     }
 
     /// <summary>

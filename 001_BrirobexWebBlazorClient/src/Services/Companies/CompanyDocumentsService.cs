@@ -31,9 +31,7 @@ public class CompanyDocumentsService : ICompanyDocumentsService
     /// </summary>
     public async Task<Response<CompanyDocumentDto>> CreateCompanyDocument(long companyId, CreateCompanyDocumentDto createDocumentDto)
     {
-        var response = await _httpService.Post<CompanyDocumentDto>($"companies/{companyId}/documents", createDocumentDto);
-
-        return response;
+        return await _httpService.Post<CompanyDocumentDto>($"companies/{companyId}/documents", createDocumentDto);
     }
 
     public async Task<IEnumerable<CompanyDocumentDto>> GetCompanyDocuments(long companyId)

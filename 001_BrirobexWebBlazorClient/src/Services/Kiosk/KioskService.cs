@@ -92,8 +92,7 @@ public class KioskService : IKioskService
             NumOfOtherVisitors = CurrentUser.NumOfOtherVisitors
         };
         
-        var success = await CreateCheckIn(propertyId.ToString(), authCode, kioskDto);
-        return success;
+        return await CreateCheckIn(propertyId.ToString(), authCode, kioskDto);
     }
 
     private async Task<bool> CreateCheckIn(string propertyId, string authCode, KioskCheckInRequestDto dto)
@@ -126,9 +125,7 @@ public class KioskService : IKioskService
     /// </summary>
     public async Task<Response<bool>> CreateCheckOut(string propertyId, string authCode, List<long> userIds)
     {
-        var response = await _httpService.Post<bool>($"Kiosk/{propertyId}/{authCode}/CheckOut", userIds);
-
-        return response;
+        return await _httpService.Post<bool>($"Kiosk/{propertyId}/{authCode}/CheckOut", userIds);
     }
 
     public async Task<Response<KioskUserDto>> RegisterUser(string propertyId, string authCode, CreatingKioskUserDto userDto)
@@ -150,9 +147,7 @@ public class KioskService : IKioskService
 
     public async Task<Response<KioskUserDto>> GetUserByEmail(string propertyId, string authCode, string email)
     {
-        var response = await _httpService.Get<KioskUserDto>($"Kiosk/{propertyId}/{authCode}/UserForEmail?email={Uri.EscapeDataString(email)}");
-
-        return response;
+        return await _httpService.Get<KioskUserDto>($"Kiosk/{propertyId}/{authCode}/UserForEmail?email={Uri.EscapeDataString(email)}");
     }
 
     public async Task<Response<bool>> UpdateUserPhoneNumber(string propertyId, string authCode, ContactDto dto)
@@ -162,8 +157,7 @@ public class KioskService : IKioskService
 
     public async Task<Response<List<VisitingUserDto>>> GetCheckOutList(string propertyId, string authCode)
     {
-        var response = await _httpService.Get<List<VisitingUserDto>>($"Kiosk/{propertyId}/{authCode}/CheckOutList");
-        return response;
+        return await _httpService.Get<List<VisitingUserDto>>($"Kiosk/{propertyId}/{authCode}/CheckOutList");
     }
 
     public async Task<bool> IsUserCheckedIn(string propertyId, string authCode, string emailAddress)

@@ -69,9 +69,7 @@ public class PropertyTeamService : IPropertyTeamService
     /// </summary>
     public async Task<Response<long>> AddTeamToProperty(long propertyId, long teamId)
     {
-        var res = await _httpService.Post<long>($"properties/{propertyId}/teams", teamId);
-
-        return res;
+        return await _httpService.Post<long>($"properties/{propertyId}/teams", teamId);
     }
     
     public async Task<bool> RemoveTeamFromProperty(long propertyId, long teamId)

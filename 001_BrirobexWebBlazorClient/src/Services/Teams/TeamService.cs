@@ -46,8 +46,7 @@ public class TeamService : Components.Services.Teams.ITeamService
     /// </summary>
     public async Task<Response<long>> CreateTeam(long companyId, TeamCreateDto teamDto)
     {
-        var response = await _httpService.Post<long>($"companies/{companyId}/teams", teamDto);
-        return response;
+        return await _httpService.Post<long>($"companies/{companyId}/teams", teamDto);
     }
 
     public async Task<List<SelectableCompanyMember>> GetAvailableCompanyMembersForTeam(long teamId)
