@@ -1,4 +1,4 @@
-using _ = Brirobex.WebBlazor.Components.Resources.Resource;
+using Resource = Brirobex.WebBlazor.Components.Resources.Resource;
 namespace Brirobex.WebBlazor.Components.Incidents
 {
     using Newtonsoft.Json;
@@ -38,15 +38,15 @@ namespace Brirobex.WebBlazor.Components.Incidents
             // only read for plain edits. It may therefore be null for these edit types, but not
             // for any other.
             if (dto.EditType == EditType.Reported)
-                return [new IncidentAuditModel(dto, _.ReportedBy, "")];
+                return [new IncidentAuditModel(dto, Resource.ReportedBy, "")];
             if (dto.EditType == EditType.Archived)
-                return [new IncidentAuditModel(dto, _.ArchivedBy, "")];
+                return [new IncidentAuditModel(dto, Resource.ArchivedBy, "")];
             if (dto.EditType == EditType.Unarchived)
-                return [new IncidentAuditModel(dto, _.Unarchived, dto.StateDto is null ? "" : string.Format(_.UnarchivedToX, dto.StateDto.Status.GetLocalizedDescription()))];
+                return [new IncidentAuditModel(dto, Resource.Unarchived, dto.StateDto is null ? "" : string.Format(Resource.UnarchivedToX, dto.StateDto.Status.GetLocalizedDescription()))];
             if (dto.EditType == EditType.Deleted)
-                return [new IncidentAuditModel(dto, _.Deleted, "")];
+                return [new IncidentAuditModel(dto, Resource.Deleted, "")];
             if (dto.EditType == EditType.ReminderSent)
-                return [new IncidentAuditModel(dto, _.ReminderSent, "")];
+                return [new IncidentAuditModel(dto, Resource.ReminderSent, "")];
     
             return GetEditAudits(dto, previousDto);
         }
@@ -57,18 +57,18 @@ namespace Brirobex.WebBlazor.Components.Incidents
             // is then a bare "Edited" entry with no details, so none of the comparisons below ever
             // see a null StateDto.
             if (dto.StateDto is null || previousDto.StateDto is null)
-                return [new IncidentAuditModel(dto, _.Edited, "")];
+                return [new IncidentAuditModel(dto, Resource.Edited, "")];
 
             var audits = new List<IncidentAuditModel>();
 
             if (dto.StateDto.Status != previousDto.StateDto.Status)
             {
-                audits.Add(new IncidentAuditModel(dto, _.StatusUpdated,
-                    string.Format(_.FromXToY, previousDto.StateDto.Status.GetLocalizedDescription(), dto.StateDto.Status.GetLocalizedDescription()))
+                audits.Add(new IncidentAuditModel(dto, Resource.StatusUpdated,
+                    string.Format(Resource.FromXToY, previousDto.StateDto.Status.GetLocalizedDescription(), dto.StateDto.Status.GetLocalizedDescription()))
                 {
                     Changes =
                     [
-                        new Change(_.Status, previousDto.StateDto.Status.GetLocalizedDescription(), dto.StateDto.Status.GetLocalizedDescription())
+                        new Change(Resource.Status, previousDto.StateDto.Status.GetLocalizedDescription(), dto.StateDto.Status.GetLocalizedDescription())
                     ]
                 });
             }
@@ -79,14 +79,14 @@ namespace Brirobex.WebBlazor.Components.Incidents
                 // manager and carries no Change details. Assigning or reassigning names the new
                 // manager and records old and new names.
                 audits.Add(dto.StateDto.ManagerId is not null
-                    ? new IncidentAuditModel(dto, _.Assigned, string.Format(_.AssignedToX, dto.StateDto.ManagerName))
+                    ? new IncidentAuditModel(dto, Resource.Assigned, string.Format(Resource.AssignedToX, dto.StateDto.ManagerName))
                     {
                         Changes =
                         [
-                            new Change(_.Owner, previousDto.StateDto.ManagerName, dto.StateDto.ManagerName)
+                            new Change(Resource.Owner, previousDto.StateDto.ManagerName, dto.StateDto.ManagerName)
                         ]
                     }
-                    : new IncidentAuditModel(dto, _.Unassigned, string.Format(_.UnassignedFromX, previousDto.StateDto.ManagerName)));
+                    : new IncidentAuditModel(dto, Resource.Unassigned, string.Format(Resource.UnassignedFromX, previousDto.StateDto.ManagerName)));
             }
 
 
@@ -99,7 +99,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
                 return audits;
 
             var summary = GetChangesString(changes);
-            audits.Add(new IncidentAuditModel(dto, _.Edited, summary) { Changes = changes});
+            audits.Add(new IncidentAuditModel(dto, Resource.Edited, summary) { Changes = changes});
 
             return audits;
         }
@@ -114,7 +114,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
             // With none the result is the empty string.
             var result = string.Join(", ", changeTitles.Take(changes.Count - 1));
             if (changes.Count > 1)
-                result += " " +_.And+ " " + changeTitles.Last();
+                result += " " +Resource.And+ " " + changeTitles.Last();
             else if (changes.Count == 1)
                 result = changeTitles.Last();
 
@@ -131,23 +131,23 @@ namespace Brirobex.WebBlazor.Components.Incidents
 
             if (dto.StateDto.Title != previousDto.StateDto.Title)
             {
-                changes.Add(new Change(_.Title, previousDto.StateDto.Title, dto.StateDto.Title));
+                changes.Add(new Change(Resource.Title, previousDto.StateDto.Title, dto.StateDto.Title));
             }
             if (dto.StateDto.Description != previousDto.StateDto.Description)
             {
-                changes.Add(new Change(_.Description, previousDto.StateDto.Description, dto.StateDto.Description));
+                changes.Add(new Change(Resource.Description, previousDto.StateDto.Description, dto.StateDto.Description));
             }
 
             AddDaysLostChanges(dto, previousDto, changes);
 
             if (dto.StateDto.PropertyId != previousDto.StateDto.PropertyId)
             {
-                changes.Add(new Change(_.Property, previousDto.StateDto.PropertyName, dto.StateDto.PropertyName));
+                changes.Add(new Change(Resource.Property, previousDto.StateDto.PropertyName, dto.StateDto.PropertyName));
             }
 
             if (dto.StateDto.CompanyId != previousDto.StateDto.CompanyId)
             {
-                changes.Add(new Change(_.Company, previousDto.StateDto.CompanyName, dto.StateDto.CompanyName));
+                changes.Add(new Change(Resource.Company, previousDto.StateDto.CompanyName, dto.StateDto.CompanyName));
             }
 
             AddAffectedPersonChanges(dto, previousDto, changes);
@@ -158,7 +158,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
             {
                 // The timestamp is formatted as it is stored, without converting to local time,
                 // and uses the current culture's month and AM/PM names.
-                changes.Add(new Change(_.Time,
+                changes.Add(new Change(Resource.Time,
                     previousDto.StateDto.IncidentOccurredUtc.ToString("dd MMM yyyy h:mm tt"),
                     dto.StateDto.IncidentOccurredUtc.ToString("dd MMM yyyy h:mm tt")));
             }
@@ -171,7 +171,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
             var contributingFactorsChanged = !dto.StateDto.ContributingFactors.SequenceEqual(previousDto.StateDto.ContributingFactors);
             if (contributingFactorsChanged)
             {
-                changes.Add(new Change(_.ContributingFactors,
+                changes.Add(new Change(Resource.ContributingFactors,
                     previousDto.StateDto.GetContributingFactorsString(type => type.GetLocalizedDescription()),
                     dto.StateDto.GetContributingFactorsString(type => type.GetLocalizedDescription())));
             }
@@ -180,7 +180,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
 
             if (dto.StateDto.InvestigationNotes != previousDto.StateDto.InvestigationNotes)
             {
-                changes.Add(new Change(_.InvestigationNotes,
+                changes.Add(new Change(Resource.InvestigationNotes,
                     previousDto.StateDto.InvestigationNotes,
                     dto.StateDto.InvestigationNotes));
             }
@@ -201,7 +201,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
                 .SequenceEqual(previousDto.StateDto.Risks.OrderBy(r => r.Item2));
             if (risksChanged)
             {
-                changes.Add(new Change(_.Risks,
+                changes.Add(new Change(Resource.Risks,
                     GetLinkedRisksString(previousDto.StateDto.Risks),
                     GetLinkedRisksString(dto.StateDto.Risks)));
             }
@@ -210,7 +210,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
         private static string GetLinkedRisksString(List<(long? Id, string NumberAndTitle)> risks)
         {
             if (risks.Count == 0)
-                return _.NoRisksLinked;
+                return Resource.NoRisksLinked;
 
             return String.Join(", ", risks.OrderBy(r => r.Item2).Select(r => r.NumberAndTitle));
         }
@@ -228,26 +228,26 @@ namespace Brirobex.WebBlazor.Components.Incidents
 
             if (dto.StateDto.DaysLost != previousDto.StateDto.DaysLost)
             {
-                daysLostChanges.Add(new Change(_.HowManyDaysLostPrompt,
-                    (previousDto.StateDto.DaysLost?.ToString() ?? _.NotALostTimeInjury),
-                    (dto.StateDto.DaysLost?.ToString() ?? _.NotALostTimeInjury)));
+                daysLostChanges.Add(new Change(Resource.HowManyDaysLostPrompt,
+                    (previousDto.StateDto.DaysLost?.ToString() ?? Resource.NotALostTimeInjury),
+                    (dto.StateDto.DaysLost?.ToString() ?? Resource.NotALostTimeInjury)));
             }
 
             if (dto.StateDto.ExpectedReturnToFullDutiesDate != previousDto.StateDto.ExpectedReturnToFullDutiesDate)
             {
-                daysLostChanges.Add(new Change(_.ExpectedReturnToFullDuties,
+                daysLostChanges.Add(new Change(Resource.ExpectedReturnToFullDuties,
                     (previousDto.StateDto.ExpectedReturnToFullDutiesDate?.ToString("dd MMM yyyy")),
                     (dto.StateDto.ExpectedReturnToFullDutiesDate?.ToString("dd MMM yyyy"))));
             }
 
             if (dto.StateDto.IsThisALostTimeInjury != previousDto.StateDto.IsThisALostTimeInjury)
             {
-                daysLostChanges.Add(new Change(_.LostTimeInjuryPrompt,
-                    previousDto.StateDto.IsThisALostTimeInjury ? _.Yes : _.No, 
-                    dto.StateDto.IsThisALostTimeInjury ? _.Yes : _.No));
+                daysLostChanges.Add(new Change(Resource.LostTimeInjuryPrompt,
+                    previousDto.StateDto.IsThisALostTimeInjury ? Resource.Yes : Resource.No, 
+                    dto.StateDto.IsThisALostTimeInjury ? Resource.Yes : Resource.No));
             }
 
-            changes.Add(new Change(_.DaysLost, daysLostChanges));
+            changes.Add(new Change(Resource.DaysLost, daysLostChanges));
         }
 
         private static void AddAffectedPersonChanges(IncidentAuditDto dto, IncidentAuditDto previousDto, List<Change> changes)
@@ -267,30 +267,30 @@ namespace Brirobex.WebBlazor.Components.Incidents
 
                 if (firstNameChanged)
                 {
-                    personChanges.Add(new Change(_.FirstName, previousDto.StateDto.PersonFirstName, dto.StateDto.PersonFirstName));
+                    personChanges.Add(new Change(Resource.FirstName, previousDto.StateDto.PersonFirstName, dto.StateDto.PersonFirstName));
                 }
                 if (lastNameChanged)
                 {
-                    personChanges.Add(new Change(_.LastName, previousDto.StateDto.PersonLastName, dto.StateDto.PersonLastName));
+                    personChanges.Add(new Change(Resource.LastName, previousDto.StateDto.PersonLastName, dto.StateDto.PersonLastName));
                 }
                 if (phoneNumberChanged)
                 {
-                    personChanges.Add(new Change(_.PhoneNumber, previousDto.StateDto.PersonPhoneNumber, dto.StateDto.PersonPhoneNumber));
+                    personChanges.Add(new Change(Resource.PhoneNumber, previousDto.StateDto.PersonPhoneNumber, dto.StateDto.PersonPhoneNumber));
                 }
                 if (employmentStatusChanged)
                 {
-                    personChanges.Add(new Change(_.EmploymentStatus, previousDto.StateDto.PersonEmploymentStatus.GetLocalizedDescription(), dto.StateDto.PersonEmploymentStatus.GetLocalizedDescription()));
+                    personChanges.Add(new Change(Resource.EmploymentStatus, previousDto.StateDto.PersonEmploymentStatus.GetLocalizedDescription(), dto.StateDto.PersonEmploymentStatus.GetLocalizedDescription()));
                 }
                 if (hoursAtWorkChanged)
                 {
-                    personChanges.Add(new Change(_.HoursOfWork, previousDto.StateDto.HoursAtWork.GetLocalizedDescription(), dto.StateDto.HoursAtWork.GetLocalizedDescription()));
+                    personChanges.Add(new Change(Resource.HoursOfWork, previousDto.StateDto.HoursAtWork.GetLocalizedDescription(), dto.StateDto.HoursAtWork.GetLocalizedDescription()));
                 }
                 if (needsAssessmentChanged)
                 {
-                    personChanges.Add(new Change(_.AffectedPersonRequirements, previousDto.StateDto.NeedsAssessment.GetLocalizedDescription(), dto.StateDto.NeedsAssessment.GetLocalizedDescription()));
+                    personChanges.Add(new Change(Resource.AffectedPersonRequirements, previousDto.StateDto.NeedsAssessment.GetLocalizedDescription(), dto.StateDto.NeedsAssessment.GetLocalizedDescription()));
                 }
 
-                changes.Add(new Change(_.AffectedPerson, personChanges));
+                changes.Add(new Change(Resource.AffectedPerson, personChanges));
             }
         }
 
@@ -300,9 +300,9 @@ namespace Brirobex.WebBlazor.Components.Incidents
             {
                 // Severity is wrapped in its own group even though it holds a single entry, which
                 // keeps it in the same grouped shape as the other sections.
-                changes.Add(new Change(_.PotentialSeverity, new List<Change>
+                changes.Add(new Change(Resource.PotentialSeverity, new List<Change>
                 {
-                    new Change(_.HowSerious, previousDto.StateDto.HowSerious.GetLocalizedDescription(), dto.StateDto.HowSerious.GetLocalizedDescription())
+                    new Change(Resource.HowSerious, previousDto.StateDto.HowSerious.GetLocalizedDescription(), dto.StateDto.HowSerious.GetLocalizedDescription())
                 }));
             }
         }
@@ -313,7 +313,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
             // counts the same and is not recorded.
             if (dto.StateDto.ImagesCount != previousDto.StateDto.ImagesCount || dto.StateDto.FilesCount != previousDto.StateDto.FilesCount)
             {
-                changes.Add(new Change(_.Files, $"{previousDto.StateDto.ImagesCount} images, {previousDto.StateDto.FilesCount} files", $"{dto.StateDto.ImagesCount} images, {dto.StateDto.FilesCount} files"));
+                changes.Add(new Change(Resource.Files, $"{previousDto.StateDto.ImagesCount} images, {previousDto.StateDto.FilesCount} files", $"{dto.StateDto.ImagesCount} images, {dto.StateDto.FilesCount} files"));
             }
         }
 
@@ -342,52 +342,52 @@ namespace Brirobex.WebBlazor.Components.Incidents
                 // list, because the type string shows both.
                 if (!dto.StateDto.IncidentTypes.SequenceEqual(previousDto.StateDto.IncidentTypes) || previousDto.StateDto.OtherIncidentType != dto.StateDto.OtherIncidentType)
                 {
-                    typeChanges.Add(new Change(_.TypeOfIncident, previousDto.StateDto.GetIncidentTypeString(type => type.GetLocalizedDescription()), dto.StateDto.GetIncidentTypeString(type => type.GetLocalizedDescription())));
+                    typeChanges.Add(new Change(Resource.TypeOfIncident, previousDto.StateDto.GetIncidentTypeString(type => type.GetLocalizedDescription()), dto.StateDto.GetIncidentTypeString(type => type.GetLocalizedDescription())));
                 }
                 if (!dto.StateDto.InjuryTypes.SequenceEqual(previousDto.StateDto.InjuryTypes) || dto.StateDto.OtherInjuryType != previousDto.StateDto.OtherInjuryType)
                 {
-                    typeChanges.Add(new Change(_.TypeOfInjury, previousDto.StateDto.GetInjuryTypeString(inj => inj.GetLocalizedDescription()), dto.StateDto.GetInjuryTypeString(inj => inj.GetLocalizedDescription())));
+                    typeChanges.Add(new Change(Resource.TypeOfInjury, previousDto.StateDto.GetInjuryTypeString(inj => inj.GetLocalizedDescription()), dto.StateDto.GetInjuryTypeString(inj => inj.GetLocalizedDescription())));
                 }
                 if (previousDto.StateDto.EquipmentOrAssetType != dto.StateDto.EquipmentOrAssetType)
                 {
-                    typeChanges.Add(new Change(_.WhatEquipmentAssetWasAffected, previousDto.StateDto.EquipmentOrAssetType, dto.StateDto.EquipmentOrAssetType));
+                    typeChanges.Add(new Change(Resource.WhatEquipmentAssetWasAffected, previousDto.StateDto.EquipmentOrAssetType, dto.StateDto.EquipmentOrAssetType));
                 }
                 if (previousDto.StateDto.VehicleType != dto.StateDto.VehicleType)
                 {
-                    typeChanges.Add(new Change(_.WhatVehicleWasAffected, previousDto.StateDto.VehicleType, dto.StateDto.VehicleType));
+                    typeChanges.Add(new Change(Resource.WhatVehicleWasAffected, previousDto.StateDto.VehicleType, dto.StateDto.VehicleType));
                 }
                 if (!dto.StateDto.LocationsOnBody.SequenceEqual(previousDto.StateDto.LocationsOnBody))
                 {
-                    typeChanges.Add(new Change(_.LocationOfInjury, previousDto.StateDto.GetLocationsOnBodyString(loc => loc.GetLocalizedDescription()), dto.StateDto.GetLocationsOnBodyString(loc => loc.GetLocalizedDescription())));
+                    typeChanges.Add(new Change(Resource.LocationOfInjury, previousDto.StateDto.GetLocationsOnBodyString(loc => loc.GetLocalizedDescription()), dto.StateDto.GetLocationsOnBodyString(loc => loc.GetLocalizedDescription())));
                 }
                 if (previousDto.StateDto.EquipmentOrAssetAffectedParts != dto.StateDto.EquipmentOrAssetAffectedParts)
                 {
-                    typeChanges.Add(new Change(_.WhatPartOfTheEquipmentAssetsWasAffected, previousDto.StateDto.EquipmentOrAssetAffectedParts, dto.StateDto.EquipmentOrAssetAffectedParts));
+                    typeChanges.Add(new Change(Resource.WhatPartOfTheEquipmentAssetsWasAffected, previousDto.StateDto.EquipmentOrAssetAffectedParts, dto.StateDto.EquipmentOrAssetAffectedParts));
                 }
                 if (previousDto.StateDto.VehicleAffectedParts != dto.StateDto.VehicleAffectedParts)
                 {
-                    typeChanges.Add(new Change(_.WhatPartOfTheVehicleWasAffected, previousDto.StateDto.VehicleAffectedParts, dto.StateDto.VehicleAffectedParts));
+                    typeChanges.Add(new Change(Resource.WhatPartOfTheVehicleWasAffected, previousDto.StateDto.VehicleAffectedParts, dto.StateDto.VehicleAffectedParts));
                 }
                 if (previousDto.StateDto.InjurySeverity != dto.StateDto.InjurySeverity)
                 {
-                    typeChanges.Add(new Change(_.HowSevereWasTheInjury, previousDto.StateDto.InjurySeverity.GetLocalizedDescription(), dto.StateDto.InjurySeverity.GetLocalizedDescription()));
+                    typeChanges.Add(new Change(Resource.HowSevereWasTheInjury, previousDto.StateDto.InjurySeverity.GetLocalizedDescription(), dto.StateDto.InjurySeverity.GetLocalizedDescription()));
                 }
                 if (previousDto.StateDto.EquipmentOrAssetSeverityOrTheft != dto.StateDto.EquipmentOrAssetSeverityOrTheft)
                 {
-                    typeChanges.Add(new Change(_.WhatTypeOfDamageTheft, previousDto.StateDto.EquipmentOrAssetSeverityOrTheft.GetLocalizedDescription(), dto.StateDto.EquipmentOrAssetSeverityOrTheft.GetLocalizedDescription()));
+                    typeChanges.Add(new Change(Resource.WhatTypeOfDamageTheft, previousDto.StateDto.EquipmentOrAssetSeverityOrTheft.GetLocalizedDescription(), dto.StateDto.EquipmentOrAssetSeverityOrTheft.GetLocalizedDescription()));
                 }
                 // Vehicle damage reuses the equipment damage label. When both change, the group
                 // holds two entries with the same title.
                 if (previousDto.StateDto.VehicleSeverityOrTheft != dto.StateDto.VehicleSeverityOrTheft)
                 {
-                    typeChanges.Add(new Change(_.WhatTypeOfDamageTheft, previousDto.StateDto.VehicleSeverityOrTheft.GetLocalizedDescription(), dto.StateDto.VehicleSeverityOrTheft.GetLocalizedDescription()));
+                    typeChanges.Add(new Change(Resource.WhatTypeOfDamageTheft, previousDto.StateDto.VehicleSeverityOrTheft.GetLocalizedDescription(), dto.StateDto.VehicleSeverityOrTheft.GetLocalizedDescription()));
                 }
                 if (previousDto.StateDto.IsNotifiableEvent != dto.StateDto.IsNotifiableEvent)
                 {
-                    typeChanges.Add(new Change(_.IsNotifiableEvent, previousDto.StateDto.IsNotifiableEvent ? _.Yes : _.No, dto.StateDto.IsNotifiableEvent ? _.Yes : _.No));
+                    typeChanges.Add(new Change(Resource.IsNotifiableEvent, previousDto.StateDto.IsNotifiableEvent ? Resource.Yes : Resource.No, dto.StateDto.IsNotifiableEvent ? Resource.Yes : Resource.No));
                 }
 
-                changes.Add(new Change(_.Types, typeChanges));
+                changes.Add(new Change(Resource.Types, typeChanges));
             }
         }
 
@@ -403,7 +403,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
 
             if (dto.StateDto.LocationOnFarm != previousDto.StateDto.LocationOnFarm)
             {
-                locationChanges.Add(new Change(_.IncidentArea, 
+                locationChanges.Add(new Change(Resource.IncidentArea, 
                     previousDto.StateDto.LocationOnFarm, 
                     dto.StateDto.LocationOnFarm));
             }
@@ -413,19 +413,19 @@ namespace Brirobex.WebBlazor.Components.Incidents
             if (dto.StateDto.Lat != previousDto.StateDto.Lat
                 || dto.StateDto.Lng != previousDto.StateDto.Lng)
             {
-                locationChanges.Add(new Change(_.LocationOfIncident, 
+                locationChanges.Add(new Change(Resource.LocationOfIncident, 
                     GetLatLongString(previousDto.StateDto), 
                     GetLatLongString(dto.StateDto)));
             }
 
-            changes.Add(new Change(_.Location, locationChanges));
+            changes.Add(new Change(Resource.Location, locationChanges));
         }
 
         private static string GetLatLongString(IncidentAuditStateDto stateDto)
         {
             // Only Lat is checked. A value with Lat set and Lng null prints an empty longitude.
             if (!stateDto.Lat.HasValue)
-                return _.NotSet;
+                return Resource.NotSet;
 
             return "lat:" + stateDto.Lat + ", long:" + stateDto.Lng;
         }
@@ -439,7 +439,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
             {
                 var previousLines = GetCheckboxLines(previousDto.StateDto.LinkedTasks ?? new());
                 var currentLines = GetCheckboxLines(dto.StateDto.LinkedTasks ?? new());
-                changes.Add(new Change(_.LinkedTasks, previousLines, currentLines));
+                changes.Add(new Change(Resource.LinkedTasks, previousLines, currentLines));
             }
         }
 
@@ -447,7 +447,7 @@ namespace Brirobex.WebBlazor.Components.Incidents
         {
             return checkboxes.Select(c =>
             {
-                var isChecked = c.IsChecked ? _.Done : _.TaskStatusToDo;
+                var isChecked = c.IsChecked ? Resource.Done : Resource.TaskStatusToDo;
                 return c.Label + " - " + isChecked;
             }).ToList();
         }
