@@ -53,8 +53,8 @@ public partial class ConnectionTracingHeader
 
             // Rows are ordered newest first. WhenAll keeps the input order, so the CSV follows the
             // sort and not the order in which the lookups finish.
-            var anonList = (await Task.WhenAll(TraceData.OrderByDescending(m => m.DateTimeUtc)
-                .Select(mts => GetAnonymousFromDto(mts, anyMovements)))).ToList();
+            var csvRows = (await Task.WhenAll(TraceData.OrderByDescending(m => m.DateTimeUtc)
+                .Select(step => BuildCsvRow(step, anyMovements)))).ToList();
 
             var memoryStream = new MemoryStream();
             // The writer is disposed before ToArray so buffered text is flushed into the stream.
@@ -62,7 +62,7 @@ public partial class ConnectionTracingHeader
             await using (var writer = new StreamWriter(memoryStream))
             await using (var csv = new CsvWriter(writer, CultureInfo.InvariantCulture, leaveOpen: false))
             {
-                await csv.WriteRecordsAsync(anonList);
+                await csv.WriteRecordsAsync(csvRows);
             }
 
             await _downloadFileWrapper.DownloadAs(GetFileName(), memoryStream.ToArray());
@@ -97,17 +97,17 @@ public partial class ConnectionTracingHeader
     private string GetFileName()
     {
         // Define a regular expression that matches invalid filename characters
-        var sanitize = new string(Path.GetInvalidFileNameChars()) + new string(Path.GetInvalidPathChars());
-        var regEx = new Regex($"[{Regex.Escape(sanitize)}]");
+        var invalidChars = new string(Path.GetInvalidFileNameChars()) + new string(Path.GetInvalidPathChars());
+        var invalidCharsRegex = new Regex($"[{Regex.Escape(invalidChars)}]");
 
         // Throws if PropertyIdDtos is empty; the name comes from the first entry only.
-        var firstNotNull = PropertyIdDtos.First();
+        var firstProperty = PropertyIdDtos.First();
         // A null IndustryId becomes "", which leaves an empty last segment, as in
         // "prefix_date_123_.csv".
-        var theIndustryId = firstNotNull.IndustryId ?? "";
-        var safeIndustryId = regEx.Replace(theIndustryId, "");
+        var industryId = firstProperty.IndustryId ?? "";
+        var safeIndustryId = invalidCharsRegex.Replace(industryId, "");
         return
-            $"{Resource.ConnectionTracingCsvFileNamePrefix}_{DateTime.Now.ToShortDateString()}_{firstNotNull.BrirobexId}_{safeIndustryId}.csv";
+            $"{Resource.ConnectionTracingCsvFileNamePrefix}_{DateTime.Now.ToShortDateString()}_{firstProperty.BrirobexId}_{safeIndustryId}.csv";
     }
 
     /// <summary>
@@ -115,61 +115,61 @@ public partial class ConnectionTracingHeader
     /// CsvHelper takes headers from the first record, so every row must add the same keys in the
     /// same order.
     /// </summary>
-    private async Task<dynamic> GetAnonymousFromDto(MovementTracingStepModel dto, bool anyMovements)
+    private async Task<dynamic> BuildCsvRow(MovementTracingStepModel dto, bool anyMovements)
     {
-        var eo = new ExpandoObject();
-        var eoColl = (ICollection<KeyValuePair<string, object>>)eo;
+        var row = new ExpandoObject();
+        var columns = (ICollection<KeyValuePair<string, object>>)row;
 
-        await AddGenericColumns(dto, eoColl, anyMovements);
+        await AddGenericColumns(dto, columns, anyMovements);
 
         if (dto.Tags.Any()) 
         {
             // Tracks keys already used by the generic columns. A tag whose name clashes with one
             // of them, such as a question named like the Date header, gets the Question prefix,
             // because adding a duplicate key to the ExpandoObject would throw.
-            var headerList = eoColl.Select(e => e.Key).ToHashSet();
+            var headerList = columns.Select(e => e.Key).ToHashSet();
             // Tags are sorted by key so that column order does not depend on each dictionary's
             // insertion order.
             foreach (var kvp in dto.Tags.OrderBy(kvp => kvp.Key))
             {
-                var kvpToAdd = headerList.Contains(kvp.Key)
+                var column = headerList.Contains(kvp.Key)
                     ? new KeyValuePair<string, object>(Resource.Question + ": " + kvp.Key,
                         string.Join(", ", kvp.Value))
                     : new KeyValuePair<string, object>(kvp.Key, string.Join(", ", kvp.Value));
-                eoColl.Add(kvpToAdd);
+                columns.Add(column);
                 headerList.Add(kvp.Key);
             }
         }
 
-        return eo;
+        return row;
     }
 
-    private async Task AddGenericColumns(MovementTracingStepModel dto, ICollection<KeyValuePair<string, object>> eoColl, bool anyMovements)
+    private async Task AddGenericColumns(MovementTracingStepModel dto, ICollection<KeyValuePair<string, object>> columns, bool anyMovements)
     {
-        eoColl.Add(new(Resource.Date, dto.DateTimeUtc?.ToLocalDateString()));
+        columns.Add(new(Resource.Date, dto.DateTimeUtc?.ToLocalDateString()));
 
-        eoColl.Add(new(Resource.SourcePropertyBrirobexId, dto.SourceProperty?.BrirobexId?.ToString()));
-        eoColl.Add(new(string.Format(Resource.SourcePropertyIndustryId, IndustryIdName), dto.SourceProperty?.IndustryId));
-        eoColl.Add(new(Resource.DestinationPropertyBrirobexId, dto.DestinationProperty?.BrirobexId?.ToString()));
-        eoColl.Add(new(string.Format(Resource.DestinationPropertyIndustryId, IndustryIdName), dto.DestinationProperty?.IndustryId));
+        columns.Add(new(Resource.SourcePropertyBrirobexId, dto.SourceProperty?.BrirobexId?.ToString()));
+        columns.Add(new(string.Format(Resource.SourcePropertyIndustryId, IndustryIdName), dto.SourceProperty?.IndustryId));
+        columns.Add(new(Resource.DestinationPropertyBrirobexId, dto.DestinationProperty?.BrirobexId?.ToString()));
+        columns.Add(new(string.Format(Resource.DestinationPropertyIndustryId, IndustryIdName), dto.DestinationProperty?.IndustryId));
 
-        eoColl.Add(new(Resource.Type, dto.MovementType?.GetLocalizedDescription()));
-        eoColl.Add(new(Resource.StepsBack, dto.BackStep?.ToString()));
-        eoColl.Add(new(Resource.StepsForward, dto.ForwardStep?.ToString()));
-        eoColl.Add(new(Resource.PotentialPathsSteps, dto.ShortestPathStep?.ToString()));
+        columns.Add(new(Resource.Type, dto.MovementType?.GetLocalizedDescription()));
+        columns.Add(new(Resource.StepsBack, dto.BackStep?.ToString()));
+        columns.Add(new(Resource.StepsForward, dto.ForwardStep?.ToString()));
+        columns.Add(new(Resource.PotentialPathsSteps, dto.ShortestPathStep?.ToString()));
         // The Notes column appears only when some step is a movement. The same flag is passed to
         // every row, so the headers stay consistent.
         if (anyMovements)
         {
-            eoColl.Add(new(Resource.Notes, dto.Notes));
+            columns.Add(new(Resource.Notes, dto.Notes));
         }
-        eoColl.Add(new(Resource.User, dto.ObfuscatedUserId));
+        columns.Add(new(Resource.User, dto.ObfuscatedUserId));
 
-        await AddContactColumns(eoColl, Resource.SourceProperty, dto.SourceProperty);
-        await AddContactColumns(eoColl, Resource.DestinationProperty, dto.DestinationProperty);
+        await AddContactColumns(columns, Resource.SourceProperty, dto.SourceProperty);
+        await AddContactColumns(columns, Resource.DestinationProperty, dto.DestinationProperty);
     }
 
-    private async Task AddContactColumns(ICollection<KeyValuePair<string, object>> eoColl, string prefix, MovementPropertyIdDto? propertyIdDto)
+    private async Task AddContactColumns(ICollection<KeyValuePair<string, object>> columns, string prefix, MovementPropertyIdDto? propertyIdDto)
     {
         OsiPropertyOrSuggestedPropertyDto? propertyDto = null;
         if (propertyIdDto?.BrirobexId != null)
@@ -179,19 +179,19 @@ public partial class ConnectionTracingHeader
 
         if (propertyDto != null)
         {
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactAddress, prefix), propertyDto.Address));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactEmailAddress, prefix), propertyDto.ContactEmail));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactPhoneNumber, prefix), propertyDto.ContactPhoneNumber));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactFirstName, prefix), propertyDto.ContactFirstName));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactLastName, prefix), propertyDto.ContactLastName));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactAddress, prefix), propertyDto.Address));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactEmailAddress, prefix), propertyDto.ContactEmail));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactPhoneNumber, prefix), propertyDto.ContactPhoneNumber));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactFirstName, prefix), propertyDto.ContactFirstName));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactLastName, prefix), propertyDto.ContactLastName));
         }
         else
         {
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactAddress, prefix), ""));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactEmailAddress, prefix), ""));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactPhoneNumber, prefix), ""));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactFirstName, prefix), ""));
-            eoColl.Add(new(string.Format(Resource.ConnectionTracingContactLastName, prefix), ""));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactAddress, prefix), ""));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactEmailAddress, prefix), ""));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactPhoneNumber, prefix), ""));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactFirstName, prefix), ""));
+            columns.Add(new(string.Format(Resource.ConnectionTracingContactLastName, prefix), ""));
         }
     }
 
