@@ -229,11 +229,11 @@ public partial class IncidentForm
             // "Bidirectional" means both the old and the new property are real (non-zero Id), so
             // the move can be undone.
             var bidirectional = oldProperty is not null && oldProperty.Id != 0 && Property is not null && Property.Id != 0;
-            var moAndPm = _user is not null && Property is not null && oldProperty is not null && Incident.Manager is not null &&
+            var isManagerOfBothProperties = _user is not null && Property is not null && oldProperty is not null && Incident.Manager is not null &&
                           oldProperty.PropertyManagerUserIds.Contains(_user.Id) &&
                           Property.PropertyManagerUserIds.Contains(_user.Id) &&
                           !_user!.InternalBriroBexAdmin;
-            var moveMessage = moAndPm
+            var moveMessage = isManagerOfBothProperties
                 ? string.Format(Resource.PropertyManagerMoveNewIncidentOwnerConfirm, Property!.Name,
                     bidirectional ? Environment.NewLine + Environment.NewLine + Resource.ThisMoveCanBeReversed : null)
                 : string.Empty;
@@ -283,7 +283,7 @@ public partial class IncidentForm
                 this.Property = oldProperty ?? new PropertyTextDto();
             else if (result == ConfirmationDialog.DialogResult.No)
             {
-                if (moAndPm)
+                if (isManagerOfBothProperties)
                 {
                     this.Property = oldProperty ?? new PropertyTextDto();
                 }
@@ -644,41 +644,41 @@ public partial class IncidentForm
     /// InjuryIllness and Violence cannot be picked together. Whichever is selected disables the
     /// other.
     /// </summary>
-    private bool DisabledIncidentTypeFunc(IncidentType arg)
+    private bool DisabledIncidentTypeFunc(IncidentType incidentType)
     {
         if (Incident.IncidentTypes.Contains(IncidentType.InjuryIllness))
-            return arg == IncidentType.Violence;
+            return incidentType == IncidentType.Violence;
 
-        return Incident.IncidentTypes.Contains(IncidentType.Violence) && arg == IncidentType.InjuryIllness;
+        return Incident.IncidentTypes.Contains(IncidentType.Violence) && incidentType == IncidentType.InjuryIllness;
     }
 
     /// <summary>
     /// NoInjury excludes every other injury type. With nothing selected, everything is enabled.
     /// </summary>
-    private bool DisabledInjuryTypeFunc(IncidentInjuryType arg)
+    private bool DisabledInjuryTypeFunc(IncidentInjuryType injuryType)
     {
         if (Incident.InjuryTypes.Count <= 0)
             return false;
 
         if (Incident.InjuryTypes.Contains(IncidentInjuryType.NoInjury))
-            return arg != IncidentInjuryType.NoInjury;
+            return injuryType != IncidentInjuryType.NoInjury;
 
-        return arg == IncidentInjuryType.NoInjury;
+        return injuryType == IncidentInjuryType.NoInjury;
     }
 
     /// <summary>
     /// MultipleLocations excludes specific body locations, and a specific location excludes
     /// MultipleLocations.
     /// </summary>
-    private bool DisabledLocationOnBodyFunc(IncidentBodyLocationOfInjury arg)
+    private bool DisabledLocationOnBodyFunc(IncidentBodyLocationOfInjury locationOnBody)
     {
         if (Incident.LocationsOnBody.Count <= 0)
             return false;
 
         if (Incident.LocationsOnBody.Contains(IncidentBodyLocationOfInjury.MultipleLocations))
-            return arg != IncidentBodyLocationOfInjury.MultipleLocations;
+            return locationOnBody != IncidentBodyLocationOfInjury.MultipleLocations;
 
-        return arg == IncidentBodyLocationOfInjury.MultipleLocations;
+        return locationOnBody == IncidentBodyLocationOfInjury.MultipleLocations;
     }
 
     private void Back()
