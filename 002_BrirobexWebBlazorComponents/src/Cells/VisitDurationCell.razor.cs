@@ -42,33 +42,33 @@ public class VisitDurationCell : ComponentBase
 
     private string DurationText()
     {
-        string hoursTxt = "";
-        string hourTxt = "";
-        string mins = "";
+        string daysText = "";
+        string hoursText = "";
+        string minutesText = "";
         // 50 hours gives the whole days first, then the remainder: 2 days 2 hours; exactly 48
         // gives only 2 days.
         if (Hour is >= 24)
         {
-            hoursTxt = ((int)(Hour.Value / 24)).FormatCountWithPluralisation(Resource.DaySingular, Resource.DayPlural) + " ";
-            if (Hour % 24 > 0) hoursTxt += ((int)(Hour.Value % 24)).ToCountWithPluralisation(Resource.Hour, Resource.Hours) + " ";
+            daysText = ((int)(Hour.Value / 24)).FormatCountWithPluralisation(Resource.DaySingular, Resource.DayPlural) + " ";
+            if (Hour % 24 > 0) daysText += ((int)(Hour.Value % 24)).ToCountWithPluralisation(Resource.Hour, Resource.Hours) + " ";
         }
         else if (Hour >= 1)
         {
-            hourTxt = ((int)Hour.Value).ToCountWithPluralisation(Resource.Hour, Resource.Hours) + " ";
+            hoursText = ((int)Hour.Value).ToCountWithPluralisation(Resource.Hour, Resource.Hours) + " ";
         }
 
         if (Minute is > 0)
         {
-            mins = ((int)Minute.Value).ToCountWithPluralisation(Resource.Min, Resource.Mins) ?? "";
+            minutesText = ((int)Minute.Value).ToCountWithPluralisation(Resource.Min, Resource.Mins) ?? "";
         }
 
         // Shows "<1" minutes when both parts are zero; if either value is null this check is false
         // and the text may be empty.
         if (Hour is < 1 && Minute is < 1)
         {
-            mins = "<1 " + Resource.Min;
+            minutesText = "<1 " + Resource.Min;
         }
 
-        return hoursTxt + hourTxt + mins;
+        return daysText + hoursText + minutesText;
     }
 }
