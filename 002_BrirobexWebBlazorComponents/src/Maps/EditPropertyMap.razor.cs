@@ -22,7 +22,7 @@ public class EditPropertyMap : ComponentBase, IDisposable
 {
     private PropertyMap _propertyMap;
     private bool _isLoading = true;
-    private const int DefaultZoomLevel = 1000;
+    private const int DefaultZoomRadiusMetres = 1000;
     private Feature _propertyLocationFeature;
     private bool _inLinzMode;
     private bool _inNewZealand;
@@ -82,7 +82,7 @@ public class EditPropertyMap : ComponentBase, IDisposable
         builder.AddComponentParameter(13, "DefaultLocation", CreatingStartLocationDto);
         // The zoom radius is only passed when a start location exists; otherwise the map chooses
         // its own view.
-        builder.AddComponentParameter(14, "DefaultZoomRadiusMetres", CreatingStartLocationDto != null ? (double?)DefaultZoomLevel : null);
+        builder.AddComponentParameter(14, "DefaultZoomRadiusMetres", CreatingStartLocationDto != null ? (double?)DefaultZoomRadiusMetres : null);
         builder.AddComponentParameter(15, "Class", "w100");
         builder.AddComponentParameter(16, "DefaultDrawColor", "#0099CC");
         builder.AddAttribute(17, "LeftContent", (RenderFragment)(leftBuilder =>

@@ -37,7 +37,7 @@ public class CreateOrEditSuggestedPropertyMap : ComponentBase
     /// Passed as a radius in metres, so the preview shows about 1000 m around the suggested
     /// location when no boundary exists.
     /// </summary>
-    private const int DefaultZoomLevel = 1000;
+    private const int DefaultZoomRadiusMetres = 1000;
 
     [Parameter]
     public LocationDto? SuggestedLocation
@@ -133,7 +133,7 @@ public class CreateOrEditSuggestedPropertyMap : ComponentBase
         {
             // A null radius lets the map fit the loaded boundary; the fixed radius applies only
             // when centring on a point.
-            double? zoomRadius = CurrentEditingPropertyLocation != null ? null : DefaultZoomLevel;
+            double? zoomRadius = CurrentEditingPropertyLocation != null ? null : DefaultZoomRadiusMetres;
 
             builder.OpenComponent<Maps.PropertyMap>(24);
             builder.AddComponentParameter(25, "PropertyLocationDto", CurrentEditingPropertyLocation);
