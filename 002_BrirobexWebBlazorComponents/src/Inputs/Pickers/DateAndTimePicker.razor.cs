@@ -54,18 +54,17 @@ namespace Brirobex.WebBlazor.Components.Inputs.Pickers
         {
             get
             {
-                var Date = _dateLocal;
-                if (Date is null)
+                if (_dateLocal is null)
                 {
                     return null;
                 }
 
                 // A missing time counts as midnight, so a date alone still gives a value, e.g. a
                 // local date of 3 May with no time becomes 3 May 00:00 local before conversion.
-                var dtm = Date.Value + _timeLocal.GetValueOrDefault();
+                var localDateTime = _dateLocal.Value + _timeLocal.GetValueOrDefault();
                 // Treats the joined value as local time, so the UTC result moves by the machine's
                 // offset.
-                return dtm.ToUniversalTime();
+                return localDateTime.ToUniversalTime();
             }
             set
             {
