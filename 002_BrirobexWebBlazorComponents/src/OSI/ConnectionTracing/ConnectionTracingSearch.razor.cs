@@ -160,16 +160,16 @@ namespace Brirobex.WebBlazor.Components.OSI.ConnectionTracing
             // per item in order.
             foreach (var model in _selectedSearchDtos.Where(model => model != null && model.IdDto is { BrirobexId: not null } && string.IsNullOrWhiteSpace(model.Name)))
             {
-                var edp = await PropertyService.GetPropertyTextById(model.IdDto.BrirobexId.Value);
-                if (edp == null)
+                var propertyText = await PropertyService.GetPropertyTextById(model.IdDto.BrirobexId.Value);
+                if (propertyText == null)
                 {
                     // The first lookup that returns null ends the method: later items stay
                     // unfilled and the re-render below is skipped.
                     return;
                 }
 
-                model.Name = edp.Name;
-                model.Address = edp.Address;
+                model.Name = propertyText.Name;
+                model.Address = propertyText.Address;
             }
 
             await InvokeAsync(StateHasChanged);
