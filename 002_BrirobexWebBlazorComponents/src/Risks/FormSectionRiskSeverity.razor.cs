@@ -16,7 +16,7 @@ public partial class FormSectionRiskSeverity : ComponentBase {
     /// Harm options keep enum declaration order, unlike likelihoods above which are reversed; Null
     /// is excluded so it never shows as a chip.
     /// </summary>
-    private readonly static List<RiskPotentialHarm> RiskPotentialHarmOptions = Enum.GetValues<RiskPotentialHarm>().Where(rl => rl != RiskPotentialHarm.Null).ToList();
+    private readonly static List<RiskPotentialHarm> RiskPotentialHarmOptions = Enum.GetValues<RiskPotentialHarm>().Where(harm => harm != RiskPotentialHarm.Null).ToList();
 
     // Parameters
     [Parameter]
