@@ -36,8 +36,7 @@ public static class NavigationManagerExtensions
         var absoluteUri = navManager.ToAbsoluteUri(navManager.Uri);
         // GetLeftPart(UriPartial.Path) keeps scheme, host and path and drops the query and
         // fragment.
-        var currentUrlWithoutParameters = absoluteUri.GetLeftPart(UriPartial.Path);
-        return currentUrlWithoutParameters;
+        return absoluteUri.GetLeftPart(UriPartial.Path);
     }
 
     /// <summary>
@@ -55,8 +54,8 @@ public static class NavigationManagerExtensions
 
         if (queryValues.Count > 1) throw new InvalidCastException("Multiple values are not supported. Use GetQueryParamValues.");
 
-        var strVal = queryValues.First();
-        if (String.IsNullOrWhiteSpace(strVal))
+        var rawValue = queryValues.First();
+        if (String.IsNullOrWhiteSpace(rawValue))
         {
             value = default;
             return false; // Provided value was empty or whitespace
@@ -74,12 +73,12 @@ public static class NavigationManagerExtensions
             }
             
             // Enum.Parse is case-sensitive here and accepts either a member name or a number.
-            value = (T)Enum.Parse(targetType, strVal);
+            value = (T)Enum.Parse(targetType, rawValue);
             return true;
         }
 
         value = typeof(T).IsEnum
-            ? (T)Enum.Parse(typeof(T), strVal)
+            ? (T)Enum.Parse(typeof(T), rawValue)
             : (T)Convert.ChangeType(queryValues[0], Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         return true;
     }
@@ -106,12 +105,12 @@ public static class NavigationManagerExtensions
         // Blank entries are skipped; "?k=&k=2" yields just 2, and a key that has only blank values
         // returns false.
         value = queryValues
-            .Where(sv => !string.IsNullOrWhiteSpace(sv))
-            .Select(sv =>
+            .Where(rawValue => !string.IsNullOrWhiteSpace(rawValue))
+            .Select(rawValue =>
             {
                 return typeof(T).IsEnum
-                    ? (T)Enum.Parse(typeof(T), sv)
-                    : (T)Convert.ChangeType(sv, typeof(T));
+                    ? (T)Enum.Parse(typeof(T), rawValue)
+                    : (T)Convert.ChangeType(rawValue, typeof(T));
             });
                                   
         return value.Any();
