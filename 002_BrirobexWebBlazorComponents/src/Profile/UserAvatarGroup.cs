@@ -106,15 +106,15 @@ namespace Brirobex.WebBlazor.Components.Profile
                 // first 4 names alphabetically are shown and 3 are counted.
                 _usersToDisplay = [.. Users.OrderBy(u => u.UserDisplayName).Take(MaxAvatarsToDisplay)];
 
-                int num = Users.Count - MaxAvatarsToDisplay;
+                int hiddenUserCount = Users.Count - MaxAvatarsToDisplay;
 
                 // Up to 9 hidden users get a plus sign ("+3"). From 10 to 99 only the digits are
                 // shown ("42"), which keeps the text to two characters. Any count above 99 shows a
                 // fixed text instead of a number.
-                _maxUser.UserDisplayName = num switch
+                _maxUser.UserDisplayName = hiddenUserCount switch
                 {
-                    <= 9 => $"+{num}",
-                    <= 99 => $"{num}",
+                    <= 9 => $"+{hiddenUserCount}",
+                    <= 99 => $"{hiddenUserCount}",
                     _ => ":D",
                 };
             }
