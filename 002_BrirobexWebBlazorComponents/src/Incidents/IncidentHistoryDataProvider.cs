@@ -71,11 +71,11 @@ public class IncidentHistoryDataProvider
 
     private static List<IncidentAuditModel> GetModelsFromDto(IncidentAuditListDto audits)
     {
-        var res = new List<IncidentAuditModel>();
+        var models = new List<IncidentAuditModel>();
 
         for (var i = 0; i < audits.IncidentAudits.Count; i++)
         {
-            var t = audits.IncidentAudits[i];
+            var audit = audits.IncidentAudits[i];
             var isLast = i == audits.IncidentAudits.Count - 1;
             // A full PageSize + 1 result marks the final row as a lookahead that is compared
             // against but not shown.
@@ -86,11 +86,11 @@ public class IncidentHistoryDataProvider
 
             // Each audit is compared with the next, older one; the very last audit of the history
             // is compared with an empty DTO.
-            var previousT = isLast ? new IncidentAuditDto() : audits.IncidentAudits[i + 1];
+            var olderAudit = isLast ? new IncidentAuditDto() : audits.IncidentAudits[i + 1];
 
-            res.AddRange(IncidentAuditModel.Create(t, previousT));
+            models.AddRange(IncidentAuditModel.Create(audit, olderAudit));
         }
 
-        return res;
+        return models;
     }
 }
