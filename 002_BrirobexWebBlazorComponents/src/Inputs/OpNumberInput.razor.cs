@@ -202,8 +202,8 @@ namespace Brirobex.WebBlazor.Components.Inputs
             if (a == null) return -1;
             if (b == null) return 1;
 
-            if (a is IComparable compara) return compara.CompareTo(b);
-            if (b is IComparable comparb) return -comparb.CompareTo(a);
+            if (a is IComparable comparableA) return comparableA.CompareTo(b);
+            if (b is IComparable comparableB) return -comparableB.CompareTo(a);
 
             throw new ArgumentException("Types cant be compared");
         }
