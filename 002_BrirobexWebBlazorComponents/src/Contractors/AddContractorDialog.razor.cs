@@ -513,8 +513,8 @@ public class AddContractorDialog : ComponentBase
     /// <summary>
     /// Each search asks for at most MaxItems (30) matches for ForCompanyId and the typed text.
     /// </summary>
-    private async Task<List<ProxyCompanyDto>> SearchFunc(string arg) => (await CompanyContractorService
-        .SearchAvailableContractors(ForCompanyId, arg, MaxItems)).ToList();
+    private async Task<List<ProxyCompanyDto>> SearchFunc(string searchText) => (await CompanyContractorService
+        .SearchAvailableContractors(ForCompanyId, searchText, MaxItems)).ToList();
 
     /// <summary>
     /// Clears every step's input, including a fresh PreCompanyCreateDto, so nothing from a previous

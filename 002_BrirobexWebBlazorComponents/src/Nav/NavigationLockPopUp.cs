@@ -91,12 +91,12 @@ public class NavigationLockPopUp : ComponentBase
     /// Cancels the pending navigation and remembers where it was heading. If the user confirms, the
     /// navigation is replayed later to that target.
     /// </summary>
-    private void OnBeforeInternalNavigation(LocationChangingContext arg)
+    private void OnBeforeInternalNavigation(LocationChangingContext context)
     {
         if (_continueNavigation || BypassForInternalNavigation) return;
         _dialogVisible = true;
-        _target = arg.TargetLocation;
-        arg.PreventNavigation();
+        _target = context.TargetLocation;
+        context.PreventNavigation();
     }
 
     private void DialogVisibleChanged(bool dialogVisible)

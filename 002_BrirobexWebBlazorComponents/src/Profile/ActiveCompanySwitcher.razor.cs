@@ -35,9 +35,9 @@ public class ActiveCompanySwitcher : ComponentBase
     /// <summary>
     /// Display text for each option; assumes no null entries in Companies.
     /// </summary>
-    private string ToStringFunc(CompanyForSwitcherDto arg)
+    private string ToStringFunc(CompanyForSwitcherDto company)
     {
-        return arg.Name;
+        return company.Name;
     }
 
     /// <summary>

@@ -141,9 +141,9 @@ public partial class FindCompanyScreen : ComponentBase, IBrowserViewportObserver
         };
     }
 
-    private async Task<List<CompanySearchResultDto>> SearchFunc(string arg)
+    private async Task<List<CompanySearchResultDto>> SearchFunc(string searchText)
     {
-        var res = await CompanyService.SearchCompaniesIncludeLogo(arg, MaxItems);
+        var res = await CompanyService.SearchCompaniesIncludeLogo(searchText, MaxItems);
         HasSearchedAtLeastOnce = true;
         return res.CompanySearchResultDtos;
     }
