@@ -222,12 +222,12 @@ _initializing = false;
 await InvokeAsync(StateHasChanged);
 }
 
-private async Task<IEnumerable<CompanyNameDto>> SearchFunc(string arg)
+private async Task<IEnumerable<CompanyNameDto>> SearchFunc(string searchText)
 {
-var result = await CompanyService.SearchCompanies(arg, MaxItems, true);
+var result = await CompanyService.SearchCompanies(searchText, MaxItems, true);
 // Applies the same exclusion as the non-premium list, so search results never offer the creator or
 // an existing recipient. Results are capped at MaxItems.
-return result.CompanySearchResultDtos.Where(c => _companyDocument.SharedToCompanies.All(sc => sc.Id != ((CompanyNameDto)c).Id) && ((CompanyNameDto)c).Id != _companyDocument.CreatedByCompany.Id);
+return result.CompanySearchResultDtos.Where(c => _companyDocument.SharedToCompanies.All(sc => sc.Id != c.Id) && c.Id != _companyDocument.CreatedByCompany.Id);
 }
 
 /// <summary>
