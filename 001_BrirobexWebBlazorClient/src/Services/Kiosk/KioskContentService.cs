@@ -88,7 +88,7 @@ public class KioskContentService : IKioskContentService
             QrCode = qrCode.Content,
             ShowQrCode = showQrCode.Content,
             CheckInQuestions = checkInQuestions.Content,
-            RiskDtos = riskDtos.Content,
+            RiskDtos = riskDtos.Content ?? new List<RiskDto>(),
             Rules = rules.Content,
             Boundary = boundary.Content,
             Contact = contact.Content,
@@ -279,7 +279,7 @@ public class KioskContentService : IKioskContentService
     public async Task<List<RiskDto>> GetAllRiskDtos(long propertyId, string authCode)
     {
         await PopulateCacheIfNeeded($"{propertyId}", authCode);
-        return _cachedContent.RiskDtos ?? new List<RiskDto>();
+        return _cachedContent.RiskDtos;
     }
 
     public async Task<List<RiskDto>> GetUnreadRiskDtos(long propertyId, string authCode, DateTime? sinceUtc)
@@ -287,7 +287,7 @@ public class KioskContentService : IKioskContentService
         await PopulateCacheIfNeeded($"{propertyId}", authCode);
         // A null sinceUtc returns every risk. Otherwise the bound is inclusive, so a risk modified
         // exactly at sinceUtc counts as unread.
-        return (_cachedContent.RiskDtos ?? new List<RiskDto>())
+        return _cachedContent.RiskDtos
             .Where(r => !sinceUtc.HasValue || r.LastModifiedUtc >= sinceUtc.Value)
             .ToList();
     }
