@@ -2,17 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
+using Brirobex.WebBlazor.Client.Pages.Kiosk;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Kiosk;
 using Brirobex.WebBlazor.Client.Services.Property;
 using Brirobex.WebBlazor.Components.Dialogs;
+using Brirobex.WebBlazor.Components.Kiosk;
+using Brirobex.WebBlazor.Components.Maps;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Models.Users;
 using Brirobex.WebBlazor.Components.Resources;
+using Brirobex.WebBlazor.Components.Services.Kiosk;
 using BriroBex.Portable.Common.Enums;
 using Bunit;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Portable.Dtos;
 using Portable.Dtos.FarmContent;
@@ -75,6 +81,30 @@ public class KioskTests
         Assert.Equal("Jane", list.Single().FirstName);
         Assert.True((await kiosk.CreateCheckOut($"{PropertyId}", authCode, list.Select(v => v.UserId).ToList())).Content);
         Assert.Empty((await kiosk.GetCheckOutList($"{PropertyId}", authCode)).Content);
+    }
+
+    [Fact]
+    public async Task TheTimedCheckShowsAQrCodeTurnedOnSinceTheLastCheck()
+    {
+        using var h = new ClientHarness();
+        var authCode = await SetUpKiosk(h);
+        await using var ctx = h.Components();
+        ctx.ComponentFactories.AddStub<KioskHomeMap>();
+        ctx.ComponentFactories.AddStub<KioskHomeContent>(p => $"<p>{p.Get(x => x.PropertyName)} qr:{p.Get(x => x.IsQrVisible)}</p>");
+        var page = ctx.Render<KioskHomePage>(p => p.Add(x => x.PropertyId, PropertyId).Add(x => x.AuthCode, authCode));
+        page.WaitForAssertion(() => Assert.Contains("Green Acres Farm qr:False", page.Markup), TimeSpan.FromSeconds(30));
+
+        // The property side turns the QR check-in on; fifteen minutes later the timer's check runs, well past the
+        // content service's five-minute pause between checks.
+        var companyId = h.Store.FindKiosk(PropertyId, authCode).Setup.CompanyId;
+        var setup = new { PropertyName = "Green Acres Farm", CompanyId = companyId, KioskFeatureEnabled = true, IsQrCheckInEnabled = true };
+        await h.Http.PutAsync($"api/Kiosk/{PropertyId}/Setup", new StringContent(JsonConvert.SerializeObject(setup), Encoding.UTF8, "application/json"));
+        typeof(KioskContentService).GetField("_lastVersionCheckUtc", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(ctx.Services.GetRequiredService<IKioskContentService>(), null);
+        var tick = typeof(KioskHomePage).GetMethod("CheckVersionAndContentFireAndForget", BindingFlags.NonPublic | BindingFlags.Instance);
+        await page.InvokeAsync(() => tick.Invoke(page.Instance, new object[] { null, null }));
+
+        page.WaitForAssertion(() => Assert.Contains("Green Acres Farm qr:True", page.Markup), TimeSpan.FromSeconds(30));
     }
 
     [Fact]

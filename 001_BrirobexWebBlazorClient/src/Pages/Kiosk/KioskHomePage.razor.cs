@@ -41,8 +41,6 @@ namespace Brirobex.WebBlazor.Client.Pages.Kiosk
         {
             var isVersionCorrect = await KioskContentService.CheckVersionAndContent(PropertyId, AuthCode, NavigationManager, KioskService.IsCheckInLink);
             if (!isVersionCorrect) return false;
-            // Redraws before the flow-state and QR lookups complete.
-            await InvokeAsync(StateHasChanged);
             var state = await KioskContentService.GetKioskFlowState(PropertyId.ToString(), AuthCode);
             if (state.KioskFeatureEnabled)
             {
@@ -56,6 +54,8 @@ namespace Brirobex.WebBlazor.Client.Pages.Kiosk
                 // it was.
                 _featureLockedDialogVisible = true;
             }
+            // Redraws once the flow-state and QR lookups are in, so a timer tick shows them too.
+            await InvokeAsync(StateHasChanged);
             return true;
         }
 
