@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Services;
@@ -85,6 +86,10 @@ public class VisitorsTests
         await CheckIn(h, farm, await KioskOf(h, farm), "Ana", "ana@example.com");
         var visitors = new VisitorService(h.HttpService, h.ErrorService);
         var ana = (await visitors.VisitorOverview(farm)).Single();
+        // Open views hear only of the changes the server accepted.
+        var changes = new List<bool>();
+        visitors.InductionUpdated += (_, e) => changes.Add(e.Revert);
+        visitors.VerificationUpdated += (_, e) => changes.Add(e.Revert);
 
         await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId });
         Assert.False((await visitors.VisitorOverview(farm)).Single().IsInducted);
@@ -95,7 +100,10 @@ public class VisitorsTests
         await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId });
         var inducted = await visitors.VisitorDetails(farm, ana.VisitingUserId);
         await visitors.VisitorInduction(farm, new InductVisitorDto { VisitingUserId = ana.VisitingUserId, Revert = true });
+        // Ana shared no document, so there is none to verify.
+        await visitors.VisitorDocumentVerification(farm, new VerifyDocumentDto { VisitingUserId = ana.VisitingUserId });
 
+        Assert.Equal(new[] { false, true }, changes);
         Assert.False(ana.IsInducted);
         Assert.Equal((true, "System Administrator"), (inducted.IsInducted, inducted.InductedByName));
         Assert.False((await visitors.VisitorOverview(farm)).Single().IsInducted);

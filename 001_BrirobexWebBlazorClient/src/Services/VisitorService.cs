@@ -40,10 +40,11 @@ public class VisitorService : IVisitorService
     public async Task VisitorInduction(long propertyId, InductVisitorDto dto)
     {
         // The response is typed as an overview list but is only checked for errors; the event is
-        // raised even when errors were handled.
+        // raised only when there were none.
         var response = await _httpService.Post<List<VisitorOverviewDto>>($"properties/{propertyId}/visitors/induction", dto);
 
         _errorService.HandleAnyErrors(response);
+        if (response.ErrorCodes.Any()) return;
 
         // The event carries the request's own values, so listeners get the user and the revert
         // flag without a second fetch.
@@ -59,9 +60,9 @@ public class VisitorService : IVisitorService
         var response = await _httpService.Post<List<VisitorOverviewDto>>($"properties/{propertyId}/visitors/document-verification", dto);
 
         _errorService.HandleAnyErrors(response);
+        if (response.ErrorCodes.Any()) return;
 
-        // Raised after the error service handles the response, so it fires whatever the result
-        // was.
+        // Raised only when the server accepted the change.
         VerificationUpdated?.Invoke(this, new VerificationUpdatedEventArgs
         {
             VisitingUserId = dto.VisitingUserId,
