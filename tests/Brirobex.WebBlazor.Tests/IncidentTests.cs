@@ -5,13 +5,16 @@ using BriroBex.Portable.Common.Enums;
 using BriroBex.Portable.Common.Enums.Incidents;
 using Brirobex.WebBlazor.Client.Pages.Companies;
 using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Components.Companies;
 using Brirobex.WebBlazor.Components.Extensions.DtoConversions;
 using Brirobex.WebBlazor.Components.Incidents;
 using Brirobex.WebBlazor.Components.Models.Tasks;
 using Brirobex.WebBlazor.Components.Models.Properties.Incidents;
+using Brirobex.WebBlazor.Components.Resources;
 using Brirobex.WebBlazor.Components.Services;
 using Bunit;
 using Portable.Dtos.Incidents;
+using Portable.Dtos.User;
 using Xunit;
 
 namespace Brirobex.WebBlazor.Tests;
@@ -94,5 +97,17 @@ public class IncidentTests
         var card = ctx.Render<LinkedIncident>(p => p.Add(x => x.Incident, new LinkedIncidentModel { Title = "Van scraped", Status = IncidentStatus.Closed }));
 
         Assert.Equal("CLOSED", card.Find(".op-badge-color-success").TextContent.Trim());
+    }
+
+    [Fact]
+    public async Task AManagerCandidateShowsTheirAdminRoles()
+    {
+        using var h = new ClientHarness();
+        await using var ctx = h.Components();
+
+        var item = ctx.Render<IncidentManagerListItem>(p => p.Add(x => x.User, new IncidentManagerDto
+            { FullName = "Ann Other", ActiveCompanyName = "Green Acres", IsCompanyAdmin = true, IsPropertyAdminForPropertyIncident = true }));
+
+        Assert.Equal(new[] { Resource.CompanyAdmin, Resource.PropertyAdmin }, item.FindAll(".mud-chip").Select(c => c.TextContent.Trim()));
     }
 }

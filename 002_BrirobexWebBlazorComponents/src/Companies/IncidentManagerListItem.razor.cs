@@ -57,19 +57,19 @@ public class IncidentManagerListItem : ComponentBase
         // The two role checks are independent, so a user may show both chips, one, or none.
         if (User.IsCompanyAdmin)
         {
-            builder.OpenElement(24, "BrirobexChip");
-            builder.AddAttribute(25, "Text", Brirobex.WebBlazor.Components.Resources.Resource.CompanyAdmin);
-            builder.AddAttribute(26, "Color", "ChipColor.LightGray");
-            builder.AddAttribute(27, "Size", "Size.Small");
-            builder.CloseElement();
+            builder.OpenComponent<MudChip<string>>(24);
+            builder.AddComponentParameter(25, "Text", Brirobex.WebBlazor.Components.Resources.Resource.CompanyAdmin);
+            builder.AddComponentParameter(26, "Color", MudBlazor.Color.Default);
+            builder.AddComponentParameter(27, "Size", MudBlazor.Size.Small);
+            builder.CloseComponent();
         }
         if (User.IsPropertyAdminForPropertyIncident)
         {
-            builder.OpenElement(28, "BrirobexChip");
-            builder.AddAttribute(29, "Text", Brirobex.WebBlazor.Components.Resources.Resource.PropertyAdmin);
-            builder.AddAttribute(30, "Color", "ChipColor.LightGray");
-            builder.AddAttribute(31, "Size", "Size.Small");
-            builder.CloseElement();
+            builder.OpenComponent<MudChip<string>>(28);
+            builder.AddComponentParameter(29, "Text", Brirobex.WebBlazor.Components.Resources.Resource.PropertyAdmin);
+            builder.AddComponentParameter(30, "Color", MudBlazor.Color.Default);
+            builder.AddComponentParameter(31, "Size", MudBlazor.Size.Small);
+            builder.CloseComponent();
         }
         builder.CloseElement();
         builder.CloseElement();
