@@ -2,7 +2,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Pages.Account;
 using Brirobex.WebBlazor.Client.Services;
+using Brirobex.WebBlazor.Components.Inputs;
 using Bunit;
+using Microsoft.AspNetCore.Components.Web;
 using BriroBex.Portable.Common.Enums;
 using Portable.Dtos.Account;
 using Portable.Dtos.Logon;
@@ -73,6 +75,20 @@ public class AccountTests
         await new AccountService(h.HttpService).Register(Registration());
         var profile = await h.UserService.GetProfileForEdit((await h.UserService.GetLoggedInUserAsync(true)).UserId);
         Assert.Equal(("64", "211234567"), (profile.SelectedPhonePrefix, profile.PhoneNumber));
+    }
+
+    [Fact]
+    public async Task ArrowKeysInAPhonePrefixListWithNoCountriesDoNothing()
+    {
+        using var h = new ClientHarness();
+        await using var ctx = h.Components();
+        var phone = ctx.Render<PhoneInput>();
+
+        phone.Find(".simple-select").Click();
+        phone.Find("input.html-input").KeyDown(new KeyboardEventArgs { Code = "ArrowDown" });
+        phone.Find("input.html-input").KeyDown(new KeyboardEventArgs { Code = "ArrowUp" });
+
+        Assert.Empty(phone.FindAll(".is-focused"));
     }
 
     [Fact]

@@ -221,15 +221,15 @@ public class SimpleSelect<T> : ComponentBase
         _keypressPreventDefault = false;
         switch (e.Code)
         {
-            case "ArrowDown": 
+            case "ArrowDown" when Items.Count > 0:
                 // When the focused item is not in Items, IndexOf gives -1, so Down lands on index
-                // 0 and Up on index 0 too; an empty Items throws here.
+                // 0 and Up on index 0 too; with no items the arrow keys do nothing.
                 _focusedItem = Items[Math.Min(Items.Count - 1, 
                     Items.IndexOf(_focusedItem) + 1)];
                 
                 _keypressPreventDefault = true;
                 break;
-            case "ArrowUp":
+            case "ArrowUp" when Items.Count > 0:
                 _focusedItem = Items[Math.Max(0, Items.IndexOf(_focusedItem)-1)];
                 _keypressPreventDefault = true;
                 break;
