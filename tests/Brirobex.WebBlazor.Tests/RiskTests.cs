@@ -4,11 +4,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using BriroBex.Portable.Common.DataEnums.Risks;
 using BriroBex.Portable.Common.Enums.Risks;
+using Brirobex.WebBlazor.Client.Pages.Risks;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Property;
+using Brirobex.WebBlazor.Components.Constants;
 using Brirobex.WebBlazor.Components.Enums;
 using Brirobex.WebBlazor.Components.Extensions;
 using Brirobex.WebBlazor.Components.Models.Risks;
+using Bunit;
 using Portable.Dtos.Enums.Risk;
 using Portable.Dtos.Risk;
 using Portable.Dtos.Risk.CompanyRisks;
@@ -40,6 +43,19 @@ public class RiskTests
         var mitigating = await propertyRisks.GetRisks(propertyId, status: new[] { RiskMitigationState.Mitigating });
         Assert.Equal(bull.Id, mitigating.Risks.Single().Id);
         Assert.Equal(2, (await propertyRisks.GetRisks(propertyId)).RiskCount);
+    }
+
+    [Fact]
+    public async Task AnEmptyRiskListLeadsItsAdminToANewRisk()
+    {
+        using var h = new ClientHarness();
+        var companyId = await PropertyTests.LogInWithCompany(h, "Green Acres");
+        await PropertyTests.AddProperty(new PropertyService(h.HttpService, h.ErrorService, h.UserService), "Top Farm");
+        await using var ctx = h.Components();
+
+        var page = ctx.Render<RisksPage>(p => p.Add(x => x.CompanyId, companyId));
+
+        page.WaitForAssertion(() => Assert.Contains("Add risk", page.Find($"a[href='{PageUrls.Companies.AddRisk(companyId)}']").TextContent), TimeSpan.FromSeconds(30));
     }
 
     [Fact]

@@ -186,13 +186,14 @@ namespace Brirobex.WebBlazor.Components.Risks
                     content.AddAttribute(42, "Controls", (RenderFragment)(controls =>
                     {
                         // Members cannot create risks, so the Add Risk button is hidden for them.
-                        // As written, this button has no click handler or Href.
+                        // For everyone else it opens the company's new-risk page.
                         if (!_userIsCompanyMember)
                         {
                             controls.OpenComponent<BrirobexButton>(43);
                             controls.AddComponentParameter(44, "StartIcon", "icon-plus");
                             controls.AddComponentParameter(45, "Size", ButtonSize.Md);
                             controls.AddComponentParameter(46, "IconSize", (ButtonSize?)ButtonSize.Md);
+                            controls.AddComponentParameter(229, "Href", PageUrls.Companies.AddRisk(CompanyId));
                             controls.AddAttribute(47, "ChildContent", (RenderFragment)(text => text.AddContent(48, Resource.AddRisk)));
                             controls.CloseComponent();
                         }
