@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Brirobex.WebBlazor.Client.Services;
@@ -7,6 +8,11 @@ using Brirobex.WebBlazor.Client.Services.Property;
 using Brirobex.WebBlazor.Client.Services.Teams;
 using BriroBex.Portable.Common.DataEnums.Subscription;
 using BriroBex.Portable.Common.Enums;
+using Brirobex.WebBlazor.Components.Dialogs;
+using Brirobex.WebBlazor.Components.Models;
+using Brirobex.WebBlazor.Components.Resources;
+using Bunit;
+using Microsoft.AspNetCore.Components.Forms;
 using Portable.Dtos.CompanyDashboard;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Logon;
@@ -72,6 +78,31 @@ public class CompanyTests
         var adminCode = h.Store.Memberships.Single(m => m.Id == invited.MembershipId).AdminAuthCode;
         Assert.Equal(companyId, await h.UserService.AcceptCompanyAdmin(invited.MembershipId, adminCode));
         Assert.Equal(2, (await companies.GetCompanyAdmins(companyId)).Count);
+    }
+
+    [Fact]
+    public async Task ABulkInviteTheServerRefusesIsNotReportedAsSent()
+    {
+        var (h, _, companyId) = await AdminWithCompany("Acme Farms");
+        using var __ = h;
+        await using var ctx = h.Components();
+        var sent = 0;
+        var dialog = ctx.Render<InviteMemberDialog>(p => p.Add(x => x.CompanyId, companyId).Add(x => x.Members, new List<CompanyMemberModel>())
+            .Add(x => x.IsVisible, true).Add(x => x.InviteSent, () => sent++));
+        dialog.FindAll("button").First(b => b.TextContent.Contains(Resource.UploadCsv)).Click();
+        dialog.WaitForAssertion(() => dialog.FindComponent<InputFile>(), TimeSpan.FromSeconds(30));
+        dialog.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText("FirstName,LastName,Email\nBob,Smith,bob@example.com", "invite.csv"));
+        var next = () => dialog.FindAll("button").Single(b => b.TextContent.Trim() == Resource.Next && !b.HasAttribute("disabled"));
+        dialog.WaitForAssertion(() => next(), TimeSpan.FromSeconds(30));
+
+        // The session ends before Next, so the server refuses the invites.
+        await h.Authentication().Logout();
+        next().Click();
+
+        dialog.WaitForAssertion(() => Assert.False(dialog.FindAll("button").Last().HasAttribute("disabled")), TimeSpan.FromSeconds(30));
+        Assert.Equal(0, sent);
+        Assert.DoesNotContain(Resource.UserInviteSuccessHeading, dialog.Markup);
+        Assert.DoesNotContain(h.Store.Users, u => u.Email == "bob@example.com");
     }
 
     [Fact]

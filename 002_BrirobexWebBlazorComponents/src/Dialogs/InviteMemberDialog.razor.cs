@@ -462,15 +462,17 @@ public class InviteMemberDialog : ComponentBase
     }
 
     /// <summary>
-    /// Uploads the original file bytes rather than only the validated rows, and the call's result
-    /// is not checked. The dialog moves to Finish in either case.
+    /// Uploads the original file bytes rather than only the validated rows. The dialog moves to
+    /// Finish only when the call succeeds; a failure is shown by the service's error handling.
     /// </summary>
     private async Task BulkInviteUsers()
     {
         _saving = true;
-        await BulkMembershipService.BulkInvite(CompanyId, File.GetBytes());
-        await InviteSent.InvokeAsync();
-        PageState = DialogState.Finish;
+        if (await BulkMembershipService.BulkInvite(CompanyId, File.GetBytes()) != null)
+        {
+            await InviteSent.InvokeAsync();
+            PageState = DialogState.Finish;
+        }
         _saving = false;
     }
 
