@@ -5,10 +5,14 @@ using System.Threading.Tasks;
 using ApiServer;
 using Brirobex.WebBlazor.Client.Services;
 using Brirobex.WebBlazor.Client.Services.Tasks;
+using Brirobex.WebBlazor.Components.Dialogs;
 using Brirobex.WebBlazor.Components.Models;
 using Brirobex.WebBlazor.Components.Models.Tasks;
+using Brirobex.WebBlazor.Components.Resources;
+using Bunit;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
 using Portable.Dtos.Companies;
 using Portable.Dtos.Logon;
 using Portable.Dtos.Tasks;
@@ -108,5 +112,20 @@ public class TasksTests
         Assert.Equal(fence.Id, (await tasks.GetTasks(new TasksFilterDto { Statuses = new() { TaskStatus.Pending } })).Items.Single().Id);
         Assert.Equal(TaskStatus.Completed, (await tasks.UpdateTaskStatus(fence.Id, TaskStatus.Enabled)).Status);
         Assert.Equal(0, (await tasks.GetTasks(new TasksFilterDto { Statuses = new() { TaskStatus.ToDo } })).Total);
+    }
+
+    [Fact]
+    public async Task AReportThatCouldNotBeMadeIsNotShownAsDownloaded()
+    {
+        using var h = new ClientHarness();
+        await using var ctx = h.Components();
+        var dialog = ctx.Render<DownloadTaskReportDialog>(p => p.Add(x => x.IsVisible, true).Add(x => x.TasksFilterModel, new TasksFilterModel()));
+
+        // Nobody is logged in, so the server refuses the report.
+        dialog.WaitForAssertion(() => dialog.FindAll("button").Single(b => b.TextContent.Contains(Resource.Download) && !b.HasAttribute("disabled")).Click(),
+            TimeSpan.FromSeconds(30));
+
+        dialog.WaitForAssertion(() => Assert.False(dialog.Instance.IsVisible), TimeSpan.FromSeconds(30));
+        Assert.DoesNotContain(ctx.Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message == Resource.Downloaded);
     }
 }

@@ -77,17 +77,17 @@ public partial class DownloadTaskReportDialog
             IncludePhotos     = _yesOrNoOption == YesOrNoOption.Yes
         });
 
-        // With no report returned, nothing is downloaded, yet the dialog still closes and the
-        // success message still shows.
+        // With no report returned, nothing is downloaded and no success message shows; the
+        // dialog still closes.
         if (_report is not null)
         {
             await _downloadInterop!.DownloadAs(_report.FileName, _report.Bytes);
+            Snackbar!.Add(Resource.Downloaded, Severity.Success);
         }
 
         // Closing sets the local IsVisible only; IsVisibleChanged is not invoked, so the parent's
         // bound value is not updated here.
         _isDownloading = false;
         IsVisible      = false;
-        Snackbar!.Add(Resource.Downloaded, Severity.Success);
     }
 }
